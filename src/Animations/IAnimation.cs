@@ -1,0 +1,6 @@
+public interface IAnimation
+{
+	void play();
+	void reverse();
+	bool isEnd ();
+}

@@ -1,0 +1,6 @@
+namespace WebClient.API
+{
+    public class usersProfilesRequest
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Gacha
+{
+	[CreateAssetMenu(menuName="ScriptableObject/Gacha/PrefabList", fileName="PrefabList")]
+	public class PrefabList : ScriptableObject
+	{
+		public GameObject[] prefabs;
+	}
+}

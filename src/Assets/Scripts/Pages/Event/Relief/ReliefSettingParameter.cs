@@ -1,0 +1,12 @@
+public class ReliefSettingParameter
+{
+	public int	event_id = 0;
+	public int	event_type = 0;
+
+	public ReliefSettingParameter(){}
+	public ReliefSettingParameter(int in_event_id, int in_event_type)
+	{
+		event_id		= in_event_id;
+		event_type	= in_event_type;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace TrainingSelect_LevelUpWindow.ItemLevelUpWindow {
+	public class ItemLevelUpWindowCtrl : MonoBehaviour {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/**
+ * UIScrollableGridDataのSetで使われるインターフェース
+ */
+public interface UIScrollableGridItemInterface<DataType>
+{
+	void SetData(DataType data);
+}

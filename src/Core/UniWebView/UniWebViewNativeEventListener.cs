@@ -1,0 +1,15 @@
+ using UnityEngine;
+ 
+ public enum UniWebViewTransitionEdge {
+     None,
+     Top,
+     Left,
+     Bottom,
+     Right
+ }
+
+
+public enum UniWebViewOrientation {
+    Portrait,
+    LandScape
+}

@@ -1,0 +1,1 @@
+internal delegate void UpdateDelegate(float in_param);

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+namespace WebClient.Struct
+{
+	public class Item
+	{
+		public int id;
+		public int type;
+		public int cnt;
+	}
+
+	public class GiftItem : Item
+	{
+		public int giftId;
+		public string title;
+		public string limitDatetime;
+		public int flg;
+		public string datetime;
+	}
+
+	public class ReceiveGiftItem : Item
+	{
+		public int newCharaFlg;
+		public int newFlg;
+		public int notReceive;
+	}
+
+	public class GiftReceiveData
+	{
+		public List<GiftItem> giftItemDatas;
+		public List<ReceiveGiftItem> receiveDatas;
+	}
+}

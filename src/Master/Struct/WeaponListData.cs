@@ -1,0 +1,11 @@
+using System;
+
+namespace WebClient.Struct
+{
+	[Serializable]
+	public class WeaponListData
+	{
+		public WeaponData weaponData;
+		public EvolData evolData;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Ranking.States
+{
+	public class MainState : StateBase<StateMachine>
+	{
+	}
+}

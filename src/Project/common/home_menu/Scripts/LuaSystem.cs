@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[UniLuaBinder.Class("HomeMenu.System")]
+public class HomeMenuLuaSystem
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+using WebClient;
+
+public class QuestRespons : MonoBehaviour {
+}

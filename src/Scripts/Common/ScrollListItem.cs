@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// スクロールリストのアイテム
+/// </summary>
+public class ScrollListItem : MonoBehaviour
+{}

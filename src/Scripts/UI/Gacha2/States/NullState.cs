@@ -1,0 +1,9 @@
+namespace Gacha2.States
+{
+	public class NullState : StateBase<StateMachine>
+	{
+		public NullState()
+		{
+		}
+	}
+}

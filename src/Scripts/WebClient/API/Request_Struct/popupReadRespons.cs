@@ -1,0 +1,10 @@
+using UnityEngine;
+using WebClient.Struct;
+
+namespace WebClient.API
+{
+    public class popupReadRespons : ApiStructBase
+    {
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace WebClient.Struct
+{
+	public abstract class ApiStructBase {
+
+	    protected ApiStructBase() {
+
+	    }
+
+		public void update(){
+
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using WebClient;
+using WebClient.Struct;
+
+namespace WebClient.API
+{
+	public class usersUpdateUserNameRespons : ApiStructBase
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace WebClient.API
+{
+    public class weaponEvolRequest
+    {
+		public int weaponeId;
+
+		public weaponEvolRequest(int in_weaponeId)
+		{
+			weaponeId = in_weaponeId;
+		}
+    }
+}

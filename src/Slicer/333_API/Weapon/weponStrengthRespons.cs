@@ -1,0 +1,10 @@
+using WebClient;
+using WebClient.Struct;
+
+namespace WebClient.API
+{
+	public class weponStrengthRespons : ApiStructBase
+	{
+		public WeaponLvUpData weaponList;
+	}
+}

@@ -1,0 +1,11 @@
+namespace UniLua
+{
+	/// <summary>
+	/// ILoadInfo
+	/// </summary>
+	public interface ILoadInfo
+	{
+		int ReadByte() ;
+		int PeekByte() ;
+	}
+}

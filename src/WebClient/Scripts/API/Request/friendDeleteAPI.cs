@@ -1,0 +1,98 @@
+using UnityEngine;
+using WebClient.Struct;
+
+namespace WebClient.API
+{
+	
+	/// <summary>
+	/// リクエスト用クラス
+	/// </summary>
+	public class friendDeleteRequest   {
+		public string	friendId = string.Empty;
+
+
+		public friendDeleteRequest (string in_friendId)		{
+			friendId = in_friendId;
+		}
+	}
+
+	/// <summary>
+	/// レスポンス用クラス
+	/// </summary>
+	public class friendDeleteRespons: ApiStructBase {
+		public int 	userData;
+
+		public friendDeleteRespons() {
+		}
+	}
+
+
+	/// <summary>
+	/// フレンド解除
+	/// </summary>
+	public class friendDelete : ApiRequestBase {
+		/// <summary>
+		/// 成功した際のハンドラ
+		/// </summary>
+		private DelegateFriends del_success;
+
+		/// <summary>
+		/// リクエスト用URIパス
+		/// </summary>
+		protected string requestPath = "api/friend/delete/{0}";
+
+		public friendDelete( friendDeleteRequest req , DelegateFriends func , DelegateFailure failure , DelegateTimeOut time_out) : base(failure , time_out){
+			param = GetJobParam;
+			param.method_ = MethodType.GET;
+			param.url_ = string.Format (param.url_, req.friendId);
+
+			//- 成功時にコールされる
+			del_success = func;
+		}
+
+
+        /// <summary>
+        /// リクエスト用URIパス
+        /// </summary>
+        public override string Path{
+			get{ return requestPath; }
+		}
+		/// <summary>
+		/// 成功時のハンドラ
+		/// </summary>
+		public override void Success( WWW www_ ){
+			base.Success(www_);
+			var res = ParseResponse<friendDeleteRespons>(json);
+			res.update();
+
+			//- 成功時にコールされる
+			del_success( res , error );
+		}
+		/// <summary>
+		/// レスポンスの取得
+		/// </summary>
+		public override ApiStructBase GetResponse(){
+			return ParseResponse<friendDeleteRespons>(json);
+		}
+
+
+
+        /// <summary>
+        /// 更新用デリゲート
+        /// </summary>
+        public delegate void DelegateFriends( friendDeleteRespons res , ErrorClass error );
+
+	}
+
+    /// <summary>
+    /// API リクエスト
+    /// </summary>
+    public class friendDeleteAPI : AppAPIRequest<friendDeleteRespons> {
+		/// <summary>
+		/// 初期化完了後コール
+		/// </summary>
+		public void Request ( string in_friendId ) {
+			Request<friendDelete> ( new friendDelete( new friendDeleteRequest(in_friendId) , Success , Failure , TimeOut ));
+		}
+	}
+}

@@ -1,0 +1,98 @@
+using UnityEngine;
+using WebClient.Struct;
+
+namespace WebClient.API
+{
+	/// <summary>
+	/// リクエスト用クラス
+	/// </summary>
+	public class friendApplicationRequest   {
+		public string	friendId = string.Empty;
+
+
+		public friendApplicationRequest (string in_friendId)		{
+			friendId = in_friendId;
+		}
+	}
+
+	/// <summary>
+	/// レスポンス用クラス
+	/// </summary>
+	public class friendApplicationRespons: ApiStructBase {
+		public int 	userData;
+
+		public friendApplicationRespons() {
+		}
+	}
+
+
+	/// <summary>
+	/// フレンド申請を出す
+	/// </summary>
+	public class friendRequest : ApiRequestBase {
+		/// <summary>
+		/// 成功した際のハンドラ
+		/// </summary>
+		private DelegateFriends del_success;
+
+		/// <summary>
+		/// リクエスト用URIパス
+		/// </summary>
+		protected string requestPath = "api/friend/request/{0}";
+
+		public friendRequest( friendApplicationRequest req , DelegateFriends func , DelegateFailure failure , DelegateTimeOut time_out) : base(failure , time_out){
+			param = GetJobParam;
+			param.method_ = MethodType.GET;
+			param.url_ = string.Format (param.url_, req.friendId);
+
+			//- 成功時にコールされる
+			del_success = func;
+		}
+
+
+		/// <summary>
+		/// リクエスト用URIパス
+		/// </summary>
+		public override string Path{
+			get{ return requestPath; }
+		}
+		/// <summary>
+		/// 成功時のハンドラ
+		/// </summary>
+		public override void Success( WWW www_ ){
+			base.Success(www_);
+
+			friendApplicationRespons res = ParseResponse<friendApplicationRespons>(json);
+			res.update();
+
+			//- 成功時にコールされる
+			del_success( res , error );
+		}
+		/// <summary>
+		/// レスポンスの取得
+		/// </summary>
+		public override ApiStructBase GetResponse(){
+			return ParseResponse<friendApplicationRespons>(json);
+		}
+
+		
+		/// <summary>
+		/// 更新用デリゲート
+		/// </summary>
+		public delegate void DelegateFriends( friendApplicationRespons res , ErrorClass error );
+
+	}
+
+    /// <summary>
+    /// API リクエスト
+    /// </summary>
+    public class friendRequestAPI : AppAPIRequest<friendApplicationRespons> {
+		/// <summary>
+		/// 初期化完了後コール
+		/// </summary>
+		public void Request ( string in_friendId ) {
+			Request<friendRequest> ( new friendRequest( new friendApplicationRequest(in_friendId) , Success , Failure , TimeOut ));
+		}
+	}
+
+}

@@ -1,0 +1,34 @@
+using System;
+using Gacha.States;
+using UnityEngine;
+
+namespace Gacha
+{
+    public class StateMachine : StateMachineBase<StateMachine>
+    {
+        public GachaScene scene;
+        [NonSerialized] public int drawGachaId;
+        [NonSerialized] public int drawGachaCount;
+        [NonSerialized] public bool drawGachaBonus;
+        [NonSerialized] public Action openPopupAction;
+
+        protected override void Start()
+        {
+            SetState<ListAPIState>();
+        }
+
+        public void DrawGacha(int id, int count, bool bonus)
+        {
+            drawGachaId = id;
+            drawGachaCount = count;
+            drawGachaBonus = bonus;
+            SetState<DrawAPIState>();
+        }
+
+        public void OpenPopup(Action action)
+        {
+            openPopupAction = action;
+            SetState<PopupState>();
+        }
+    }
+}

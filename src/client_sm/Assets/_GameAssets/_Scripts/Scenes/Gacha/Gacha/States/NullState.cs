@@ -1,0 +1,6 @@
+namespace Gacha.States
+{
+    public class NullState : StateBase<StateMachine>
+    {
+    }
+}
