@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MiniJSON;
 
 [System.Serializable]
 public class MasterEventScoreReward : MasterDataBase<List<MasterEventScoreRewardData>, WebClient.Struct.MasterEventScoreRewards, int>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 [System.Serializable]
 public class MasterEvolutions : MasterDataBase<MasterEvolutionData, WebClient.Struct.EvolutionData, string>

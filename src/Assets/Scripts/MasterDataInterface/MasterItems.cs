@@ -1,6 +1,5 @@
 using UnityEngine;
 using Network;
-using MiniJSON;
 
 [System.Serializable]
 public class MasterItems : MasterDataBase<MasterItemData, WebClient.Struct.ItemData, string>

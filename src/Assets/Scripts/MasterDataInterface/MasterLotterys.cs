@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Network;
-using MiniJSON;
 using System.Linq;
 
 [System.Serializable]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 [System.Serializable]
 public class MasterMessages : MasterDataBase<MasterMessageData, WebClient.Struct.MessageData, int>

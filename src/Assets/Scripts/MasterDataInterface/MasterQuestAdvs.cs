@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 [System.Serializable]
 public class MasterQuestAdvs : MasterDataBase<MasterQuestAdvData, WebClient.Struct.QuestAdvData, int>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 [System.Serializable]
 public class MasterQuestDaily : MasterDataBase<MasterQuestDailyData, WebClient.Struct.QuestDailyData, int>

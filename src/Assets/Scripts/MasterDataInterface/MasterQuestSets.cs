@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 [System.Serializable]
 public class MasterQuestSets : MasterDataBase<MasterQuestSetData, WebClient.Struct.QuestSetData, int>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 [System.Serializable]
 public class MasterQuestTypes : MasterDataBase<MasterQuestTypeData, WebClient.Struct.QuestTypeData, int>

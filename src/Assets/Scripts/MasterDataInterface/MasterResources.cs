@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MiniJSON;
 
 [System.Serializable]
 public class MasterResources : MasterDataBase<MasterResourcesData, WebClient.Struct.ResourcesData, int>

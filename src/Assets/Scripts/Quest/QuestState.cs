@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using UnityEngine.UI;
 using WebClient;
 using WebClient.API;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Common;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using WebClient;
 using WebClient.API;
 using WebClient.Struct;

@@ -1,6 +1,5 @@
 using HomeMenu.Voice;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 namespace HomeMenu
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Security.Cryptography.X509Certificates;
-using Holoville.HOTween.Plugins;
 
 namespace HomeMenu
 {
