@@ -1,0 +1,16 @@
+// Part of the NGUI stand-in: UISpriteData, one sprite of an atlas.
+/// <summary>
+/// Where a sprite stands in its atlas texture, and its padding, in pixels.
+/// </summary>
+public class UISpriteData
+{
+	public string name = "Sprite";
+	public int x = 0;
+	public int y = 0;
+	public int width = 0;
+	public int height = 0;
+	public int paddingLeft = 0;
+	public int paddingRight = 0;
+	public int paddingTop = 0;
+	public int paddingBottom = 0;
+}
