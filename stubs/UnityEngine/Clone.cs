@@ -81,7 +81,7 @@ namespace UnityEngine
 		{
 			if (source is Behaviour)
 			{
-				((Behaviour)target).enabled = ((Behaviour)source).enabled;
+				((Behaviour)target).enabled_ = ((Behaviour)source).enabled_;
 			}
 			for (Type t = source.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
@@ -102,12 +102,12 @@ namespace UnityEngine
 
 		internal static bool IsSerialized(FieldInfo f)
 		{
-			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+			return !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
 		internal static bool IsSerializable(Type type)
 		{
-			return (type.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(type);
+			return type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type);
 		}
 
 		static object Copy(object value, Dictionary<object, object> map, int depth)

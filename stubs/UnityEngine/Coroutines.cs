@@ -168,6 +168,7 @@ namespace UnityEngine
 					if (c.stack_.Count == 0)
 					{
 						c.done_ = true;
+						ResumeWaiters(c);
 					}
 					continue;
 				}
@@ -188,6 +189,19 @@ namespace UnityEngine
 					return;
 				}
 				c.stack_.Push((IEnumerator)y);
+			}
+		}
+
+		/// <summary>A coroutine that waits on one that has just ended goes on at once.</summary>
+		static void ResumeWaiters(Coroutine ended)
+		{
+			foreach (Coroutine c in running_.ToArray())
+			{
+				if (!c.done_ && c.waiting_ == ended)
+				{
+					c.waiting_ = null;
+					Advance(c);
+				}
 			}
 		}
 

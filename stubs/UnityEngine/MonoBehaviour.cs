@@ -1,12 +1,13 @@
 // Part of the stand-in for the Unity engine: behaviours and scripts, run by the player loop of EngineHost.
 using System;
 using System.Collections;
+using System.Reflection;
 
 namespace UnityEngine
 {
 	public class Behaviour : Component
 	{
-		bool enabled_ = true;
+		internal bool enabled_ = true;
 
 		public bool enabled
 		{
@@ -47,8 +48,13 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			IEnumerator routine = (IEnumerator)(value == null ? Messages.Call(this, methodName) : Messages.Invoke(this, Messages.Find(GetType(), methodName, 1), new object[] { value }));
-			Coroutine c = StartCoroutine(routine);
+			MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
+			if (m == null)
+			{
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				return null;
+			}
+			Coroutine c = StartCoroutine(Messages.Invoke(this, m, value == null ? new object[0] : new object[] { value }) as IEnumerator);
 			if (c != null)
 			{
 				c.method_name_ = methodName;
