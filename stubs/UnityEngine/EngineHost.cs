@@ -238,7 +238,7 @@ namespace UnityEngine
 		internal static void RefreshComponent(Component c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
-			if (ReferenceEquals(b, null) || b.destroyed_)
+			if (ReferenceEquals(b, null) || b.destroyed_ || ReferenceEquals(b.game_object_, null))
 			{
 				return;
 			}
