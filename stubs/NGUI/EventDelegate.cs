@@ -97,6 +97,15 @@ public class EventDelegate
 	}
 
 	/// <summary>
+	/// Points the delegate at that method of target.
+	/// </summary>
+	public void Set(MonoBehaviour target, string methodName)
+	{
+		this.target = target;
+		this.methodName = methodName;
+	}
+
+	/// <summary>
 	/// One entry for each parameter of the target's method.
 	/// </summary>
 	public Parameter[] parameters

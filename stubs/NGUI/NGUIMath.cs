@@ -45,8 +45,8 @@ public static class NGUIMath
 				}
 				else
 				{
-					min = Vector3.Min(min, p);
-					max = Vector3.Max(max, p);
+					min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
+					max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
 				}
 			}
 		}

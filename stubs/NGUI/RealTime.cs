@@ -7,13 +7,13 @@ using UnityEngine;
 public static class RealTime
 {
 	/// <summary>
-	/// The time the last frame took (the game never changes Time.timeScale, so this is Time.deltaTime).
+	/// The time the last frame took, whatever Time.timeScale.
 	/// </summary>
 	public static float deltaTime
 	{
 		get
 		{
-			return Time.deltaTime;
+			return Time.unscaledDeltaTime;
 		}
 	}
 }
