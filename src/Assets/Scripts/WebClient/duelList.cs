@@ -2,6 +2,7 @@ using WebClient.Struct;
 
 namespace WebClient.API
 {
+#if false // the copy of duelListRequest and duelListRespons in Assets/0_MasterAsset/WebClient/API/Duel/duelList.cs is built
 	public class duelListRequest
 	{
 		public string id = string.Empty;				//!< 友達ID
@@ -13,6 +14,7 @@ namespace WebClient.API
 	{
 		public DuelPrtyListList_Base data;
 	}
+#endif
 
 	public class duelList : ApiRequestBase
 	{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Quest;
-using Network;
 
 namespace WebClient.API
 {
