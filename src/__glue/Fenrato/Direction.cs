@@ -1,8 +1,8 @@
 namespace UniLuaGlue.Adventure
 {
     using System;
-    using System.Reflection;
-    using System.Diagnostics.CodeAnalysis;
+    using global::System.Reflection;
+    using global::System.Diagnostics.CodeAnalysis;
     using UniLua;
     using UniLuaBinder;
     using UniLuaHelper;

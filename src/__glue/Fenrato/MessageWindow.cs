@@ -1,7 +1,7 @@
 namespace UniLuaGlue.Adventure
 {
-    using System.Reflection;
-    using System.Diagnostics.CodeAnalysis;
+    using global::System.Reflection;
+    using global::System.Diagnostics.CodeAnalysis;
     using UniLua;
     using UniLuaBinder;
     using UniLuaHelper;
