@@ -25,7 +25,16 @@ namespace UniLuaHelper
 				lua.Pop( 1 );
 				return null;
 			}
-			return new LuaTable( LuaFunction.MainThread( lua ), lua.L_Ref( LuaDef.LUA_REGISTRYINDEX ) );
+			return new LuaTable( MainThread( lua ), lua.L_Ref( LuaDef.LUA_REGISTRYINDEX ) );
+		}
+
+		// 参照は、それを作ったスレッドが終わっても残るようメインスレッドで持つ
+		internal static ILuaState MainThread( ILuaState lua )
+		{
+			lua.RawGetI( LuaDef.LUA_REGISTRYINDEX, LuaDef.LUA_RIDX_MAINTHREAD );
+			ILuaState main = lua.ToThread( -1 );
+			lua.Pop( 1 );
+			return main;
 		}
 
 		public void Push( ILuaState lua )

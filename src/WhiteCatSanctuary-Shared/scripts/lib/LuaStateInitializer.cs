@@ -5,7 +5,6 @@ using System.Collections;
 using UnityEngine;
 
 using UniLuaHelper;
-using UserDataReflection;
 
 /// <summary>
 /// Luaの初期化.
