@@ -1,6 +1,6 @@
 namespace UniLuaGlue.Adventure
 {
-    using System;
+    using global::System;
     using global::System.Reflection;
     using global::System.Diagnostics.CodeAnalysis;
     using UniLua;
