@@ -31,6 +31,7 @@ namespace Game.Tests
 			File.WriteAllText( Path.Combine( root, "StreamingAssets", "LuaTest", "test.lua" ),
 				"local target = UnityClasses.GameObject.Find( 'LuaTestTarget' )\n" +
 				"target:name( 'first' )\n" +
+				"UnityClasses.GameObject.New( 'LuaTestMade' ):SetActive( false )\n" +
 				"coroutine.yield()\n" +
 				"target:name( target:name() .. '-second' )\n" );
 			EngineHost.Init( root, Path.Combine( root, "persistent" ) );
@@ -42,6 +43,8 @@ namespace Game.Tests
 			Assert.True( StepUntil( () => target.name != "LuaTestTarget" ) );
 			Assert.Equal( "first", target.name );
 			Assert.False( initialized );
+			var made = Array.Find( EngineHost.RootObjects, o => o.name == "LuaTestMade" );
+			Assert.False( made.activeSelf );
 
 			Assert.True( StepUntil( () => initialized ) );
 			Assert.Equal( "first-second", target.name );

@@ -121,7 +121,7 @@ namespace UniLuaHelper.UnityClasses {
 				unity_game_object = new UnityEngine.GameObject(name);
 			}
 			
-			Utility.PushInstance(lua, typeof(GameObject), unity_game_object);
+			Utility.PushInstance(lua, typeof(GameObject), new GameObject(unity_game_object));
 			return 1;
 		}
 
