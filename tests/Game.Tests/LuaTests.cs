@@ -49,6 +49,7 @@ namespace Game.Tests
 			Assert.True( StepUntil( () => initialized ) );
 			Assert.Equal( "first-second", target.name );
 			EngineHost.Reset();
+			Directory.Delete( root, true );
 		}
 	}
 }
