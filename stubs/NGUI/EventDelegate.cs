@@ -6,6 +6,7 @@ using UnityEngine;
 /// <summary>
 /// A callback held by an event list: a delegate, or a target and the name of one of its methods (called by reflection, with parameters).
 /// </summary>
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
@@ -13,10 +14,11 @@ public class EventDelegate
 	/// <summary>
 	/// A value handed to the method: a fixed value, or an object.
 	/// </summary>
+	[System.Serializable]
 	public class Parameter
 	{
 		public Object obj;
-		object value_;
+		[System.NonSerialized] object value_;
 
 		public Parameter()
 		{
@@ -40,11 +42,11 @@ public class EventDelegate
 		}
 	}
 
-	MonoBehaviour target_;
-	string method_name_;
+	[SerializeField] MonoBehaviour target_;
+	[SerializeField] string method_name_;
+	[SerializeField] Parameter[] parameters_;
 	Callback callback_;
 	MethodInfo method_;
-	Parameter[] parameters_;
 
 	public EventDelegate()
 	{
@@ -133,11 +135,14 @@ public class EventDelegate
 			Debug.LogError("EventDelegate: " + target_.GetType() + " has no method " + method_name_);
 			return;
 		}
-		var infos = method_.GetParameters();
-		parameters_ = new Parameter[infos.Length];
-		for (int i = 0; i < infos.Length; ++i)
+		int count = method_.GetParameters().Length;
+		if (parameters_ == null || parameters_.Length != count)
 		{
-			parameters_[i] = new Parameter();
+			parameters_ = new Parameter[count];
+			for (int i = 0; i < count; ++i)
+			{
+				parameters_[i] = new Parameter();
+			}
 		}
 	}
 

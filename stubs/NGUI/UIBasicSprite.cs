@@ -13,8 +13,8 @@ public abstract class UIBasicSprite : UIWidget
 		Advanced,
 	}
 
-	Type type_ = Type.Simple;
-	float fill_amount_ = 1f;
+	[UnityEngine.SerializeField] Type type_ = Type.Simple;
+	[UnityEngine.SerializeField] float fill_amount_ = 1f;
 
 	public Type type
 	{

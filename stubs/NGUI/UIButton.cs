@@ -9,7 +9,7 @@ public class UIButton : UIButtonColor
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	string normal_sprite_;
+	[SerializeField] string normal_sprite_;
 
 	/// <summary>
 	/// Whether the button takes clicks: it is enabled and its collider, if it has one, is enabled.
@@ -47,7 +47,7 @@ public class UIButton : UIButtonColor
 	{
 		get
 		{
-			if (normal_sprite_ == null)
+			if (string.IsNullOrEmpty(normal_sprite_))
 			{
 				var sprite = GetComponent<UISprite>();
 				normal_sprite_ = sprite != null ? sprite.spriteName : null;

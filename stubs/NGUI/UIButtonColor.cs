@@ -15,9 +15,9 @@ public class UIButtonColor : UIWidgetContainer
 	}
 
 	Color default_color_;
-	Color hover_ = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
-	Color pressed_ = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
-	Color disabled_color_ = Color.grey;
+	[SerializeField] Color hover_ = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
+	[SerializeField] Color pressed_ = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
+	[SerializeField] Color disabled_color_ = Color.grey;
 	bool has_default_color_;
 	State state_ = State.Normal;
 

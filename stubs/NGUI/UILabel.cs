@@ -15,7 +15,7 @@ public class UILabel : UIWidget
 
 	[SerializeField] string text_ = "";
 	[SerializeField] int font_size_ = 16;
-	Color effect_color_ = Color.black;
+	[SerializeField] Color effect_color_ = Color.black;
 
 	public string text
 	{

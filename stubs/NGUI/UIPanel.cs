@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public class UIPanel : UIRect
 {
-	float alpha_ = 1f;
-	int depth_;
+	[SerializeField] float alpha_ = 1f;
+	[SerializeField] int depth_;
 	[SerializeField] Vector4 clip_range_ = new Vector4(0f, 0f, 300f, 200f);
 	[SerializeField] Vector2 clip_softness_ = new Vector2(4f, 4f);
-	Vector2 clip_offset_ = Vector2.zero;
+	[SerializeField] Vector2 clip_offset_ = Vector2.zero;
 
 	public override float alpha
 	{

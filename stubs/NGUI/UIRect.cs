@@ -9,6 +9,7 @@ public abstract class UIRect : MonoBehaviour
 	/// <summary>
 	/// One side's anchor: a point of the target (relative 0..1 along the side) plus a distance in pixels.
 	/// </summary>
+	[System.Serializable]
 	public class AnchorPoint
 	{
 		public Transform target;

@@ -2,6 +2,7 @@
 /// <summary>
 /// Where a sprite stands in its atlas texture, and its padding, in pixels.
 /// </summary>
+[System.Serializable]
 public class UISpriteData
 {
 	public string name = "Sprite";

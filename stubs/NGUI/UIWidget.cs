@@ -27,14 +27,14 @@ public class UIWidget : UIRect
 	/// Set when a value that the geometry depends on changes.
 	/// </summary>
 	protected bool mChanged = true;
-	protected int mWidth = 100;
-	protected int mHeight = 100;
-	protected Vector4 mDrawRegion = new Vector4(0f, 0f, 1f, 1f);
+	[SerializeField] protected int mWidth = 100;
+	[SerializeField] protected int mHeight = 100;
+	[SerializeField] protected Vector4 mDrawRegion = new Vector4(0f, 0f, 1f, 1f);
 
-	Color color_ = Color.white;
-	Pivot pivot_ = Pivot.Center;
-	int depth_;
-	bool auto_resize_box_collider_;
+	[SerializeField] Color color_ = Color.white;
+	[SerializeField] Pivot pivot_ = Pivot.Center;
+	[SerializeField] int depth_;
+	[SerializeField] bool auto_resize_box_collider_;
 
 	public Color color
 	{
