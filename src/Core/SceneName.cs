@@ -9,6 +9,7 @@
 /// </summary>
 public enum SceneName
 {
+	UNDEFINED					= -1,		/// 未定義.
 	Introduction				= 0,		/// 導入.
 	Title						= 1,		/// タイトル.
 	HomeMenu					= 2,		/// ホームメニュー.

@@ -129,7 +129,7 @@ public class ItemConsumWindow : MonoBehaviour
 		{
 			btn_list.Add( new KeyValuePair<CommonPopUpWindow.ButtonType,EventDelegate.Callback>( CommonPopUpWindow.ButtonType.Shop, () => 
 			{ 
-				GameSystem.instance.scene_manager.PushScene( SceneName.ShopScene, null, new ShopSceneParameter{ pop_scene_parameter_ = param_, is_item_ = true } );
+				GameSystem.instance.scene_manager.PushScene( SceneName.Shop, null, new ShopSceneParameter{ pop_scene_parameter_ = param_, is_item_ = true } );
 				param_ = null;
 			} ) );
 		}
