@@ -15,10 +15,7 @@ public class AssetBundleLoader : MonoBehaviour
 	{
 		public string name_;
 		public Action<AssetBundle> callback_;
-		public LocalStorage.Reader reader_;
-		public bool is_loaded_;
 		public bool stop_;
-		public AssetBundle asset_bundle_;
 	}
 
 	private Dictionary<string, AssetBundle> cache_ = new Dictionary<string, AssetBundle>();
@@ -29,12 +26,7 @@ public class AssetBundleLoader : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		foreach( Loader loader in loaders_ )
-		{
-			StopLoad( loader );
-		}
 		loaders_.Clear();
-
 		foreach( AssetBundle asset_bundle in cache_.Values )
 		{
 			if( asset_bundle != null )
@@ -46,7 +38,7 @@ public class AssetBundleLoader : MonoBehaviour
 	}
 
 	/// <summary>
-	/// アセットバンドルを読み込み、次のフレーム以降にコールバックに渡す(読めなければ null)
+	/// アセットバンドルを読み込み、次のフレームでコールバックに渡す(読めなければ null)
 	/// </summary>
 	public Loader LoadAssetBundle( string name, Action<AssetBundle> callback )
 	{
@@ -54,34 +46,6 @@ public class AssetBundleLoader : MonoBehaviour
 		loader.name_ = name;
 		loader.callback_ = callback;
 		loaders_.Add( loader );
-
-		if( cache_.ContainsKey( name ) )
-		{
-			loader.asset_bundle_ = cache_[name];
-			loader.is_loaded_ = true;
-			return loader;
-		}
-
-		ResourceData data = new ResourceData();
-		data.name = name;
-		data.type = ResourceType.Assetbundle;
-		loader.reader_ = GameSystem.instance.download_manager.Load( data, ( byte[] bytes ) =>
-		{
-			loader.reader_ = null;
-			loader.is_loaded_ = true;
-			if( cache_.ContainsKey( name ) )
-			{
-				loader.asset_bundle_ = cache_[name];
-			}
-			else if( bytes != null )
-			{
-				loader.asset_bundle_ = AssetBundle.LoadFromMemory( bytes );
-				if( loader.asset_bundle_ != null )
-				{
-					cache_[name] = loader.asset_bundle_;
-				}
-			}
-		} );
 		return loader;
 	}
 
@@ -90,40 +54,41 @@ public class AssetBundleLoader : MonoBehaviour
 	/// </summary>
 	public void StopLoad( Loader loader )
 	{
-		if( loader == null )
+		if( loader != null )
 		{
-			return;
-		}
-
-		loader.stop_ = true;
-		if( loader.reader_ != null )
-		{
-			GameSystem.instance.download_manager.StopLoad( loader.reader_ );
-			loader.reader_ = null;
+			loader.stop_ = true;
 		}
 	}
 
 	private void Update()
 	{
-		for( int i = 0; i < loaders_.Count; )
+		List<Loader> loaders = loaders_;
+		loaders_ = new List<Loader>();
+		foreach( Loader loader in loaders )
 		{
-			Loader loader = loaders_[i];
 			if( loader.stop_ )
 			{
-				loaders_.RemoveAt( i );
 				continue;
 			}
-			if( !loader.is_loaded_ )
-			{
-				i++;
-				continue;
-			}
-
-			loaders_.RemoveAt( i );
+			AssetBundle asset_bundle = GetAssetBundle( loader.name_ );
 			if( loader.callback_ != null )
 			{
-				loader.callback_( loader.asset_bundle_ );
+				loader.callback_( asset_bundle );
 			}
 		}
+	}
+
+	private AssetBundle GetAssetBundle( string name )
+	{
+		AssetBundle asset_bundle;
+		if( !cache_.TryGetValue( name, out asset_bundle ) || asset_bundle == null )
+		{
+			ResourceData data = new ResourceData();
+			data.name = name;
+			data.type = ResourceType.Assetbundle;
+			asset_bundle = AssetBundle.LoadFromFile( LocalStorage.kStoragePath + "/" + GameSystem.instance.download_manager.CreatePath( data ) );
+			cache_[name] = asset_bundle;
+		}
+		return asset_bundle;
 	}
 }
