@@ -1,5 +1,4 @@
 using UnityEngine;
-using Parser;
 using Trade;
 
 namespace Trade

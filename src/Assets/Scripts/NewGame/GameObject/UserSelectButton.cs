@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Parser;
 using WebClient.API;
 
 namespace Title
