@@ -19,11 +19,10 @@ public class AppTouchScreenKeyboardInfo
 }
 
 /// <summary>
-/// ソフトウェアキーボードを開き、入力結果を返す
+/// ソフトウェアキーボードを開き、端末から送られた入力結果を返す
 /// </summary>
 public class AppTouchScreenKeyboard : MonoBehaviour
 {
-	private TouchScreenKeyboard keyboard_;
 	private AppTouchScreenKeyboardInfo info_;
 
 	/// <summary>
@@ -32,7 +31,6 @@ public class AppTouchScreenKeyboard : MonoBehaviour
 	public void stertKeyboard( AppTouchScreenKeyboardInfo info )
 	{
 		info_ = info;
-		keyboard_ = TouchScreenKeyboard.Open( info.init_message_, info.type, false, false, info.secure );
 	}
 
 	/// <summary>
@@ -54,22 +52,26 @@ public class AppTouchScreenKeyboard : MonoBehaviour
 		return true;
 	}
 
-	private void Update()
+	/// <summary>
+	/// キーボードの入力結果(端末から SendMessage で送られる)
+	/// </summary>
+	private void OnKeyboardResult( string text )
 	{
-		if( keyboard_ == null || !keyboard_.done )
+		if( info_ == null )
 		{
 			return;
 		}
 
-		string text = keyboard_.text ?? string.Empty;
-		keyboard_ = null;
-		if( info_.message_max_ > 0 && text.Length > info_.message_max_ )
+		AppTouchScreenKeyboardInfo info = info_;
+		info_ = null;
+		text = text ?? string.Empty;
+		if( info.message_max_ > 0 && text.Length > info.message_max_ )
 		{
-			text = text.Substring( 0, info_.message_max_ );
+			text = text.Substring( 0, info.message_max_ );
 		}
-		if( info_.delegate_result != null )
+		if( info.delegate_result != null )
 		{
-			info_.delegate_result( text );
+			info.delegate_result( text );
 		}
 	}
 }
