@@ -12,7 +12,7 @@ namespace UniLuaGlue.CSharp
         public void LoadTo(ILuaState lua)
         {
             lua.L_RequireF(kLibName, OpenLib, false);
-            Utility.RegisterLib(lua, kLibName);
+            UniLuaHelper.Utility.RegisterLib(lua, kLibName);
         }
 
         public static int OpenLib(ILuaState lua)
@@ -31,19 +31,19 @@ namespace UniLuaGlue.CSharp
             lua.PushValue(-1); // stack: lib lib
             lua.SetField(-2, "__index"); // stack: lib
 
-            Utility.SetBindTable(lua, "UniLuaHelper.CSharp.Reflection");
+            UniLuaHelper.Utility.SetBindTable(lua, "UniLuaHelper.CSharp.Reflection");
 
             return 1;
         }
 
         private static int BindComponent(ILuaState lua)
         {
-            UniLuaHelper.UnityClasses.GameObject bind_gameObject = Utility.GetInstance(lua, 1) as UniLuaHelper.UnityClasses.GameObject;
+            UniLuaHelper.UnityClasses.GameObject bind_gameObject = UniLuaHelper.Utility.GetInstance(lua, 1) as UniLuaHelper.UnityClasses.GameObject;
             // Get arguments
             string src_path = lua.ToString(2);
             lua.SetTop(0);
             UniLuaHelper.CSharp.Reflection result = UniLuaHelper.CSharp.Reflection.BindComponent(bind_gameObject, src_path);
-            Utility.PushInstance(lua, "UniLuaHelper.CSharp.Reflection", result);
+            UniLuaHelper.Utility.PushInstance(lua, "UniLuaHelper.CSharp.Reflection", result);
             return 1;
         }
     }

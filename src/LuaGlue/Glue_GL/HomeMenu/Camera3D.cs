@@ -13,7 +13,7 @@ namespace UniLuaGlue.HomeMenu
         public void LoadTo(ILuaState lua)
         {
             lua.L_RequireF(kLibName, OpenLib, false);
-            Utility.RegisterLib(lua, kLibName);
+            UniLuaHelper.Utility.RegisterLib(lua, kLibName);
         }
 
         public static int OpenLib(ILuaState lua)
@@ -31,7 +31,7 @@ namespace UniLuaGlue.HomeMenu
             lua.PushValue(-1); // stack: lib lib
             lua.SetField(-2, "__index"); // stack: lib
 
-            Utility.SetBindTable(lua, "HomeMenuLuaCamera3D");
+            UniLuaHelper.Utility.SetBindTable(lua, "HomeMenuLuaCamera3D");
 
             return 1;
         }

@@ -13,7 +13,7 @@ namespace UniLuaGlue.HomeMenu
         public void LoadTo(ILuaState lua)
         {
             lua.L_RequireF(kLibName, OpenLib, false);
-            Utility.RegisterLib(lua, kLibName);
+            UniLuaHelper.Utility.RegisterLib(lua, kLibName);
         }
 
         public static int OpenLib(ILuaState lua)
@@ -43,7 +43,7 @@ namespace UniLuaGlue.HomeMenu
             lua.PushValue(-1); // stack: lib lib
             lua.SetField(-2, "__index"); // stack: lib
 
-            Utility.SetBindTable(lua, "HomeMenu.Lua.Character");
+            UniLuaHelper.Utility.SetBindTable(lua, "HomeMenu.Lua.Character");
 
             return 1;
         }
@@ -93,7 +93,7 @@ namespace UniLuaGlue.HomeMenu
             global::HomeMenu.Lua.Character self = lua.ToObject(-1) as global::HomeMenu.Lua.Character;
             lua.Pop(1); // stack:1 ...
             // Get arguments
-            HomeMenuLuaCamera3D target = Utility.GetInstance(lua, 2) as HomeMenuLuaCamera3D;
+            HomeMenuLuaCamera3D target = UniLuaHelper.Utility.GetInstance(lua, 2) as HomeMenuLuaCamera3D;
             bool isForce = lua.IsNone(3) ? false : lua.ToBoolean(3);
             lua.SetTop(0);
             self.LookHeadCamera(target, isForce);
@@ -111,7 +111,7 @@ namespace UniLuaGlue.HomeMenu
             global::HomeMenu.Lua.Character self = lua.ToObject(-1) as global::HomeMenu.Lua.Character;
             lua.Pop(1); // stack:1 ...
             // Get arguments
-            HomeMenuLuaCamera3D target = Utility.GetInstance(lua, 2) as HomeMenuLuaCamera3D;
+            HomeMenuLuaCamera3D target = UniLuaHelper.Utility.GetInstance(lua, 2) as HomeMenuLuaCamera3D;
             bool isForce = lua.IsNone(3) ? false : lua.ToBoolean(3);
             lua.SetTop(0);
             self.LookEyeCamera(target, isForce);
@@ -165,7 +165,7 @@ namespace UniLuaGlue.HomeMenu
             global::HomeMenu.Lua.Character self = lua.ToObject(-1) as global::HomeMenu.Lua.Character;
             lua.Pop(1); // stack:1 ...
             // Get arguments
-            global::HomeMenu.Lua.Character target = Utility.GetInstance(lua, 2) as global::HomeMenu.Lua.Character;
+            global::HomeMenu.Lua.Character target = UniLuaHelper.Utility.GetInstance(lua, 2) as global::HomeMenu.Lua.Character;
             bool isForce = lua.IsNone(3) ? false : lua.ToBoolean(3);
             lua.SetTop(0);
             self.LookHeadCharacter(target, isForce);
@@ -183,7 +183,7 @@ namespace UniLuaGlue.HomeMenu
             global::HomeMenu.Lua.Character self = lua.ToObject(-1) as global::HomeMenu.Lua.Character;
             lua.Pop(1); // stack:1 ...
             // Get arguments
-            global::HomeMenu.Lua.Character target = Utility.GetInstance(lua, 2) as global::HomeMenu.Lua.Character;
+            global::HomeMenu.Lua.Character target = UniLuaHelper.Utility.GetInstance(lua, 2) as global::HomeMenu.Lua.Character;
             bool isForce = lua.IsNone(3) ? false : lua.ToBoolean(3);
             lua.SetTop(0);
             self.LookEyeCharacter(target, isForce);
@@ -314,7 +314,7 @@ namespace UniLuaGlue.HomeMenu
             lua.Pop(1); // stack:1 ...
             CharaController result = self.chara_controller;
             lua.SetTop(0);
-            Utility.PushInstance(lua, "CharaController", result);
+            UniLuaHelper.Utility.PushInstance(lua, "CharaController", result);
             return 1;
         }
 

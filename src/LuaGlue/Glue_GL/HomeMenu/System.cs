@@ -12,7 +12,7 @@ namespace UniLuaGlue.HomeMenu
         public void LoadTo(ILuaState lua)
         {
             lua.L_RequireF(kLibName, OpenLib, false);
-            Utility.RegisterLib(lua, kLibName);
+            UniLuaHelper.Utility.RegisterLib(lua, kLibName);
         }
 
         public static int OpenLib(ILuaState lua)
@@ -27,7 +27,7 @@ namespace UniLuaGlue.HomeMenu
             lua.PushValue(-1); // stack: lib lib
             lua.SetField(-2, "__index"); // stack: lib
 
-            Utility.SetBindTable(lua, "HomeMenuLuaSystem");
+            UniLuaHelper.Utility.SetBindTable(lua, "HomeMenuLuaSystem");
 
             return 1;
         }

@@ -12,7 +12,7 @@ namespace UniLuaGlue.UnityClasses
         public void LoadTo(ILuaState lua)
         {
             lua.L_RequireF(kLibName, OpenLib, false);
-            Utility.RegisterLib(lua, kLibName);
+            UniLuaHelper.Utility.RegisterLib(lua, kLibName);
         }
 
         public static int OpenLib(ILuaState lua)
@@ -35,7 +35,7 @@ namespace UniLuaGlue.UnityClasses
             lua.PushValue(-1); // stack: lib lib
             lua.SetField(-2, "__index"); // stack: lib
 
-            Utility.SetBindTable(lua, "UniLuaHelper.UnityClasses.GameObject");
+            UniLuaHelper.Utility.SetBindTable(lua, "UniLuaHelper.UnityClasses.GameObject");
 
             return 1;
         }
@@ -77,7 +77,7 @@ namespace UniLuaGlue.UnityClasses
             string path = lua.ToString(1);
             lua.SetTop(0);
             UniLuaHelper.UnityClasses.GameObject result = UniLuaHelper.UnityClasses.GameObject.Find(path);
-            Utility.PushInstance(lua, "UniLuaHelper.UnityClasses.GameObject", result);
+            UniLuaHelper.Utility.PushInstance(lua, "UniLuaHelper.UnityClasses.GameObject", result);
             return 1;
         }
 
@@ -93,7 +93,7 @@ namespace UniLuaGlue.UnityClasses
             lua.Pop(1); // stack:1 ...
             lua.SetTop(0);
             UnityEngine.GameObject result = self.GetInstance();
-            Utility.PushInstance(lua, "UnityEngine.GameObject", result);
+            UniLuaHelper.Utility.PushInstance(lua, "UnityEngine.GameObject", result);
             return 1;
         }
 

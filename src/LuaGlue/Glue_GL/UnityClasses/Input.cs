@@ -12,7 +12,7 @@ namespace UniLuaGlue.UnityClasses
         public void LoadTo(ILuaState lua)
         {
             lua.L_RequireF(kLibName, OpenLib, false);
-            Utility.RegisterLib(lua, kLibName);
+            UniLuaHelper.Utility.RegisterLib(lua, kLibName);
         }
 
         public static int OpenLib(ILuaState lua)
@@ -38,7 +38,7 @@ namespace UniLuaGlue.UnityClasses
             lua.PushValue(-1); // stack: lib lib
             lua.SetField(-2, "__index"); // stack: lib
 
-            Utility.SetBindTable(lua, "UniLuaHelper.UnityClasses.Input");
+            UniLuaHelper.Utility.SetBindTable(lua, "UniLuaHelper.UnityClasses.Input");
 
             return 1;
         }

@@ -18,7 +18,7 @@ public class Battle : BindInterface
     public void LoadTo(UniLua.ILuaState lua)
     {
         lua.L_RequireF(kLibName,        OpenLib, false);
-        Utility.RegisterLib(lua, kLibName);
+        UniLuaHelper.Utility.RegisterLib(lua, kLibName);
     }
 
     public static int OpenLib(UniLua.ILuaState lua)
@@ -45,7 +45,7 @@ public class Battle : BindInterface
         lua.PushValue(-1);
         lua.SetField(-2, "__index");
 
-        Utility.SetBindTable(lua, "AdventureLuaBattle");
+        UniLuaHelper.Utility.SetBindTable(lua, "AdventureLuaBattle");
 
         return 1;
     }
@@ -126,7 +126,7 @@ public class Battle : BindInterface
             lua.GetField(1, "_this");
             AdventureLuaBattle obj=lua.ToObject(-1) as AdventureLuaBattle;
             lua.Pop(1);
-            AdventureLuaAnimationClip animationClip=Utility.GetInstance(lua, 2) as AdventureLuaAnimationClip;
+            AdventureLuaAnimationClip animationClip=UniLuaHelper.Utility.GetInstance(lua, 2) as AdventureLuaAnimationClip;
             lua.SetTop(0);
             obj.PlayCameraAnimation(animationClip);
             return 0;

@@ -18,7 +18,7 @@ public class Bg : BindInterface
     public void LoadTo(UniLua.ILuaState lua)
     {
         lua.L_RequireF(kLibName,        OpenLib, false);
-        Utility.RegisterLib(lua, kLibName);
+        UniLuaHelper.Utility.RegisterLib(lua, kLibName);
     }
 
     public static int OpenLib(UniLua.ILuaState lua)
@@ -37,7 +37,7 @@ public class Bg : BindInterface
         lua.PushValue(-1);
         lua.SetField(-2, "__index");
 
-        Utility.SetBindTable(lua, "AdventureLuaBg");
+        UniLuaHelper.Utility.SetBindTable(lua, "AdventureLuaBg");
 
         return 1;
     }

@@ -18,7 +18,7 @@ public class Camera3D : BindInterface
     public void LoadTo(UniLua.ILuaState lua)
     {
         lua.L_RequireF(kLibName,        OpenLib, false);
-        Utility.RegisterLib(lua, kLibName);
+        UniLuaHelper.Utility.RegisterLib(lua, kLibName);
     }
 
     public static int OpenLib(UniLua.ILuaState lua)
@@ -36,7 +36,7 @@ public class Camera3D : BindInterface
         lua.PushValue(-1);
         lua.SetField(-2, "__index");
 
-        Utility.SetBindTable(lua, "AdventureLuaCamera3D");
+        UniLuaHelper.Utility.SetBindTable(lua, "AdventureLuaCamera3D");
 
         return 1;
     }

@@ -18,7 +18,7 @@ public class Character : BindInterface
     public void LoadTo(UniLua.ILuaState lua)
     {
         lua.L_RequireF(kLibName,        OpenLib, false);
-        Utility.RegisterLib(lua, kLibName);
+        UniLuaHelper.Utility.RegisterLib(lua, kLibName);
     }
 
     public static int OpenLib(UniLua.ILuaState lua)
@@ -48,7 +48,7 @@ public class Character : BindInterface
         lua.PushValue(-1);
         lua.SetField(-2, "__index");
 
-        Utility.SetBindTable(lua, "AdventureLuaCharacter");
+        UniLuaHelper.Utility.SetBindTable(lua, "AdventureLuaCharacter");
 
         return 1;
     }
@@ -96,7 +96,7 @@ public class Character : BindInterface
             lua.GetField(1, "_this");
             AdventureLuaCharacter obj=lua.ToObject(-1) as AdventureLuaCharacter;
             lua.Pop(1);
-            AdventureLuaCamera3D camera=Utility.GetInstance(lua, 2) as AdventureLuaCamera3D;
+            AdventureLuaCamera3D camera=UniLuaHelper.Utility.GetInstance(lua, 2) as AdventureLuaCamera3D;
             bool isForce=((lua.IsNone(3)) ? (false) : (lua.ToBoolean(3)));
             lua.SetTop(0);
             obj.LookHeadCamera(camera, isForce);
@@ -115,7 +115,7 @@ public class Character : BindInterface
             lua.GetField(1, "_this");
             AdventureLuaCharacter obj=lua.ToObject(-1) as AdventureLuaCharacter;
             lua.Pop(1);
-            AdventureLuaCamera3D camera=Utility.GetInstance(lua, 2) as AdventureLuaCamera3D;
+            AdventureLuaCamera3D camera=UniLuaHelper.Utility.GetInstance(lua, 2) as AdventureLuaCamera3D;
             bool isForce=((lua.IsNone(3)) ? (false) : (lua.ToBoolean(3)));
             lua.SetTop(0);
             obj.LookEyeCamera(camera, isForce);
@@ -172,7 +172,7 @@ public class Character : BindInterface
             lua.GetField(1, "_this");
             AdventureLuaCharacter obj=lua.ToObject(-1) as AdventureLuaCharacter;
             lua.Pop(1);
-            AdventureLuaCharacter target=Utility.GetInstance(lua, 2) as AdventureLuaCharacter;
+            AdventureLuaCharacter target=UniLuaHelper.Utility.GetInstance(lua, 2) as AdventureLuaCharacter;
             bool isForce=((lua.IsNone(3)) ? (false) : (lua.ToBoolean(3)));
             lua.SetTop(0);
             obj.LookHeadCharacter(target, isForce);
@@ -191,7 +191,7 @@ public class Character : BindInterface
             lua.GetField(1, "_this");
             AdventureLuaCharacter obj=lua.ToObject(-1) as AdventureLuaCharacter;
             lua.Pop(1);
-            AdventureLuaCharacter target=Utility.GetInstance(lua, 2) as AdventureLuaCharacter;
+            AdventureLuaCharacter target=UniLuaHelper.Utility.GetInstance(lua, 2) as AdventureLuaCharacter;
             bool isForce=((lua.IsNone(3)) ? (false) : (lua.ToBoolean(3)));
             lua.SetTop(0);
             obj.LookEyeCharacter(target, isForce);

@@ -16,7 +16,7 @@ namespace UniLuaGlue.Battle {
 		public void LoadTo(ILuaState lua)
 		{
 		  lua.L_RequireF(kLibName, OpenLib, false);
-		  Utility.RegisterLib(lua, kLibName);
+		  UniLuaHelper.Utility.RegisterLib(lua, kLibName);
 	  }
 	  
 	  public static int OpenLib(ILuaState lua)
@@ -36,7 +36,7 @@ namespace UniLuaGlue.Battle {
       lua.SetMetaTable(-2);
       lua.PushValue(-1);
       lua.SetField(-2, "__index");
-      Utility.SetBindTable(lua, "Battle.Lua.Effect");
+      UniLuaHelper.Utility.SetBindTable(lua, "Battle.Lua.Effect");
 		  return 1;
 	  }
 	  
@@ -72,7 +72,7 @@ namespace UniLuaGlue.Battle {
 			global::Battle.Lua.Effect _this = lua.ToObject(-1) as global::Battle.Lua.Effect;
 			lua.Pop(1);
 			// pop param out
-			global::Battle.Lua.Character p_1 = Utility.GetInstance(lua, 2) as global::Battle.Lua.Character;
+			global::Battle.Lua.Character p_1 = UniLuaHelper.Utility.GetInstance(lua, 2) as global::Battle.Lua.Character;
 			Int32 p_2 = (Int32)lua.ToInteger(3);
 			String p_3 = lua.ToString(4);
 			lua.SetTop(0);
@@ -94,7 +94,7 @@ namespace UniLuaGlue.Battle {
 			global::Battle.Lua.Effect _this = lua.ToObject(-1) as global::Battle.Lua.Effect;
 			lua.Pop(1);
 			// pop param out
-			global::Battle.Lua.Character p_1 = Utility.GetInstance(lua, 2) as global::Battle.Lua.Character;
+			global::Battle.Lua.Character p_1 = UniLuaHelper.Utility.GetInstance(lua, 2) as global::Battle.Lua.Character;
 			Int32 p_2 = (Int32)lua.ToInteger(3);
 			String p_3 = lua.ToString(4);
 			lua.SetTop(0);

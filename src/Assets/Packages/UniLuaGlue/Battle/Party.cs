@@ -14,7 +14,7 @@ namespace UniLuaGlue.Battle {
 		public void LoadTo(ILuaState lua)
 		{
 		  lua.L_RequireF(kLibName, OpenLib, false);
-		  Utility.RegisterLib(lua, kLibName);
+		  UniLuaHelper.Utility.RegisterLib(lua, kLibName);
 	  }
 	  
 	  public static int OpenLib(ILuaState lua)
@@ -29,7 +29,7 @@ namespace UniLuaGlue.Battle {
       lua.SetMetaTable(-2);
       lua.PushValue(-1);
       lua.SetField(-2, "__index");
-      Utility.SetBindTable(lua, "Battle.Lua.Party");
+      UniLuaHelper.Utility.SetBindTable(lua, "Battle.Lua.Party");
 		  return 1;
 	  }
 	  
@@ -49,7 +49,7 @@ namespace UniLuaGlue.Battle {
 			lua.SetTop(0);
 			// invoke
 			global::Battle.Lua.Character[] ret = _this.GetMembers();
-			Utility.PushArray(lua, ret, typeof(global::Battle.Lua.Character[]));
+			UniLuaHelper.Utility.PushArray(lua, ret, typeof(global::Battle.Lua.Character[]));
 			return 1;
 		}
 	}

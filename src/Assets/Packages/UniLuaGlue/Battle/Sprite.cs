@@ -16,7 +16,7 @@ namespace UniLuaGlue.Battle {
 		public void LoadTo(ILuaState lua)
 		{
 		  lua.L_RequireF(kLibName, OpenLib, false);
-		  Utility.RegisterLib(lua, kLibName);
+		  UniLuaHelper.Utility.RegisterLib(lua, kLibName);
 	  }
 	  
 	  public static int OpenLib(ILuaState lua)
@@ -34,7 +34,7 @@ namespace UniLuaGlue.Battle {
       lua.SetMetaTable(-2);
       lua.PushValue(-1);
       lua.SetField(-2, "__index");
-      Utility.SetBindTable(lua, "Battle.Lua.Sprite");
+      UniLuaHelper.Utility.SetBindTable(lua, "Battle.Lua.Sprite");
 		  return 1;
 	  }
 	  

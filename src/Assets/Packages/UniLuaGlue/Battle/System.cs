@@ -16,7 +16,7 @@ namespace UniLuaGlue.Battle {
 		public void LoadTo(ILuaState lua)
 		{
 		  lua.L_RequireF(kLibName, OpenLib, false);
-		  Utility.RegisterLib(lua, kLibName);
+		  UniLuaHelper.Utility.RegisterLib(lua, kLibName);
 	  }
 	  
 	  public static int OpenLib(ILuaState lua)
@@ -50,7 +50,7 @@ namespace UniLuaGlue.Battle {
       lua.SetMetaTable(-2);
       lua.PushValue(-1);
       lua.SetField(-2, "__index");
-      Utility.SetBindTable(lua, "Battle.Lua.BattleSystem");
+      UniLuaHelper.Utility.SetBindTable(lua, "Battle.Lua.BattleSystem");
 		  return 1;
 	  }
 	  
@@ -70,7 +70,7 @@ namespace UniLuaGlue.Battle {
 			lua.SetTop(0);
 			// invoke
 			global::Battle.Lua.Party[] ret = _this.GetParties();
-			Utility.PushArray(lua, ret, typeof(global::Battle.Lua.Party[]));
+			UniLuaHelper.Utility.PushArray(lua, ret, typeof(global::Battle.Lua.Party[]));
 			return 1;
 		}
 		
@@ -91,7 +91,7 @@ namespace UniLuaGlue.Battle {
 			lua.SetTop(0);
 			// invoke
 			global::Battle.Lua.Sprite ret = _this.CreateSprite(p_1);
-			Utility.PushInstance(lua, "Battle.Lua.Sprite", ret);
+			UniLuaHelper.Utility.PushInstance(lua, "Battle.Lua.Sprite", ret);
 			return 1;
 		}
 		
@@ -152,7 +152,7 @@ namespace UniLuaGlue.Battle {
 			lua.SetTop(0);
 			// invoke
 			global::Battle.Lua.Effect ret = _this.SpawnEffect(p_1);
-			Utility.PushInstance(lua, "Battle.Lua.Effect", ret);
+			UniLuaHelper.Utility.PushInstance(lua, "Battle.Lua.Effect", ret);
 			return 1;
 		}
 		
@@ -193,7 +193,7 @@ namespace UniLuaGlue.Battle {
 			lua.SetTop(0);
 			// invoke
 			global::Battle.Lua.AnimationObject ret = _this.CreateAnimationObject(p_1);
-			Utility.PushInstance(lua, "Battle.Lua.AnimationObject", ret);
+			UniLuaHelper.Utility.PushInstance(lua, "Battle.Lua.AnimationObject", ret);
 			return 1;
 		}
 		
@@ -212,7 +212,7 @@ namespace UniLuaGlue.Battle {
 			lua.SetTop(0);
 			// invoke
 			global::Battle.Lua.AnimationObject ret = _this.CreateTitleAnimationObject();
-			Utility.PushInstance(lua, "Battle.Lua.AnimationObject", ret);
+			UniLuaHelper.Utility.PushInstance(lua, "Battle.Lua.AnimationObject", ret);
 			return 1;
 		}
 		
@@ -231,7 +231,7 @@ namespace UniLuaGlue.Battle {
 			lua.SetTop(0);
 			// invoke
 			global::Battle.Lua.AnimationObject ret = _this.CreateResultWinObject();
-			Utility.PushInstance(lua, "Battle.Lua.AnimationObject", ret);
+			UniLuaHelper.Utility.PushInstance(lua, "Battle.Lua.AnimationObject", ret);
 			return 1;
 		}
 		
@@ -248,7 +248,7 @@ namespace UniLuaGlue.Battle {
 			global::Battle.Lua.BattleSystem _this = lua.ToObject(-1) as global::Battle.Lua.BattleSystem;
 			lua.Pop(1);
 			// pop param out
-			global::Battle.AnimationCamera p_1 = Utility.GetInstance(lua, 2) as global::Battle.AnimationCamera;
+			global::Battle.AnimationCamera p_1 = UniLuaHelper.Utility.GetInstance(lua, 2) as global::Battle.AnimationCamera;
 			var p_2 = Convert.Vector3.Get(lua, 3);
 			lua.SetTop(0);
 			// invoke
@@ -270,7 +270,7 @@ namespace UniLuaGlue.Battle {
 			lua.Pop(1);
 			// pop param out
 			String p_1 = lua.ToString(2);
-			global::Battle.AnimationCamera p_2 = Utility.GetInstance(lua, 3) as global::Battle.AnimationCamera;
+			global::Battle.AnimationCamera p_2 = UniLuaHelper.Utility.GetInstance(lua, 3) as global::Battle.AnimationCamera;
 			lua.SetTop(0);
 			// invoke
 			_this.PlayCameraAnimation(p_1, p_2);

@@ -85,7 +85,7 @@ public class ScriptThread : System.IDisposable {
         if (additional_env != null) {
             source_env.NewTable();
             foreach (var pair in additional_env) {
-                Utility.PushObject(source_env, pair.Value);
+                UniLuaHelper.Utility.PushObject(source_env, pair.Value);
                 source_env.SetField(-2, pair.Key);
             }
         } else {
