@@ -3,7 +3,6 @@ using UnityEngine;
 using WebClient;
 using WebClient.API;
 using WebClient.Struct;
-using WebView;
 
 namespace ItemList
 {

@@ -6,7 +6,6 @@ using UnityEngine;
 using WebClient;
 using WebClient.API;
 using WebClient.Struct;
-using WebView;
 
 namespace Legal
 {

@@ -32,13 +32,13 @@ public class LeanTweenBase : MonoBehaviour
 	//--------------------------------------------------
 	// :: PUBLIC_FUNCTION
 	//--------------------------------------------------
-	public void play(System.Action on_complete)
+	public void play(System.Action on_complete = null)
 	{
 		descr_ = SetTween();
 		SetLoop(descr_).setDelay(delay_).setOnComplete(on_complete);
 	}
 
-	public void reversePlay(System.Action on_complete)
+	public void reversePlay(System.Action on_complete = null)
 	{
 		descr_ = SetReverseTween();
 		SetLoop(descr_).setDelay(delay_).setOnComplete(on_complete);
