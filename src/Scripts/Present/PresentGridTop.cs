@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.ItemIcon;
+using static Common.ItemIcon;
 using WebClient.API;
 using WebClient.Struct;
 using PathologicalGames;

@@ -5,7 +5,7 @@ using System.Linq;
 using PathologicalGames;
 using WebClient.Struct;
 using WebClient;
-using Common.ItemIcon;
+using static Common.ItemIcon;
 using TrainingSelect_Common;
 
 namespace TrainingSelect_Present
