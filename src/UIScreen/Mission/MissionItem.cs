@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Master;
 
 namespace Mission{
 public class MissionItem : MonoBehaviour{

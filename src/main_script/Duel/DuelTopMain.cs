@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using Master;
 
 public class DuelTopMain : MonoBehaviour {
   private const int kRewardCount = 5;

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Master;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

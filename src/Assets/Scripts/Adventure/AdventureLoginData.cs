@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Master;
 using UnityEngine;
 using WebClient.API.titleHomeRespons.Loginbonus;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 [System.Serializable]
 public class MasterItems : MasterDataBase<MasterItemData, WebClient.Struct.ItemData, string>

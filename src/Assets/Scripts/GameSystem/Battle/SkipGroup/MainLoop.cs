@@ -80,7 +80,7 @@ namespace Battle
 
                             {
                                 var first_character = characters[0];
-                                var first_character_confront_message_data = battle_messages.Where(a => a.characterId == (int)first_character.character_id && a.action == (int)MasterBattleMessage.Action.Confront).ToArray();
+                                var first_character_confront_message_data = battle_messages.Where(a => a.characterId == (int)first_character.character_id && a.action == (int)MasterBattleMessageData.Action.kConfront).ToArray();
                                 Character second_character = null;
                                 MasterBattleMessageData message_data = null;
                                 for (int i = 1; i < characters.Length; i++)
@@ -97,7 +97,7 @@ namespace Battle
                                 {
                                     ui_party.SetCheerData(first_character.character_id, message_data.message, message_data.time, first_character, message_data.file);
 
-                                    var second_character_confront_message_data = battle_messages.Where(a => a.characterId == (int)second_character.character_id && a.action == (int)MasterBattleMessage.Action.Confront);
+                                    var second_character_confront_message_data = battle_messages.Where(a => a.characterId == (int)second_character.character_id && a.action == (int)MasterBattleMessageData.Action.kConfront);
                                     if (second_character_confront_message_data != null)
                                     {
                                         message_data = second_character_confront_message_data.FirstOrDefault(a => a.value == (int)first_character.character_id);

@@ -1,0 +1,7 @@
+/// <summary>
+/// アイテムの種類(マスターのtype)
+/// </summary>
+public enum MasterItemType
+{
+	KiraStone = 5,
+}
