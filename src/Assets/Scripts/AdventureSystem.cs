@@ -5,7 +5,7 @@ using UnityEngine;
 using UniLua;
 using UniLuaHelper;
 using System;
-using WebClient.API.titleHomeRespons.Loginbonus;
+using static WebClient.API.titleHomeRespons.Loginbonus;
 
 namespace Adventure
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using WebClient.API.titleHomeRespons.Loginbonus;
+using static WebClient.API.titleHomeRespons.Loginbonus;
 
 namespace Adventure
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Master;
 using UnityEngine;
-using WebClient.API.titleHomeRespons.Loginbonus;
+using static WebClient.API.titleHomeRespons.Loginbonus;
 
 public class AdventureLoginData : MonoBehaviour {
 
@@ -64,8 +64,8 @@ public class AdventureLoginData : MonoBehaviour {
 
             SetPrefab.GetComponent<LoginItem>().SetData(day, item[0].cnt, _data[i + itemIndex].pickUp, (i + 1 < loginDay), isTotalLoginBonus);
 
-            SetPrefab.transform.localScale = new Vector3(_data[i + itemIndex].scale, _data[i + itemIndex].scale);
-            SetPrefab.transform.localPosition = new Vector3(_data[i + itemIndex].posX, _data[i + itemIndex].posY, 0);
+            SetPrefab.transform.localScale = new Vector3((float)_data[i + itemIndex].scale, (float)_data[i + itemIndex].scale);
+            SetPrefab.transform.localPosition = new Vector3((float)_data[i + itemIndex].posX, (float)_data[i + itemIndex].posY, 0);
 
             if (i + 1 == loginDay)
             {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Battle.Updater;
+using Coroutine = Battle.Updater.Coroutine;
+using YieldInstruction = Battle.Updater.YieldInstruction;
 
 namespace Battle.UI.AnimationObject {
   public abstract class Base : MonoBehaviour {

@@ -1,4 +1,5 @@
 using UniLua;
+using UnityEngine;
 
 namespace Battle
 {

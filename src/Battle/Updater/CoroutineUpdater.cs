@@ -1,0 +1,44 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Battle.Updater
+{
+	/// <summary>
+	/// バトルのコルーチンを Update で渡された時間の流れで動かす
+	/// </summary>
+	public class CoroutineUpdater
+	{
+		private List<Coroutine> coroutines_ = new List<Coroutine>();
+
+		/// <summary>
+		/// コルーチンを登録する(次の Update から動く)
+		/// </summary>
+		public Coroutine StartCoroutine( IEnumerator enumerator )
+		{
+			Coroutine coroutine = new Coroutine( enumerator );
+			coroutines_.Add( coroutine );
+			return coroutine;
+		}
+
+		public void StopAllCoroutine()
+		{
+			foreach( Coroutine coroutine in coroutines_ )
+			{
+				coroutine.Stop();
+			}
+			coroutines_.Clear();
+		}
+
+		/// <summary>
+		/// 登録されているコルーチンを1つずつ進める
+		/// </summary>
+		public void Update( float delta_time )
+		{
+			foreach( Coroutine coroutine in coroutines_.ToArray() )
+			{
+				coroutine.Update();
+			}
+			coroutines_.RemoveAll( coroutine => !coroutine.running );
+		}
+	}
+}
