@@ -57,7 +57,7 @@ namespace UnityEngine.SceneManagement
 			return new AsyncOperation(() => Load(sceneName, mode == LoadSceneMode.Additive));
 		}
 
-		/// <summary>Destroys what was not kept with DontDestroyOnLoad (unless additive), builds the scene's root objects, then wakes them (Awake, OnEnable; Start comes before their first Update).</summary>
+		/// <summary>Destroys what was not kept with DontDestroyOnLoad (unless additive), builds the scene's root objects and furnishes the objects its path lines name, then wakes them (Awake, OnEnable; Start comes before their first Update).</summary>
 		internal static void Load(string sceneName, bool additive)
 		{
 			List<KeyValuePair<string, string[]>> objects;
@@ -81,7 +81,18 @@ namespace UnityEngine.SceneManagement
 			List<GameObject> built = new List<GameObject>();
 			foreach (KeyValuePair<string, string[]> obj in objects)
 			{
-				built.Add(Placeholders.Build(obj.Key, obj.Value, false));
+				if (!obj.Key.Contains("/"))
+				{
+					built.Add(Placeholders.Build(obj.Key, obj.Value, false));
+				}
+			}
+			Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+			foreach (KeyValuePair<string, string[]> obj in objects)
+			{
+				if (obj.Key.Contains("/"))
+				{
+					Placeholders.Furnish(obj.Key, obj.Value, built, prefabs);
+				}
 			}
 			foreach (GameObject go in built)
 			{

@@ -108,6 +108,7 @@ namespace Adventure
 		private void Start()
 		{
 			touch_area_.gameObject.SetActive( false );
+			event_logo_.gameObject.SetActive( false );
 			EventDelegate.Set( touch_area_.onClick, Stroke );
 		}
 	}

@@ -79,7 +79,7 @@ namespace Quest
 					return;
 				}
 				
-				home_button_event_(false);
+				if(home_button_event_ != null) home_button_event_(false);
 				Debug.Log("Button A が押されたよ");
 				_ButtonA.GetComponent<BoxCollider>().enabled = false;
 				select_sprite_ = _ButtonA.GetComponent<UISprite>();
@@ -105,7 +105,7 @@ namespace Quest
 					return;
 				}
 				
-				home_button_event_(false);
+				if(home_button_event_ != null) home_button_event_(false);
 				
 				Debug.Log("Button B が押されたよ");
 				_ButtonB.GetComponent<BoxCollider>().enabled = false;
@@ -133,7 +133,7 @@ namespace Quest
 						return;
 					}
 					
-					home_button_event_(false);
+					if(home_button_event_ != null) home_button_event_(false);
 					
 					Debug.Log("Button C が押されたよ");
 					_ButtonC.GetComponent<BoxCollider>().enabled = false;
@@ -162,7 +162,7 @@ namespace Quest
 						return;
 					}
 					
-					home_button_event_(false);
+					if(home_button_event_ != null) home_button_event_(false);
 					
 					Debug.Log("Button D が押されたよ");
 					_ButtonD.GetComponent<BoxCollider>().enabled = false;
