@@ -24,8 +24,8 @@ namespace UnityEngine
 		static readonly List<Invocation> invokes_ = new List<Invocation>();
 		static readonly List<Object> destroy_ = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> destroy_later_ = new List<KeyValuePair<Object, float>>();
-		internal static readonly Dictionary<string, List<KeyValuePair<string, string[]>>> scenes_ = new Dictionary<string, List<KeyValuePair<string, string[]>>>(StringComparer.OrdinalIgnoreCase);
-		internal static readonly Dictionary<string, string[]> prefabs_ = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
+		internal static readonly Dictionary<string, List<AssetEntry>> scenes_ = new Dictionary<string, List<AssetEntry>>(StringComparer.OrdinalIgnoreCase);
+		internal static readonly Dictionary<string, AssetEntry> prefabs_ = new Dictionary<string, AssetEntry>(StringComparer.OrdinalIgnoreCase);
 		internal static string scene_to_load_;
 		internal static bool load_additive_;
 
@@ -56,10 +56,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>assets.txt: "scene Name" then indented "RootObject: Type, Type" lines; "prefab Resources/path: Type, Type"; "#" starts a comment.</summary>
+		/// <summary>assets.txt: "scene Name" then indented "RootObject: Type, Type" lines; "prefab Resources/path: Type, Type"; "#" starts a comment.
+		/// A line indented deeper than its object or prefab is a setting of it (see Placeholders.Apply).</summary>
 		static void ReadAssets(string[] lines)
 		{
-			List<KeyValuePair<string, string[]>> scene = null;
+			List<AssetEntry> scene = null;
+			AssetEntry entry = null;
 			foreach (string raw in lines)
 			{
 				string line = raw.Split('#')[0].TrimEnd();
@@ -67,32 +69,42 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				bool indented = char.IsWhiteSpace(line[0]);
+				int indent = line.Length - line.TrimStart().Length;
 				line = line.Trim();
-				if (!indented && line.StartsWith("scene "))
+				if (entry != null && indent > entry.indent)
 				{
-					scene = new List<KeyValuePair<string, string[]>>();
+					entry.settings.Add(line);
+					continue;
+				}
+				if (indent == 0 && line.StartsWith("scene "))
+				{
+					scene = new List<AssetEntry>();
 					scenes_[line.Substring(6).Trim()] = scene;
+					entry = null;
 					continue;
 				}
 				int colon = line.IndexOf(':');
-				string name = colon < 0 ? line : line.Substring(0, colon).Trim();
-				string[] types = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-				for (int i = 0; i < types.Length; i++)
+				entry = new AssetEntry();
+				entry.indent = indent;
+				entry.name = colon < 0 ? line : line.Substring(0, colon).Trim();
+				entry.types = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+				for (int i = 0; i < entry.types.Length; i++)
 				{
-					types[i] = types[i].Trim();
+					entry.types[i] = entry.types[i].Trim();
 				}
-				if (!indented && name.StartsWith("prefab "))
+				if (indent == 0 && entry.name.StartsWith("prefab "))
 				{
-					prefabs_[name.Substring(7).Trim()] = types;
+					entry.name = entry.name.Substring(7).Trim();
+					prefabs_[entry.name] = entry;
 					scene = null;
 				}
-				else if (indented && scene != null)
+				else if (indent > 0 && scene != null)
 				{
-					scene.Add(new KeyValuePair<string, string[]>(name, types));
+					scene.Add(entry);
 				}
 				else
 				{
+					entry = null;
 					Debug.LogError("assets.txt: cannot read \"" + raw + "\"");
 				}
 			}
@@ -101,11 +113,11 @@ namespace UnityEngine
 		/// <summary>The scene of assets.txt whose root objects carry that type (full or short name), or null.</summary>
 		public static string FindScene(string componentTypeName)
 		{
-			foreach (KeyValuePair<string, List<KeyValuePair<string, string[]>>> scene in scenes_)
+			foreach (KeyValuePair<string, List<AssetEntry>> scene in scenes_)
 			{
-				foreach (KeyValuePair<string, string[]> obj in scene.Value)
+				foreach (AssetEntry obj in scene.Value)
 				{
-					foreach (string type in obj.Value)
+					foreach (string type in obj.types)
 					{
 						if (type == componentTypeName || type.EndsWith("." + componentTypeName) || type.EndsWith("+" + componentTypeName))
 						{
@@ -403,5 +415,14 @@ namespace UnityEngine
 			Debug.LogError("assets.txt: no type " + name);
 			return null;
 		}
+	}
+
+	/// <summary>An object of assets.txt: a scene's root object or a prefab, its component types and its settings.</summary>
+	internal class AssetEntry
+	{
+		public string name;
+		public string[] types;
+		public int indent;
+		public readonly List<string> settings = new List<string>();
 	}
 }

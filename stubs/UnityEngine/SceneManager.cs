@@ -60,7 +60,7 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Destroys what was not kept with DontDestroyOnLoad (unless additive), builds the scene's root objects, then wakes them (Awake, OnEnable; Start comes before their first Update).</summary>
 		internal static void Load(string sceneName, bool additive)
 		{
-			List<KeyValuePair<string, string[]>> objects;
+			List<AssetEntry> objects;
 			if (!EngineHost.scenes_.TryGetValue(sceneName, out objects))
 			{
 				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it is not in assets.txt");
@@ -79,9 +79,9 @@ namespace UnityEngine.SceneManagement
 				Time.level_load_time_ = Time.time;
 			}
 			List<GameObject> built = new List<GameObject>();
-			foreach (KeyValuePair<string, string[]> obj in objects)
+			foreach (AssetEntry obj in objects)
 			{
-				built.Add(Placeholders.Build(obj.Key, obj.Value, false));
+				built.Add(Placeholders.Build(obj, obj.name, false));
 			}
 			foreach (GameObject go in built)
 			{
