@@ -136,8 +136,8 @@ namespace Quest
 				RemoveAllButton();
 
 				int stage_id = state_machine_._QuestSaveDataObject.break_data_.stageId;
-				MasterDataTable.MasterQuestStageData stage_data = GameSystem.instance.master_data_service.masterQuestStages[stage_id];
-				MasterDataTable.MasterQuestSetData set_data = GameSystem.instance.master_data_service.masterQuestSets[stage_data.questSetId];
+				MasterQuestStageData stage_data = GameSystem.instance.master_data_service.masterQuestStages[stage_id];
+				MasterQuestSetData set_data = GameSystem.instance.master_data_service.masterQuestSets[stage_data.questSetId];
 
 				RankingParam param = new RankingParam();
 
@@ -611,7 +611,7 @@ namespace Quest
 						break;
 				}
 
-				MasterDataTable.MasterQuestStageData stage_data = GameSystem.instance.master_data_service.masterQuestStages.FindStage(state_machine_.statuses_data_.beforeStatus.stageId);
+				MasterQuestStageData stage_data = GameSystem.instance.master_data_service.masterQuestStages.FindStage(state_machine_.statuses_data_.beforeStatus.stageId);
 
 				state_machine_._ClearProd.gameObject.SetActive(true);
 				Debug.Log(stage_data.setCnt + " / " + state_machine_.statuses_data_.beforeStatus.qstSet);

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using WebClient.API;
-using MasterDataTable;
 using System.Collections.Generic;
 
 namespace Quest
