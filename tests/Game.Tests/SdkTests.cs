@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Game.Tests
@@ -132,6 +133,40 @@ namespace Game.Tests
 			Assert.True(stopped);
 			cri.UnloadACB("sdk_bgm");
 			EngineHost.Reset();
+		}
+
+		/// <summary>A purchase through the game's IapService ends unpaid: the store has no purchasing, the product cannot be selected,
+		/// and the service gives the reason PurchasingUnavailable, for which the shop shows its own message.</summary>
+		[Fact]
+		public void PurchaseThroughIapServiceEndsUnpaid()
+		{
+			StartEngine();
+			iap.IapService service = UnityEngine.Object.Instantiate(Resources.Load<iap.IapService>("Prefabs/System/Iap/IapService"));
+			List<Product> products = null;
+			service.StartService(new List<string> { "kirastone_1" }, (list, is_restore) => products = list);
+			Steps(2);
+			Assert.NotNull(products);
+
+			Assert.False(service.Select(products.Find(product => product.definition.id == "kirastone_1")));
+			Assert.Equal(PurchaseFailureReason.PurchasingUnavailable, service.GetPurchaseFailureReason());
+			EngineHost.Reset();
+		}
+
+		/// <summary>The help screen shows the help page in the web view; its home button closes the view and leaves for the home menu.</summary>
+		[Fact]
+		public void HelpShowsItsPageAndTheHomeButtonClosesIt()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.webview_window != null));
+				HelpMainCtrl help = UnityEngine.Object.Instantiate(Resources.Load<HelpMainCtrl>("Scenes/Help/HelpMainCtrl"));
+				WebViewObject web_view = help.GetComponentInChildren<WebViewObject>(true);
+				Assert.True(boot.StepUntil(() => web_view.is_show));
+
+				help.OnHomeButton();
+				Assert.False(web_view.is_show);
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
+			}
 		}
 	}
 }
