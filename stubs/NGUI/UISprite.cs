@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UISprite : UIBasicSprite
 {
-	[SerializeField] UIAtlas atlas_;
+	[HideInInspector][SerializeField] UIAtlas atlas_;
 	[SerializeField] string sprite_name_;
 
 	public UIAtlas atlas

@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>A serialized field that the inspector doesn't show: a placeholder leaves it empty.</summary>
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 	public sealed class HideInInspector : Attribute
 	{
