@@ -12,9 +12,9 @@ namespace Game.Tests
 	/// </summary>
 	public class AdventureTests
 	{
-		const string kMessage = "AdventureScene/adventure_system_/message_ctrl_/ui_bottom_/prefab_message_(Clone)";
+		const string kMessage = "AdventureScene/adventure_system_/message_ctrl_/ui_bottom_/Message(Clone)";
 		const string kNext = kMessage + "/body_/scale_anime_/next_";
-		const string kChoice = "AdventureScene/adventure_system_/message_ctrl_/ui_center_/prefab_message_choice_(Clone)/choice_window_/_ChoiceWindow";
+		const string kChoice = "AdventureScene/adventure_system_/message_ctrl_/ui_center_/MessageChoice(Clone)/choice_window_/_ChoiceWindow";
 
 		[Fact]
 		public void StoryPlaysItsLinesAndChoiceThenTheSceneComesBack()
