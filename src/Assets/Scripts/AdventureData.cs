@@ -9,7 +9,7 @@ namespace Adventure
 		public SceneName next_scene_name = SceneName.UNDEFINED;
 		public bool is_voice = true;
 		public bool is_test = false;
-		public bool is_upper_ui = false;
+		public bool is_upper_ui = true;
 		public bool is_auto_mode = false;
 	}
 }

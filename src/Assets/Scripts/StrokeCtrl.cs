@@ -14,7 +14,7 @@ namespace Adventure
 		private const float		kTimeLimit		= 5.0f;		// 制限時間(秒)
 
 		[SerializeField]
-		private UIButton				touch_area_;		// なでる範囲(タップでなでる)
+		private GameObject				touch_area_;		// なでる範囲(ボタンのイベントは Stroke)
 		[SerializeField]
 		private Quest.QuestEventLogo	event_logo_;
 
@@ -49,7 +49,7 @@ namespace Adventure
 		{
 			End();
 			count_ = 0;
-			touch_area_.gameObject.SetActive( true );
+			touch_area_.SetActive( true );
 			timer_ = StartCoroutine( TimerCoroutine() );
 		}
 
@@ -63,7 +63,7 @@ namespace Adventure
 				StopCoroutine( timer_ );
 				timer_ = null;
 			}
-			touch_area_.gameObject.SetActive( false );
+			touch_area_.SetActive( false );
 		}
 
 		/// <summary>
@@ -101,15 +101,8 @@ namespace Adventure
 		{
 			yield return new WaitForSeconds( kTimeLimit );
 			timer_ = null;
-			touch_area_.gameObject.SetActive( false );
+			touch_area_.SetActive( false );
 			half_event_();
-		}
-
-		private void Start()
-		{
-			touch_area_.gameObject.SetActive( false );
-			event_logo_.gameObject.SetActive( false );
-			EventDelegate.Set( touch_area_.onClick, Stroke );
 		}
 	}
 }

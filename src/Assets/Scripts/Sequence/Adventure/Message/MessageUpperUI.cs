@@ -40,11 +40,11 @@ namespace Adventure
 		}
 
 		/// <summary>
-		/// ボタンを押せる・押せないにする
+		/// ボタンを押せる・押せないにする(メニューが開いている間だけ押せる)
 		/// </summary>
 		public void SetButtonEnable( bool is_enable )
 		{
-			button_bg_.SetButtonEnable( is_enable );
+			button_bg_.SetButtonEnable( is_enable && button_bg_.is_open );
 		}
 
 		/// <summary>
@@ -62,6 +62,7 @@ namespace Adventure
 		public void PushAuto()
 		{
 			is_auto = !is_auto_;
+			button_bg_.Close();
 		}
 
 		/// <summary>
