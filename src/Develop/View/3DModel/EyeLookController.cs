@@ -46,7 +46,7 @@ public class EyeLookController : MonoBehaviour
 				Quaternion parent = eye.parent.rotation;
 				Quaternion turn = Quaternion.FromToRotation( parent * rest_rotations_[i] * Vector3.forward, target - eye.position );
 				float angle = Quaternion.Angle( Quaternion.identity, turn );
-				goal = Quaternion.Inverse( parent ) * Quaternion.Slerp( Quaternion.identity, turn, Mathf.Min( 1f, kMaxAngle / Mathf.Max( angle, kMaxAngle ) ) ) * parent * rest_rotations_[i];
+				goal = Quaternion.Inverse( parent ) * Quaternion.Slerp( Quaternion.identity, turn, kMaxAngle / Mathf.Max( angle, kMaxAngle ) ) * parent * rest_rotations_[i];
 			}
 			eye.localRotation = immediate_ ? goal : Quaternion.Slerp( eye.localRotation, goal, kResponsiveness * Time.deltaTime );
 		}
