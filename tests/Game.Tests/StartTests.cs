@@ -11,7 +11,7 @@ namespace Game.Tests
 	/// </summary>
 	public class StartTests
 	{
-		[Fact(Skip = "Title.TitleStateControl joins once Adventure.AdventureSystem does (issue 8); CommonPopUpWindow's OnEnable needs the buttons of its prefab's _ButtonList")]
+		[Fact]
 		public void NewPlayerReachesTheTitleMainState()
 		{
 			using (GameBoot boot = new GameBoot())
