@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using WebClient.API;
 using Xunit;
 
 namespace Game.Tests
@@ -9,10 +10,30 @@ namespace Game.Tests
 	/// each through AppSceneManager as the home menu opens it, against the server stand-in.</summary>
 	public class MenusTests
 	{
-		/// <summary>Boots to Title, then opens the scene as the home menu does.</summary>
+		/// <summary>Boots to Title, takes the master data as the title's game start does, then opens the scene as the home menu does.</summary>
 		static void Open(GameBoot boot, SceneName scene, object param = null)
 		{
 			Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.scene_manager.current == SceneName.Title));
+			titleMasterListRespons list = null;
+			titleMasterListAPI list_api = new titleMasterListAPI();
+			list_api.success_handler = r => list = r;
+			list_api.Request("0");
+			Assert.True(boot.StepUntil(() => list != null));
+			foreach (string name in list.masterData)
+			{
+				string json = string.Empty;
+				titleMasterResponse response = null;
+				for (int page = 0; response == null || page < response.masterData.maxPage; page++)
+				{
+					response = null;
+					titleMasterAPI api = new titleMasterAPI();
+					api.success_handler = r => response = r;
+					api.Request(name, page.ToString());
+					Assert.True(boot.StepUntil(() => response != null), name);
+					json += response.masterData.stringData;
+				}
+				GameSystem.instance.master_data_service.SetMaster(name, json);
+			}
 			GameSystem.instance.scene_manager.NextScene(scene, null, param);
 			Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == scene));
 			EngineHost.Step();
@@ -49,6 +70,31 @@ namespace Game.Tests
 				string[] ids = ((string)LitJson.JsonMapper.ToObject(read.Body)["reads"]).Split(',');
 				Assert.Contains("1", ids);
 				Assert.DoesNotContain("2", ids);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 53: the daily missions are listed; accepting a cleared one asks for its reward and shows what came; the special tab lists its own.</summary>
+		[Fact]
+		public void MissionAcceptShowsTheRewardsAndTabsFilter()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Mission);
+				Transform list = boot.Find("MissionMain/mission_window_/container_").transform;
+				Assert.True(boot.StepUntil(() => list.childCount == 2));
+				Mission.MissionItem cleared = list.GetComponentsInChildren<Mission.MissionItem>().Single(i => i.transform.Find("accept_status_text_").GetComponent<UILabel>().text == "受け取る");
+
+				cleared.transform.Find("accept_button_").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, "MissionMain/accept_window_/container_/main_text_").Contains("ミッションを1個クリアしました！")));
+				Assert.Contains("スタミナドリンク×2", Text(boot, "MissionMain/accept_window_/container_/main_text_"));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/mission/acquisition/0/1");
+
+				boot.Find("MissionMain/accept_window_/close_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => list.GetComponentsInChildren<Mission.MissionItem>().Count(i => i.transform.Find("accept_status_text_").GetComponent<UILabel>().text == "受け取り済") == 1));
+
+				boot.Find("MissionMain/mission_window_/special_tab").SendMessage("OnClick");
+				Assert.Equal(3, list.GetComponentsInChildren<Mission.MissionItem>().Length);
 				Assert.Empty(Errors(boot));
 			}
 		}
