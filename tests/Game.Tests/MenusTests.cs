@@ -45,6 +45,23 @@ namespace Game.Tests
 			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl")).ToArray();
 		}
 
+		/// <summary>The body of the common popup, once one with a body has opened.</summary>
+		static string PopupText(GameBoot boot)
+		{
+			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+			UILabel body = ((System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList"))[1];
+			Assert.True(boot.StepUntil(() => popup.IsOpen && body.text != "" && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+			return body.text;
+		}
+
+		/// <summary>Presses a button of the open common popup.</summary>
+		static void PopupPress(GameBoot boot, CommonPopUpWindow.ButtonType button)
+		{
+			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+			Assert.True(boot.StepUntil(() => popup.IsOpen && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+			((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == button.ToString()).SendMessage("OnClick");
+		}
+
 		static string Text(GameBoot boot, string path)
 		{
 			return boot.Find(path).GetComponent<UILabel>().text;
@@ -95,6 +112,40 @@ namespace Game.Tests
 
 				boot.Find("MissionMain/mission_window_/special_tab").SendMessage("OnClick");
 				Assert.Equal(3, list.GetComponentsInChildren<Mission.MissionItem>().Length);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 58: the items are listed; selling two of one asks the server with the count and lists again; an unsellable one says so.</summary>
+		[Fact]
+		public void ItemSellSendsTheCountAndListsAgain()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Item);
+				Transform list = boot.Find("ItemStateMachine/item_list_manager_/container_").transform;
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("ItemStateMachine"), "ItemMainState") != null));
+				ItemList.ItemInformationItem[] items = list.GetComponentsInChildren<ItemList.ItemInformationItem>();
+				Assert.Equal(5, items.Length);
+				Assert.Equal("所持数:5", items[0].transform.Find("count_").GetComponent<UILabel>().text);
+
+				items[0].SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, "ItemStateMachine/item_list_manager_/item_count_window_/title_label_") == "スタミナドリンクを売却しますか？"));
+				GameObject plus = boot.Find("ItemStateMachine/item_list_manager_/item_count_window_/plus_button_");
+				plus.SendMessage("OnPress", true);
+				plus.SendMessage("OnPress", false);
+				plus.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, "ItemStateMachine/item_list_manager_/item_count_window_/sell_count_label_") == "2"));
+				Assert.Equal("20", Text(boot, "ItemStateMachine/item_list_manager_/item_count_window_/sell_item_value_label_"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+
+				Assert.Equal("所持品を売却しました。", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/item/sell/1/3/2");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path == "api/item/list") == 2 && GameBoot.Get(boot.Find("ItemStateMachine"), "ItemMainState") != null));
+
+				items[3].SendMessage("OnClick");
+				Assert.Equal("この所持品は売却できません。", PopupText(boot));
 				Assert.Empty(Errors(boot));
 			}
 		}
