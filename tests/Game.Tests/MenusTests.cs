@@ -45,13 +45,13 @@ namespace Game.Tests
 			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl")).ToArray();
 		}
 
-		/// <summary>The body of the common popup, once one with a body has opened.</summary>
+		/// <summary>The title and body of the common popup, once one with a text has opened.</summary>
 		static string PopupText(GameBoot boot)
 		{
 			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
-			UILabel body = ((System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList"))[1];
-			Assert.True(boot.StepUntil(() => popup.IsOpen && body.text != "" && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
-			return body.text;
+			System.Collections.Generic.List<UILabel> texts = (System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList");
+			Assert.True(boot.StepUntil(() => popup.IsOpen && texts[0].text + texts[1].text != "" && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+			return (texts[0].text + "\n" + texts[1].text).Trim();
 		}
 
 		/// <summary>Presses a button of the open common popup.</summary>
@@ -146,6 +146,41 @@ namespace Game.Tests
 
 				items[3].SendMessage("OnClick");
 				Assert.Equal("この所持品は売却できません。", PopupText(boot));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 54: the gifts are listed; receiving one shows what came and drops it from the list; receiving all empties the box; the history lists what was received.</summary>
+		[Fact]
+		public void GiftReceiveOneThenAllThenHistory()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Gift);
+				Transform grid = boot.Find("GiftManager/giftGrid").transform;
+				Assert.True(boot.StepUntil(() => grid.childCount == 3 && boot.Find("GiftManager/backButton").GetComponent<UIButton>().enabled));
+				Assert.Equal("3/200", Text(boot, "GiftManager/giftItemNumLabel"));
+				GiftItemCell first = grid.GetComponentsInChildren<GiftItemCell>().Single(c => c.id == 1);
+				Assert.Equal("紅焔の細剣", first.transform.Find("itemLabel").GetComponent<UILabel>().text);
+
+				first.SendMessage("OnClick");
+				Assert.Equal("アイテムを受け取りました。", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gift/1");
+				Assert.Equal(2, grid.childCount);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+
+				Assert.True(boot.StepUntil(() => !GameSystem.instance.common_popup_window.IsOpen));
+				boot.Find("GiftManager/popup/allGetButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => grid.childCount == 0 && Text(boot, "GiftManager/getItemCount") == "2/20"));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gift/0");
+				GiftPopUp popup = boot.Find("GiftManager/popup").GetComponent<GiftPopUp>();
+				Assert.True(boot.StepUntil(() => (bool)GameBoot.Value(popup, "isActionEnd")));
+				boot.Find("GiftManager/popup/getItemAllPopUp/close_button").SendMessage("OnClick");
+
+				boot.Find("GiftManager/history_button").SendMessage("OnClick");
+				Transform history = boot.Find("GiftManager/pool_scroll_view").transform;
+				Assert.True(boot.StepUntil(() => history.GetComponentsInChildren<GiftHistoryCell>().Length == 2));
+				Assert.Equal("期限切れの為消去", history.GetComponentsInChildren<GiftHistoryCell>()[1].transform.Find("stateLabel").GetComponent<UILabel>().text);
 				Assert.Empty(Errors(boot));
 			}
 		}
