@@ -184,5 +184,33 @@ namespace Game.Tests
 				Assert.Empty(Errors(boot));
 			}
 		}
+
+		/// <summary>Job 59: the legal notices open in their popup and close; the purchase history lists what the server gives; home leaves.</summary>
+		[Fact]
+		public void LegalNoticesAndPurchaseHistory()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Legal);
+				Assert.True(boot.StepUntil(() => boot.Find("LegalMain/legal1_button") != null));
+				boot.Find("LegalMain/legal1_button").SendMessage("OnClick");
+				LegalPopup notice = boot.Find("LegalMain/UIRoot_").GetComponentInChildren<LegalPopup>();
+				Assert.StartsWith("特定商取引法に基づく表記", notice.transform.Find("legallabel").GetComponent<UILabel>().text);
+				notice.transform.Find("close_button_").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find("LegalMain/UIRoot_").GetComponentInChildren<LegalPopup>() == null));
+
+				boot.Find("LegalMain/history_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, "LegalMain/history_message_") != ""));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/shop/raremanadite/history");
+				Assert.StartsWith("ショップで【30個】を360円で購入しました。\n購入分 : 30 付与分 : 0\n購入日時 : 2017-09-20 21:15:00", Text(boot, "LegalMain/history_message_"));
+				Assert.Equal("購入履歴", Text(boot, "LegalMain/title_message_"));
+
+				boot.Find("LegalMain/back_button_").SendMessage("OnClick");
+				Assert.Equal("", Text(boot, "LegalMain/history_message_"));
+				boot.Find("LegalMain/home_button_").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
+				Assert.Empty(Errors(boot));
+			}
+		}
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mypage;
 using Common;
 
 /// <summary>
