@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using WebClient.API.badgeListRespons;
+using static WebClient.API.badgeListRespons;
 
 namespace PowerUp
 {

@@ -13,6 +13,7 @@ using TrainingSelect_MemberList;
 using TrainingSelect_Present;
 using TrainingSelect_WeaponList;
 using TrainingSelect_PowerUp;
+using PowerUp;
 
 namespace TrainingSelect_TrainingSelect
 {
@@ -34,13 +35,13 @@ namespace TrainingSelect_TrainingSelect
         /// 上部ボタンのリスト
         /// </summary>
         [SerializeField]
-        private ButtonListCtrl _UpperButtonList = null;
+        private TrainingSelect_Common.ButtonListCtrl _UpperButtonList = null;
 
         /// <summary>
         /// 下部ボタンのリスト
         /// </summary>
         [SerializeField]
-        private ButtonListCtrl _BottomButtonList = null;
+        private TrainingSelect_Common.ButtonListCtrl _BottomButtonList = null;
 
         /// <summary>
         /// 前後に移動するUI

@@ -47,7 +47,7 @@ namespace TrainingSelect_PowerUp
                     state_machine_.SetState<WeaponPowerUpDispInitState>();
                 }
                 // プレゼントが選択された
-                else if (state_machine_._GridTop.GetDropState == PresentType.DropState.Pushed)
+                else if (state_machine_._GridTop.GetDropState == PresentGridTop.PresentDrop.Weapon)
                 {
                     // アンドロイドバックキー登録リセット
                     GameSystem.instance.android_backkey.Reset();

@@ -11,7 +11,7 @@ namespace PowerUp
 	/// <summary>
 	/// スクールバッジ強化ステート
 	/// </summary>
-	public class SchoolBadgePowerUpState : SubStateMachineBase<SchoolBadgePowerUpState, PartnerDetail> {
+	public class SchoolBadgePowerUpState : SubStateMachineBase<SchoolBadgePowerUpState, TrainingSelect> {
 
 		#region SerializeField
 		[SerializeField]
@@ -76,16 +76,16 @@ namespace PowerUp
 
 		private void GotoBack() {
 			main_state_machine_.BackSE();
-			main_state_machine_.SubMainStateData.GetObjectState<PowerUpState>().SetMainStateMachine(main_state_machine_);
-			main_state_machine_.SubMainStateData.GetObjectState<PowerUpState>().Show();
+			main_state_machine_.SubMainStateData.GetObjectState<TrainingSelect_TrainingSelect.TrainingSelectState>().SetMainStateMachine(main_state_machine_);
+			main_state_machine_.SubMainStateData.GetObjectState<TrainingSelect_TrainingSelect.TrainingSelectState>().Show();
 			hideUI();
 			Hide();
 		}
 
 		private void GotoNext() {
 			main_state_machine_.SelectSE();
-			main_state_machine_.SubMainStateData.GetObjectState<SkillCreateState>().SetMainStateMachine(main_state_machine_);
-			main_state_machine_.SubMainStateData.GetObjectState<SkillCreateState>().Show();
+			main_state_machine_.SubMainStateData.GetObjectState<TrainingSelect_PowerUp.SkillCreateState>().SetMainStateMachine(main_state_machine_);
+			main_state_machine_.SubMainStateData.GetObjectState<TrainingSelect_PowerUp.SkillCreateState>().Show();
 			Hide();
 		}
 
@@ -141,7 +141,7 @@ namespace PowerUp
 		/// <summary>
 		/// 表示状態
 		/// </summary>
-		public class SchoolBadgePowerUpDispState : SubStateBase<SchoolBadgePowerUpState, PartnerDetail>{
+		public class SchoolBadgePowerUpDispState : SubStateBase<SchoolBadgePowerUpState, TrainingSelect>{
 			public override void OnEnter() {
 				Debug.Log("SchoolBadgePowerUpDispState OnEnter");
 				base.OnEnter();
@@ -155,7 +155,7 @@ namespace PowerUp
 		/// <summary>
 		/// 初期化状態
 		/// </summary>
-		public class SchoolBadgePowerUpInitState : SubStateBase<SchoolBadgePowerUpState, PartnerDetail> {
+		public class SchoolBadgePowerUpInitState : SubStateBase<SchoolBadgePowerUpState, TrainingSelect> {
 			public override void OnEnter() {
 				Debug.Log("SchoolBadgePowerUpInitState OnEnter");
 
@@ -211,7 +211,7 @@ namespace PowerUp
 		/// <summary>
 		/// スキル削除ステート
 		/// </summary>
-		public class SchoolBadgePowerUpSkillDeleteState : SubStateBase<SchoolBadgePowerUpState, PartnerDetail>{
+		public class SchoolBadgePowerUpSkillDeleteState : SubStateBase<SchoolBadgePowerUpState, TrainingSelect>{
 			private badgeDelAPI _API;
 
 			public override void OnEnter() {

@@ -143,7 +143,7 @@ namespace TrainingSelect_ItemList
           item.SetCheckBoxEnable(false);
           item.SetLevelParam(weapon_data.weaponLevel);
           item.enabled = false;
-          item.SetData(Common.ItemIcon.ItemCategory.Weapon, weapon_data.weaponId, weapon_data.weaponLevel, weapon_data.evolution, false, (TrainingSelect_MemberList.MemberListState.MemberSet[]) null, (DescriptionCtrl) null, 0, (UIButtonMessage.Trigger[]) null, (GameObject) null);
+          item.SetData(Common.ItemIcon.ItemCategory.Weapon, weapon_data.weaponId, weapon_data.weaponLevel, weapon_data.evolution, false, null, null, 0, null, null);
           item.SetSpecialIcon(data.is_special_);
           UIButton component = item.GetComponent<UIButton>();
           if (data.can_click_)
@@ -242,7 +242,7 @@ namespace TrainingSelect_ItemList
           item.SetCheckBoxEnable(false);
           item.SetLevelParam(costume_data.costumeLevel);
           item.enabled = false;
-          item.SetData(Common.ItemIcon.ItemCategory.Costume, costume_data.costumeId, costume_data.costumeLevel, costume_data.evolution, false, (TrainingSelect_MemberList.MemberListState.MemberSet[]) null, (DescriptionCtrl) null, 0, (UIButtonMessage.Trigger[]) null, (GameObject) null);
+          item.SetData(Common.ItemIcon.ItemCategory.Costume, costume_data.costumeId, costume_data.costumeLevel, costume_data.evolution, false, null, null, 0, null, null);
           item.SetSpecialIcon(data.is_special_);
           UIButton component = item.GetComponent<UIButton>();
           if (data.can_click_)

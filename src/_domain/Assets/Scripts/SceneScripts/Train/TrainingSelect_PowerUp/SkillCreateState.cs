@@ -6,6 +6,7 @@ using TrainingSelect_CharaDetail;
 using TrainingSelect_Common;
 using TrainingSelect_ItemList;
 using TrainingSelect_Present;
+using PowerUp;
 using UnityEngine;
 using WebClient;
 using WebClient.API;
