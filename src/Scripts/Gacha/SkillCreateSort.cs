@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using WebClient.API.presentListRespons;
 
 namespace TrainingSelect_PowerUp
 {
+using static WebClient.API.presentListRespons;
 public class SkillCreateSort
 {
 	public enum WeaponSortType

@@ -61,4 +61,13 @@ public static class Utility
 			}
 		}
 	}
+
+	/// <summary>
+	/// UI の下に置く 3D の物を画面の大きさに合わせるスケール(UI の基準の高さと画面の高さの比)に add を足したもの
+	/// </summary>
+	public static Vector3 GetUIScreenScale( Vector3 add )
+	{
+		float scale = 720.0f / Screen.height;
+		return new Vector3( scale, scale, scale ) + add;
+	}
 }

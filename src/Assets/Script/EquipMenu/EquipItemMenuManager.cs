@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using WebClient.Struct;
 using PathologicalGames;
-using MasterVersion;
-using TemplateControlSystem;
-using TemplateControlSetting;
 using WebClient;
 
 namespace TeamEdit.EquipMenu

@@ -1,4 +1,3 @@
-using Boot.SmartphoneDeviceManagement.Input;
 using UnityEngine;
 
 namespace TeamEdit

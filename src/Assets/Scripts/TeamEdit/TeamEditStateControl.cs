@@ -1,6 +1,5 @@
 namespace TeamEdit {
     using EquipMenu;
-    using SelectCharacter;
     using WebClient.Struct;
 
 using System.Collections.Generic;

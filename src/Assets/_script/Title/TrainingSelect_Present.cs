@@ -10,6 +10,7 @@ using TrainingSelect_Common;
 
 namespace TrainingSelect_Present
 {
+    using BaseWindowMgr = TrainingSelect_Common.BaseWindowMgr;
     public class PresentGridTop : MonoBehaviour
     {
         public enum PresentData

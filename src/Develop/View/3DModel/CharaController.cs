@@ -82,6 +82,16 @@ public class CharaController : MonoBehaviour
 		motion_controller_.FacePlay( state );
 	}
 
+	public void FacePlay( string state )
+	{
+		motion_controller_.FacePlay( state );
+	}
+
+	public void ChangeBody( AvatarEquipment body )
+	{
+		model_controller_.ChangeBody( body );
+	}
+
 	public void SetHeadTarget( Transform target )
 	{
 		motion_controller_.SetHeadLookTransform( target );

@@ -24,5 +24,23 @@ namespace TrainingSelect_Common
 				if( in_env != null ) in_env();
 			} );
 		}
+
+		/// <summary>
+		/// 出現するときの移動先・移動元と、今の位置
+		/// </summary>
+		public void SetLeanTweenMoveLocalTo( Vector3 to )
+		{
+			GetComponent<LeanTweenMoveLocal>().to = to;
+		}
+
+		public void SetLeanTweenMoveLocalBaseVec( Vector3 base_vec )
+		{
+			GetComponent<LeanTweenMoveLocal>().base_vec = base_vec;
+		}
+
+		public void SetPosition( Vector3 pos )
+		{
+			transform.localPosition = pos;
+		}
 	}
 }

@@ -25,5 +25,31 @@ namespace TrainingSelect_Common
 				GameSystem.instance.scene_manager.NextScene( SceneName.HomeMenu );
 			} );
 		}
+
+		/// <summary>
+		/// 押したときの処理を外す
+		/// </summary>
+		public void Initialize()
+		{
+			GetButtonCtrl.onClick.Clear();
+		}
+
+		/// <summary>
+		/// 出現するときの移動先・移動元と、今の位置
+		/// </summary>
+		public void SetLeanTweenMoveLocalTo( Vector3 to )
+		{
+			GetComponent<LeanTweenMoveLocal>().to = to;
+		}
+
+		public void SetLeanTweenMoveLocalBaseVec( Vector3 base_vec )
+		{
+			GetComponent<LeanTweenMoveLocal>().base_vec = base_vec;
+		}
+
+		public void SetPosition( Vector3 pos )
+		{
+			transform.localPosition = pos;
+		}
 	}
 }

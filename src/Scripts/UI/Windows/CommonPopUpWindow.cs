@@ -125,6 +125,11 @@ public class CommonPopUpWindow : MonoBehaviour
     get { return is_open_; }
   }
 
+  public bool IsAlphaMask
+  {
+    set { is_alpha_mask_ = value; }
+  }
+
   //フォントサイズ指定
   public void FontSize(int size)
   {

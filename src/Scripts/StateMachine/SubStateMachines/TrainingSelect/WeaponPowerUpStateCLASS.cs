@@ -11,6 +11,7 @@ using System.Linq;
 
 namespace TrainingSelect_PowerUp
 {
+    using PresentGridTop = TrainingSelect_Present.PresentGridTop;
     public partial class WeaponPowerUpState : SubStateMachineBase<WeaponPowerUpState, TrainingSelect>
     {
         [SerializeField]

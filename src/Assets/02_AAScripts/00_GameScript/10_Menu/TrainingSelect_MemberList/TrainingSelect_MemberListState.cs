@@ -179,7 +179,7 @@ namespace TrainingSelect_MemberList
                 if( _tutorialObj != null ) {
                     // チュートリアル中、矢印表示
                     _tutorialObj.SetActive(true);
-                    TrainingSelect_Present.Present_TutorialCtrl ctrl = _tutorialObj.GetComponent<TrainingSelect_Present.Present_TutorialCtrl>();
+                    Present_TutorialCtrl ctrl = _tutorialObj.GetComponent<Present_TutorialCtrl>();
                     ctrl.SetEnable(true);
                     if (state_machine_.main_state_machine_.GetTutorialNo() == TrainingSelect.TutorialStep.MemberList_1 ) {
                         // 選択矢印左表示（見出しの左上に表示）

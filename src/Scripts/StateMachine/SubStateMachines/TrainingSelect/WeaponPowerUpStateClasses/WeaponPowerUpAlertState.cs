@@ -6,6 +6,7 @@ using WebClient.Struct;
 
 namespace TrainingSelect_PowerUp
 {
+    using PresentGridTop = TrainingSelect_Present.PresentGridTop;
     public partial class WeaponPowerUpState:SubStateMachineBase<WeaponPowerUpState,TrainingSelect>
     {
     	public class WeaponPowerUpAlertState:SubStateBase<WeaponPowerUpState,TrainingSelect>

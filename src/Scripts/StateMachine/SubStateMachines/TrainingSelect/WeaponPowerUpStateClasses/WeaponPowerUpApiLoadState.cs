@@ -9,6 +9,7 @@ using TrainingSelect_Common.StatusWindow;
 
 namespace TrainingSelect_PowerUp
 {
+    using PresentGridTop = TrainingSelect_Present.PresentGridTop;
     public partial class WeaponPowerUpState : SubStateMachineBase<WeaponPowerUpState, TrainingSelect>
     {
         public class WeaponPowerUpApiLoadState : SubStateBase<WeaponPowerUpState, TrainingSelect>

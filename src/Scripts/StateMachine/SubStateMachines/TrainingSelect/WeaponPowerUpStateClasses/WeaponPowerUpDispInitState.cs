@@ -1,3 +1,4 @@
+using WebClient.Struct;
 using UnityEngine;
 using TrainingSelect_Present;
 using System.Linq;
@@ -8,6 +9,8 @@ using TrainingSelect_Common.StatusWindow.UpperUI;
 
 namespace TrainingSelect_PowerUp
 {
+    using PresentGridTop = TrainingSelect_Present.PresentGridTop;
+    using PresentItem = TrainingSelect_Present.PresentItem;
     public partial class WeaponPowerUpState:SubStateMachineBase<WeaponPowerUpState,TrainingSelect>
     {
         public class WeaponPowerUpDispInitState:SubStateBase<WeaponPowerUpState,TrainingSelect>

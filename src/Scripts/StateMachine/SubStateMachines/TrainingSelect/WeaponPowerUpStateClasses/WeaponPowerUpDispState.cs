@@ -5,6 +5,7 @@ using TrainingSelect_Common;
 
 namespace TrainingSelect_PowerUp
 {
+    using PresentGridTop = TrainingSelect_Present.PresentGridTop;
     public partial class WeaponPowerUpState : SubStateMachineBase<WeaponPowerUpState, TrainingSelect>
     {
         public class WeaponPowerUpDispState : SubStateBase<WeaponPowerUpState, TrainingSelect>

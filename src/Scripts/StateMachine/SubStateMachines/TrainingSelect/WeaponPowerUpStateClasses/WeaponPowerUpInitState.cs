@@ -1,3 +1,4 @@
+using WebClient.Struct;
 using UnityEngine;
 using System.Collections.Generic;
 using TrainingSelect_Present;

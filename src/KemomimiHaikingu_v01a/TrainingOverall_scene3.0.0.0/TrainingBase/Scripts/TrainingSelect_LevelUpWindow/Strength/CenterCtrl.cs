@@ -1,6 +1,5 @@
 using UnityEngine;
 using WebClient;
-using WebClient.RequestEncode;
 
 namespace TrainingSelect_LevelUpWindow.Strength
 {

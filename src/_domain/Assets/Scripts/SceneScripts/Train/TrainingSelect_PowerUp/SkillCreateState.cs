@@ -14,6 +14,8 @@ using WebClient.Struct;
 
 namespace TrainingSelect_PowerUp
 {
+    using PresentGridTop = TrainingSelect_Present.PresentGridTop;
+    using PresentItem = TrainingSelect_Present.PresentItem;
     #region 校章生成ステート
     public class SkillCreateState : SubStateMachineBase<SkillCreateState, TrainingSelect>
     {
@@ -528,7 +530,7 @@ namespace TrainingSelect_PowerUp
                     }
                 }
 
-                MasterBaseBadgeData masterBadge = GameSystem.instance.master_data_service.masterBaseBadges[state_machine_._GridTop.GetDropData().masterBadgeId];
+                MasterBaseBadgeData masterBadge = GameSystem.instance.master_data_service.masterBaseBadges[state_machine_._GridTop.GetDropBondsData().masterBadgeId];
                 apiData.characterId = this.state_machine_.main_state_machine_.GetCharacterId();
                 apiData.target = this.state_machine_.main_state_machine_.skillTargetId;
                 apiData.baseId = masterBadge.masterBaseBadgeId;
@@ -1078,7 +1080,7 @@ namespace TrainingSelect_PowerUp
             public override void OnEnter()
             {
                 Debug.Log("SkillCreateSecondInitState OnEnter");
-                _badgeData = state_machine_._GridTop.GetDropData();
+                _badgeData = state_machine_._GridTop.GetDropBondsData();
                 MasterBaseBadgeData masterBadge = GameSystem.instance.master_data_service.masterBaseBadges[_badgeData.masterBadgeId];
                 state_machine_._InfoWindow.GetComponent<DetailInfoWindow>()
                                       .ChangeTopLabel("最大振り分け値", masterBadge.pointLimit.ToString());
@@ -1367,7 +1369,7 @@ namespace TrainingSelect_PowerUp
             {
                 Debug.Log("SkillCreateSecondDispState Enter.");
                 this._GridTop = state_machine_._SecondGridList.GetComponent<PresentGridTop>();
-                _badgeData = state_machine_._GridTop.GetDropData();
+                _badgeData = state_machine_._GridTop.GetDropBondsData();
                 _masterBadge = GameSystem.instance.master_data_service.masterBaseBadges[_badgeData.masterBadgeId];
                 SortCtrl = state_machine_.secondObjList["SortWindow_Single"].GetComponent<SortWindow_Single>();
 
@@ -1476,7 +1478,7 @@ namespace TrainingSelect_PowerUp
 
 
                 _GridTop.TotalPoint = 0;
-                _badgeData = state_machine_._GridTop.GetDropData();
+                _badgeData = state_machine_._GridTop.GetDropBondsData();
                 MasterBaseBadgeData masterBadge = GameSystem.instance.master_data_service.masterBaseBadges[_badgeData.masterBadgeId];
                 state_machine_._InfoWindow.GetComponent<DetailInfoWindow>()
                                       .ChangeTopLabel("最大振り分け値", masterBadge.pointLimit.ToString());
