@@ -1,5 +1,4 @@
 using UnityEngine;
-using Story;
 using WebClient.Struct;
 using WebClient.API;
 

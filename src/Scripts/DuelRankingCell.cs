@@ -1,6 +1,5 @@
 using UnityEngine;
 using WebClient.Struct;
-using Story;
 
 public class DuelRankingCell:BaseItem
 {

@@ -4,6 +4,14 @@ namespace WebClient.Struct
 {
 	public class Item
 	{
+		/// <summary>
+		/// 種別(装備中の武器は 1)
+		/// </summary>
+		public enum Type
+		{
+			EquippedWeapon = 1,
+		}
+
 		public int id;
 		public int type;
 		public int cnt;

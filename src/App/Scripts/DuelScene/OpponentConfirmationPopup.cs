@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Common;
+using WebClient.Struct;
 
 public class OpponentConfirmationPopup : ConfirmationPopup
 {

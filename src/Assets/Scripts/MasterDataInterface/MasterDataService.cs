@@ -46,6 +46,7 @@ public class MasterDataService : MonoBehaviour
 	public MasterLotteryGroups masterLotteryGroups { get; private set; }
 	public MasterDuelRewardEffects masterDuelRewardEffects { get; private set; }
 	public MasterDuelBeginnerRewards masterDuelBeginnerRewards { get; private set; }
+	public MasterDuelBeginnerRanks masterDuelBeginnerRanks { get; private set; }
 
 	/// <summary>
 	/// 初期化、ローカルに保存されたマスターを読み込む
@@ -85,6 +86,7 @@ public class MasterDataService : MonoBehaviour
 		masterLotteryGroups = Add(new MasterLotteryGroups());
 		masterDuelRewardEffects = Add(new MasterDuelRewardEffects());
 		masterDuelBeginnerRewards = Add(new MasterDuelBeginnerRewards());
+		masterDuelBeginnerRanks = Add(new MasterDuelBeginnerRanks());
 
 		bool is_cache = true;
 		foreach (iMaster master in master_list_)

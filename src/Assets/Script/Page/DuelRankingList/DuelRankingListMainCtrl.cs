@@ -250,7 +250,7 @@ public class DuelRankingListMainCtrl : MonoBehaviour {
 
 	private void Error(WebClient.API.ErrorClass error)
 	{
-		GameSystem.instance.error_window.Open(error, false, push_event: delegate(bool flg) {
+		GameSystem.instance.error_window.Open(error, false, true, delegate(bool flg) {
 			AllButtonEnabledChange(true);
 			GameSystem.instance.android_backkey.SetEvent(OnBackButton);
 		});

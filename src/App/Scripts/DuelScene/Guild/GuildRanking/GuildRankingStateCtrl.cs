@@ -1,6 +1,5 @@
 using UnityEngine;
 using WebClient.API;
-using Story;
 
 public class GuildRankingStateCtrl : StateMachineBase<GuildRankingStateCtrl>
 {
