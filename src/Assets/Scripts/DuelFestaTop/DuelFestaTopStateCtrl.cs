@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using WebClient;
+using API = WebClient.API;
 using DuelFesta;
 
 public class DuelFestaTopStateCtrl : StateMachineBase<DuelFestaTopStateCtrl>

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Common;
-using Common.Struct;
-using Common.User;
 using UnityEngine;
 using WebClient.API;
 using WebClient.Struct;
