@@ -1,4 +1,5 @@
 using UnityEngine;
+using Battle;
 /*
  * UIDragObjectのコードを参考にしています。
  * テンプレートで使いやすいように改変をしています。

@@ -184,7 +184,7 @@ public class PoolObject<T> : PoolObjectInterface<T>
 	public virtual void OnDespawn(){}
 	public virtual void DestroyInstance(){}
 	public static ObjectPool<TPoolObject> CreateObjectPool<TPoolObject>(Func<TPoolObject> new_instance)
-		where TPoolObject : PoolObject<T>, PoolObjectInterface<T>
+		where TPoolObject : PoolObject<T>, PoolObjectInterface<TPoolObject>
 	{
 		return new ObjectPool<TPoolObject>(
 				new_instance,
