@@ -60,8 +60,7 @@ namespace Game.Tests
 		static void Tap(GameBoot boot, string path)
 		{
 			GameObject target = null;
-			bool ok = boot.StepUntil(() => (target = boot.Find(path)) != null && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable"));
-			Assert.True(ok, path + " found=" + (boot.Find(path) != null) + " input=" + GameBoot.Value(GameSystem.instance.input_service, "isInputEnable") + " errors=" + string.Join("|", boot.Errors));
+			Assert.True(boot.StepUntil(() => (target = boot.Find(path)) != null && GameSystem.instance.input_service.isInputEnable), path);
 			target.SendMessage("OnClick");
 		}
 
@@ -76,13 +75,14 @@ namespace Game.Tests
 			return boot.Server.Requests.Any(r => r.Path == path);
 		}
 
-		/// <summary>Job 43: the duel top shows the player's grade; a rival is picked, its party asked for and confirmed; the duel battle
-		/// is asked for with the deck and the battle scene follows with its log, to come back to the duel top.</summary>
+		/// <summary>Job 43: the duel top shows the player's grade; a deck and a rival are picked, the rival's party asked for and confirmed;
+		/// the duel battle is asked for with that deck and the battle scene follows with its log, to come back to the duel top.</summary>
 		[Fact]
 		public void DuelPicksARivalAndGoesToTheBattle()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
+				DuelDataManager.Instance.duel_param = null;
 				Open(boot, SceneName.DuelTop);
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/rank_point_label") == "250pt"));
 				Assert.Equal("グレード3", Text(boot, "DuelTopStateCtrl/main_ctrl/user_grade_label"));
@@ -97,6 +97,12 @@ namespace Game.Tests
 				DuelPartnerCell rival = list.GetComponentsInChildren<DuelPartnerCell>()[0];
 				Assert.Equal("ユウキ", rival.transform.Find("player_name_label").GetComponent<UILabel>().text);
 
+				DeckSelectButtonCtrl deck = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/deck_button").GetComponent<DeckSelectButtonCtrl>();
+				Assert.True(boot.StepUntil(() => (bool)GameBoot.Value(deck, "is_complete")));
+				Tap(boot, "DuelPlayerSelectStateCtrl/main_ctrl/deck_button/button");
+				Tap(boot, "DuelPlayerSelectStateCtrl/main_ctrl/deck_button/window_prefab(Clone)/sub1_button");
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelPlayerSelectStateCtrl/main_ctrl/deck_button/select_deck_name") == "サブ1"));
+
 				rival.transform.Find("cell_button").gameObject.SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/partyInfo/2/0")));
 				OpponentConfirmationPopup popup = (OpponentConfirmationPopup)GameBoot.Value(boot.Find("DuelPlayerSelectStateCtrl/main_ctrl").GetComponent<DuelPlayerSelectMainCtrl>(), "popup");
@@ -104,12 +110,64 @@ namespace Game.Tests
 				popup.transform.Find("ok_button").gameObject.SendMessage("OnClick");
 
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle));
-				Assert.True(Requested(boot, "api/battles/duel/2/0"));
+				Assert.True(Requested(boot, "api/battles/duel/2/1"));
 				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
 				Assert.Equal(SceneName.DuelTop, battle.pop_scene_name_);
 				Assert.Equal(1, battle.server_response_.winning);
 				Assert.Equal(3, battle.server_response_.logs.Length);
 				Assert.Equal(2, GameSystem.instance.user_parameter_.current_bp);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 44: from the guild duel's top (the home banner's event), the reward table lists the fifteen grades with the
+		/// player at the third; the guild ranking lists both guilds with the player's second and the points to the first; the duel
+		/// ranking lists a page, asks for the next one, and a ranker opens that user's profile.</summary>
+		[Fact]
+		public void DuelRewardsRankingAndGuildRanking()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				DuelDataManager.Instance.duel_param = new DuelFestaSettingParameter(5, (int)Definitions.EventType.GVG);
+				Open(boot, SceneName.DuelTop);
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
+				Assert.Equal("-蒼穹隊-", Text(boot, "DuelTopStateCtrl/main_ctrl/team_name_label_"));
+				Assert.True(Requested(boot, "api/duel/5"));
+
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/reward_btn");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelReward));
+				Transform rewards = null;
+				Assert.True(boot.StepUntil(() => boot.Find("DuelRewardStateCtrl/main_/beginner_pool_scroll_view") != null
+					&& (rewards = boot.Find("DuelRewardStateCtrl/main_/beginner_pool_scroll_view").transform).GetComponentsInChildren<DuelBeginnerRewardCell>().Length == 15));
+				DuelBeginnerRewardCell current = rewards.GetComponentsInChildren<DuelBeginnerRewardCell>().Single(c => c.transform.Find("player_icon").gameObject.activeSelf);
+				Assert.Equal("グレード3", current.transform.Find("grade_label").GetComponent<UILabel>().text);
+				Assert.Equal(2, rewards.GetComponentsInChildren<DuelBeginnerRewardCell>().Count(c => c.transform.Find("achievement_icon").gameObject.activeSelf));
+				Tap(boot, "DuelRewardStateCtrl/main_/back_button");
+
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/gvg_ranking_btn");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.GvGGuildRanking));
+				Assert.True(boot.StepUntil(() => Text(boot, "GuildRankingStateCtrl/main_ctrl/current_rank_label") == "2位"));
+				Assert.Equal("(あと 2400P)", Text(boot, "GuildRankingStateCtrl/main_ctrl/point_label"));
+				Assert.Equal(2, boot.Find("GuildRankingStateCtrl/main_ctrl/grid").GetComponentsInChildren<GuildRankingCell>().Length);
+				Assert.True(Requested(boot, "api/eventDuel/gvgGuildRanking/5"));
+				Tap(boot, "GuildRankingStateCtrl/main_ctrl/back_button");
+
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/top_ranker_btn");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelRankingList));
+				Transform rankers = null;
+				Assert.True(boot.StepUntil(() => boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view") != null
+					&& (rankers = boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelRankingCell>().Length == 3));
+				Assert.Equal("1位", rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("label").GetComponent<UILabel>().text);
+				DuelRankingButton[] pages = boot.Find("DuelRankingListStateCtrl/main_ctrl/button_area/grid").GetComponentsInChildren<DuelRankingButton>();
+				Assert.Equal(2, pages.Length);
+				pages[1].transform.Find("button").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/ranking/2")));
+
+				rankers.GetComponentsInChildren<DuelRankingCell>()[0].gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
+				Assert.Equal(4, GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>().user_id);
 				Assert.Empty(Errors(boot));
 			}
 		}
