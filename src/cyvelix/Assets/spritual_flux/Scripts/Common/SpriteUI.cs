@@ -25,6 +25,7 @@ namespace Common
 		/// <param name="in_on_complete">終了後のコールバック</param>
 		public virtual void showUI( Action in_on_complete = null )
 		{
+			gameObject.SetActive( true );
 			move_finish_ = false;
 			alpha_finish_ = false;
 			if( move_ != null )
