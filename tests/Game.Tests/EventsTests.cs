@@ -171,5 +171,85 @@ namespace Game.Tests
 				Assert.Empty(Errors(boot));
 			}
 		}
+
+		/// <summary>Job 47: the event ranking opens on its rewards (the player's group and rank, a ranking and a score tab); the user
+		/// ranking asks for the player's group's first page and marks the player; a ranker opens that user's profile.</summary>
+		[Fact]
+		public void EventRankingShowsRewardsAndRankers()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				RankingParam param = new RankingParam();
+				param.eventId = 4;
+				param.bgName = "bg_griffin";
+				param.previousScene = SceneName.DuelFestaTop;
+				param.previousSceneParam = new DuelFestaSettingParameter(4, (int)Definitions.EventType.GRIPS);
+				Open(boot, SceneName.Ranking2, param);
+				Assert.True(boot.StepUntil(() => Text(boot, "RankingStateMachine/rankingTop/headerInformation/leftCenter") == "ロイヤル 12位"));
+				Assert.Equal("(あと 600P)", Text(boot, "RankingStateMachine/rankingTop/headerInformation/next"));
+				Assert.True(Requested(boot, "api/event/4/reward"));
+				Assert.Equal(2, boot.Find("RankingStateMachine/rankingTop/tab_ctrl/grid_").transform.childCount);
+
+				Tap(boot, "RankingStateMachine/ranking_category_ctrl_/ranking_");
+				Transform list = boot.Find("RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_").transform;
+				Assert.True(boot.StepUntil(() => list.GetComponentsInChildren<Ranking.UserRankingItem>().Length == 3));
+				Assert.True(Requested(boot, "api/event/4/ranking/1/group/1/page/0"));
+				Ranking.UserRankingItem[] items = list.GetComponentsInChildren<Ranking.UserRankingItem>();
+				Assert.Equal("アヤセ", items[0].transform.Find("name_").GetComponent<UILabel>().text);
+
+				Tap(boot, "RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_/" + items[0].name);
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
+				UserProfileSetting profile = GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>();
+				Assert.Equal(4, profile.user_id);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 45: the festa top (the home banner's event) shows the player's festa rank and score; its rewards open the event
+		/// ranking, which comes back to it; the player select lists the festa's rivals with the festa rank, and a confirmed rival
+		/// is fought through the event duel battle.</summary>
+		[Fact]
+		public void DuelFestaRewardsAndPlayerSelect()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				DuelFestaSettingParameter festa = new DuelFestaSettingParameter(4, (int)Definitions.EventType.GRIPS);
+				Open(boot, SceneName.DuelFestaTop, festa);
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
+				Assert.Equal("スコア 1500P", Text(boot, "DuelFestaTopStateCtrl/main_ctrl/point_label"));
+				Assert.True(Requested(boot, "api/eventDuel/top/4"));
+				Assert.True(Requested(boot, "api/parties/1"));
+
+				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/reward_button");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Ranking2));
+				Assert.True(boot.StepUntil(() => Text(boot, "RankingStateMachine/rankingTop/headerInformation/leftCenter") == "ロイヤル 12位"));
+				boot.Find("RankingStateMachine/rankingTop/backButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
+				Assert.Same(festa, GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>());
+
+				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/player_select_button");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelFestaPlayerSelect));
+				Transform list = null;
+				Assert.True(boot.StepUntil(() => boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl/pool_scroll_view") != null
+					&& (list = boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelPartnerCell>().Length == 2));
+				Assert.True(Requested(boot, "api/eventDuel/list/4"));
+				DuelPartnerCell[] cells = list.GetComponentsInChildren<DuelPartnerCell>();
+				Assert.Equal("ランク 1位", cells[0].transform.Find("order_label").GetComponent<UILabel>().text);
+				Assert.Equal("ランク -位", cells[1].transform.Find("order_label").GetComponent<UILabel>().text);
+
+				cells[0].transform.Find("cell_button").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/partyInfo/4/1")));
+				OpponentConfirmationPopup popup = (OpponentConfirmationPopup)GameBoot.Value(boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl").GetComponent<DuelFestaPlayerSelectMainCtrl>(), "popup");
+				Assert.True(boot.StepUntil(() => popup.IsOpen));
+				popup.transform.Find("ok_button").gameObject.SendMessage("OnClick");
+
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle));
+				Assert.True(Requested(boot, "api/battles/eventDuel/4/4/0/0"));
+				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
+				Assert.Equal(SceneName.DuelFestaTop, battle.pop_scene_name_);
+				Assert.Same(festa, battle.pop_scene_parameter_);
+				Assert.Empty(Errors(boot));
+			}
+		}
 	}
 }
