@@ -117,6 +117,12 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
+	/// <summary>The system clipboard: a plain value.</summary>
+	public static class GUIUtility
+	{
+		public static string systemCopyBuffer { get; set; } = "";
+	}
+
 	/// <summary>The clock of the player loop: each EngineHost.Step is one frame of 1/targetFrameRate seconds (30 frames a second when unset).</summary>
 	public static class Time
 	{
