@@ -4,6 +4,7 @@ using UnityEngine;
 using WebClient;
 using WebClient.API;
 using WebClient.Struct;
+using TrainingSelect_Common;
 
 public class ProfileViewAreaCtrl : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using WebClient;
 using WebClient.API;
-using Protocol.API;
 
 public class UserProfileStateCtrl : StateMachineBase<UserProfileStateCtrl>
 {
