@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using WebClient.API;
+using TrainingSelect_Common;
 
 public class FriendMainCtrl : MonoBehaviour {
 
@@ -189,7 +190,7 @@ public class FriendMainCtrl : MonoBehaviour {
 		if( this == null ) {
 			return;
 		}
-		GameSystem.instance.error_window.Open( error, flow_button: false, cancel: true, user_event: ( isFlg ) => {
+		GameSystem.instance.error_window.Open( error, false, true, ( isFlg ) => {
 		} );
 	}
 
