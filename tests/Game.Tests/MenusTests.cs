@@ -39,10 +39,11 @@ namespace Game.Tests
 			EngineHost.Step();
 		}
 
-		/// <summary>The errors logged, but the one of the Title scene that has not joined yet.</summary>
+		/// <summary>The errors logged, but the one of the Title scene that has not joined yet and the one of the profile's character
+		/// model, whose art (its asset bundles) the project does not hold.</summary>
 		static string[] Errors(GameBoot boot)
 		{
-			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl")).ToArray();
+			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl") && !e.StartsWith("not have chara anim error")).ToArray();
 		}
 
 		/// <summary>The title and body of the common popup, once one with a text has opened.</summary>
@@ -54,12 +55,15 @@ namespace Game.Tests
 			return (texts[0].text + "\n" + texts[1].text).Trim();
 		}
 
-		/// <summary>Presses a button of the open common popup.</summary>
+		/// <summary>Presses a button of the open common popup and plays until it has closed (or another text has opened).</summary>
 		static void PopupPress(GameBoot boot, CommonPopUpWindow.ButtonType button)
 		{
 			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+			System.Collections.Generic.List<UILabel> texts = (System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList");
 			Assert.True(boot.StepUntil(() => popup.IsOpen && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+			string text = texts[0].text + texts[1].text;
 			((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == button.ToString()).SendMessage("OnClick");
+			Assert.True(boot.StepUntil(() => !popup.IsOpen || texts[0].text + texts[1].text != text));
 		}
 
 		static string Text(GameBoot boot, string path)
@@ -169,7 +173,6 @@ namespace Game.Tests
 				Assert.Equal(2, grid.childCount);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 
-				Assert.True(boot.StepUntil(() => !GameSystem.instance.common_popup_window.IsOpen));
 				boot.Find("GiftManager/popup/allGetButton").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => grid.childCount == 0 && Text(boot, "GiftManager/getItemCount") == "2/20"));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gift/0");
@@ -209,6 +212,112 @@ namespace Game.Tests
 				Assert.Equal("", Text(boot, "LegalMain/history_message_"));
 				boot.Find("LegalMain/home_button_").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 56: the player's own profile shows; a new name typed into the keyboard is sent and shown; back goes home.</summary>
+		[Fact]
+		public void OwnProfileShowsAndTheNameChanges()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.UserProfile);
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("UserProfileStateCtrl"), "UserProfileMainState") != null));
+				const string view = "UserProfileStateCtrl/main_ctrl/view_area_/";
+				Assert.Equal("ハルト", Text(boot, view + "name_label"));
+				Assert.Equal("100000001", Text(boot, view + "user_id_label"));
+				Assert.Equal("新入生", Text(boot, view + "nick_name_label"));
+
+				boot.Find(view + "name_button").SendMessage("OnClick");
+				boot.Find(view + "namechange_keyboard").SendMessage("OnKeyboardResult", "ハルカ");
+				Assert.Equal("名前を変更しました。", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/users/update/user/name/ハルカ");
+				Assert.Equal("ハルカ", Text(boot, view + "name_label"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+
+				boot.Find(view + "back_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 57: the friends are listed; accepting a received request is sent and the list reloads; a search by id asks to send a request, which is sent.</summary>
+		[Fact]
+		public void FriendsAcceptAndSearchAndRequest()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Friend);
+				const string main = "FriendStateCtrl/main_ctrl/";
+				Assert.True(boot.StepUntil(() => boot.Find(main + "friend_scroll/scroll_view") != null && boot.Find(main + "friend_scroll/scroll_view").GetComponentsInChildren<FriendCell>().Length == 2));
+				Assert.Equal("2/30", Text(boot, main + "friend_count_label"));
+				FriendCell received = boot.Find(main + "receive_scroll/scroll_view").GetComponentsInChildren<FriendCell>().First();
+				Assert.Equal("アオイ", received.transform.Find("player_name").GetComponent<UILabel>().text);
+
+				received.transform.Find("ok_button").SendMessage("OnClick");
+				Assert.Equal("「アオイ」とフレンドになりました。", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/receipt/4");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path == "api/friend") == 2));
+
+				boot.Find(main + "search_button").SendMessage("OnClick");
+				boot.Find(main + "search_ctrl/input").GetComponent<UIInput>().value = "100000008";
+				boot.Find(main + "search_ctrl/button").SendMessage("OnClick");
+				Assert.Equal("カナデさんに申請を送りますか？\nLv: 7", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/searchid/100000008");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal("フレンド申請を送りました。", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/request/8");
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 55: an event episode not yet seen is completed on the server and its story goes to the Adventure scene;
+		/// when the story ends and the archive comes back, the skill it opened is shown.</summary>
+		[Fact]
+		public void EpisodeCompletesGoesToItsStoryAndShowsTheSkill()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Episode);
+				int downloaded = 0;
+				foreach (string file in new[] { "episode_event_001.lua", "episode_event_001_msg.txt" })
+				{
+					// the story's resources, as the game's download takes them
+					ResourceData data = new ResourceData();
+					data.name = System.IO.Path.GetFileNameWithoutExtension(file);
+					data.url = "adv/" + file;
+					data.type = ResourceType.Common;
+					GameSystem.instance.download_manager.Download(data, error => downloaded++);
+				}
+				EpisodeManager manager = boot.Find("EpisodeStateControl/manager").GetComponent<EpisodeManager>();
+				Assert.True(boot.StepUntil(() => GameBoot.Value(manager, "currentEpisodeData") != null && downloaded == 2));
+				Assert.True(boot.Find("EpisodeStateControl/manager/episodePersonal/newObject").activeSelf);
+				boot.Find("EpisodeStateControl/manager/episodeEvent").SendMessage("OnClick");
+				Transform chapters = boot.Find("EpisodeStateControl/manager/episodeObject/parentgrid").transform;
+				Assert.True(boot.StepUntil(() => chapters.childCount == 2));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/episodes/lists/5");
+
+				chapters.GetChild(0).SendMessage("OnClick");
+				Transform episodes = boot.Find("EpisodeStateControl/manager/episodeObject/childgrid").transform;
+				Assert.Equal(2, episodes.childCount);
+				Assert.Equal("お宝の地図", episodes.GetChild(0).Find("episodeName").GetComponent<UILabel>().text);
+				episodes.GetChild(0).SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Adventure));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/episodes//complete/5/1");
+				Adventure.AdventureData story = Adventure.AdventureSystem.adventure_data;
+				Assert.Equal("episode_event_001", story.script_name);
+
+				// the story plays; its end goes on to the scene its data names
+				Assert.True(boot.StepUntil(() => boot.Find("AdventureScene/adventure_system_/message_ctrl_/ui_bottom_/Message(Clone)/body_/scale_anime_/next_") != null));
+				GameSystem.instance.scene_manager.NextScene(story.next_scene_name);
+				CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Episode && popup.IsOpen && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+				EpisodeSkillManager skill = popup.GetComponentInChildren<EpisodeSkillManager>();
+				Assert.Equal("解放", skill.transform.Find("titleLabel").GetComponent<UILabel>().text);
+				Assert.Equal("攻撃アップ", skill.transform.Find("openBase/openSkilName").GetComponent<UILabel>().text);
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path == "api/episodes/lists/5") == 2));
 				Assert.Empty(Errors(boot));
 			}
 		}
