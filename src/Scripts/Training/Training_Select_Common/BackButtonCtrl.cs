@@ -1,0 +1,46 @@
+using System;
+using UnityEngine;
+
+namespace TrainingSelect_Common
+{
+	/// <summary>
+	/// 修業選択の戻るボタン
+	/// </summary>
+	public class BackButtonCtrl : MonoBehaviour
+	{
+		public UIButton GetButtonCtrl
+		{
+			get { return GetComponent<UIButton>(); }
+		}
+
+		/// <summary>
+		/// 押したときの処理を登録する(in_disable: 戻るを禁止する)
+		/// </summary>
+		public void onPush( Action in_env, bool in_disable )
+		{
+			GetButtonCtrl.isEnabled = !in_disable;
+			EventDelegate.Set( GetButtonCtrl.onClick, () =>
+			{
+				if( in_env != null ) in_env();
+			} );
+		}
+
+		/// <summary>
+		/// 出現するときの移動先・移動元と、今の位置
+		/// </summary>
+		public void SetLeanTweenMoveLocalTo( Vector3 to )
+		{
+			GetComponent<LeanTweenMoveLocal>().to = to;
+		}
+
+		public void SetLeanTweenMoveLocalBaseVec( Vector3 base_vec )
+		{
+			GetComponent<LeanTweenMoveLocal>().base_vec = base_vec;
+		}
+
+		public void SetPosition( Vector3 pos )
+		{
+			transform.localPosition = pos;
+		}
+	}
+}
