@@ -70,6 +70,14 @@ namespace Game.Tests
 			return target == null ? null : target.GetComponent<UILabel>().text;
 		}
 
+		/// <summary>Presses a button of the open common popup, once it takes input.</summary>
+		static void PopupPress(GameBoot boot, CommonPopUpWindow.ButtonType button)
+		{
+			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+			Assert.True(boot.StepUntil(() => popup.IsOpen && GameSystem.instance.input_service.isInputEnable));
+			((List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == button.ToString()).SendMessage("OnClick");
+		}
+
 		static bool Requested(GameBoot boot, string path)
 		{
 			return boot.Server.Requests.Any(r => r.Path == path);
@@ -248,6 +256,75 @@ namespace Game.Tests
 				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
 				Assert.Equal(SceneName.DuelFestaTop, battle.pop_scene_name_);
 				Assert.Same(festa, battle.pop_scene_parameter_);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 46: the relief list (from the quest select of a raid event) lists the raids others ask help for; helping one,
+		/// once confirmed, asks for the event battle on that raid and goes to the battle, to come back to the quest select.</summary>
+		[Fact]
+		public void ReliefHelpsARaid()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Relief, new ReliefSettingParameter(1, (int)Definitions.EventType.RAID));
+				Transform list = null;
+				Assert.True(boot.StepUntil(() => boot.Find("ReliefStateCtrl/main_ctrl/pool_view") != null
+					&& (list = boot.Find("ReliefStateCtrl/main_ctrl/pool_view").transform).GetComponentsInChildren<ReliefCell>().Length == 2));
+				Assert.True(Requested(boot, "api/battles/help/list"));
+				ReliefCell cell = list.GetComponentsInChildren<ReliefCell>()[1];
+				Assert.Equal("アヤセからの救援要請", cell.transform.Find("name_label").GetComponent<UILabel>().text);
+
+				cell.gameObject.SendMessage("OnClick");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle));
+				Assert.True(Requested(boot, "api/battles/eventDuel/1/12/0/0"));
+				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
+				Assert.Equal(SceneName.QuestSelect, battle.pop_scene_name_);
+				Assert.Equal(4, battle.pop_scene_parameter_);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 52: the guild war (the home banner's event) shows both guilds' areas and the player's log; an enemy area lists
+		/// its members; a deck is picked and a member confirmed; the event battle is asked for with that deck and the battle scene
+		/// follows, to come back to the guild war.</summary>
+		[Fact]
+		public void GuildWarPicksAnAreaAMemberAndADeck()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				GvG2SceneParameter param = new GvG2SceneParameter(3);
+				Open(boot, SceneName.GvG2, param);
+				Transform areas = null;
+				Assert.True(boot.StepUntil(() => boot.Find("GvG2Scene/ui_root_/area_select_root_/area_item_root_") != null
+					&& (areas = boot.Find("GvG2Scene/ui_root_/area_select_root_/area_item_root_").transform).GetComponentsInChildren<GvG2.UI.AreaItem>().Length == 2));
+				Assert.True(Requested(boot, "api/event/3/guild"));
+				Assert.True(Requested(boot, "api/parties/1"));
+				Assert.Equal("2/3", areas.GetChild(0).Find("count_label_").GetComponent<UILabel>().text);
+				Assert.Equal(2, boot.Find("GvG2Scene/ui_root_/area_select_root_/log_area_/grid_").transform.childCount);
+
+				areas.GetChild(0).gameObject.SendMessage("OnClick");
+				Transform members = null;
+				Assert.True(boot.StepUntil(() => boot.Find("GvG2Scene/ui_root_/member_select_root_/grid_") != null
+					&& (members = boot.Find("GvG2Scene/ui_root_/member_select_root_/grid_").transform).GetComponentsInChildren<GvG2.UI.MemberItem>().Length == 3));
+				Assert.True(Requested(boot, "api/event/3/guild/1/enemy"));
+
+				Tap(boot, "GvG2Scene/ui_root_/member_select_root_/deck_select_button_");
+				Tap(boot, "GvG2Scene/ui_root_/member_select_root_/deck_select_button_component_/window_prefab_(Clone)/sub1_button");
+				Assert.True(boot.StepUntil(() => param.party_index_ == 1 && !boot.Find("GvG2Scene/ui_root_/member_select_root_/deck_select_button_component_").GetComponent<DeckSelectButton>().window_is_open));
+				Assert.Equal("サブ1", Text(boot, "GvG2Scene/ui_root_/member_select_root_/deck_select_button_component_/deck_name_label_"));
+
+				members.GetComponentsInChildren<GvG2.UI.MemberItem>()[0].gameObject.SendMessage("OnClick");
+				OpponentConfirmationPopup popup = null;
+				Assert.True(boot.StepUntil(() => (popup = boot.Find("GvG2Scene/ui_root_/member_select_root_").GetComponent<GvG2.UI.MemberSelectRoot>().opponent_confirmation_popup).IsOpen));
+				popup.transform.Find("ok_button").gameObject.SendMessage("OnClick");
+
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle));
+				Assert.True(Requested(boot, "api/battles/eventDuel/3/4/1"));
+				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
+				Assert.Equal(SceneName.GvG2, battle.pop_scene_name_);
+				Assert.Same(param, battle.pop_scene_parameter_);
 				Assert.Empty(Errors(boot));
 			}
 		}
