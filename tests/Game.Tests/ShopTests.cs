@@ -1,0 +1,224 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using WebClient.API;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The shop, the gacha and the event scenes of the treasure map, exchange and trade, each through AppSceneManager as
+	/// their callers open them, against the server stand-in.</summary>
+	public class ShopTests
+	{
+		/// <summary>Boots to Title, takes the master data and the user as the title's game start does, then opens the scene.</summary>
+		static void Open(GameBoot boot, SceneName scene, object param = null)
+		{
+			Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.scene_manager.current == SceneName.Title));
+			titleMasterListRespons list = null;
+			titleMasterListAPI list_api = new titleMasterListAPI();
+			list_api.success_handler = r => list = r;
+			list_api.Request("0");
+			Assert.True(boot.StepUntil(() => list != null));
+			foreach (string name in list.masterData)
+			{
+				string json = string.Empty;
+				titleMasterResponse response = null;
+				for (int page = 0; response == null || page < response.masterData.maxPage; page++)
+				{
+					response = null;
+					titleMasterAPI api = new titleMasterAPI();
+					api.success_handler = r => response = r;
+					api.Request(name, page.ToString());
+					Assert.True(boot.StepUntil(() => response != null), name);
+					json += response.masterData.stringData;
+				}
+				GameSystem.instance.master_data_service.SetMaster(name, json);
+			}
+			titleHomeRespons home = null;
+			titleHomeAPI home_api = new titleHomeAPI();
+			home_api.success_handler = r => home = r;
+			home_api.Request();
+			Assert.True(boot.StepUntil(() => home != null));
+			GameSystem.instance.user_parameter_.SetUserData(home.userData);
+
+			GameSystem.instance.scene_manager.NextScene(scene, null, param);
+			Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == scene));
+			EngineHost.Step();
+		}
+
+		/// <summary>The errors logged, but the one of the Title scene that has not joined yet.</summary>
+		static string[] Errors(GameBoot boot)
+		{
+			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl")).ToArray();
+		}
+
+		static string Text(GameBoot boot, string path)
+		{
+			return boot.Find(path).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>The body of the common popup, once one with a body has opened and can be touched.</summary>
+		static string PopupText(GameBoot boot)
+		{
+			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+			UILabel body = ((System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList"))[1];
+			Assert.True(boot.StepUntil(() => popup.IsOpen && body.text != "" && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+			return body.text;
+		}
+
+		/// <summary>Presses a button of the open common popup.</summary>
+		static void PopupPress(GameBoot boot, CommonPopUpWindow.ButtonType button)
+		{
+			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+			Assert.True(boot.StepUntil(() => popup.IsOpen && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+			UILabel body = ((System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList"))[1];
+			string text = body.text;
+			((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == button.ToString()).SendMessage("OnClick");
+			Assert.True(boot.StepUntil(() => body.text != text || !popup.IsOpen));
+		}
+
+		static void Tap(GameBoot boot, string path)
+		{
+			GameObject go = boot.Find(path);
+			Assert.True(go != null, path);
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+
+		static bool InState(GameBoot boot, string root, string state)
+		{
+			GameObject go = boot.Find(root);
+			return go != null && GameBoot.Get(go, state) != null;
+		}
+
+		/// <summary>Job 34: the shop lists items; buying one with kira stones asks first, buys it and says so; a box expansion the same.</summary>
+		[Fact]
+		public void ItemAndBoxExpansionPurchase()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Shop);
+				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+				Assert.Equal(30, GameSystem.instance.user_parameter_.current_raremanadite);
+
+				Tap(boot, "ShopStateControl/manager/tab_ctrl_/grid_/Tab1");
+				ShopItemCell[] items = boot.Find("ShopStateControl/manager/item_window_/grid_").GetComponentsInChildren<ShopItemCell>();
+				Assert.Equal(3, items.Length);
+				Assert.Equal("スタミナドリンク", items[0].transform.Find("item_text_").GetComponent<UILabel>().text);
+				items[0].transform.Find("button_").gameObject.SendMessage("OnClick");
+				Assert.Equal("キラストーンを5消費して\nスタミナドリンク×1を購入します", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.StartsWith("スタミナドリンクを購入しました", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/shop/item/buy/1");
+				Assert.Equal(25, GameSystem.instance.user_parameter_.current_raremanadite);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+
+				Tap(boot, "ShopStateControl/manager/tab_ctrl_/grid_/Tab2");
+				ShopPossessionCell[] boxes = boot.Find("ShopStateControl/manager/possession_window_/grid_").GetComponentsInChildren<ShopPossessionCell>();
+				Assert.Equal(2, boxes.Length);
+				boxes[1].transform.Find("button_").gameObject.SendMessage("OnClick");
+				Assert.Equal("キラストーンを消費して\n衣装所持枠を購入します", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal("衣装所持枠を拡張しました", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/shop/expandPossession/buy/12");
+				Assert.Equal(29, GameSystem.instance.user_parameter_.current_raremanadite);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		const string kAge = "ShopStateControl/manager/input_age_window_";
+
+		/// <summary>Taps a kira-stone pack and gives a birthday in the age window, confirms it, and agrees in the approval window.</summary>
+		static void BuyKiraStoneAsMinor(GameBoot boot, int pack)
+		{
+			Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+			ShopRMCell[] packs = boot.Find("ShopStateControl/manager/rare_window_/grid_").GetComponentsInChildren<ShopRMCell>();
+			Assert.Equal(3, packs.Length);
+			packs[pack].transform.Find("button_").gameObject.SendMessage("OnClick");
+			Assert.True(boot.StepUntil(() => boot.Find(kAge + "/content_/ok_button") != null && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+			foreach (string[] field in new[] { new[] { "year", "2004" }, new[] { "month", "5" }, new[] { "day", "1" } })
+			{
+				Tap(boot, kAge + "/content_/" + field[0] + "_button");
+				boot.Find(kAge + "/keyboard_").SendMessage("OnKeyboardResult", field[1]);
+			}
+			Tap(boot, kAge + "/content_/ok_button");
+			Assert.True(boot.StepUntil(() => boot.Find("ShopStateControl/manager/input_confi_window_/content_/ok_button") != null && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+			Assert.Equal("2004年5月1日", Text(boot, "ShopStateControl/manager/input_confi_window_/content_/label_"));
+			Tap(boot, "ShopStateControl/manager/input_confi_window_/content_/ok_button");
+			Assert.True(boot.StepUntil(() => boot.Find("ShopStateControl/manager/approval_window_/content_/ok_button") != null && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+			Assert.Contains(boot.Server.Requests, r => r.Path == "api/shop/registBirthday/2004/5/1");
+			Tap(boot, "ShopStateControl/manager/approval_window_/content_/ok_button");
+		}
+
+		/// <summary>Job 35: a minor buys a kira-stone pack: birthday, parental approval, the server's check, the store's purchase
+		/// (the test's own store; the billing stand-in answers unpaid otherwise), the receipt sent to raremanadite/buy, the stones credited.</summary>
+		[Fact]
+		public void KiraStonePurchaseWithAgeGate()
+		{
+			UnityPurchasing.SetTestStore(true);
+			try
+			{
+				using (GameBoot boot = new GameBoot())
+				{
+					Open(boot, SceneName.Shop);
+					BuyKiraStoneAsMinor(boot, 1);
+					Assert.Equal("キラストーンを5個購入しました", PopupText(boot));
+					Assert.Contains(boot.Server.Requests, r => r.Path == "api/shop/raremanadite/check/kirastone_5/1");
+					GameServer.Request buy = boot.Server.Requests.Single(r => r.Path == "api/shop/raremanadite/buy/1");
+					Assert.Equal("POST", buy.Method);
+					Assert.Contains("TestStore", Uri.UnescapeDataString(buy.Body));
+					Assert.Equal(35, GameSystem.instance.user_parameter_.current_raremanadite);
+					PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+					Assert.Equal("おまけとしてキラストーン×50が\nプレゼントボックスに送られました。", PopupText(boot));
+					PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+					Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+					Assert.Empty(Errors(boot));
+				}
+			}
+			finally
+			{
+				UnityPurchasing.SetTestStore(false);
+			}
+		}
+
+		/// <summary>With the billing stand-in as it is, the store is unavailable: the purchase ends with the game's own message, nothing is
+		/// sent to raremanadite/buy and no stones are credited.</summary>
+		[Fact]
+		public void KiraStonePurchaseEndsUnpaidWithoutAStore()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Shop);
+				BuyKiraStoneAsMinor(boot, 0);
+				Assert.Equal("端末の設定によって、購入できませんでした。", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/shop/raremanadite/check/kirastone_1/1");
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/shop/raremanadite/buy"));
+				Assert.Equal(30, GameSystem.instance.user_parameter_.current_raremanadite);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>The monthly limit for minors: a 13-year-old's ¥9,800 pack is over the ¥5,000 limit; the limit message shows and
+		/// the server's check is not asked.</summary>
+		[Fact]
+		public void MinorsMonthlyLimitStopsThePurchase()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Shop);
+				BuyKiraStoneAsMinor(boot, 2);
+				CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+				Assert.True(boot.StepUntil(() => popup.IsOpen && popup.GetComponentsInChildren<UILabel>().Any(l => l.text == "今月の購入上限を超えるため購入できません。")));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/shop/raremanadite/check") || r.Path.StartsWith("api/shop/raremanadite/buy"));
+				Assert.Empty(Errors(boot));
+			}
+		}
+	}
+}
