@@ -82,6 +82,13 @@ namespace Game.Tests
 		{
 			GameObject go = boot.Find(path);
 			Assert.True(go != null, path);
+			Press(boot, go);
+		}
+
+		/// <summary>A touch, once the game takes input again.</summary>
+		static void Press(GameBoot boot, GameObject go)
+		{
+			Assert.True(boot.StepUntil(() => (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 
@@ -105,7 +112,7 @@ namespace Game.Tests
 				ShopItemCell[] items = boot.Find("ShopStateControl/manager/item_window_/grid_").GetComponentsInChildren<ShopItemCell>();
 				Assert.Equal(3, items.Length);
 				Assert.Equal("スタミナドリンク", items[0].transform.Find("item_text_").GetComponent<UILabel>().text);
-				items[0].transform.Find("button_").gameObject.SendMessage("OnClick");
+				Press(boot, items[0].transform.Find("button_").gameObject);
 				Assert.Equal("キラストーンを5消費して\nスタミナドリンク×1を購入します", PopupText(boot));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.StartsWith("スタミナドリンクを購入しました", PopupText(boot));
@@ -117,7 +124,7 @@ namespace Game.Tests
 				Tap(boot, "ShopStateControl/manager/tab_ctrl_/grid_/Tab2");
 				ShopPossessionCell[] boxes = boot.Find("ShopStateControl/manager/possession_window_/grid_").GetComponentsInChildren<ShopPossessionCell>();
 				Assert.Equal(2, boxes.Length);
-				boxes[1].transform.Find("button_").gameObject.SendMessage("OnClick");
+				Press(boot, boxes[1].transform.Find("button_").gameObject);
 				Assert.Equal("キラストーンを消費して\n衣装所持枠を購入します", PopupText(boot));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.Equal("衣装所持枠を拡張しました", PopupText(boot));
@@ -137,7 +144,7 @@ namespace Game.Tests
 			Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
 			ShopRMCell[] packs = boot.Find("ShopStateControl/manager/rare_window_/grid_").GetComponentsInChildren<ShopRMCell>();
 			Assert.Equal(3, packs.Length);
-			packs[pack].transform.Find("button_").gameObject.SendMessage("OnClick");
+			Press(boot, packs[pack].transform.Find("button_").gameObject);
 			Assert.True(boot.StepUntil(() => boot.Find(kAge + "/content_/ok_button") != null && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
 			foreach (string[] field in new[] { new[] { "year", "2004" }, new[] { "month", "5" }, new[] { "day", "1" } })
 			{
@@ -217,6 +224,68 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
 				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/shop/raremanadite/check") || r.Path.StartsWith("api/shop/raremanadite/buy"));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		const string kExchange = "ExchangeStateMachine/manager";
+
+		static Exchange.ExchangeItemCell[] ExchangeCells(GameBoot boot)
+		{
+			return boot.Find(kExchange + "/normal_window_/grid_").GetComponentsInChildren<Exchange.ExchangeItemCell>();
+		}
+
+		/// <summary>Job 50: the event's market lists its normal and rare items with the points held; exchanging one asks first, sends
+		/// market/exchange, takes its points and says so.</summary>
+		[Fact]
+		public void EventItemExchange()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Exchange, new Exchange.SceneParameter(1));
+				Assert.True(boot.StepUntil(() => InState(boot, "ExchangeStateMachine", "StateMain")));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/market/list/1");
+				Assert.Equal("25", Text(boot, kExchange + "/material_point_window_/normal_point_text_"));
+				Assert.Equal("2", Text(boot, kExchange + "/material_point_window_/rare_point_text_"));
+				Exchange.ExchangeItemCell[] cells = ExchangeCells(boot);
+				Assert.Equal(5, cells.Length);
+				Assert.Equal("細剣", cells[0].transform.Find("item_text_").GetComponent<UILabel>().text);
+				Assert.Equal("スタミナドリンク×3", cells[2].transform.Find("item_text_").GetComponent<UILabel>().text);
+
+				Press(boot, cells[0].transform.Find("button_").gameObject);
+				Assert.Equal("覚醒の結晶を10消費して\n細剣を購入します", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal("細剣を購入しました\n上限を超えたアイテムはプレゼントボックスに送られます", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/market/exchange/1/1");
+				Assert.Equal("15", Text(boot, kExchange + "/material_point_window_/normal_point_text_"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "ExchangeStateMachine", "StateMain")));
+				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/market/list/1"));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>An item exchanged as often as its limit, or one that costs more points than held, is refused with its message;
+		/// nothing is sent.</summary>
+		[Fact]
+		public void ExchangeRefusesOverTheLimitOrShortOfPoints()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Exchange, new Exchange.SceneParameter(1));
+				Assert.True(boot.StepUntil(() => InState(boot, "ExchangeStateMachine", "StateMain")));
+				Exchange.ExchangeItemCell[] cells = ExchangeCells(boot);
+
+				Press(boot, cells[2].transform.Find("button_").gameObject);
+				Assert.Equal("交換の上限数に達しました。\nこれ以上交換はできません。", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "ExchangeStateMachine", "StateMain")));
+
+				Press(boot, cells[3].transform.Find("button_").gameObject);
+				Assert.Equal("上級覚醒の結晶が足りません", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "ExchangeStateMachine", "StateMain")));
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/market/exchange"));
 				Assert.Empty(Errors(boot));
 			}
 		}
