@@ -289,5 +289,65 @@ namespace Game.Tests
 				Assert.Empty(Errors(boot));
 			}
 		}
+
+		const string kTrade = "TradeStateMachine/manager";
+
+		static Trade.TradeItemCell[] TradeCells(GameBoot boot)
+		{
+			return boot.Find(kTrade + "/normal_window_/grid_").GetComponentsInChildren<Trade.TradeItemCell>();
+		}
+
+		/// <summary>Job 51: the trade lists its dummy data; an item that can be had more than once opens the count window, plus
+		/// raises the count and its cost, OK trades; the points are taken locally and no server is asked.</summary>
+		[Fact]
+		public void TradeFromDummyDataWithCount()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Trade, new Trade.SceneParameter());
+				Assert.True(boot.StepUntil(() => InState(boot, "TradeStateMachine", "StateMain")));
+				Assert.Equal("30", Text(boot, kTrade + "/material_point_window_/pointA_text_"));
+				Trade.TradeItemCell[] cells = TradeCells(boot);
+				Assert.Equal(4, cells.Length);
+
+				Transform window = (Transform)GameBoot.Value(boot.Find(kTrade + "/item_trade_window_").GetComponent<Trade.ItemTradeWindow>(), "window_root_");
+				Press(boot, cells[0].transform.Find("button_").gameObject);
+				Assert.True(boot.StepUntil(() => window.gameObject.activeInHierarchy && GameSystem.instance.common_popup_window.IsOpen && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+				Assert.Equal("『紅焔の細剣』を交換しますか？", window.Find("title_label_").GetComponent<UILabel>().text);
+				Press(boot, window.Find("plus_button_").gameObject);
+				Assert.True(boot.StepUntil(() => window.Find("sell_count_label_").GetComponent<UILabel>().text == "2"));
+				Assert.Equal("20", window.Find("material_point_window_/pointA_text_").GetComponent<UILabel>().text);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal("『紅焔の細剣』を購入しました\n上限を超えたアイテムはプレゼントボックスに送られます", PopupText(boot));
+				Assert.Equal("20", Text(boot, kTrade + "/material_point_window_/pointA_text_"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "TradeStateMachine", "StateMain")));
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/market"));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>A trade that costs more of a material than held, or one traded as often as its limit, is refused with its message.</summary>
+		[Fact]
+		public void TradeRefusesShortageOrLimit()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Trade, new Trade.SceneParameter());
+				Assert.True(boot.StepUntil(() => InState(boot, "TradeStateMachine", "StateMain")));
+				Trade.TradeItemCell[] cells = TradeCells(boot);
+
+				Press(boot, cells[2].transform.Find("button_").gameObject);
+				Assert.Equal("『覚醒の結晶』が足りません", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+
+				Press(boot, cells[3].transform.Find("button_").gameObject);
+				Assert.Equal("交換の上限数に達しました。\nこれ以上交換はできません。", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "TradeStateMachine", "StateMain")));
+				Assert.Equal("30", Text(boot, kTrade + "/material_point_window_/pointA_text_"));
+				Assert.Empty(Errors(boot));
+			}
+		}
 	}
 }

@@ -3,10 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using Master;
-using WebHelper;
-using Modules.Gacha;
-using Store;
-using FarmResult;
 
 
 namespace Trade

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WebHelper;
 using System;
 using System.Collections.Generic;
 
