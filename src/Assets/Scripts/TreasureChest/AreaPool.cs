@@ -1,0 +1,9 @@
+namespace TreasureChest
+{
+	/// <summary>
+	/// マップのエリアアイコンのプール
+	/// </summary>
+	public class AreaPool : PoolHolder
+	{
+	}
+}
