@@ -349,5 +349,35 @@ namespace Game.Tests
 				Assert.Empty(Errors(boot));
 			}
 		}
+
+		const string kMap = "TreasureChestStateMachine";
+
+		/// <summary>Job 48: the treasure map of the event shows its areas with their keys; an area opens its quest list; back closes it;
+		/// the exchange button goes to the event's exchange.</summary>
+		[Fact]
+		public void TreasureMapAreasQuestsAndExchange()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TreasureChest, new TreasureChest.SceneParameter(1));
+				Assert.True(boot.StepUntil(() => InState(boot, kMap, "StateMain")));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/map/treasure/1/0");
+				TreasureChest.AreaIcon[] areas = boot.Find(kMap + "/area_pool_").GetComponentsInChildren<TreasureChest.AreaIcon>();
+				Assert.Equal(new[] { "図書館", "時計塔" }, areas.Select(a => a.transform.Find("area_name_").GetComponent<UILabel>().text));
+				Assert.Equal(new[] { "2/5", "5/5" }, areas.Select(a => a.transform.Find("key_number_").GetComponent<UILabel>().text));
+
+				Press(boot, areas[1].transform.Find("button_").gameObject);
+				Assert.True(boot.StepUntil(() => InState(boot, kMap, "StateQuestList") && boot.Find(kMap + "/select_label_") != null));
+				Assert.True(boot.StepUntil(() => boot.Find(kMap + "/quest_list_/scroll_view_/_Grid").GetComponentsInChildren<QuestCommon.QuestItemOther>().Length == 1));
+				Assert.Equal("街の騒ぎ", boot.Find(kMap + "/quest_list_/scroll_view_/_Grid").GetComponentInChildren<QuestCommon.QuestItemOther>().transform.Find("_OtherCenter").GetComponent<UILabel>().text);
+				Tap(boot, kMap + "/quest_list_/back_button_");
+				Assert.True(boot.StepUntil(() => InState(boot, kMap, "StateMain")));
+
+				Tap(boot, kMap + "/exchange_info_/button_");
+				Assert.True(boot.StepUntil(() => InState(boot, "ExchangeStateMachine", "StateMain")));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/market/list/1");
+				Assert.Empty(Errors(boot));
+			}
+		}
 	}
 }
