@@ -379,5 +379,69 @@ namespace Game.Tests
 				Assert.Empty(Errors(boot));
 			}
 		}
+
+		const string kOpen = "TreasureChestOpenStateMachine/treasure_chest_prod_";
+
+		/// <summary>Opens the treasure-box scene as the map does for a box found in a quest.</summary>
+		static void OpenTreasureBox(GameBoot boot)
+		{
+			TreasureChestOpen.SceneParameter param = new TreasureChestOpen.SceneParameter();
+			param.event_id_ = 1;
+			param.treasure_box_ = new WebClient.Struct.TreasureBox();
+			param.treasure_box_.hashCode = "box1";
+			param.treasure_box_.needKirastoneCount = 5;
+			param.treasure_box_.userKirastoneCount = 150;
+			Open(boot, SceneName.TreasureChestOpen, param);
+			Assert.True(boot.StepUntil(() => InState(boot, "TreasureChestOpenStateMachine", "StateTreasureChestSelect") && boot.Find(kOpen + "/Chest3/ChestButton(Clone)") != null));
+			Assert.Contains(boot.Server.Requests, r => r.Path == "api/users/detail");
+			Assert.Equal(150, GameSystem.instance.user_parameter_.current_raremanadite);
+		}
+
+		/// <summary>Job 49: a chest is picked with a key and opened: openTreasureBox with its number, what it held shows, then what the
+		/// others held; OK goes back to the event's map.</summary>
+		[Fact]
+		public void TreasureBoxOpenedWithAKey()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				OpenTreasureBox(boot);
+				Assert.False(boot.Find(kOpen + "/ok_button_").GetComponent<UIButton>().isEnabled);
+				Tap(boot, kOpen + "/Chest2/ChestButton(Clone)/button_");
+				Assert.True(boot.Find(kOpen + "/ok_button_").GetComponent<UIButton>().isEnabled);
+				Tap(boot, kOpen + "/ok_button_");
+
+				Assert.True(boot.StepUntil(() => boot.Find(kOpen + "/get_item_window_/ok_") != null && InState(boot, "TreasureChestOpenStateMachine", "StateTreasureChestProd")));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/openTreasureBox/box1/2/0");
+				Assert.Equal("スタミナドリンク", Text(boot, kOpen + "/get_item_window_/name_"));
+				Assert.Equal("2個", Text(boot, kOpen + "/get_item_window_/count_"));
+				Tap(boot, kOpen + "/get_item_window_/ok_");
+				Assert.True(boot.StepUntil(() => boot.Find(kOpen + "/center_ok_button_") != null));
+				Assert.Equal(2, boot.Find(kOpen).GetComponentsInChildren<TreasureChestOpen.TreasureItemIcon>().Length);
+				Tap(boot, kOpen + "/center_ok_button_");
+				Assert.True(boot.StepUntil(() => InState(boot, kMap, "StateMain")));
+				Assert.Equal(SceneName.TreasureChest, GameSystem.instance.scene_manager.current);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Opening every chest with kira stones asks first with the cost; the request says stones (no chest number) and the
+		/// stones held go down by the cost.</summary>
+		[Fact]
+		public void TreasureBoxesOpenedWithKiraStones()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				OpenTreasureBox(boot);
+				Tap(boot, kOpen + "/full_open_button_");
+				TreasureChestOpen.TreasurePopUpWindow popup = boot.Find(kOpen + "/treasure_popup_window_").GetComponent<TreasureChestOpen.TreasurePopUpWindow>();
+				Assert.True(boot.StepUntil(() => popup.IsOpen && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
+				Assert.Equal("キラストーンを5個使ってすべての宝箱を開けますか？", ((System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList"))[1].text);
+				((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == "OK").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "TreasureChestOpenStateMachine", "StateTreasureChestProd")));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/openTreasureBox/box1/0/1");
+				Assert.Equal(145, GameSystem.instance.user_parameter_.current_raremanadite);
+				Assert.Empty(Errors(boot));
+			}
+		}
 	}
 }
