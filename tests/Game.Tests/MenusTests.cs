@@ -216,9 +216,9 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 56: the player's own profile shows; a new name typed into the keyboard is sent and shown; back goes home.</summary>
+		/// <summary>Job 56: the player's own profile shows; a new name typed into the keyboard and a title picked in the title window are sent and shown; back goes home.</summary>
 		[Fact]
-		public void OwnProfileShowsAndTheNameChanges()
+		public void OwnProfileShowsAndTheNameAndTitleChange()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
@@ -234,6 +234,17 @@ namespace Game.Tests
 				Assert.Equal("名前を変更しました。", PopupText(boot));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/users/update/user/name/ハルカ");
 				Assert.Equal("ハルカ", Text(boot, view + "name_label"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+
+				boot.Find(view + "nick_name_button").SendMessage("OnClick");
+				Transform titles = boot.Find(view + "nickname_window/_LineGrid").transform;
+				Assert.Equal(2, titles.childCount);
+				Assert.Equal("序列入り", titles.GetChild(1).Find("Label").GetComponent<UILabel>().text);
+				titles.GetChild(1).SendMessage("OnClick");
+				boot.Find(view + "nickname_window/_CloseButton").SendMessage("OnClick");
+				Assert.Equal("二つ名を変更しました。", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/users/update/user/title/2");
+				Assert.Equal("序列入り", Text(boot, view + "nick_name_label"));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 
 				boot.Find(view + "back_button").SendMessage("OnClick");
