@@ -300,6 +300,26 @@ namespace Gacha
 
 
 
+		/// <summary>
+		/// 抽選のタイトルと説明をメッセージIDで受ける形（説明は lineup.messageId）
+		/// </summary>
+		public void AppearanceItemsSetting(int titleId, GachaAPIData.GashaLineup_Data lineup)
+		{
+			AppearanceItemsSetting(GetMessage(titleId), lineup);
+			charaNameLabel.text += GetMessage(lineup.messageId);
+		}
+
+		public void AppearanceItemsSettingBox(int messageId, GachaAPIData.GashaLineup_Data lineup)
+		{
+			AppearanceItemsSettingBox(GetMessage(messageId), lineup);
+		}
+
+		private string GetMessage(int messageId)
+		{
+			MasterMessageData data = GameSystem.instance.master_data_service.masterMessages[messageId];
+			return data != null ? data.message : string.Empty;
+		}
+
 		public int DrawListSize()
 		{
 			var x = 0;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Gacha;
+using Gacha2.UI;
 
 namespace Gacha2.States
 {
