@@ -188,13 +188,23 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			Component[] all = GetComponentsInChildren(typeof(T), includeInactive);
-			return all.Length > 0 ? (T)(object)all[0] : default(T);
+			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		}
 
 		public Component GetComponentInChildren(Type type)
 		{
-			Component[] all = GetComponentsInChildren(type, false);
+			return GetComponentInChildren(type, false);
+		}
+
+		/// <summary>The object's own component first (as Unity gives it, active or not), else the first of its children's.</summary>
+		Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			Component self = GetComponent(type);
+			if (self != null)
+			{
+				return self;
+			}
+			Component[] all = GetComponentsInChildren(type, includeInactive);
 			return all.Length > 0 ? all[0] : null;
 		}
 
