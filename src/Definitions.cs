@@ -234,6 +234,8 @@ public static class Definitions
 		CHALLENGE_LOSE	= 23,
 		EX_BOSS			= 24,
 		EX_BOSS_LOSE	= 25,
+		BEFOR_RAIDBOSS	= 26,
+		CLOSE_RAIDBOSS	= 27,
 	}
 
 	//----------------------------------------------.

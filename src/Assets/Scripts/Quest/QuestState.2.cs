@@ -7,10 +7,7 @@ using UnityEngine;
 using WebClient;
 using WebClient.API;
 
-using Definitions;
-using Evolution2;
-using QuestPlugin;
-using RankingData;
+using static Definitions;
 
 namespace Quest
 {

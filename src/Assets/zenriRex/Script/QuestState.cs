@@ -572,7 +572,7 @@ namespace Quest
 		{
 			state_machine_._BattleInfo.gameObject.SetActive(true);
 
-			QuestBattleInfo.BossType b_type = state_machine_.IsStateChallenge() ? QuestBattleInfo.BossType.challenge : QuestBattleInfo.BossType.raid;
+			QuestBattleInfo.BossType b_type = state_machine_.IsStateChallenge() ? QuestBattleInfo.BossType.Challenge : QuestBattleInfo.BossType.RaidBoss;
 
 			if (enemy_data.costumeId1 != -1 && enemy_data.costumeId2 == -1)
 			{

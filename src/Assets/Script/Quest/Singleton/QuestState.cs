@@ -1,12 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using OnegaiWish;
 using Common;
-using NG;
 using Quest;
-using FiniteStateMachine;
-using UI.AdventureRoom.Dress;
 
 namespace Quest
 {

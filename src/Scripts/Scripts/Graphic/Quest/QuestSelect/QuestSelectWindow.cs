@@ -1,5 +1,4 @@
 using UnityEngine;
-using Text;
 
 namespace QuestSelect {
 	/// <summary>

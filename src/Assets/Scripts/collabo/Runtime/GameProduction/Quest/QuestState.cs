@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Definitions = Databases.Definitions;
 
 namespace Quest
 {
@@ -13,7 +12,7 @@ namespace Quest
         /// <summary>
         /// ボス遭遇ステート.
         /// </summary>
-        public partial class QuestStateBoss : StateMachineBase<QuestState>.StateBase<QuestState>
+        public partial class QuestStateBoss : StateBase<QuestState>
         {
             /// <summary>
             /// ボスバトルボタンをデッキ選択可能に.
@@ -39,7 +38,7 @@ namespace Quest
         /// <summary>
         /// チャンスゾーンステート.
         /// </summary>
-        public class QuestStateChanceZone : StateMachineBase<QuestState>.StateBase<QuestState>
+        public class QuestStateChanceZone : StateBase<QuestState>
         {
             /// <summary>
             /// ボタンアニメーションスピード.
@@ -317,7 +316,7 @@ namespace Quest
         /// <summary>
         /// 選択肢ステート.
         /// </summary>
-        public class QuestStateChoice : StateMachineBase<QuestState>.StateBase<QuestState>
+        public class QuestStateChoice : StateBase<QuestState>
         {
             /// <summary>
             /// 選ばれた文章のindex.
@@ -665,7 +664,7 @@ namespace Quest
         /// 次のステートへ移行するステート.
         /// 拡張性対応.
         /// </summary>
-        public class QuestStateEventSwitcher : StateMachineBase<QuestState>.StateBase<QuestState>
+        public class QuestStateEventSwitcher : StateBase<QuestState>
         {
             /// <summary>
             /// 開始.
@@ -860,7 +859,7 @@ namespace Quest
         /// <summary>
         /// フレンド要請ステート
         /// </summary>
-        public partial class QuestStateFriendRequest : StateMachineBase<QuestState>.StateBase<QuestState>
+        public partial class QuestStateFriendRequest : StateBase<QuestState>
         {
             /// <summary>
             /// パートナーの終了フラグ.
