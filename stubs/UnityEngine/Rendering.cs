@@ -384,6 +384,12 @@ namespace UnityEngine
 		public float normalizedTime { get; internal set; }
 		public int nameHash { get; internal set; }
 		public int fullPathHash { get; internal set; }
+
+		/// <summary>Whether the transition under way has that name: nothing is animated, so there is none.</summary>
+		public bool IsName(string name)
+		{
+			return nameHash != 0 && Animator.StringToHash(name) == nameHash;
+		}
 	}
 
 	/// <summary>Keeps the state asked for; nothing is animated, so a state is at its end as soon as it is played.</summary>

@@ -22,6 +22,40 @@ public class TabController : MonoBehaviour
 
 	private List<TabItem> tab_list_ = new List<TabItem>();
 	private bool is_enable_ = true;
+	// TabSetting の番号と並びの位置
+	private Dictionary<int, int> tab_id_list_ = new Dictionary<int, int>();
+	private HashSet<int> inactive_tab_list_ = new HashSet<int>();
+
+	/// <summary>
+	/// 番号を付けてタブを登録する(InitializeOpenTab と SetTabActive はその番号で呼ぶ)
+	/// </summary>
+	public void TabSetting(int in_id, string in_name, Action in_action)
+	{
+		tab_id_list_[in_id] = tab_setting_list_.Count;
+		tab_setting_list_.Add(new KeyValuePair<string, Action>(in_name, in_action));
+	}
+
+	/// <summary>
+	/// タブを押せるかどうか
+	/// </summary>
+	public void SetTabActive(int in_id, bool in_active)
+	{
+		int index = TabIndex(in_id);
+		if (in_active)
+		{
+			inactive_tab_list_.Remove(index);
+		}
+		else
+		{
+			inactive_tab_list_.Add(index);
+		}
+	}
+
+	private int TabIndex(int in_id)
+	{
+		int index;
+		return tab_id_list_.TryGetValue(in_id, out index) ? index : in_id;
+	}
 
 	/// <summary>
 	/// 登録されたタブを並べる
@@ -48,6 +82,7 @@ public class TabController : MonoBehaviour
 	/// </summary>
 	public void InitializeOpenTab(int in_index = 0)
 	{
+		in_index = TabIndex(in_index);
 		for (int i = 0; i < tab_list_.Count; ++i)
 		{
 			if (i == in_index)
@@ -82,11 +117,13 @@ public class TabController : MonoBehaviour
 		}
 		tab_list_.Clear();
 		tab_setting_list_.Clear();
+		tab_id_list_.Clear();
+		inactive_tab_list_.Clear();
 	}
 
 	private void OnTab(int in_index)
 	{
-		if (!is_enable_ || tab_list_[in_index].IsOpen)
+		if (!is_enable_ || tab_list_[in_index].IsOpen || inactive_tab_list_.Contains(in_index))
 		{
 			return;
 		}
