@@ -1,0 +1,93 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using WebClient.API;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The quest select and the quest (exploration) scenes, through AppSceneManager as the home's quest button opens them,
+	/// against the server stand-in.</summary>
+	public class QuestTests
+	{
+		/// <summary>Boots to Title, takes the master data and the user as the title's game start and the home do, then opens the scene.</summary>
+		static void Open(GameBoot boot, SceneName scene, object param = null)
+		{
+			Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.scene_manager.current == SceneName.Title));
+			titleMasterListRespons list = null;
+			titleMasterListAPI list_api = new titleMasterListAPI();
+			list_api.success_handler = r => list = r;
+			list_api.Request("0");
+			Assert.True(boot.StepUntil(() => list != null));
+			foreach (string name in list.masterData)
+			{
+				string json = string.Empty;
+				titleMasterResponse response = null;
+				for (int page = 0; response == null || page < response.masterData.maxPage; page++)
+				{
+					response = null;
+					titleMasterAPI api = new titleMasterAPI();
+					api.success_handler = r => response = r;
+					api.Request(name, page.ToString());
+					Assert.True(boot.StepUntil(() => response != null), name);
+					json += response.masterData.stringData;
+				}
+				GameSystem.instance.master_data_service.SetMaster(name, json);
+			}
+			// the quest's message files, as the game's resource download takes them from the master resource table
+			int downloading = 0;
+			foreach (MasterResourcesData resource in GameSystem.instance.master_data_service.resources.GetMasterData().Values.Where(r => r.resourceUrl.StartsWith("quest/")))
+			{
+				downloading++;
+				GameSystem.instance.download_manager.Download(new ResourceData(resource), error => downloading--);
+			}
+			Assert.True(boot.StepUntil(() => downloading == 0));
+			titleHomeRespons home = null;
+			titleHomeAPI home_api = new titleHomeAPI();
+			home_api.success_handler = r => home = r;
+			home_api.Request();
+			Assert.True(boot.StepUntil(() => home != null));
+			UserParameter user = GameSystem.instance.user_parameter_;
+			user.SetUserData(home.userData);
+			user.setAP(home.userData.ap, home.userData.apMax);
+			user.partner_.characterId = home.userChara[0].characterId;
+			user.partner_.costumeId = home.userChara[0].costumeId;
+
+			GameSystem.instance.scene_manager.NextScene(scene, null, param);
+			Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == scene));
+			EngineHost.Step();
+		}
+
+		static void NoErrors(GameBoot boot)
+		{
+			Assert.True(boot.Errors.Count == 0, string.Join("\n", boot.Errors));
+		}
+
+		static bool InState(GameBoot boot, string root, string state)
+		{
+			GameObject go = boot.Find(root);
+			return go != null && GameBoot.Get(go, state) != null;
+		}
+
+		/// <summary>Job 22: the quest list comes from the server; the main chapter shows the current stage; start goes to the quest.</summary>
+		[Fact]
+		public void QuestSelection()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.QuestSelect);
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapter")), string.Join("\n", boot.Errors));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/list");
+				Assert.Equal("街の騒ぎ", boot.Find("QuestSelectState/_Window/_StageChapter/_MainCenter").GetComponent<UILabel>().text);
+
+				boot.Find("QuestSelectState/_Window/_StartButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Quest));
+				Assert.Equal(2, Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData").break_data_.stageId);
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestState", "QuestStateBasic")), string.Join("\n", boot.Errors));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/1/2");
+				Assert.Equal("女の子にタッチ！", boot.Find("QuestState/_BaseEventComponent/_TapWindow").GetComponent<UILabel>().text);
+				NoErrors(boot);
+			}
+		}
+	}
+}
