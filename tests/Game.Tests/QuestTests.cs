@@ -58,6 +58,38 @@ namespace Game.Tests
 			EngineHost.Step();
 		}
 
+		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until it asks to touch the girl.</summary>
+		static void StartQuest(GameBoot boot, int type, int stage_id)
+		{
+			questListRespons.breakQuestData break_data = new questListRespons.breakQuestData();
+			break_data.type = type;
+			break_data.stageId = stage_id;
+			break_data.qstSet = 1;
+			break_data.chance = new questListRespons.chanceData();
+			break_data.eventData = new questListRespons.eventData();
+			QuestSaveDataObject save = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData");
+			save.break_data_ = break_data;
+			save.epi_list_ = null;
+			Open(boot, SceneName.Quest);
+			Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic")), string.Join("\n", boot.Errors));
+		}
+
+		/// <summary>Touches the girl when the quest asks for it.</summary>
+		static void TouchTheGirl(GameBoot boot)
+		{
+			Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic") && boot.Find(kQuest + "/_TapCollider") != null));
+			EngineHost.Step();
+			boot.Find(kQuest + "/_TapCollider").SendMessage("OnClick");
+		}
+
+		static string Text(GameBoot boot, string path)
+		{
+			GameObject go = boot.Find(path);
+			return go == null ? null : go.GetComponent<UILabel>().text;
+		}
+
+		const string kQuest = "QuestState";
+
 		static void NoErrors(GameBoot boot)
 		{
 			Assert.True(boot.Errors.Count == 0, string.Join("\n", boot.Errors));
@@ -86,6 +118,28 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => InState(boot, "QuestState", "QuestStateBasic")), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/1/2");
 				Assert.Equal("女の子にタッチ！", boot.Find("QuestState/_BaseEventComponent/_TapWindow").GetComponent<UILabel>().text);
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 23: touching the girl walks the turn the server gave (AP spent, EXP gained, one word on the way), the next touch
+		/// shows the event of quests/next: here a choice.</summary>
+		[Fact]
+		public void ExplorationStep()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 2);
+				Assert.Equal(30, GameSystem.instance.user_parameter_.current_ap);
+				TouchTheGirl(boot);
+				Assert.Equal(24, GameSystem.instance.user_parameter_.current_ap);
+				Assert.Equal(135, GameSystem.instance.user_parameter_.current_ex);
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateTalk")));
+				TouchTheGirl(boot);
+				Assert.Equal(18, GameSystem.instance.user_parameter_.current_ap);
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateChoice") && boot.Find(kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelA") != null), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelA") == "図書館へ行こう"), string.Join("\n", boot.Errors));
+				Assert.Equal("少し休もう", Text(boot, kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelD"));
 				NoErrors(boot);
 			}
 		}
