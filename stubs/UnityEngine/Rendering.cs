@@ -403,10 +403,11 @@ namespace UnityEngine
 		public AnimatorCullingMode cullingMode { get; set; }
 		public float speed { get; set; } = 1f;
 
+		/// <summary>A name's hash (null hashes as no name, as the engine takes it).</summary>
 		public static int StringToHash(string name)
 		{
 			int h = 17;
-			foreach (char c in name)
+			foreach (char c in name ?? string.Empty)
 			{
 				h = h * 31 + c;
 			}

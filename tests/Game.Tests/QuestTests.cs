@@ -89,6 +89,21 @@ namespace Game.Tests
 		}
 
 		const string kQuest = "QuestState";
+		/// <summary>A label of the reward window, shown inside the common popup.</summary>
+		static string RewardText(GameBoot boot, string path)
+		{
+			Transform window = (Transform)GameBoot.Value(boot.Find(kQuest).transform.Find("_RewordPopUp").GetComponent<Quest.QuestItemRewordPopup>(), "_Root");
+			Transform label = window.Find(path);
+			return label != null && label.gameObject.activeInHierarchy ? label.GetComponent<UILabel>().text : null;
+		}
+
+		/// <summary>Presses a button of the open common popup, once it takes input.</summary>
+		static void PopupPress(GameBoot boot, CommonPopUpWindow.ButtonType button)
+		{
+			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+			Assert.True(boot.StepUntil(() => popup.IsOpen && GameSystem.instance.input_service.isInputEnable));
+			((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == button.ToString()).SendMessage("OnClick");
+		}
 
 		static void NoErrors(GameBoot boot)
 		{
@@ -140,6 +155,28 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateChoice") && boot.Find(kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelA") != null), string.Join("\n", boot.Errors));
 				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelA") == "図書館へ行こう"), string.Join("\n", boot.Errors));
 				Assert.Equal("少し休もう", Text(boot, kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelD"));
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 24: picking a choice plays her reaction, sends the choice (quests/adv), shows what it gave and the loop goes on.</summary>
+		[Fact]
+		public void ChoiceEvent()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 2);
+				TouchTheGirl(boot);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelB") == "中庭を抜けよう"), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_ButtonB").GetComponent<UIButton>().isEnabled));
+				boot.Find(kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_ButtonB").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_MessagePlayer/body_/scale_anime_/label_message_") == "中庭なら近道だ。"), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => GameSystem.instance.common_popup_window.IsOpen), string.Join("\n", boot.Errors));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/adv/1/1/1");
+				Assert.True(boot.StepUntil(() => RewardText(boot, "item_get/name") == "絆のお守り"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/2") == 2), string.Join("\n", boot.Errors));
 				NoErrors(boot);
 			}
 		}
