@@ -180,5 +180,32 @@ namespace Game.Tests
 				NoErrors(boot);
 			}
 		}
+
+		/// <summary>Job 25: stroking her head (a drag on the partner) for the stroke time ends the stroke event: her thanks, the greeting
+		/// (quests/greeting) and its bond reward, then the loop goes on.</summary>
+		[Fact]
+		public void StrokeEvent()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 1);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_StrokeEventComponent/_TapWindow") == "パートナーの頭を[FF83AF]なでなで[-]しよう！"), string.Join("\n", boot.Errors));
+				GameObject partner = boot.Find(kQuest + "/_QuestCharaModelLoder/_UserPartnerPivot");
+				partner.SendMessage("OnPress", true);
+				// a drag of four seconds of game time or more (a frame steps the clock by 1/60 s or more)
+				for (int i = 0; i < 60 * 4; i++)
+				{
+					partner.SendMessage("OnDrag", new Vector2(4f, 0f));
+					EngineHost.Step();
+				}
+				partner.SendMessage("OnPress", false);
+				Assert.True(boot.StepUntil(() => RewardText(boot, "kizuna_get/kizuna") == "絆 + 5"), string.Join("\n", boot.Errors));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/greeting/1/1");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/1") == 2), string.Join("\n", boot.Errors));
+				NoErrors(boot);
+			}
+		}
 	}
 }
