@@ -207,5 +207,26 @@ namespace Game.Tests
 				NoErrors(boot);
 			}
 		}
+
+		/// <summary>Job 26: a chance zone found shows its message, its timer and the AP it costs; plunging in sends quests/chanceZone
+		/// and the loop goes on.</summary>
+		[Fact]
+		public void ChanceZone()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 3);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_ButtonComponent/_Center") != null && InState(boot, kQuest, "QuestStateChanceZone")), string.Join("\n", boot.Errors));
+				Assert.Equal("突入する", Text(boot, kQuest + "/_ButtonComponent/_Center/_MessageLabel"));
+				Assert.Equal("必要Ap 10", Text(boot, kQuest + "/_ButtonComponent/_Center/_NeedLabel"));
+				Assert.Equal("チャンスゾーンを発見！", Text(boot, kQuest + "/_ChanceZoneEventComponent/_ChanceZoneMessage/_Label"));
+				Assert.NotNull(boot.Find(kQuest + "/_ChanceZoneEventComponent/_NextTimer"));
+				boot.Find(kQuest + "/_ButtonComponent/_Center").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/quests/chanceZone/1")));
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/3") == 2), string.Join("\n", boot.Errors));
+				NoErrors(boot);
+			}
+		}
 	}
 }
