@@ -228,5 +228,42 @@ namespace Game.Tests
 				NoErrors(boot);
 			}
 		}
+
+		/// <summary>Job 27: a friend met on the way greets, gives her reward and shows her strength; a friend request sends
+		/// friend/request; going back to the quest skips her (quests/cancelFriendNext).</summary>
+		[Fact]
+		public void FriendEncounter()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 4);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_FriendMessage/_Text") == "一緒にクエストに行きましょう!"), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_FriendMessage/_Button").GetComponent<UIButton>().onClick.Count == 1));
+				boot.Find(kQuest + "/_FriendMessage/_Button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => RewardText(boot, "item_get/name") == "絆のお守り"), string.Join("\n", boot.Errors));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_FriendParameter") != null && !GameSystem.instance.common_popup_window.IsOpen), string.Join("\n", boot.Errors));
+				Assert.Equal("アオイ", Text(boot, kQuest + "/_FriendParameter/_UserNameLabel"));
+				Assert.Equal("フレンド申請", Text(boot, kQuest + "/_ButtonComponent/_Center/_CenterLabel"));
+
+				boot.Find(kQuest + "/_ButtonComponent/_Center").SendMessage("OnClick");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/friend/request/5")));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/4") == 2), string.Join("\n", boot.Errors));
+
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_FriendMessage/_Button") != null && boot.Find(kQuest + "/_FriendMessage/_Button").GetComponent<UIButton>().onClick.Count == 1), string.Join("\n", boot.Errors));
+				boot.Find(kQuest + "/_FriendMessage/_Button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => RewardText(boot, "item_get/name") == "絆のお守り"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_ButtonComponent/_Right") != null && !GameSystem.instance.common_popup_window.IsOpen));
+				Assert.Equal("クエストに戻る", Text(boot, kQuest + "/_ButtonComponent/_Right/_CenterLabel"));
+				boot.Find(kQuest + "/_ButtonComponent/_Right").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/quests/cancelFriendNext/1/4") && InState(boot, kQuest, "QuestStateBasic")), string.Join("\n", boot.Errors));
+				NoErrors(boot);
+			}
+		}
 	}
 }
