@@ -265,5 +265,30 @@ namespace Game.Tests
 				NoErrors(boot);
 			}
 		}
+
+		/// <summary>Job 28: out of AP, going on opens the AP recovery window (item/list: the drinks she has); using one (item/1)
+		/// restores the AP and the quest goes on.</summary>
+		[Fact]
+		public void ApShortage()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 5);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateShortAp") && boot.Find(kQuest + "/_ButtonComponent/_Center") != null), string.Join("\n", boot.Errors));
+				Assert.Equal("探索に戻る", Text(boot, kQuest + "/_ButtonComponent/_Center/_MessageLabel"));
+				Assert.Equal("必要Ap 6", Text(boot, kQuest + "/_ButtonComponent/_Center/_NeedLabel"));
+				Assert.Equal(3, GameSystem.instance.user_parameter_.current_ap);
+				boot.Find(kQuest + "/_ButtonComponent/_Center").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.common_popup_window.IsOpen), string.Join("\n", boot.Errors));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/item/list");
+				ConsumWindow window = (ConsumWindow)GameBoot.Value(GameSystem.instance.item_consum_window, "_ApWindow");
+				Assert.Equal("スタミナドリンクを使いますか？（5個所持）", ((UILabel)GameBoot.Value(window, "_HaveLabel")).text);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/item/1")));
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/5") == 2), string.Join("\n", boot.Errors));
+				NoErrors(boot);
+			}
+		}
 	}
 }
