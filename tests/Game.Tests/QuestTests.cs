@@ -290,5 +290,22 @@ namespace Game.Tests
 				NoErrors(boot);
 			}
 		}
+
+		/// <summary>Job 29: a boss met shows her team against the boss; fighting it asks for the battle log (battles/quest with the
+		/// battle and the deck) and goes to the Battle scene with it, to come back to the quest.</summary>
+		[Fact]
+		public void BossBattle()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 6);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBoss") && boot.Find(kQuest + "/_ButtonComponent/_Center") != null), string.Join("\n", boot.Errors));
+				Assert.Equal("ボスと戦う", Text(boot, kQuest + "/_ButtonComponent/_Center/_MessageLabel"));
+				boot.Find(kQuest + "/_ButtonComponent/_Center").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/battles/quest/601/0")), string.Join("\n", boot.Errors));
+				NoErrors(boot);
+			}
+		}
 	}
 }
