@@ -3,9 +3,9 @@ using System.Collections;
 namespace Battle.Updater
 {
 	/// <summary>
-	/// CoroutineUpdater で動いているコルーチン
+	/// CoroutineUpdater で動いているコルーチン(yield return すると終わるまで待つ)
 	/// </summary>
-	public class Coroutine
+	public class Coroutine : YieldInstruction
 	{
 		private EnumeratorStack stack_;
 
@@ -26,6 +26,11 @@ namespace Battle.Updater
 		public void Stop()
 		{
 			stack_ = null;
+		}
+
+		public override bool MoveNext()
+		{
+			return running;
 		}
 
 		/// <summary>

@@ -11,6 +11,11 @@ namespace Battle.Updater
 		private List<Coroutine> coroutines_ = new List<Coroutine>();
 
 		/// <summary>
+		/// 今 Update で進めている時間(CoroutineWait, DeltaTime が読む)
+		/// </summary>
+		public static float delta_time { get; private set; }
+
+		/// <summary>
 		/// コルーチンを登録する(次の Update から動く)
 		/// </summary>
 		public Coroutine StartCoroutine( IEnumerator enumerator )
@@ -34,6 +39,7 @@ namespace Battle.Updater
 		/// </summary>
 		public void Update( float delta_time )
 		{
+			CoroutineUpdater.delta_time = delta_time;
 			foreach( Coroutine coroutine in coroutines_.ToArray() )
 			{
 				coroutine.Update();

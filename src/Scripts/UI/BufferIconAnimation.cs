@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine;
 
 using Battle.Updater;
+using Coroutine = Battle.Updater.Coroutine;
 
 namespace Battle.UI {
   public class BufferIconAnimation : MonoBehaviour, PoolObjectInterface<BufferIconAnimation> {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 using Battle;
 using Battle.Updater;
+using Coroutine = Battle.Updater.Coroutine;
 
 namespace Battle.UI {
   public class Character : MonoBehaviour {

@@ -6,7 +6,7 @@ namespace Battle
 	using UnityEngine;
 	using UniLua;
 	using UniLuaHelper;
-	using BattleDefinitions;
+	using static BattleDefinitions;
 
 	public class BattleSystem : MonoBehaviour
 	{
@@ -415,7 +415,7 @@ namespace Battle
 					GameObject instance = GameObject.Instantiate(prefab) as GameObject;
 					instance.name = prefab.name;
 					instance.transform.SetParent(effect_original_root_, false);
-					Utility.FindSetShader(instance.transform);
+					global::Utility.FindSetShader(instance.transform);
 					effect_pool_.Register(name, instance);
 				}
 			};
@@ -523,7 +523,7 @@ namespace Battle
 		}
 
 		// -----------------------------------------------
-		public Battle.UI.Damage SpawnDamageObject(Vector3 position, int damage, Camera use_camera)
+		public Battle.UI.Damage SpawnDamageObject(Vector3 position, int damage, Camera use_camera = null)
 		{
 			if (use_camera == null)
 			{
@@ -781,7 +781,7 @@ namespace Battle
 
 
 		// -----------------------------------------------
-		public ScriptThread StartScript(LuaFunction function, Dictionary<string, object> additional_env, params object[] arguments)
+		public ScriptThread StartScript(LuaFunction function, Dictionary<string, object> additional_env = null, params object[] arguments)
 		{
 			return script_thread_manager_.Start(function, additional_env, arguments);
 		}
@@ -851,7 +851,7 @@ namespace Battle
 						resources_.LoadAsset<GameObject>(background_asset_name_, (prefab) => {
 							if (prefab != null) {
 								background_ = GameObject.Instantiate(prefab) as GameObject;
-								Utility.FindSetShader(background_.transform);
+								global::Utility.FindSetShader(background_.transform);
 								background_.name = "Background";
 								background_.transform.parent = transform_3d_root_;
 								background_.SetActive(false);
@@ -907,7 +907,7 @@ namespace Battle
 
 				foreach (var c in parties_.SelectMany(a => a.characters))
 				{
-					LuaFunction function = c.lua_functions[(int)Character.LuaFunctionIndex.kState];
+					LuaFunction function = c.lua_functions[(int)Character.ScriptKind.kInitialize];
 					if (function != null)
 					{
 						var script_env = new Dictionary<string, object>();

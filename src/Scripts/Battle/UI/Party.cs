@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Definitions;
-using Direction;
+using static Definitions;
 using Battle.Updater;
 
 namespace Battle {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Definitions;
+using static Definitions;
 
 namespace Battle {
 	namespace UI {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Battle.Updater;
-using Definitions;
+using static Definitions;
 using Coroutine = Battle.Updater.Coroutine;
 
 namespace Battle.UI
@@ -34,7 +34,7 @@ namespace Battle.UI
 			gameObject.SetActive(false);
 		}
 
-		public void SetCheer(CharacterID character_id, string text, float wait_time, Character voice_character, string voice_name)
+		public void SetCheer(CharacterID character_id, string text, float wait_time, Battle.Character voice_character, string voice_name)
 		{
 			var sprite_name = string.Format(icon_sprite_name_format_, ((int)character_id - 1).ToString(icon_sprite_name_number_format_));
 			var character_sprite = icon_.atlas.GetSprite(sprite_name);
@@ -59,7 +59,7 @@ namespace Battle.UI
 			StopAnimation();
 		}
 
-		Coroutine StartAnimation(CoroutineUpdater updater, float wait_time, Character voice_character, string voice_name)
+		Coroutine StartAnimation(CoroutineUpdater updater, float wait_time, Battle.Character voice_character, string voice_name)
 		{
 			StopAnimation();
 			icon_.transform.localPosition = hide_icon_position_;
@@ -82,7 +82,7 @@ namespace Battle.UI
 
 
 
-		IEnumerator AnimationCoroutine(float wait_time, Character voice_character, string voice_name)
+		IEnumerator AnimationCoroutine(float wait_time, Battle.Character voice_character, string voice_name)
 		{
 			var trans = icon_.transform;
 			yield return CoroutineTimer.New(move_time_, (a) =>

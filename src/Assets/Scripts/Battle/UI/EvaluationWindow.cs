@@ -1,5 +1,5 @@
 using UnityEngine;
-using Evaluator;
+using static Battle.Evaluator;
 using System;
 using System.Collections;
 

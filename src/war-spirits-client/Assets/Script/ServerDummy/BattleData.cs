@@ -1,4 +1,4 @@
-using Definitions;
+using static Definitions;
 using UnityEngine;
 
 namespace Battle.ServerDummy
