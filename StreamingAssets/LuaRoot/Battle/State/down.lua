@@ -1,0 +1,7 @@
+-- State/down.lua: the target's armor is gone (target)
+target:visible(true)
+target:PlayAnimation("down")
+Battle.System:PlaySE("down")
+Battle.WaitAnimation(target)
+Battle.Wait(0.5)
+target:visible(false)

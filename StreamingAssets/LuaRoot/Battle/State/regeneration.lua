@@ -1,0 +1,7 @@
+-- State/regeneration.lua: the target regenerates its armor (target)
+target:visible(true)
+target:PlayAnimation("regeneration")
+Battle.System:Regenerate()
+Battle.WaitAnimation(target)
+Battle.Wait(0.5)
+target:visible(false)

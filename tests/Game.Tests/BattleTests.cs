@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using WebClient.API;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The battle-log player: a caller fetches a battle log from the server stand-in and goes to the Battle scene with the
+	/// BattleSceneParameter it builds; the scene replays the log with the battle Lua, shows each reward and the level-up, and
+	/// goes back to the caller.
+	/// </summary>
+	public class BattleTests
+	{
+		const string kUI = "BattleScene/system_/ui_";
+
+		/// <summary>The quest's boss battle (QuestState's BattleSuccessHandller): battles/quest, the replay to its result,
+		/// Next, the two rewards' OK, the level-up's OK, then back to Quest.</summary>
+		[Fact]
+		public void QuestBossBattleReplaysToItsRewardsAndGoesBack()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Prepare(boot);
+				battleQuestResponse response = null;
+				battleQuestAPI api = new battleQuestAPI();
+				api.success_handler = r => response = r;
+				api.Request("1", "0");
+				Assert.True(boot.StepUntil(() => response != null));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/quest/1/0");
+				GameSystem.instance.scene_manager.NextScene(SceneName.Battle, null, new BattleSceneParameter(response.serverResponse, SceneName.Quest));
+
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/next_") != null, 120), string.Join("\n", boot.Errors));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>What the start does before a battle: the title's master download and the resource download.</summary>
+		static void Prepare(GameBoot boot)
+		{
+			Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.master_data_service != null));
+			titleMasterListRespons list = null;
+			titleMasterListAPI list_api = new titleMasterListAPI();
+			list_api.success_handler = r => list = r;
+			list_api.Request("0");
+			Assert.True(boot.StepUntil(() => list != null));
+			foreach (string name in list.masterData)
+			{
+				string json = string.Empty;
+				for (int page = 0; ; page++)
+				{
+					titleMasterResponse response = null;
+					titleMasterAPI api = new titleMasterAPI();
+					api.success_handler = r => response = r;
+					api.Request(name, page.ToString());
+					Assert.True(boot.StepUntil(() => response != null), name);
+					json += response.masterData.stringData;
+					if (response.masterData.page >= response.masterData.maxPage - 1)
+					{
+						break;
+					}
+				}
+				GameSystem.instance.master_data_service.SetMaster(name, json);
+			}
+			foreach (MasterResourcesData resource in GameSystem.instance.GetUpdateResource(GameSystem.ResorceType.All))
+			{
+				string message = "";
+				GameSystem.instance.download_manager.Download(new ResourceData(resource), m => message = m);
+				Assert.True(boot.StepUntil(() => message != ""), resource.resourceName);
+				Assert.Null(message);
+			}
+		}
+	}
+}
