@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using WebClient.API;
@@ -39,18 +40,17 @@ namespace Game.Tests
 			EngineHost.Step();
 		}
 
-		/// <summary>The errors logged, but the one of the Title scene that has not joined yet and the one of the profile's character
-		/// model, whose art (its asset bundles) the project does not hold.</summary>
+		/// <summary>The errors logged, but the one of the profile's character model, whose art (its asset bundles) the project does not hold.</summary>
 		static string[] Errors(GameBoot boot)
 		{
-			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl") && !e.StartsWith("not have chara anim error")).ToArray();
+			return boot.Errors.Where(e => !e.StartsWith("not have chara anim error")).ToArray();
 		}
 
 		/// <summary>The title and body of the common popup, once one with a text has opened.</summary>
 		static string PopupText(GameBoot boot)
 		{
 			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
-			System.Collections.Generic.List<UILabel> texts = (System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList");
+			List<UILabel> texts = (List<UILabel>)GameBoot.Value(popup, "_TextList");
 			Assert.True(boot.StepUntil(() => popup.IsOpen && texts[0].text + texts[1].text != "" && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
 			return (texts[0].text + "\n" + texts[1].text).Trim();
 		}
@@ -59,10 +59,10 @@ namespace Game.Tests
 		static void PopupPress(GameBoot boot, CommonPopUpWindow.ButtonType button)
 		{
 			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
-			System.Collections.Generic.List<UILabel> texts = (System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList");
+			List<UILabel> texts = (List<UILabel>)GameBoot.Value(popup, "_TextList");
 			Assert.True(boot.StepUntil(() => popup.IsOpen && (bool)GameBoot.Value(GameSystem.instance.input_service, "isInputEnable")));
 			string text = texts[0].text + texts[1].text;
-			((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == button.ToString()).SendMessage("OnClick");
+			((List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == button.ToString()).SendMessage("OnClick");
 			Assert.True(boot.StepUntil(() => !popup.IsOpen || texts[0].text + texts[1].text != text));
 		}
 
@@ -78,14 +78,13 @@ namespace Game.Tests
 			using (GameBoot boot = new GameBoot())
 			{
 				Open(boot, SceneName.Information, 2);
-				Information.InformationStateMachine info = boot.Find("InformationStateMachine").GetComponent<Information.InformationStateMachine>();
-				Assert.True(boot.StepUntil(() => GameBoot.Get(info.gameObject, "InformationMainState") != null));
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("InformationStateMachine"), "InformationMainState") != null));
 				Assert.Equal("メンテナンス終了のお知らせ", Text(boot, "InformationStateMachine/info_banner_manager_/info_title_"));
 
-				boot.Find("InformationStateMachine/info_banner_manager_").GetComponent<Information.InformationBannerManager>().prevItem();
+				boot.Find("InformationStateMachine/info_banner_manager_/banner_list_control_/left_arrow_").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => Text(boot, "InformationStateMachine/info_banner_manager_/info_title_") == "新イベント開催のお知らせ"));
 
-				info.pushBack();
+				boot.Find("InformationStateMachine/back_button").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
 				GameServer.Request read = boot.Server.Requests.Single(r => r.Method == "POST" && r.Path == "api/information");
 				string[] ids = ((string)LitJson.JsonMapper.ToObject(read.Body)["reads"]).Split(',');
