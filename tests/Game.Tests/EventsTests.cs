@@ -1,0 +1,255 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using WebClient.API;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The duel, the duel festa, the relief list, the event rankings and the guild war, each opened through AppSceneManager
+	/// as the home menu or its banners open it, against the server stand-in.</summary>
+	public class EventsTests
+	{
+		/// <summary>Boots to Title, takes the master data and the user and lets the input on as the title's game start does, then opens the scene.</summary>
+		static void Open(GameBoot boot, SceneName scene, object param = null)
+		{
+			Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.scene_manager.current == SceneName.Title));
+			titleMasterListRespons list = null;
+			titleMasterListAPI list_api = new titleMasterListAPI();
+			list_api.success_handler = r => list = r;
+			list_api.Request("0");
+			Assert.True(boot.StepUntil(() => list != null));
+			foreach (string name in list.masterData)
+			{
+				string json = string.Empty;
+				titleMasterResponse response = null;
+				for (int page = 0; response == null || page < response.masterData.maxPage; page++)
+				{
+					response = null;
+					titleMasterAPI api = new titleMasterAPI();
+					api.success_handler = r => response = r;
+					api.Request(name, page.ToString());
+					Assert.True(boot.StepUntil(() => response != null), name);
+					json += response.masterData.stringData;
+				}
+				GameSystem.instance.master_data_service.SetMaster(name, json);
+			}
+			titleHomeRespons home = null;
+			titleHomeAPI home_api = new titleHomeAPI();
+			home_api.success_handler = r => home = r;
+			home_api.Request();
+			Assert.True(boot.StepUntil(() => home != null));
+			GameSystem.instance.user_parameter_.SetUserData(home.userData);
+			GameSystem.instance.input_service.isInputEnable = true;
+			Go(boot, scene, param);
+		}
+
+		static void Go(GameBoot boot, SceneName scene, object param = null)
+		{
+			GameSystem.instance.scene_manager.NextScene(scene, null, param);
+			Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == scene));
+			EngineHost.Step();
+		}
+
+		/// <summary>The errors logged, but those of the scenes that have not joined yet (Title, Battle).</summary>
+		static string[] Errors(GameBoot boot)
+		{
+			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl") && !e.Contains("Battle")).ToArray();
+		}
+
+		static void Tap(GameBoot boot, string path)
+		{
+			GameObject target = null;
+			Assert.True(boot.StepUntil(() => (target = boot.Find(path)) != null && GameSystem.instance.input_service.isInputEnable), path);
+			target.SendMessage("OnClick");
+		}
+
+		static string Text(GameBoot boot, string path)
+		{
+			GameObject target = boot.Find(path);
+			return target == null ? null : target.GetComponent<UILabel>().text;
+		}
+
+		static bool Requested(GameBoot boot, string path)
+		{
+			return boot.Server.Requests.Any(r => r.Path == path);
+		}
+
+		/// <summary>Job 43: the duel top shows the player's grade; a deck and a rival are picked, the rival's party asked for and confirmed;
+		/// the duel battle is asked for with that deck and the battle scene follows with its log, to come back to the duel top.</summary>
+		[Fact]
+		public void DuelPicksARivalAndGoesToTheBattle()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				DuelDataManager.Instance.duel_param = null;
+				Open(boot, SceneName.DuelTop);
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/rank_point_label") == "250pt"));
+				Assert.Equal("グレード3", Text(boot, "DuelTopStateCtrl/main_ctrl/user_grade_label"));
+				Assert.Equal("あと 50pt", Text(boot, "DuelTopStateCtrl/main_ctrl/next_rank_point_label"));
+				Assert.True(Requested(boot, "api/duel"));
+
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/rival_btn");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelPlayerSelect));
+				Transform list = null;
+				Assert.True(boot.StepUntil(() => boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/pool_scroll_view") != null
+					&& (list = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelPartnerCell>().Length == 2));
+				DuelPartnerCell rival = list.GetComponentsInChildren<DuelPartnerCell>()[0];
+				Assert.Equal("ユウキ", rival.transform.Find("player_name_label").GetComponent<UILabel>().text);
+
+				DeckSelectButtonCtrl deck = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/deck_button").GetComponent<DeckSelectButtonCtrl>();
+				Assert.True(boot.StepUntil(() => (bool)GameBoot.Value(deck, "is_complete")));
+				Tap(boot, "DuelPlayerSelectStateCtrl/main_ctrl/deck_button/button");
+				Tap(boot, "DuelPlayerSelectStateCtrl/main_ctrl/deck_button/window_prefab(Clone)/sub1_button");
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelPlayerSelectStateCtrl/main_ctrl/deck_button/select_deck_name") == "サブ1"));
+
+				rival.transform.Find("cell_button").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/partyInfo/2/0")));
+				OpponentConfirmationPopup popup = (OpponentConfirmationPopup)GameBoot.Value(boot.Find("DuelPlayerSelectStateCtrl/main_ctrl").GetComponent<DuelPlayerSelectMainCtrl>(), "popup");
+				Assert.True(boot.StepUntil(() => popup.IsOpen));
+				popup.transform.Find("ok_button").gameObject.SendMessage("OnClick");
+
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle));
+				Assert.True(Requested(boot, "api/battles/duel/2/1"));
+				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
+				Assert.Equal(SceneName.DuelTop, battle.pop_scene_name_);
+				Assert.Equal(1, battle.server_response_.winning);
+				Assert.Equal(3, battle.server_response_.logs.Length);
+				Assert.Equal(2, GameSystem.instance.user_parameter_.current_bp);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 44: from the guild duel's top (the home banner's event), the reward table lists the fifteen grades with the
+		/// player at the third; the guild ranking lists both guilds with the player's second and the points to the first; the duel
+		/// ranking lists a page, asks for the next one, and a ranker opens that user's profile.</summary>
+		[Fact]
+		public void DuelRewardsRankingAndGuildRanking()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				DuelDataManager.Instance.duel_param = new DuelFestaSettingParameter(5, (int)Definitions.EventType.GVG);
+				Open(boot, SceneName.DuelTop);
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
+				Assert.Equal("-蒼穹隊-", Text(boot, "DuelTopStateCtrl/main_ctrl/team_name_label_"));
+				Assert.True(Requested(boot, "api/duel/5"));
+
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/reward_btn");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelReward));
+				Transform rewards = null;
+				Assert.True(boot.StepUntil(() => boot.Find("DuelRewardStateCtrl/main_/beginner_pool_scroll_view") != null
+					&& (rewards = boot.Find("DuelRewardStateCtrl/main_/beginner_pool_scroll_view").transform).GetComponentsInChildren<DuelBeginnerRewardCell>().Length == 15));
+				DuelBeginnerRewardCell current = rewards.GetComponentsInChildren<DuelBeginnerRewardCell>().Single(c => c.transform.Find("player_icon").gameObject.activeSelf);
+				Assert.Equal("グレード3", current.transform.Find("grade_label").GetComponent<UILabel>().text);
+				Assert.Equal(2, rewards.GetComponentsInChildren<DuelBeginnerRewardCell>().Count(c => c.transform.Find("achievement_icon").gameObject.activeSelf));
+				Tap(boot, "DuelRewardStateCtrl/main_/back_button");
+
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/gvg_ranking_btn");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.GvGGuildRanking));
+				Assert.True(boot.StepUntil(() => Text(boot, "GuildRankingStateCtrl/main_ctrl/current_rank_label") == "2位"));
+				Assert.Equal("(あと 2400P)", Text(boot, "GuildRankingStateCtrl/main_ctrl/point_label"));
+				Assert.Equal(2, boot.Find("GuildRankingStateCtrl/main_ctrl/grid").GetComponentsInChildren<GuildRankingCell>().Length);
+				Assert.True(Requested(boot, "api/eventDuel/gvgGuildRanking/5"));
+				Tap(boot, "GuildRankingStateCtrl/main_ctrl/back_button");
+
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/top_ranker_btn");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelRankingList));
+				Transform rankers = null;
+				Assert.True(boot.StepUntil(() => boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view") != null
+					&& (rankers = boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelRankingCell>().Length == 3));
+				Assert.Equal("1位", rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("label").GetComponent<UILabel>().text);
+				DuelRankingButton[] pages = boot.Find("DuelRankingListStateCtrl/main_ctrl/button_area/grid").GetComponentsInChildren<DuelRankingButton>();
+				Assert.Equal(2, pages.Length);
+				pages[1].transform.Find("button").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/ranking/2")));
+
+				rankers.GetComponentsInChildren<DuelRankingCell>()[0].gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
+				Assert.Equal(4, GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>().user_id);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 47: the event ranking opens on its rewards (the player's group and rank, a ranking and a score tab); the user
+		/// ranking asks for the player's group's first page and marks the player; a ranker opens that user's profile.</summary>
+		[Fact]
+		public void EventRankingShowsRewardsAndRankers()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				RankingParam param = new RankingParam();
+				param.eventId = 4;
+				param.bgName = "bg_griffin";
+				param.previousScene = SceneName.DuelFestaTop;
+				param.previousSceneParam = new DuelFestaSettingParameter(4, (int)Definitions.EventType.GRIPS);
+				Open(boot, SceneName.Ranking2, param);
+				Assert.True(boot.StepUntil(() => Text(boot, "RankingStateMachine/rankingTop/headerInformation/leftCenter") == "ロイヤル 12位"));
+				Assert.Equal("(あと 600P)", Text(boot, "RankingStateMachine/rankingTop/headerInformation/next"));
+				Assert.True(Requested(boot, "api/event/4/reward"));
+				Assert.Equal(2, boot.Find("RankingStateMachine/rankingTop/tab_ctrl/grid_").transform.childCount);
+
+				Tap(boot, "RankingStateMachine/ranking_category_ctrl_/ranking_");
+				Transform list = boot.Find("RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_").transform;
+				Assert.True(boot.StepUntil(() => list.GetComponentsInChildren<Ranking.UserRankingItem>().Length == 3));
+				Assert.True(Requested(boot, "api/event/4/ranking/1/group/1/page/0"));
+				Ranking.UserRankingItem[] items = list.GetComponentsInChildren<Ranking.UserRankingItem>();
+				Assert.Equal("アヤセ", items[0].transform.Find("name_").GetComponent<UILabel>().text);
+
+				Tap(boot, "RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_/" + items[0].name);
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
+				UserProfileSetting profile = GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>();
+				Assert.Equal(4, profile.user_id);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 45: the festa top (the home banner's event) shows the player's festa rank and score; its rewards open the event
+		/// ranking, which comes back to it; the player select lists the festa's rivals with the festa rank, and a confirmed rival
+		/// is fought through the event duel battle.</summary>
+		[Fact]
+		public void DuelFestaRewardsAndPlayerSelect()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				DuelFestaSettingParameter festa = new DuelFestaSettingParameter(4, (int)Definitions.EventType.GRIPS);
+				Open(boot, SceneName.DuelFestaTop, festa);
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
+				Assert.Equal("スコア 1500P", Text(boot, "DuelFestaTopStateCtrl/main_ctrl/point_label"));
+				Assert.True(Requested(boot, "api/eventDuel/top/4"));
+				Assert.True(Requested(boot, "api/parties/1"));
+
+				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/reward_button");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Ranking2));
+				Assert.True(boot.StepUntil(() => Text(boot, "RankingStateMachine/rankingTop/headerInformation/leftCenter") == "ロイヤル 12位"));
+				boot.Find("RankingStateMachine/rankingTop/backButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
+				Assert.Same(festa, GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>());
+
+				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/player_select_button");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelFestaPlayerSelect));
+				Transform list = null;
+				Assert.True(boot.StepUntil(() => boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl/pool_scroll_view") != null
+					&& (list = boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelPartnerCell>().Length == 2));
+				Assert.True(Requested(boot, "api/eventDuel/list/4"));
+				DuelPartnerCell[] cells = list.GetComponentsInChildren<DuelPartnerCell>();
+				Assert.Equal("ランク 1位", cells[0].transform.Find("order_label").GetComponent<UILabel>().text);
+				Assert.Equal("ランク -位", cells[1].transform.Find("order_label").GetComponent<UILabel>().text);
+
+				cells[0].transform.Find("cell_button").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/partyInfo/4/1")));
+				OpponentConfirmationPopup popup = (OpponentConfirmationPopup)GameBoot.Value(boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl").GetComponent<DuelFestaPlayerSelectMainCtrl>(), "popup");
+				Assert.True(boot.StepUntil(() => popup.IsOpen));
+				popup.transform.Find("ok_button").gameObject.SendMessage("OnClick");
+
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle));
+				Assert.True(Requested(boot, "api/battles/eventDuel/4/4/0/0"));
+				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
+				Assert.Equal(SceneName.DuelFestaTop, battle.pop_scene_name_);
+				Assert.Same(festa, battle.pop_scene_parameter_);
+				Assert.Empty(Errors(boot));
+			}
+		}
+	}
+}
