@@ -31,8 +31,28 @@ namespace Game.Tests
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/quest/1/0");
 				GameSystem.instance.scene_manager.NextScene(SceneName.Battle, null, new BattleSceneParameter(response.serverResponse, SceneName.Quest));
 
-				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/next_") != null, 120), string.Join("\n", boot.Errors));
+				// the replay plays the six logs to the result: the boss party's armor is down to what the log leaves it
+				Battle.BattleSystem system = boot.StepUntil(() => boot.Find(kUI + "/next_") != null && boot.Find(kUI + "/replay_") != null, 120) ? boot.Find("BattleScene/system_").GetComponent<Battle.BattleSystem>() : null;
+				Assert.True(system != null, string.Join("\n", boot.Errors));
+				Assert.Equal(new[] { 0, 410 }, system.parties[1].characters.Select(c => c.armor));
+				Assert.Equal(1050, system.parties[0].characters[0].armor);
 				Assert.Empty(boot.Errors);
+
+				// Next: each reward in the item window, its OK the next
+				boot.Find(kUI + "/next_").SendMessage("OnClick");
+				GetItemWindow window = system.ui.get_item_window;
+				Assert.True(boot.StepUntil(() => window.state == GetItemWindow.State.kOpen));
+				Assert.Equal("スタミナドリンク", window.transform.Find("name_").GetComponent<UILabel>().text);
+				window.transform.Find("ok_").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => window.state == GetItemWindow.State.kOpen && window.transform.Find("name_").GetComponent<UILabel>().text == "覚醒の結晶"));
+				window.transform.Find("ok_").gameObject.SendMessage("OnClick");
+
+				// the level-up (5 to 6), its OK back to the quest
+				CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+				Assert.True(boot.StepUntil(() => popup.IsOpen), string.Join("\n", boot.Errors));
+				((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == "OK").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Quest));
+				Assert.Equal(6, GameSystem.instance.user_parameter_.user_data_.userLevel);
 			}
 		}
 

@@ -45,9 +45,16 @@ namespace Battle.Updater
 				{
 					return;
 				}
-				if( !stack_.enumerator_.MoveNext() )
+				EnumeratorStack top = stack_;
+				bool step = top.enumerator_.MoveNext();
+				if( stack_ == null )
 				{
-					stack_ = stack_.previous_;
+					// 自分の中で止められた
+					return;
+				}
+				if( !step )
+				{
+					stack_ = top.previous_;
 					continue;
 				}
 				IEnumerator nested = stack_.enumerator_.Current as IEnumerator;

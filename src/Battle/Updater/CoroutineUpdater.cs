@@ -16,12 +16,13 @@ namespace Battle.Updater
 		public static float delta_time { get; private set; }
 
 		/// <summary>
-		/// コルーチンを登録する(次の Update から動く)
+		/// コルーチンを登録する(Unity の StartCoroutine と同じく最初の yield まではすぐに動き、続きは次の Update から)
 		/// </summary>
 		public Coroutine StartCoroutine( IEnumerator enumerator )
 		{
 			Coroutine coroutine = new Coroutine( enumerator );
 			coroutines_.Add( coroutine );
+			coroutine.Update();
 			return coroutine;
 		}
 
