@@ -56,6 +56,84 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Skip and Replay: Skip in the replay goes to the result at once with the log's end; Replay plays the log again
+		/// from the battle's start (without asking the server again), and Skip skips it again.</summary>
+		[Fact]
+		public void SkipGoesToTheResultAndReplayPlaysTheLogAgain()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Prepare(boot);
+				Battle.BattleSystem system = StartQuestBattle(boot);
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/skip_") != null && system.parties[1].characters[1].armor == 900));
+				Battle.Character boss = system.parties[1].characters[1];
+				boot.Find(kUI + "/skip_").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/replay_") != null));
+				Assert.Null(boot.Find(kUI + "/skip_"));
+				Assert.Equal(new[] { 0, 410 }, system.parties[1].characters.Select(c => c.armor));
+
+				boot.Find(kUI + "/replay_").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/skip_") != null));
+				Assert.Null(boot.Find(kUI + "/replay_"));
+				Assert.Equal(new[] { 900, 800 }, system.parties[1].characters.Select(c => c.armor));
+				Assert.True(boot.StepUntil(() => boss.armor == 500));
+				boot.Find(kUI + "/skip_").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/replay_") != null));
+				Assert.Equal(new[] { 0, 410 }, system.parties[1].characters.Select(c => c.armor));
+				Assert.Single(boot.Server.Requests, r => r.Path.StartsWith("api/battles/"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>The tutorial's first battle (the tutorial sequence's TutorialBattle with 0): its bundled log with the hero named
+		/// after the player, no server call; the tutorial's popups stop the replay until their OK; no Skip or Replay, Next after
+		/// the result's popup; then HomeMenu.</summary>
+		[Fact]
+		public void TutorialBattleReplaysItsBundledLogWithThePlayersHero()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Prepare(boot);
+				GameSystem.instance.user_parameter_.user_data_.userName = "ハルト";
+				GameSystem.instance.scene_manager.NextScene(SceneName.TutorialBattle, null, 0);
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle && boot.Find("BattleScene/system_") != null));
+				Battle.BattleSystem system = boot.Find("BattleScene/system_").GetComponent<Battle.BattleSystem>();
+				Assert.Equal("ハルト", system.server_response.parties[0].characters[0].name);
+				Assert.Equal(0, system.server_response.tutorial);
+
+				// the confront, the first log (two), the second log and the result: each popup's OK lets the replay go on
+				CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+				System.Collections.Generic.List<UILabel> texts = (System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList");
+				foreach (string title in new[] { "パーティ", "攻撃", "射程", "防御", "勝利" })
+				{
+					Assert.True(boot.StepUntil(() => popup.IsOpen && texts[0].text == title), title + string.Join("\n", boot.Errors));
+					Assert.Null(boot.Find(kUI + "/skip_"));
+					((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == "OK").SendMessage("OnClick");
+				}
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/next_") != null));
+				Assert.Null(boot.Find(kUI + "/replay_"));
+				Assert.Equal(0, system.parties[1].armor);
+				boot.Find(kUI + "/next_").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/battles/"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>The quest's boss battle as QuestState's BattleSuccessHandller starts it (battles/quest, then Battle with the
+		/// log and Quest to go back to).</summary>
+		static Battle.BattleSystem StartQuestBattle(GameBoot boot)
+		{
+			battleQuestResponse response = null;
+			battleQuestAPI api = new battleQuestAPI();
+			api.success_handler = r => response = r;
+			api.Request("1", "0");
+			Assert.True(boot.StepUntil(() => response != null));
+			GameSystem.instance.scene_manager.NextScene(SceneName.Battle, null, new BattleSceneParameter(response.serverResponse, SceneName.Quest));
+			Assert.True(boot.StepUntil(() => boot.Find("BattleScene/system_") != null));
+			return boot.Find("BattleScene/system_").GetComponent<Battle.BattleSystem>();
+		}
+
 		/// <summary>What the start does before a battle: the title's master download and the resource download.</summary>
 		static void Prepare(GameBoot boot)
 		{

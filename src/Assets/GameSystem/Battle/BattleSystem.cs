@@ -692,11 +692,11 @@ namespace Battle
 				replay_ = false;
 				random_.seed = 1234567890;
 				yield return StartSkipGroup<Battle.SkipGroup.MainLoop>();
-			}
 
 
 			// リザルト用処理
 			yield return StartSkipGroup<Battle.SkipGroup.Result>();
+			}
 
 			// リプレイボタンの表示
 			if (cant_skip_and_replay_) {
