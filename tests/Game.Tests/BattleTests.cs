@@ -120,6 +120,37 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A battle that opens an episode (the log's episode) plays the episode's story after the rewards, the story then
+		/// going back where the battle would have: a duel (DuelPlayerSelect's battles/duel) skipped, its one reward's OK.</summary>
+		[Fact]
+		public void BattleThatOpensAnEpisodePlaysItsStoryAfterTheRewards()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Prepare(boot);
+				battleDuelResponse response = null;
+				battleDuelAPI api = new battleDuelAPI();
+				api.success_handler = r => response = r;
+				api.Request("2", "1");
+				Assert.True(boot.StepUntil(() => response != null));
+				response.serverResponse.episode = new[] { 1 };
+				GameSystem.instance.scene_manager.NextScene(SceneName.Battle, null, new BattleSceneParameter(response.serverResponse, SceneName.DuelTop));
+
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/skip_") != null));
+				boot.Find(kUI + "/skip_").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/next_") != null));
+				boot.Find(kUI + "/next_").SendMessage("OnClick");
+				GetItemWindow window = boot.Find("BattleScene/system_").GetComponent<Battle.BattleSystem>().ui.get_item_window;
+				Assert.True(boot.StepUntil(() => window.state == GetItemWindow.State.kOpen));
+				window.transform.Find("ok_").gameObject.SendMessage("OnClick");
+
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Adventure));
+				Assert.Equal("episode_event_001", Adventure.AdventureSystem.adventure_data.script_name);
+				Assert.Equal(SceneName.DuelTop, Adventure.AdventureSystem.adventure_data.next_scene_name);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>The quest's boss battle as QuestState's BattleSuccessHandller starts it (battles/quest, then Battle with the
 		/// log and Quest to go back to).</summary>
 		static Battle.BattleSystem StartQuestBattle(GameBoot boot)

@@ -9,6 +9,7 @@ if avoid then
 	target:PlayAnimation("avoid")
 else
 	target:PlayAnimation(guard and "guard" or "damage")
+	Battle.System:SpawnEffect("effect_hit"):AttachToCharacter(target, ModelLocator.kEffectBodyLocator, "")
 	Battle.System:Damage(1.0)
 end
 Battle.WaitAnimation(target)
