@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using WebClient.API;
@@ -23,17 +23,11 @@ namespace Game.Tests
 			using (GameBoot boot = new GameBoot())
 			{
 				Prepare(boot);
-				battleQuestResponse response = null;
-				battleQuestAPI api = new battleQuestAPI();
-				api.success_handler = r => response = r;
-				api.Request("1", "0");
-				Assert.True(boot.StepUntil(() => response != null));
+				Battle.BattleSystem system = StartQuestBattle(boot);
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/quest/1/0");
-				GameSystem.instance.scene_manager.NextScene(SceneName.Battle, null, new BattleSceneParameter(response.serverResponse, SceneName.Quest));
 
 				// the replay plays the six logs to the result: the boss party's armor is down to what the log leaves it
-				Battle.BattleSystem system = boot.StepUntil(() => boot.Find(kUI + "/next_") != null && boot.Find(kUI + "/replay_") != null, 120) ? boot.Find("BattleScene/system_").GetComponent<Battle.BattleSystem>() : null;
-				Assert.True(system != null, string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/next_") != null && boot.Find(kUI + "/replay_") != null), string.Join("\n", boot.Errors));
 				Assert.Equal(new[] { 0, 410 }, system.parties[1].characters.Select(c => c.armor));
 				Assert.Equal(1050, system.parties[0].characters[0].armor);
 				Assert.Empty(boot.Errors);
@@ -48,9 +42,7 @@ namespace Game.Tests
 				window.transform.Find("ok_").gameObject.SendMessage("OnClick");
 
 				// the level-up (5 to 6), its OK back to the quest
-				CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
-				Assert.True(boot.StepUntil(() => popup.IsOpen), string.Join("\n", boot.Errors));
-				((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == "OK").SendMessage("OnClick");
+				PopupOK(boot, "");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Quest));
 				Assert.Equal(6, GameSystem.instance.user_parameter_.user_data_.userLevel);
 			}
@@ -65,7 +57,7 @@ namespace Game.Tests
 			{
 				Prepare(boot);
 				Battle.BattleSystem system = StartQuestBattle(boot);
-				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/skip_") != null && system.parties[1].characters[1].armor == 900));
+				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/skip_") != null && system.parties != null && system.parties[1].characters[1].armor == 900));
 				Battle.Character boss = system.parties[1].characters[1];
 				boot.Find(kUI + "/skip_").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/replay_") != null));
@@ -102,13 +94,10 @@ namespace Game.Tests
 				Assert.Equal(0, system.server_response.tutorial);
 
 				// the confront, the first log (two), the second log and the result: each popup's OK lets the replay go on
-				CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
-				System.Collections.Generic.List<UILabel> texts = (System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList");
 				foreach (string title in new[] { "パーティ", "攻撃", "射程", "防御", "勝利" })
 				{
-					Assert.True(boot.StepUntil(() => popup.IsOpen && texts[0].text == title), title + string.Join("\n", boot.Errors));
+					PopupOK(boot, title);
 					Assert.Null(boot.Find(kUI + "/skip_"));
-					((System.Collections.Generic.List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == "OK").SendMessage("OnClick");
 				}
 				Assert.True(boot.StepUntil(() => boot.Find(kUI + "/next_") != null));
 				Assert.Null(boot.Find(kUI + "/replay_"));
@@ -163,6 +152,15 @@ namespace Game.Tests
 			GameSystem.instance.scene_manager.NextScene(SceneName.Battle, null, new BattleSceneParameter(response.serverResponse, SceneName.Quest));
 			Assert.True(boot.StepUntil(() => boot.Find("BattleScene/system_") != null));
 			return boot.Find("BattleScene/system_").GetComponent<Battle.BattleSystem>();
+		}
+
+		/// <summary>Presses OK on the common popup once it is open (with that title, unless empty).</summary>
+		static void PopupOK(GameBoot boot, string title)
+		{
+			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+			List<UILabel> texts = (List<UILabel>)GameBoot.Value(popup, "_TextList");
+			Assert.True(boot.StepUntil(() => popup.IsOpen && (title == "" || texts[0].text == title)), title + string.Join("\n", boot.Errors));
+			((List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == "OK").SendMessage("OnClick");
 		}
 
 		/// <summary>What the start does before a battle: the title's master download and the resource download.</summary>
