@@ -319,6 +319,7 @@ namespace UnityEngine
 			Component c = obj as Component;
 			if (go != null)
 			{
+				DisableTree(go);
 				foreach (Transform child in go.transform.children_.ToArray())
 				{
 					DestroyNow(child.gameObject);
@@ -348,6 +349,24 @@ namespace UnityEngine
 				c.gameObject.components_.Remove(c);
 			}
 			obj.destroyed_ = true;
+		}
+
+		/// <summary>OnDisable for the scripts of a hierarchy about to be destroyed, parents first, while all of it still stands.</summary>
+		static void DisableTree(GameObject go)
+		{
+			foreach (Component each in go.components_.ToArray())
+			{
+				MonoBehaviour b = each as MonoBehaviour;
+				if (b != null && b.enable_called_ && !b.destroyed_)
+				{
+					b.enable_called_ = false;
+					Messages.Call(b, "OnDisable");
+				}
+			}
+			foreach (Transform child in go.transform.children_.ToArray())
+			{
+				DisableTree(child.gameObject);
+			}
 		}
 
 		static void EndComponent(Component c)
