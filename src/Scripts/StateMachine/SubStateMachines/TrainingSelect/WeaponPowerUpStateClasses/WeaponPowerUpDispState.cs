@@ -5,6 +5,7 @@ using TrainingSelect_Common;
 
 namespace TrainingSelect_PowerUp
 {
+    using PresentGridTop = TrainingSelect_Present.PresentGridTop;
     public partial class WeaponPowerUpState : SubStateMachineBase<WeaponPowerUpState, TrainingSelect>
     {
         public class WeaponPowerUpDispState : SubStateBase<WeaponPowerUpState, TrainingSelect>
@@ -47,7 +48,7 @@ namespace TrainingSelect_PowerUp
                     state_machine_.SetState<WeaponPowerUpDispInitState>();
                 }
                 // プレゼントが選択された
-                else if (state_machine_._GridTop.GetDropState == PresentType.DropState.Pushed)
+                else if (state_machine_._GridTop.GetDropState == PresentGridTop.PresentDrop.Weapon)
                 {
                     // アンドロイドバックキー登録リセット
                     GameSystem.instance.android_backkey.Reset();
