@@ -134,6 +134,43 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The duel's rival pick rests on the player's BP and the confirmation: with no BP left the BP recovery window opens and no
+		/// rival's party is asked for; a confirmation cancelled asks for no battle and lets the player pick again.</summary>
+		[Fact]
+		public void DuelRivalPickNeedsBpAndAConfirmation()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				DuelDataManager.Instance.duel_param = null;
+				Open(boot, SceneName.DuelTop);
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/rank_point_label") == "250pt"));
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/rival_btn");
+				Transform list = null;
+				Assert.True(boot.StepUntil(() => boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/pool_scroll_view") != null
+					&& (list = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelPartnerCell>().Length == 2));
+				DuelPartnerCell rival = list.GetComponentsInChildren<DuelPartnerCell>()[1];
+
+				GameSystem.instance.user_parameter_.setBP(0, 5);
+				rival.transform.Find("cell_button").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Requested(boot, "api/item/list")));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.Cancel);
+				Assert.False(Requested(boot, "api/duel/partyInfo/3/0"));
+
+				GameSystem.instance.user_parameter_.setBP(3, 5);
+				DuelPlayerSelectMainCtrl main = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl").GetComponent<DuelPlayerSelectMainCtrl>();
+				Assert.True(boot.StepUntil(() => !main.isTargetSelecet && !GameSystem.instance.common_popup_window.IsOpen));
+				rival.transform.Find("cell_button").gameObject.SendMessage("OnClick");
+				OpponentConfirmationPopup popup = (OpponentConfirmationPopup)GameBoot.Value(main, "popup");
+				Assert.True(boot.StepUntil(() => popup.IsOpen));
+				Assert.True(Requested(boot, "api/duel/partyInfo/3/0"));
+				popup.transform.Find("cancel_button").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => !popup.IsOpen && !main.isTargetSelecet));
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/battles/"));
+				Assert.Equal(SceneName.DuelPlayerSelect, GameSystem.instance.scene_manager.current);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
 		/// <summary>Job 44: from the guild duel's top (the home banner's event), the reward table lists the fifteen grades with the
 		/// player at the third; the guild ranking lists both guilds with the player's second and the points to the first; the duel
 		/// ranking lists a page, asks for the next one, and a ranker opens that user's profile.</summary>
