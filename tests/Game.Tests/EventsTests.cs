@@ -51,10 +51,10 @@ namespace Game.Tests
 			EngineHost.Step();
 		}
 
-		/// <summary>The errors logged, but those of the scenes that have not joined yet (Title, Battle).</summary>
+		/// <summary>The errors logged, but the battle scene's, which is not in assets.txt yet.</summary>
 		static string[] Errors(GameBoot boot)
 		{
-			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl") && !e.Contains("Battle")).ToArray();
+			return boot.Errors.Where(e => !e.Contains("Scene 'Battle'")).ToArray();
 		}
 
 		static void Tap(GameBoot boot, string path)
@@ -76,12 +76,6 @@ namespace Game.Tests
 			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
 			Assert.True(boot.StepUntil(() => popup.IsOpen && GameSystem.instance.input_service.isInputEnable));
 			((List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == button.ToString()).SendMessage("OnClick");
-		}
-
-		/// <summary>The active components of that type name under t (the type named, so that the tests build whatever joins).</summary>
-		static Component[] Components(Transform t, string type_name)
-		{
-			return t.GetComponentsInChildren<Component>().Where(c => c.GetType().Name == type_name).ToArray();
 		}
 
 		static bool Requested(GameBoot boot, string path)
@@ -209,16 +203,16 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelRankingList));
 				Transform rankers = null;
 				Assert.True(boot.StepUntil(() => boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view") != null
-					&& Components(rankers = boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view").transform, "DuelRankingCell").Length == 3));
-				Assert.Equal("1位", Components(rankers, "DuelRankingCell")[0].transform.Find("label").GetComponent<UILabel>().text);
+					&& (rankers = boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelRankingCell>().Length == 3));
+				Assert.Equal("1位", rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("label").GetComponent<UILabel>().text);
 				DuelRankingButton[] pages = boot.Find("DuelRankingListStateCtrl/main_ctrl/button_area/grid").GetComponentsInChildren<DuelRankingButton>();
 				Assert.Equal(2, pages.Length);
 				pages[1].transform.Find("button").gameObject.SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/ranking/2")));
 
-				Components(rankers, "DuelRankingCell")[0].gameObject.SendMessage("OnClick");
+				rankers.GetComponentsInChildren<DuelRankingCell>()[0].gameObject.SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
-				Assert.Equal(4, GameBoot.Value(GameSystem.instance.scene_manager.GetParameter<object>(), "user_id"));
+				Assert.Equal(4, GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>().user_id);
 				Assert.Empty(Errors(boot));
 			}
 		}
@@ -250,7 +244,7 @@ namespace Game.Tests
 
 				Tap(boot, "RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_/" + items[0].name);
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
-				Assert.Equal(4, GameBoot.Value(GameSystem.instance.scene_manager.GetParameter<object>(), "user_id"));
+				Assert.Equal(4, GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>().user_id);
 				Assert.Empty(Errors(boot));
 			}
 		}
