@@ -24,11 +24,14 @@ namespace GameServer
 	/// <summary>
 	/// Answers `path` from `dataDir/path.json` (or `dataDir/path` for a file with its own extension, as under resource/ and
 	/// html/); a segment with no file or folder of its own falls back to `_`. Anything else is a 404 with the game's error JSON.
+	/// The n-th request of a path is answered from `path.n.json` where there is one: what the server hands out once (the day's
+	/// login bonus and the unseen stories in the first api/title/home).
 	/// </summary>
 	public class Server : IDisposable
 	{
 		private readonly string data_dir_;
 		private readonly List<Request> requests_ = new List<Request>();
+		private readonly Dictionary<string, int> counts_ = new Dictionary<string, int>();
 		private HttpListener listener_;
 
 		public Server(string dataDir)
@@ -123,15 +126,18 @@ namespace GameServer
 			{
 				headers[key] = request.Headers[key];
 			}
+			int count;
 			lock (requests_)
 			{
 				requests_.Add(new Request { Method = request.HttpMethod, Path = path, Body = body, Headers = headers });
+				counts_.TryGetValue(path, out count);
+				counts_[path] = ++count;
 			}
 
 			HttpListenerResponse response = context.Response;
 			try
 			{
-				string file = Find(data_dir_, path.TrimEnd('/').Split('/'), 0);
+				string file = Find(data_dir_, path.TrimEnd('/').Split('/'), 0, count);
 				byte[] content;
 				if (file == null)
 				{
@@ -154,16 +160,16 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The file that answers segments[index..] under dir, or null.
+		/// The file that answers segments[index..] under dir, or null (count: the how-many-th request of the path this is).
 		/// </summary>
-		private static string Find(string dir, string[] segments, int index)
+		private static string Find(string dir, string[] segments, int index, int count)
 		{
 			string segment = segments[index];
 			bool named = segment.Length > 0 && segment != "." && segment != ".." && segment.IndexOf('\\') < 0;
 			if (index == segments.Length - 1)
 			{
 				string[] candidates = named
-					? new string[] { segment + ".json", segment, "_.json", "_" }
+					? new string[] { segment + "." + count + ".json", segment + ".json", segment, "_.json", "_" }
 					: new string[] { "_.json", "_" };
 				foreach (string candidate in candidates)
 				{
@@ -180,7 +186,7 @@ namespace GameServer
 				string sub = System.IO.Path.Combine(dir, candidate);
 				if (Directory.Exists(sub))
 				{
-					string file = Find(sub, segments, index + 1);
+					string file = Find(sub, segments, index + 1, count);
 					if (file != null)
 					{
 						return file;

@@ -1,0 +1,32 @@
+-- login_bonus_002: the autumn login campaign (LoginBonus plays it with the campaign's stamp sheet); its lines are in login_bonus_002_msg.
+-- The first line waits for the stamp and the reward's OK, the second for the OK on tomorrow's reward (LoginCtl pushes them on).
+local window = AdventureSystem:GetMessageWindow()
+local direction = AdventureSystem:GetDirection()
+
+local function wait(done)
+	while not done() do
+		coroutine.yield()
+	end
+end
+
+local function say(id)
+	window:SetMessage(id, 3000, 3002)
+	window:Play()
+	wait(function() return window:is_end() end)
+end
+
+AdventureSystem:LoadBg("bg_courtyard")
+window:LoadMessage("adv/", "login_bonus_002_msg")
+wait(function() return AdventureSystem:BgIsLoaded() and window:is_message_load() end)
+
+direction:FadeIn({ r = 0, g = 0, b = 0, a = 1 }, 0.5)
+wait(function() return direction:is_end() end)
+window:Open()
+wait(function() return window:is_end() end)
+
+say(1)
+say(2)
+say(3)
+
+window:Close()
+wait(function() return window:is_end() end)
