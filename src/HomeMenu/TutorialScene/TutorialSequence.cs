@@ -5,6 +5,7 @@ namespace Tutorial
 	/// <summary>
 	/// チュートリアルで順に遷移するシーンの並びを作る
 	/// 各段階の最後に TutorialEnd がその段階の完了をサーバーに保存する
+	/// 並びの先頭は、ホームへ戻る遷移(または先頭と同じシーンへの遷移)で取り出される
 	/// </summary>
 	public class TutorialSequence
 	{
@@ -17,10 +18,16 @@ namespace Tutorial
 			new KeyValuePair<SceneName, object>[] { new KeyValuePair<SceneName, object>( SceneName.TutorialAdventure, "tutorial_001" ) },
 			// 名前入力
 			new KeyValuePair<SceneName, object>[] { new KeyValuePair<SceneName, object>( SceneName.TutorialInputName, null ) },
-			// 最初のバトル
+			// チュートリアルのクエスト(クエストが TutorialAdventure へ進むと、その台本を先頭から受け取る)
+			new KeyValuePair<SceneName, object>[] {
+				new KeyValuePair<SceneName, object>( SceneName.Quest, null ),
+				new KeyValuePair<SceneName, object>( SceneName.TutorialAdventure, "tutorial_002" ) },
+			// 最初のバトル(主人公は入力した名前で出る)
 			new KeyValuePair<SceneName, object>[] { new KeyValuePair<SceneName, object>( SceneName.TutorialBattle, 0 ) },
-			// バトル後のアドベンチャー
-			new KeyValuePair<SceneName, object>[] { new KeyValuePair<SceneName, object>( SceneName.TutorialAdventure, "tutorial_002" ) },
+			// チュートリアルのホーム(パーティーへ案内され、編成の終わりに TutorialBattle へ進むと 2 戦目を受け取る)
+			new KeyValuePair<SceneName, object>[] {
+				new KeyValuePair<SceneName, object>( SceneName.HomeMenu, null ),
+				new KeyValuePair<SceneName, object>( SceneName.TutorialBattle, 1 ) },
 		};
 
 		public TutorialSequence()
