@@ -443,5 +443,40 @@ namespace Game.Tests
 				Assert.Empty(Errors(boot));
 			}
 		}
+
+		const string kGacha = "Gacha2/uiRoot";
+
+		static Gacha2.UI.ContentItem[] GachaPages(GameBoot boot)
+		{
+			return boot.Find(kGacha + "/mainContents/scrollView/contentRoot").GetComponentsInChildren<Gacha2.UI.ContentItem>();
+		}
+
+		/// <summary>Job 33: the gasha list shows a page a gasha group; drawing the centred one asks first with its cost, sends the draw,
+		/// plays the production and shows what came (next), then lists again with the points left.</summary>
+		[Fact]
+		public void GachaDraw()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Gacha2);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gasha/list");
+				Gacha2.UI.ContentItem[] pages = GachaPages(boot);
+				Assert.Equal(2, pages.Length);
+				Assert.Equal("「フェスコイン」1000枚で引く(所持数12000)", pages[0].transform.Find("label").GetComponent<UILabel>().text);
+				Assert.Equal("「キラストーン」300個で引く(所持数150)", pages[1].transform.Find("label").GetComponent<UILabel>().text);
+
+				Press(boot, pages[0].transform.Find("banner").gameObject);
+				Assert.Equal("『フェスコイン』1000枚でガシャを引きます。\nよろしいですか？", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/drawResult/characterNameObject") != null));
+				Assert.Contains(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/2/1/"));
+				Assert.Equal("紅焔の細剣", boot.Find(kGacha + "/drawResult").GetComponentInChildren<TrainingSelect_Common.DiscriptionWindow>().transform.Find("_Name").GetComponent<UILabel>().text);
+				Tap(boot, kGacha + "/drawResult/nextButton");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
+				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
+				Assert.Empty(Errors(boot));
+			}
+		}
 	}
 }

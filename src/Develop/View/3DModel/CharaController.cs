@@ -138,7 +138,7 @@ public class CharaController : MonoBehaviour
 	// 体ができたらアニメーター・頭の向き・揺れ物を設定する
 	private void OnCreateBody( Transform body )
 	{
-		motion_controller_.SetAnimator( body.GetComponentInChildren<Animator>() );
+		motion_controller_.SetAnimator( body.GetComponentInChildren<Animator>( true ) );
 		motion_controller_.InitHeadLookController( model_controller_.GetLocator( ModelLocator.kNeck ), model_controller_.GetLocator( ModelLocator.kHead ), model_controller_.GetLocator( ModelLocator.kChest ) );
 		spring_bone_initializer_.Init();
 	}
@@ -146,7 +146,7 @@ public class CharaController : MonoBehaviour
 	// 顔ができたら表情のアニメーターと目の向きを設定する
 	private void OnCreateFace( Transform face )
 	{
-		motion_controller_.SetFaceAnimator( face.GetComponentInChildren<Animator>() );
+		motion_controller_.SetFaceAnimator( face.GetComponentInChildren<Animator>( true ) );
 		motion_controller_.InitEyeLookController( face );
 	}
 
