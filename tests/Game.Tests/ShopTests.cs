@@ -462,11 +462,12 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gasha/list");
 				Gacha2.UI.ContentItem[] pages = GachaPages(boot);
-				Assert.Equal(2, pages.Length);
-				Assert.Equal("「フェスコイン」1000枚で引く(所持数12000)", pages[0].transform.Find("label").GetComponent<UILabel>().text);
-				Assert.Equal("「キラストーン」300個で引く(所持数150)", pages[1].transform.Find("label").GetComponent<UILabel>().text);
+				Assert.Equal(3, pages.Length);
+				Assert.Equal("「フェスコイン」100枚で1回引く(所持数12000)", pages[0].transform.Find("label").GetComponent<UILabel>().text);
+				Assert.Equal("「フェスコイン」1000枚で引く(所持数12000)", pages[1].transform.Find("label").GetComponent<UILabel>().text);
+				Assert.Equal("「キラストーン」300個で引く(所持数150)", pages[2].transform.Find("label").GetComponent<UILabel>().text);
 
-				Press(boot, pages[0].transform.Find("banner").gameObject);
+				Press(boot, pages[1].transform.Find("banner").gameObject);
 				Assert.Equal("『フェスコイン』1000枚でガシャを引きます。\nよろしいですか？", PopupText(boot));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/drawResult/characterNameObject") != null));
@@ -475,6 +476,67 @@ namespace Game.Tests
 				Tap(boot, kGacha + "/drawResult/nextButton");
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
 				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>A gasha that costs more than held says what is short and draws nothing; turning to a gasha with a lineup shows the
+		/// probability button, whose table names the gasha; closing it comes back.</summary>
+		[Fact]
+		public void GachaShortageAndProbabilityTable()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Gacha2);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Gacha2.UI.ContentItem[] pages = GachaPages(boot);
+				Press(boot, pages[2].transform.Find("banner").gameObject);
+				Assert.Equal("キラストーンが不足しています", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/1/"));
+
+				Assert.Null(boot.Find(kGacha + "/probabilityButton"));
+				boot.Find(kGacha + "/mainContents").GetComponent<Gacha2.UI.MainContents>()._pushNextItem();
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/probabilityButton") != null && boot.Find(kGacha + "/probabilityButton").GetComponent<UIButton>().isEnabled));
+				Tap(boot, kGacha + "/probabilityButton");
+				string table = kGacha + "/popup/probabilityTableBody/probabilityTable";
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/popup/closeProbabilityTableButton") != null));
+				Assert.Equal("武器ガシャ", Text(boot, table + "/gachaNameLabel"));
+				Assert.Contains("紅焔の細剣", boot.Find(table).GetComponentsInChildren<UILabel>().Select(l => l.text).Aggregate((a, b) => a + b));
+				Tap(boot, kGacha + "/popup/closeProbabilityTableButton");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(table) == null));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>A box gasha's contents button asks for its lineup and shows what is left in the box; its reset button asks first,
+		/// resets it, lists again and says so.</summary>
+		[Fact]
+		public void BoxGachaLineupAndReset()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Gacha2);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Gacha2.UI.ContentItem box = GachaPages(boot)[0];
+				Press(boot, box.transform.Find("contentsButton").gameObject);
+				string table = kGacha + "/popup/probabilityTableBody/probabilityTable";
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/popup/closeProbabilityTableButton") != null));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gasha/lineup/3");
+				Assert.Equal("ボックスガシャ", Text(boot, table + "/gachaNameLabel"));
+				Assert.Equal("5/10", Text(boot, table + "/boxCountLabel"));
+				Tap(boot, kGacha + "/popup/closeProbabilityTableButton");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+
+				Press(boot, GachaPages(boot)[0].transform.Find("resetButton").gameObject);
+				Assert.Equal("本当にリセットしますか？", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal("リセットしました！", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gasha/reset/3");
+				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
 				Assert.Empty(Errors(boot));
 			}
 		}
