@@ -3,31 +3,33 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
-/// ラベルの文中のURLを押すとWebViewで開く
+/// ラベルに書かれたURLを押すと、そのページをWebViewウィンドウで開く
 /// </summary>
 public class OpenLabelUrl : MonoBehaviour
 {
-	private static readonly Regex kUrl = new Regex(@"https?://[^\s\]\[]+");
+	private static readonly Regex url_pattern_ = new Regex( @"\[url=([^\]]+)\]|https?://[^\s\[\]]+" );
 
-	/// <summary>URLを開くときに呼ばれる</summary>
-	public Action url_click_action { private get; set; }
+	/// <summary>
+	/// URLを開くとき
+	/// </summary>
+	public Action url_click_action;
 
-	/// <summary>開いたWebViewを閉じたときに呼ばれる</summary>
-	public Action close_window_action { private get; set; }
+	/// <summary>
+	/// WebViewウィンドウを閉じたとき
+	/// </summary>
+	public Action close_window_action;
 
-	void OnClick()
+	private void OnClick()
 	{
-		Match url = kUrl.Match(GetComponent<UILabel>().text);
-		if (!url.Success)
+		Match match = url_pattern_.Match( GetComponent<UILabel>().text );
+		if( !match.Success )
 		{
 			return;
 		}
-
-		GameSystem.instance.cri_manager.PlaySE("common_se", "select");
-		if (url_click_action != null)
+		if( url_click_action != null )
 		{
 			url_click_action();
 		}
-		GameSystem.instance.webview_window.Open(url.Value, close_window_action);
+		GameSystem.instance.webview_window.Open( match.Groups[1].Success ? match.Groups[1].Value : match.Value, close_window_action );
 	}
 }
