@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Gacha;
 
 namespace Gacha2.UI
 {
@@ -265,7 +264,7 @@ namespace Gacha2.UI
 
 
             Vector3 position = Vector3.zero;
-            GachaProbability item = CreateItem(position);
+            Gacha.GachaProbability item = CreateItem(position);
             item.AppearanceItemsSettingBox(masterGasha.messageId, data.lineup);
         }
 
@@ -365,7 +364,7 @@ namespace Gacha2.UI
             GachaAPIData.GashaLineup_Data lineup = CreateLineup(lotteryGroupId, step);
             if (lineup != null)
             {
-                GachaProbability item = CreateItem(position);
+                Gacha.GachaProbability item = CreateItem(position);
                 lineup.messageId = messageId;
                 item.AppearanceItemsSetting(titleId, lineup);
                 position.y += item.DrawListSize();
@@ -373,9 +372,9 @@ namespace Gacha2.UI
         }
 
         //初回とガシャのコンテンツを作成して、スクロールに渡す
-        private GachaProbability CreateItem(Vector3 position)
+        private Gacha.GachaProbability CreateItem(Vector3 position)
         {
-            var tmpItem = Instantiate(itemPrefab).GetComponent<GachaProbability>();
+            var tmpItem = Instantiate(itemPrefab).GetComponent<Gacha.GachaProbability>();
             tmpItem.transform.SetParent(rootTransform, false);
             tmpItem.transform.localPosition += position;
             return tmpItem;
