@@ -481,9 +481,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>A gasha that costs more than held says what is short and draws nothing; turning to a gasha with a lineup shows the
-		/// probability button, whose table names the gasha; closing it comes back.</summary>
+		/// probability button, whose table names the gasha; closing it comes back; the legal button shows its notice.</summary>
 		[Fact]
-		public void GachaShortageAndProbabilityTable()
+		public void GachaShortageProbabilityTableAndLegal()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
@@ -506,6 +506,13 @@ namespace Game.Tests
 				Assert.Contains("紅焔の細剣", boot.Find(table).GetComponentsInChildren<UILabel>().Select(l => l.text).Aggregate((a, b) => a + b));
 				Tap(boot, kGacha + "/popup/closeProbabilityTableButton");
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(table) == null));
+
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/commerceButton").GetComponent<UIButton>().isEnabled));
+				Tap(boot, kGacha + "/commerceButton");
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/popup/LegalPopup(Clone)") != null));
+				Assert.StartsWith("資金決済法に基づく表示", Text(boot, kGacha + "/popup/LegalPopup(Clone)/legallabel"));
+				Tap(boot, kGacha + "/popup/LegalPopup(Clone)/close_button_");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/popup/LegalPopup(Clone)") == null));
 				Assert.Empty(Errors(boot));
 			}
 		}
