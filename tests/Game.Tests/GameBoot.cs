@@ -35,6 +35,11 @@ namespace Game.Tests
 			WebClient.WebConfig.RESOURCE_PATH = Server.Url + "resource/";
 			WebClient.WebConfig.HTML_PATH = Server.Url + "html/";
 
+			// a fresh process: the title hands the day's login bonus and the unseen stories to LoginBonus through static holders
+			LoginBonus.LoginBonusParam.LoginBonus = null;
+			LoginADV.LoginADVParam.eventData = null;
+			LoginADV.LoginADVParam.EventInfomation = 0;
+
 			data_path_ = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			EngineHost.Reset();
 			EngineHost.Init(root, data_path_);

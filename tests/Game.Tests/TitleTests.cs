@@ -6,24 +6,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-[assembly: Game.Tests.FreshLoginParams]
-
 namespace Game.Tests
 {
-	/// <summary>
-	/// Each test starts as a fresh process would: the title hands the day's login bonus and the unseen stories to LoginBonus through
-	/// static holders, which a boot of the engine does not clear.
-	/// </summary>
-	public class FreshLoginParamsAttribute : Xunit.Sdk.BeforeAfterTestAttribute
-	{
-		public override void Before(MethodInfo methodUnderTest)
-		{
-			LoginBonus.LoginBonusParam.LoginBonus = null;
-			LoginADV.LoginADVParam.eventData = null;
-			LoginADV.LoginADVParam.EventInfomation = 0;
-		}
-	}
-
 	/// <summary>
 	/// The title's jobs (terms, returning accounts, cache clear, inherit), the download and the login bonus on the way from the game
 	/// start, and the tutorial that the title starts for a player who has not finished it: through the title's own state machine
