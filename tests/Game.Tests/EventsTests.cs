@@ -51,10 +51,10 @@ namespace Game.Tests
 			EngineHost.Step();
 		}
 
-		/// <summary>The errors logged, but those of the scenes that have not joined yet (Title, Battle).</summary>
+		/// <summary>The errors logged, but the battle scene's, which is not in assets.txt yet.</summary>
 		static string[] Errors(GameBoot boot)
 		{
-			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl") && !e.Contains("Battle")).ToArray();
+			return boot.Errors.Where(e => !e.Contains("Scene 'Battle'")).ToArray();
 		}
 
 		static void Tap(GameBoot boot, string path)
@@ -76,12 +76,6 @@ namespace Game.Tests
 			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
 			Assert.True(boot.StepUntil(() => popup.IsOpen && GameSystem.instance.input_service.isInputEnable));
 			((List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == button.ToString()).SendMessage("OnClick");
-		}
-
-		/// <summary>The active components of that type name under t (the type named, so that the tests build whatever joins).</summary>
-		static Component[] Components(Transform t, string type_name)
-		{
-			return t.GetComponentsInChildren<Component>().Where(c => c.GetType().Name == type_name).ToArray();
 		}
 
 		static bool Requested(GameBoot boot, string path)
@@ -134,6 +128,43 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The duel's rival pick rests on the player's BP and the confirmation: with no BP left the BP recovery window opens and no
+		/// rival's party is asked for; a confirmation cancelled asks for no battle and lets the player pick again.</summary>
+		[Fact]
+		public void DuelRivalPickNeedsBpAndAConfirmation()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				DuelDataManager.Instance.duel_param = null;
+				Open(boot, SceneName.DuelTop);
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/rank_point_label") == "250pt"));
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/rival_btn");
+				Transform list = null;
+				Assert.True(boot.StepUntil(() => boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/pool_scroll_view") != null
+					&& (list = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelPartnerCell>().Length == 2));
+				DuelPartnerCell rival = list.GetComponentsInChildren<DuelPartnerCell>()[1];
+
+				GameSystem.instance.user_parameter_.setBP(0, 5);
+				rival.transform.Find("cell_button").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Requested(boot, "api/item/list")));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.Cancel);
+				Assert.False(Requested(boot, "api/duel/partyInfo/3/0"));
+
+				GameSystem.instance.user_parameter_.setBP(3, 5);
+				DuelPlayerSelectMainCtrl main = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl").GetComponent<DuelPlayerSelectMainCtrl>();
+				Assert.True(boot.StepUntil(() => !main.isTargetSelecet && !GameSystem.instance.common_popup_window.IsOpen));
+				rival.transform.Find("cell_button").gameObject.SendMessage("OnClick");
+				OpponentConfirmationPopup popup = (OpponentConfirmationPopup)GameBoot.Value(main, "popup");
+				Assert.True(boot.StepUntil(() => popup.IsOpen));
+				Assert.True(Requested(boot, "api/duel/partyInfo/3/0"));
+				popup.transform.Find("cancel_button").gameObject.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => !popup.IsOpen && !main.isTargetSelecet));
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/battles/"));
+				Assert.Equal(SceneName.DuelPlayerSelect, GameSystem.instance.scene_manager.current);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
 		/// <summary>Job 44: from the guild duel's top (the home banner's event), the reward table lists the fifteen grades with the
 		/// player at the third; the guild ranking lists both guilds with the player's second and the points to the first; the duel
 		/// ranking lists a page, asks for the next one, and a ranker opens that user's profile.</summary>
@@ -172,16 +203,16 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelRankingList));
 				Transform rankers = null;
 				Assert.True(boot.StepUntil(() => boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view") != null
-					&& Components(rankers = boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view").transform, "DuelRankingCell").Length == 3));
-				Assert.Equal("1位", Components(rankers, "DuelRankingCell")[0].transform.Find("label").GetComponent<UILabel>().text);
+					&& (rankers = boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelRankingCell>().Length == 3));
+				Assert.Equal("1位", rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("label").GetComponent<UILabel>().text);
 				DuelRankingButton[] pages = boot.Find("DuelRankingListStateCtrl/main_ctrl/button_area/grid").GetComponentsInChildren<DuelRankingButton>();
 				Assert.Equal(2, pages.Length);
 				pages[1].transform.Find("button").gameObject.SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/ranking/2")));
 
-				Components(rankers, "DuelRankingCell")[0].gameObject.SendMessage("OnClick");
+				rankers.GetComponentsInChildren<DuelRankingCell>()[0].gameObject.SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
-				Assert.Equal(4, GameBoot.Value(GameSystem.instance.scene_manager.GetParameter<object>(), "user_id"));
+				Assert.Equal(4, GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>().user_id);
 				Assert.Empty(Errors(boot));
 			}
 		}
@@ -213,7 +244,7 @@ namespace Game.Tests
 
 				Tap(boot, "RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_/" + items[0].name);
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
-				Assert.Equal(4, GameBoot.Value(GameSystem.instance.scene_manager.GetParameter<object>(), "user_id"));
+				Assert.Equal(4, GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>().user_id);
 				Assert.Empty(Errors(boot));
 			}
 		}

@@ -443,5 +443,109 @@ namespace Game.Tests
 				Assert.Empty(Errors(boot));
 			}
 		}
+
+		const string kGacha = "Gacha2/uiRoot";
+
+		static Gacha2.UI.ContentItem[] GachaPages(GameBoot boot)
+		{
+			return boot.Find(kGacha + "/mainContents/scrollView/contentRoot").GetComponentsInChildren<Gacha2.UI.ContentItem>();
+		}
+
+		/// <summary>Job 33: the gasha list shows a page a gasha group; drawing the centred one asks first with its cost, sends the draw,
+		/// plays the production and shows what came (next), then lists again with the points left.</summary>
+		[Fact]
+		public void GachaDraw()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Gacha2);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gasha/list");
+				Gacha2.UI.ContentItem[] pages = GachaPages(boot);
+				Assert.Equal(3, pages.Length);
+				Assert.Equal("「フェスコイン」100枚で1回引く(所持数12000)", pages[0].transform.Find("label").GetComponent<UILabel>().text);
+				Assert.Equal("「フェスコイン」1000枚で引く(所持数12000)", pages[1].transform.Find("label").GetComponent<UILabel>().text);
+				Assert.Equal("「キラストーン」300個で引く(所持数150)", pages[2].transform.Find("label").GetComponent<UILabel>().text);
+
+				Press(boot, pages[1].transform.Find("banner").gameObject);
+				Assert.Equal("『フェスコイン』1000枚でガシャを引きます。\nよろしいですか？", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/drawResult/characterNameObject") != null));
+				Assert.Contains(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/2/1/"));
+				Assert.Equal("紅焔の細剣", boot.Find(kGacha + "/drawResult").GetComponentInChildren<TrainingSelect_Common.DiscriptionWindow>().transform.Find("_Name").GetComponent<UILabel>().text);
+				Tap(boot, kGacha + "/drawResult/nextButton");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
+				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>A gasha that costs more than held says what is short and draws nothing; turning to a gasha with a lineup shows the
+		/// probability button, whose table names the gasha; closing it comes back; the legal button shows its notice.</summary>
+		[Fact]
+		public void GachaShortageProbabilityTableAndLegal()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Gacha2);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Gacha2.UI.ContentItem[] pages = GachaPages(boot);
+				Press(boot, pages[2].transform.Find("banner").gameObject);
+				Assert.Equal("キラストーンが不足しています", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/1/"));
+
+				Assert.Null(boot.Find(kGacha + "/probabilityButton"));
+				boot.Find(kGacha + "/mainContents").GetComponent<Gacha2.UI.MainContents>()._pushNextItem();
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/probabilityButton") != null && boot.Find(kGacha + "/probabilityButton").GetComponent<UIButton>().isEnabled));
+				Tap(boot, kGacha + "/probabilityButton");
+				string table = kGacha + "/popup/probabilityTableBody/probabilityTable";
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/popup/closeProbabilityTableButton") != null));
+				Assert.Equal("武器ガシャ", Text(boot, table + "/gachaNameLabel"));
+				Assert.Contains("紅焔の細剣", boot.Find(table).GetComponentsInChildren<UILabel>().Select(l => l.text).Aggregate((a, b) => a + b));
+				Tap(boot, kGacha + "/popup/closeProbabilityTableButton");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(table) == null));
+
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/commerceButton").GetComponent<UIButton>().isEnabled));
+				Tap(boot, kGacha + "/commerceButton");
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/popup/LegalPopup(Clone)") != null));
+				Assert.StartsWith("資金決済法に基づく表示", Text(boot, kGacha + "/popup/LegalPopup(Clone)/legallabel"));
+				Tap(boot, kGacha + "/popup/LegalPopup(Clone)/close_button_");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/popup/LegalPopup(Clone)") == null));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>A box gasha's contents button asks for its lineup and shows what is left in the box; its reset button asks first,
+		/// resets it, lists again and says so.</summary>
+		[Fact]
+		public void BoxGachaLineupAndReset()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Gacha2);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Gacha2.UI.ContentItem box = GachaPages(boot)[0];
+				Press(boot, box.transform.Find("contentsButton").gameObject);
+				string table = kGacha + "/popup/probabilityTableBody/probabilityTable";
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/popup/closeProbabilityTableButton") != null));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gasha/lineup/3");
+				Assert.Equal("ボックスガシャ", Text(boot, table + "/gachaNameLabel"));
+				Assert.Equal("5/10", Text(boot, table + "/boxCountLabel"));
+				Tap(boot, kGacha + "/popup/closeProbabilityTableButton");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+
+				Press(boot, GachaPages(boot)[0].transform.Find("resetButton").gameObject);
+				Assert.Equal("本当にリセットしますか？", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal("リセットしました！", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/gasha/reset/3");
+				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Assert.Empty(Errors(boot));
+			}
+		}
 	}
 }

@@ -3,9 +3,9 @@ using System.Collections;
 namespace Battle.Updater
 {
 	/// <summary>
-	/// CoroutineUpdater で動いているコルーチン
+	/// CoroutineUpdater で動いているコルーチン(yield return すると終わるまで待つ)
 	/// </summary>
-	public class Coroutine
+	public class Coroutine : YieldInstruction
 	{
 		private EnumeratorStack stack_;
 
@@ -28,6 +28,11 @@ namespace Battle.Updater
 			stack_ = null;
 		}
 
+		public override bool MoveNext()
+		{
+			return running;
+		}
+
 		/// <summary>
 		/// 待っているものが終わっていれば1つ進める(yield return した IEnumerator はその中を先に進める)
 		/// </summary>
@@ -40,9 +45,16 @@ namespace Battle.Updater
 				{
 					return;
 				}
-				if( !stack_.enumerator_.MoveNext() )
+				EnumeratorStack top = stack_;
+				bool step = top.enumerator_.MoveNext();
+				if( stack_ == null )
 				{
-					stack_ = stack_.previous_;
+					// 自分の中で止められた
+					return;
+				}
+				if( !step )
+				{
+					stack_ = top.previous_;
 					continue;
 				}
 				IEnumerator nested = stack_.enumerator_.Current as IEnumerator;
