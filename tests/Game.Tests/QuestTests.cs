@@ -132,7 +132,7 @@ namespace Game.Tests
 				Assert.Equal(2, Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData").break_data_.stageId);
 				Assert.True(boot.StepUntil(() => InState(boot, "QuestState", "QuestStateBasic")), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/1/2");
-				Assert.Equal("女の子にタッチ！", boot.Find("QuestState/_BaseEventComponent/_TapWindow").GetComponent<UILabel>().text);
+				Assert.Equal("女の子にタッチ！", boot.Find("QuestState/_TapWindow").GetComponent<UILabel>().text);
 				NoErrors(boot);
 			}
 		}
@@ -152,9 +152,9 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateTalk")));
 				TouchTheGirl(boot);
 				Assert.Equal(18, GameSystem.instance.user_parameter_.current_ap);
-				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateChoice") && boot.Find(kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelA") != null), string.Join("\n", boot.Errors));
-				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelA") == "図書館へ行こう"), string.Join("\n", boot.Errors));
-				Assert.Equal("少し休もう", Text(boot, kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelD"));
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateChoice") && boot.Find(kQuest + "/_ChoiceWindow/_LabelA") != null), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceWindow/_LabelA") == "図書館へ行こう"), string.Join("\n", boot.Errors));
+				Assert.Equal("少し休もう", Text(boot, kQuest + "/_ChoiceWindow/_LabelD"));
 				NoErrors(boot);
 			}
 		}
@@ -168,9 +168,9 @@ namespace Game.Tests
 				StartQuest(boot, 1, 2);
 				TouchTheGirl(boot);
 				TouchTheGirl(boot);
-				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_LabelB") == "中庭を抜けよう"), string.Join("\n", boot.Errors));
-				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_ButtonB").GetComponent<UIButton>().isEnabled));
-				boot.Find(kQuest + "/_ChoiceEventComponent/_ChoiceWindow/_ButtonB").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceWindow/_LabelB") == "中庭を抜けよう"), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_ChoiceWindow/_ButtonB").GetComponent<UIButton>().isEnabled));
+				boot.Find(kQuest + "/_ChoiceWindow/_ButtonB").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_MessagePlayer/body_/scale_anime_/label_message_") == "中庭なら近道だ。"), string.Join("\n", boot.Errors));
 				Assert.True(boot.StepUntil(() => GameSystem.instance.common_popup_window.IsOpen), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/adv/1/1/1");
@@ -190,7 +190,7 @@ namespace Game.Tests
 			{
 				StartQuest(boot, 1, 1);
 				TouchTheGirl(boot);
-				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_StrokeEventComponent/_TapWindow") == "パートナーの頭を[FF83AF]なでなで[-]しよう！"), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/StrokeTapWindow") == "パートナーの頭を[FF83AF]なでなで[-]しよう！"), string.Join("\n", boot.Errors));
 				GameObject partner = boot.Find(kQuest + "/_QuestCharaModelLoder/_UserPartnerPivot");
 				partner.SendMessage("OnPress", true);
 				// a drag of four seconds of game time or more (a frame steps the clock by 1/60 s or more)
@@ -217,12 +217,12 @@ namespace Game.Tests
 			{
 				StartQuest(boot, 1, 3);
 				TouchTheGirl(boot);
-				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_ButtonComponent/_Center") != null && InState(boot, kQuest, "QuestStateChanceZone")), string.Join("\n", boot.Errors));
-				Assert.Equal("突入する", Text(boot, kQuest + "/_ButtonComponent/_Center/_MessageLabel"));
-				Assert.Equal("必要Ap 10", Text(boot, kQuest + "/_ButtonComponent/_Center/_NeedLabel"));
-				Assert.Equal("チャンスゾーンを発見！", Text(boot, kQuest + "/_ChanceZoneEventComponent/_ChanceZoneMessage/_Label"));
-				Assert.NotNull(boot.Find(kQuest + "/_ChanceZoneEventComponent/_NextTimer"));
-				boot.Find(kQuest + "/_ButtonComponent/_Center").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_Center") != null && InState(boot, kQuest, "QuestStateChanceZone")), string.Join("\n", boot.Errors));
+				Assert.Equal("突入する", Text(boot, kQuest + "/_Center/_MessageLabel"));
+				Assert.Equal("必要Ap 10", Text(boot, kQuest + "/_Center/_NeedLabel"));
+				Assert.Equal("チャンスゾーンを発見！", Text(boot, kQuest + "/_ChanceZoneMessage/_Label"));
+				Assert.NotNull(boot.Find(kQuest + "/_NextTimer"));
+				boot.Find(kQuest + "/_Center").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/quests/chanceZone/1")));
 				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/3") == 2), string.Join("\n", boot.Errors));
 				NoErrors(boot);
@@ -245,9 +245,9 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_FriendParameter") != null && !GameSystem.instance.common_popup_window.IsOpen), string.Join("\n", boot.Errors));
 				Assert.Equal("アオイ", Text(boot, kQuest + "/_FriendParameter/_UserNameLabel"));
-				Assert.Equal("フレンド申請", Text(boot, kQuest + "/_ButtonComponent/_Center/_CenterLabel"));
+				Assert.Equal("フレンド申請", Text(boot, kQuest + "/_Center/_CenterLabel"));
 
-				boot.Find(kQuest + "/_ButtonComponent/_Center").SendMessage("OnClick");
+				boot.Find(kQuest + "/_Center").SendMessage("OnClick");
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/friend/request/5")));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
@@ -258,9 +258,9 @@ namespace Game.Tests
 				boot.Find(kQuest + "/_FriendMessage/_Button").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => RewardText(boot, "item_get/name") == "絆のお守り"));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
-				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_ButtonComponent/_Right") != null && !GameSystem.instance.common_popup_window.IsOpen));
-				Assert.Equal("クエストに戻る", Text(boot, kQuest + "/_ButtonComponent/_Right/_CenterLabel"));
-				boot.Find(kQuest + "/_ButtonComponent/_Right").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_Right") != null && !GameSystem.instance.common_popup_window.IsOpen));
+				Assert.Equal("クエストに戻る", Text(boot, kQuest + "/_Right/_CenterLabel"));
+				boot.Find(kQuest + "/_Right").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/quests/cancelFriendNext/1/4") && InState(boot, kQuest, "QuestStateBasic")), string.Join("\n", boot.Errors));
 				NoErrors(boot);
 			}
@@ -275,11 +275,11 @@ namespace Game.Tests
 			{
 				StartQuest(boot, 1, 5);
 				TouchTheGirl(boot);
-				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateShortAp") && boot.Find(kQuest + "/_ButtonComponent/_Center") != null), string.Join("\n", boot.Errors));
-				Assert.Equal("探索に戻る", Text(boot, kQuest + "/_ButtonComponent/_Center/_MessageLabel"));
-				Assert.Equal("必要Ap 6", Text(boot, kQuest + "/_ButtonComponent/_Center/_NeedLabel"));
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateShortAp") && boot.Find(kQuest + "/_Center") != null), string.Join("\n", boot.Errors));
+				Assert.Equal("探索に戻る", Text(boot, kQuest + "/_Center/_MessageLabel"));
+				Assert.Equal("必要Ap 6", Text(boot, kQuest + "/_Center/_NeedLabel"));
 				Assert.Equal(3, GameSystem.instance.user_parameter_.current_ap);
-				boot.Find(kQuest + "/_ButtonComponent/_Center").SendMessage("OnClick");
+				boot.Find(kQuest + "/_Center").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.common_popup_window.IsOpen), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/item/list");
 				ConsumWindow window = (ConsumWindow)GameBoot.Value(GameSystem.instance.item_consum_window, "_ApWindow");
@@ -300,10 +300,12 @@ namespace Game.Tests
 			{
 				StartQuest(boot, 1, 6);
 				TouchTheGirl(boot);
-				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBoss") && boot.Find(kQuest + "/_ButtonComponent/_Center") != null), string.Join("\n", boot.Errors));
-				Assert.Equal("ボスと戦う", Text(boot, kQuest + "/_ButtonComponent/_Center/_MessageLabel"));
-				boot.Find(kQuest + "/_ButtonComponent/_Center").SendMessage("OnClick");
-				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/battles/quest/601/0")), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBoss") && boot.Find(kQuest + "/_Center") != null), string.Join("\n", boot.Errors));
+				Assert.Equal("ボスと戦う", Text(boot, kQuest + "/_Center/_MessageLabel"));
+				boot.Find(kQuest + "/_Center").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle), string.Join("\n", boot.Errors));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/quest/601/0");
+				Assert.Equal(24, GameSystem.instance.user_parameter_.current_ap);
 				NoErrors(boot);
 			}
 		}
