@@ -58,8 +58,8 @@ namespace Game.Tests
 			EngineHost.Step();
 		}
 
-		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until it asks to touch the girl.</summary>
-		static void StartQuest(GameBoot boot, int type, int stage_id)
+		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until the state (it asks to touch the girl).</summary>
+		static void StartQuest(GameBoot boot, int type, int stage_id, string state = "QuestStateBasic")
 		{
 			questListRespons.breakQuestData break_data = new questListRespons.breakQuestData();
 			break_data.type = type;
@@ -71,7 +71,7 @@ namespace Game.Tests
 			save.break_data_ = break_data;
 			save.epi_list_ = null;
 			Open(boot, SceneName.Quest);
-			Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic")), string.Join("\n", boot.Errors));
+			Assert.True(boot.StepUntil(() => InState(boot, kQuest, state)), string.Join("\n", boot.Errors));
 		}
 
 		/// <summary>Touches the girl when the quest asks for it.</summary>
@@ -306,6 +306,29 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/quest/601/0");
 				Assert.Equal(24, GameSystem.instance.user_parameter_.current_ap);
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 31: a stage cleared shows the clear, then its rewards one after the other; the next button goes back to the
+		/// quest select on the stage's tab (no story waits).</summary>
+		[Fact]
+		public void StageClear()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				QuestSaveDataObject save = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData");
+				StartQuest(boot, 1, 7, "QuestStateStageClear");
+				Assert.True(boot.StepUntil(() => RewardText(boot, "item_get/name") == "スタミナドリンク"), string.Join("\n", boot.Errors));
+				Assert.Equal("x2", RewardText(boot, "item_get/count"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => RewardText(boot, "item_get/name") == "上級覚醒の結晶"), string.Join("\n", boot.Errors));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => !GameSystem.instance.common_popup_window.IsOpen && boot.Find(kQuest + "/_Center").GetComponent<UIButton>().onClick.Count == 1));
+				Assert.Equal("次のステージへ", Text(boot, kQuest + "/_Center/_CenterLabel"));
+				boot.Find(kQuest + "/_Center").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.QuestSelect), string.Join("\n", boot.Errors));
+				Assert.Equal(1, GameSystem.instance.scene_manager.GetParameter<object>());
 				NoErrors(boot);
 			}
 		}
