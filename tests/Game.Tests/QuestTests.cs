@@ -59,7 +59,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until the state (it asks to touch the girl).</summary>
-		static void StartQuest(GameBoot boot, int type, int stage_id, string state = "QuestStateBasic")
+		static void StartQuest(GameBoot boot, int type, int stage_id, string state = "QuestStateBasic", int event_id = 0)
 		{
 			questListRespons.breakQuestData break_data = new questListRespons.breakQuestData();
 			break_data.type = type;
@@ -67,6 +67,7 @@ namespace Game.Tests
 			break_data.qstSet = 1;
 			break_data.chance = new questListRespons.chanceData();
 			break_data.eventData = new questListRespons.eventData();
+			break_data.eventData.eventId = event_id;
 			QuestSaveDataObject save = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData");
 			save.break_data_ = break_data;
 			save.epi_list_ = null;
@@ -329,6 +330,27 @@ namespace Game.Tests
 				boot.Find(kQuest + "/_Center").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.QuestSelect), string.Join("\n", boot.Errors));
 				Assert.Equal(1, GameSystem.instance.scene_manager.GetParameter<object>());
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 30: a raid boss met on a raid quest shows its attacks with the BP each costs; a full attack asks for the
+		/// event battle (battles/eventDuel with the event, the raid, the attack and the deck) and goes to the Battle scene.</summary>
+		[Fact]
+		public void RaidBoss()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 4, 8, "QuestStateBasic", 4);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateRaidBoss") && boot.Find(kQuest + "/full_attack_button") != null), string.Join("\n", boot.Errors));
+				Assert.Equal("全力", Text(boot, kQuest + "/full_attack_button/_MessageLabel"));
+				Assert.Equal("必要BP2", Text(boot, kQuest + "/full_attack_button/_NeedLabel"));
+				Assert.Equal("必要BP3", Text(boot, kQuest + "/super_attack_button/_NeedLabel"));
+				Assert.True(boot.StepUntil(() => GameBoot.Value(GameBoot.Get(boot.Find(kQuest), "QuestStateRaidBoss"), "is_compleate").Equals(true)), string.Join("\n", boot.Errors));
+				boot.Find(kQuest + "/full_attack_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle), string.Join("\n", boot.Errors));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/eventDuel/4/801/1/0");
 				NoErrors(boot);
 			}
 		}
