@@ -31,7 +31,8 @@ public class TrainingSelect : StateMachineBase<TrainingSelect>
 	public const int MaterialCharaId = 25;
 
 	public static List<Character> CharacterData = null;
-	public static int CharaId = 0;
+	// 選んでいるキャラクター(選ぶまでは最初のキャラクター)
+	public static int CharaId = 1;
 
 	public CharaDetailModel _CharaDetailModel;
 
