@@ -188,23 +188,13 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+			Component[] all = GetComponentsInChildren(typeof(T), includeInactive);
+			return all.Length > 0 ? (T)(object)all[0] : default(T);
 		}
 
 		public Component GetComponentInChildren(Type type)
 		{
-			return GetComponentInChildren(type, false);
-		}
-
-		/// <summary>The object's own component first (as Unity gives it, active or not), else the first of its children's.</summary>
-		Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			Component self = GetComponent(type);
-			if (self != null)
-			{
-				return self;
-			}
-			Component[] all = GetComponentsInChildren(type, includeInactive);
+			Component[] all = GetComponentsInChildren(type, false);
 			return all.Length > 0 ? all[0] : null;
 		}
 
@@ -221,20 +211,22 @@ namespace UnityEngine
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
 		{
 			List<Component> found = new List<Component>();
-			Collect(transform_, type, includeInactive, found);
+			Collect(transform_, type, includeInactive, found, true);
 			return found.ToArray();
 		}
 
-		static void Collect(Transform t, Type type, bool includeInactive, List<Component> found)
+		/// <summary>The object's components and its active children's (the object itself is searched active or not, as the game's
+		/// model and effect builders rely on: they search an object that they have just made inactive).</summary>
+		static void Collect(Transform t, Type type, bool includeInactive, List<Component> found, bool root)
 		{
-			if (!includeInactive && !t.gameObject.ActiveChain)
+			if (!includeInactive && !root && !t.gameObject.active_)
 			{
 				return;
 			}
 			found.AddRange(t.gameObject.GetComponents(type));
 			foreach (Transform child in t.children_.ToArray())
 			{
-				Collect(child, type, includeInactive, found);
+				Collect(child, type, includeInactive, found, false);
 			}
 		}
 

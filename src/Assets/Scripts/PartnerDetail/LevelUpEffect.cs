@@ -2,6 +2,7 @@ namespace PartnerDetailEffect
 {
 	using UnityEngine;
 	using System.Collections.Generic;
+	using System.Linq;
 
 
 	public class LevelUpEffect : MonoBehaviour
@@ -106,7 +107,7 @@ namespace PartnerDetailEffect
 		{
 			if( state == 0 ){
 				if( powerup_particle_list_.Count > 0 && is_end == false ){
-					powerup_particle_list_.ForEach( (p)=>{
+					powerup_particle_list_.ToList().ForEach( (p)=>{
 						if( p.isPlaying ){
 							return;
 						}
@@ -127,7 +128,7 @@ namespace PartnerDetailEffect
 			}
 			else if( state == 2 ){
 				if( levelup_particle_list_.Count > 0 && is_end == false ){
-					levelup_particle_list_.ForEach( (p)=>{
+					levelup_particle_list_.ToList().ForEach( (p)=>{
 						if( p.isPlaying ){
 							return;
 						}
