@@ -146,7 +146,7 @@ namespace TeamEdit.EquipMenu
 		/// 装備初期セットアップ
 		/// </summary>
 		/// <param name="context"></param>
-		public void initEquipMenuSetting( int in_character_id, int in_weapon_id, int in_costume_id, WebClient.Struct.Character in_target_data, UpdateEventDelegate in_event )
+		public void initEquipMenuSetting( int in_character_id, int in_weapon_id, int in_costume_id, WebClient.Struct.Character in_target_data, UpdateEventDelegate in_event = null )
 		{
 			character_id_ = in_character_id;
 			equip_weapon_id_ = in_weapon_id;
