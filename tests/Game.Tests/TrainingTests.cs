@@ -280,6 +280,97 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 36: team edit shows the first party's members; tapping the first one opens the character list, where the second
+		/// character takes its place (the two swap); back asks first, as the change is unsaved; save posts the party (api/parties) and,
+		/// once the completion is confirmed, the team edit reloads with the saved party.</summary>
+		[Fact]
+		public void TeamEditSwapsMembersAndSavesTheParty()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TeamEdit, new TeamEditSetting { edit_type_ = 0, scene_name_ = SceneName.TrainingSelect });
+				WaitState<TeamEdit.TeamEditStateControl.TeamEditMainState>(boot, "TeamEdit");
+				Assert.True(Requested(boot, "api/costume/list"));
+				Assert.True(Requested(boot, "api/character/list"));
+				Assert.True(Requested(boot, "api/parties/0"));
+				string party = "TeamEdit/TeamList/Teams/TeamItem(Clone)/Main/";
+				Assert.Equal("ユリス", Text(boot, party + "MemberItem00/Name"));
+				Assert.Equal("紗夜", Text(boot, party + "MemberItem01/Name"));
+
+				Tap(boot, party + "MemberItem00/Detail");
+				Assert.True(boot.StepUntil(() => boot.Find("TeamEdit/CharaList/Grid/CharaItem(Clone)") != null));
+				GameObject saya = boot.Find("TeamEdit/CharaList/Grid").GetComponentsInChildren<TeamEdit.CharacterItem>().Single(i => i.GetComponentsInChildren<UILabel>().Any(l => l.text == "紗夜")).gameObject;
+				saya.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, party + "MemberItem00/Name") == "紗夜"));
+				Assert.Equal("ユリス", Text(boot, party + "MemberItem01/Name"));
+
+				Tap(boot, "TeamEdit/Header/Back");
+				Assert.Equal("チーム情報に変更があります。\n破棄されますがよろしいですか？", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.Cancel);
+				WaitState<TeamEdit.TeamEditStateControl.TeamEditMainState>(boot, "TeamEdit");
+
+				Tap(boot, "TeamEdit/Header/Save");
+				Assert.Equal("チーム編成完了しました！", PopupText(boot));
+				LitJson.JsonData body = LitJson.JsonMapper.ToObject(boot.Server.Requests.Single(r => r.Path == "api/parties" && r.Method == "POST").Body);
+				Assert.Equal(2, (int)body["characterId1"]);
+				Assert.Equal(1, (int)body["characterId2"]);
+				Assert.Equal(2001, (int)body["weaponId1"]);
+				Assert.Equal(101, (int)body["costumeId2"]);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path == "api/parties/0") == 2));
+				WaitState<TeamEdit.TeamEditStateControl.TeamEditMainState>(boot, "TeamEdit");
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 38: the training scene's change-clothes button lists the members; the first one opens team edit in its equip-only
+		/// mode on the costume tab; the other costume, dropped on the character, is equipped through character/equip once confirmed, and
+		/// made the everyday costume through costumeChange/change; back returns to the member list of the training scene.</summary>
+		[Fact]
+		public void CostumeChangeEquipsAndSetsTheEverydayCostume()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_UpperButtonList/Equip");
+				string grid = kRoot + "MemberListState(Clone)/_MemberListRoot/InfoWindow/_Grid/";
+				Tap(boot, grid + "FaceIcon_0");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TeamEdit));
+				WaitState<TeamEdit.TeamEditStateControl.TeamEditEquipMenuMainState>(boot, "TeamEdit");
+				Assert.True(Requested(boot, "api/specialeffect"));
+				Assert.NotNull(boot.Find("TeamEdit/Model").GetComponentInChildren<CharaController>());
+
+				Tap(boot, "TeamEdit/EquipMenu/CostumeTab");
+				TeamEdit.EquipMenu.EquipItem[] items = null;
+				Assert.True(boot.StepUntil(() => (items = boot.Find("TeamEdit/EquipMenu/Lower/List/Grid").GetComponentsInChildren<TeamEdit.EquipMenu.EquipItem>()).Length == 2));
+				Assert.Equal(new[] { 102, 101 }, items.Select(i => i.equip_data.equip_id_));
+				UIButton ok = boot.Find("TeamEdit/EquipMenu/Buttons/OK").GetComponent<UIButton>();
+				Assert.False(ok.isEnabled);
+				items[0].SendMessage("OnDragDropRelease", boot.Find("TeamEdit/EquipMenu/DropCollider"));
+				Assert.True(boot.StepUntil(() => ok.isEnabled));
+
+				Tap(boot, "TeamEdit/EquipMenu/Buttons/OK");
+				Assert.Equal("装備を変更しました！", PopupText(boot));
+				Assert.True(Requested(boot, "api/character/equip/1/1001/102"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+
+				Assert.Equal("普段着にする", Text(boot, "TeamEdit/EquipMenu/Buttons/Favorite/Label"));
+				Tap(boot, "TeamEdit/EquipMenu/Buttons/Favorite");
+				Assert.StartsWith("ホームやクエストでバトルとは別の衣装", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal("普段着を変更しました！", PopupText(boot));
+				Assert.True(Requested(boot, "api/costumeChange/change/1/102/"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal("普段着を解除する", Text(boot, "TeamEdit/EquipMenu/Buttons/Favorite/Label"));
+
+				Tap(boot, "TeamEdit/EquipMenu/Buttons/Back");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TrainingSelect));
+				Assert.True(boot.StepUntil(() => boot.Find(grid + "FaceIcon_0") != null));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Taps the object if it is there (false: to go on waiting).</summary>
 		static bool TapIfThere(GameBoot boot, string path)
 		{

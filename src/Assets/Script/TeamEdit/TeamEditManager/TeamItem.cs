@@ -175,6 +175,19 @@ public class TeamItem : MonoBehaviour
     public void changeMainMemberData(int in_index, Character in_character)
     {
         PartyData.MainTeam data = local_team_data_.main_team_[in_index];
+        //ほかの枠にいるキャラクターなら、その枠と入れ替える
+        for (int i = 0; i < local_team_data_.main_team_.Length; i++)
+        {
+            PartyData.MainTeam other = local_team_data_.main_team_[i];
+            if (i == in_index || other.character_id_ != in_character.characterId) continue;
+            Character current = character_list_.Find(p => p.characterId == data.character_id_);
+            other.character_id_ = data.character_id_;
+            other.weapon_id_ = data.weapon_id_;
+            other.costume_id_ = data.costume_id_;
+            other.skill_flag_ = data.skill_flag_;
+            MemberItem other_item = main_member_list_.Find(p => p.index == i);
+            if (other_item != null && current != null) other_item.updateMemberData(other, current);
+        }
         data.character_id_ = in_character.characterId;
         data.weapon_id_ = in_character.equipWeaponId;
         data.costume_id_ = in_character.equipCostumeId;
