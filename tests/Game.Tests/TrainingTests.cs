@@ -371,6 +371,36 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 36's look-up: from the equip menu with an unconfirmed costume, the look-up opens the training scene's viewer on
+		/// the character; back returns to team edit, which restores the costume still to be confirmed.</summary>
+		[Fact]
+		public void LookUpKeepsTheUnconfirmedEquipment()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TeamEdit, new TeamEditSetting { edit_type_ = 99, equipment_character_id_ = 1, scene_name_ = SceneName.TrainingSelect, parameter_ = new MoveParamData { NextState = 10 } });
+				WaitState<TeamEdit.TeamEditStateControl.TeamEditEquipMenuMainState>(boot, "TeamEdit");
+				Tap(boot, "TeamEdit/EquipMenu/CostumeTab");
+				TeamEdit.EquipMenu.EquipItem[] items = null;
+				Assert.True(boot.StepUntil(() => (items = boot.Find("TeamEdit/EquipMenu/Lower/List/Grid").GetComponentsInChildren<TeamEdit.EquipMenu.EquipItem>()).Length == 2));
+				items[0].SendMessage("OnDragDropRelease", boot.Find("TeamEdit/EquipMenu/DropCollider"));
+				Assert.True(boot.StepUntil(() => boot.Find("TeamEdit/EquipMenu/Buttons/OK").GetComponent<UIButton>().isEnabled));
+
+				Tap(boot, "TeamEdit/EquipMenu/Buttons/LookUp");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TrainingSelect));
+				WaitState<TrainingSelect_LookUp.LookUpState.LookUpDispState>(boot, kRoot + "LookUpState(Clone)");
+				Assert.NotNull(boot.Find("TrainingSelect/_3DRoot/_CenterPatChara/CharacterCtrl(Clone)"));
+				Tap(boot, kRoot + "LookUpState(Clone)/_LookUpRoot/Back(Clone)");
+
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TeamEdit));
+				WaitState<TeamEdit.TeamEditStateControl.TeamEditEquipMenuMainState>(boot, "TeamEdit");
+				Assert.Equal(102, boot.Find("TeamEdit/EquipMenu").GetComponent<TeamEdit.EquipMenu.EquipItemMenuManager>().getEquipCostumeId);
+				Assert.True(boot.Find("TeamEdit/EquipMenu/Buttons/OK").GetComponent<UIButton>().isEnabled);
+				Assert.False(Requested(boot, "api/character/equip/1/1001/102"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Taps the object if it is there (false: to go on waiting).</summary>
 		static bool TapIfThere(GameBoot boot, string path)
 		{
