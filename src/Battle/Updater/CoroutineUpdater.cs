@@ -11,12 +11,18 @@ namespace Battle.Updater
 		private List<Coroutine> coroutines_ = new List<Coroutine>();
 
 		/// <summary>
-		/// コルーチンを登録する(次の Update から動く)
+		/// 今 Update で進めている時間(CoroutineWait, DeltaTime が読む)
+		/// </summary>
+		public static float delta_time { get; private set; }
+
+		/// <summary>
+		/// コルーチンを登録する(Unity の StartCoroutine と同じく最初の yield まではすぐに動き、続きは次の Update から)
 		/// </summary>
 		public Coroutine StartCoroutine( IEnumerator enumerator )
 		{
 			Coroutine coroutine = new Coroutine( enumerator );
 			coroutines_.Add( coroutine );
+			coroutine.Update();
 			return coroutine;
 		}
 
@@ -34,6 +40,7 @@ namespace Battle.Updater
 		/// </summary>
 		public void Update( float delta_time )
 		{
+			CoroutineUpdater.delta_time = delta_time;
 			foreach( Coroutine coroutine in coroutines_.ToArray() )
 			{
 				coroutine.Update();
