@@ -174,6 +174,7 @@ public static class Definitions
 		TOWER =				5,						/// デュエル塔.
 		GVG =				6,						/// ギルド戦
 		NEW_TREASURE =		13,						/// 新宝箱.
+		FOWER_TOWER =		14,						/// 塔(交換所あり).
 		TRAVEL =			15,						/// 旅.
 		GVG2 =				16,						/// ギルド戦(イベント)
 		AWARD =				21,						/// 大繁盛クエストイベント.

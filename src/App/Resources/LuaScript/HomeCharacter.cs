@@ -154,7 +154,7 @@ namespace HomeMenu
 			SetLookTransition((Transform)null, force_idle, immediate);
 		}
 
-		public void moveTo(Transform in_to_trans, float in_move_time, Callback in_callback)
+		public void moveTo(Transform in_to_trans, float in_move_time, Callback in_callback = null)
 		{
 			Transform l_trans = chara_ctrl_.transform;
 
@@ -186,7 +186,7 @@ namespace HomeMenu
 		/// <param name="in_time">
 		/// 移動時間.
 		/// </param>
-		public void move(CharaStatus in_status, Transform in_trans, float in_time, Callback in_callback)
+		public void move(CharaStatus in_status, Transform in_trans, float in_time, Callback in_callback = null)
 		{
 			chara_status_ = in_status;
 			_move(in_trans, in_time, in_callback);

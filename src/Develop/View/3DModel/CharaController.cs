@@ -128,6 +128,30 @@ public class CharaController : MonoBehaviour
 	}
 
 	/// <summary>
+	/// ローカル位置へ time 秒で移動する
+	/// </summary>
+	public void Move( Vector3 position, float time )
+	{
+		LeanTween.moveLocal( gameObject, position, time );
+	}
+
+	/// <summary>
+	/// ローカルの角度へ time 秒で回す
+	/// </summary>
+	public void Rotate( Vector3 angle, float time )
+	{
+		LeanTween.rotateLocal( gameObject, angle, time );
+	}
+
+	/// <summary>
+	/// その対象の移動・回転を止める
+	/// </summary>
+	public void TweenCancel( GameObject target )
+	{
+		LeanTween.cancel( target );
+	}
+
+	/// <summary>
 	/// 揺れ物を今の位置で静止させる(移動・回転の後)
 	/// </summary>
 	public void ResetSpring()

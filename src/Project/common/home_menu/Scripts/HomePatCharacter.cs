@@ -1,4 +1,3 @@
-using HomeMenu.Voice;
 using UnityEngine;
 
 namespace HomeMenu

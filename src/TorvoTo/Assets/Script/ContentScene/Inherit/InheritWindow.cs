@@ -306,7 +306,7 @@ namespace Inherit
                 GameSystem.instance.loading_indicator.SetActive(false);
                 GameSystem.instance.input_service.isInputEnable = true;
 
-                GameSystem.instance.error_window.Open(response, isActionPop: false, isEnabledLogout: false, callback: EndError);
+                GameSystem.instance.error_window.Open(response, false, false, EndError);
             }
 
             private void EndError(bool result)
@@ -379,7 +379,7 @@ namespace Inherit
                 GameSystem.instance.loading_indicator.SetActive(false);
                 GameSystem.instance.input_service.isInputEnable = true;
 
-                GameSystem.instance.error_window.Open(response, isActionPop: false, isEnabledLogout: false, callback: EndError);
+                GameSystem.instance.error_window.Open(response, false, false, EndError);
             }
 
             private void EndError(bool result)
