@@ -24,11 +24,14 @@ namespace GameServer
 	/// <summary>
 	/// Answers `path` from `dataDir/path.json` (or `dataDir/path` for a file with its own extension, as under resource/ and
 	/// html/); a segment with no file or folder of its own falls back to `_`. Anything else is a 404 with the game's error JSON.
+	/// A file `X.json` with a `X.then.json` beside it answers once; what it handed out has then been seen (an unseen event story),
+	/// and `X.then.json` answers from then on.
 	/// </summary>
 	public class Server : IDisposable
 	{
 		private readonly string data_dir_;
 		private readonly List<Request> requests_ = new List<Request>();
+		private readonly HashSet<string> answered_ = new HashSet<string>();
 		private HttpListener listener_;
 
 		public Server(string dataDir)
@@ -132,6 +135,14 @@ namespace GameServer
 			try
 			{
 				string file = Find(data_dir_, path.TrimEnd('/').Split('/'), 0);
+				string then = file == null ? null : System.IO.Path.ChangeExtension(file, ".then.json");
+				lock (answered_)
+				{
+					if (!answered_.Add(file ?? "") && File.Exists(then))
+					{
+						file = then;
+					}
+				}
 				byte[] content;
 				if (file == null)
 				{
