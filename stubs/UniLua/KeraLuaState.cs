@@ -115,10 +115,16 @@ namespace UniLua
 		private static KeraLuaState FromPointer( IntPtr pointer )
 		{
 			var lua = KLua.FromIntPtr( pointer );
+			// a thread made from a thread names that thread as its main one: go up to the state's own
+			var main = lua.MainThread;
+			while( main.MainThread != main )
+			{
+				main = main.MainThread;
+			}
 			Shared shared;
 			lock( states_ )
 			{
-				states_[lua.MainThread.Handle].TryGetTarget( out shared );
+				states_[main.Handle].TryGetTarget( out shared );
 			}
 			return new KeraLuaState( lua, shared );
 		}
