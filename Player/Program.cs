@@ -127,6 +127,7 @@ namespace Player
 				if (now >= next_frame)
 				{
 					EngineHost.Step();
+					Input.touches = new Touch[0];
 					int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
 					next_frame = Math.Max(next_frame + 1.0 / rate, now);
 				}
@@ -175,7 +176,7 @@ namespace Player
 			return true;
 		}
 
-		/// <summary>A touch on the active object with that name or path: the press, release and click messages NGUI sends.</summary>
+		/// <summary>A touch on the active object with that name or path: the press, release and click messages NGUI sends, and the touch in Input for a frame.</summary>
 		public static string Tap(string name)
 		{
 			List<GameObject> found = FindActive(name);
@@ -184,6 +185,8 @@ namespace Player
 				return "tap: no active object " + name;
 			}
 			GameObject target = found[0];
+			// the finger on the screen, as the device reports it in the next frame
+			Input.touches = new[] { new Touch { phase = TouchPhase.Began, tapCount = 1 } };
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -397,10 +397,11 @@ namespace UnityEngine
 		public AnimatorCullingMode cullingMode { get; set; }
 		public float speed { get; set; } = 1f;
 
+		/// <summary>A null name hashes as the empty one (the engine passes a null string on as empty).</summary>
 		public static int StringToHash(string name)
 		{
 			int h = 17;
-			foreach (char c in name)
+			foreach (char c in name ?? "")
 			{
 				h = h * 31 + c;
 			}

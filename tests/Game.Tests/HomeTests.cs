@@ -6,13 +6,14 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The home menu, reached as a first start reaches it: the title's game start, the download, the event story (LoginBonus sends
-	/// it to the Adventure), the notices it points at, and back from them to the home.
+	/// it to the Adventure), the notices it points at, and back from them to the home, whose operator notices are closed.
 	/// </summary>
 	public class HomeTests
 	{
 		const string kHome = "HomeMenuStateControl";
-		const string kPopupOK = "GameSystem/SystemUI/CommonPopupWindow/Center/OK";
+		const string kPopup = "GameSystem/SystemUI/CommonPopupWindow";
 		const string kMessage = kHome + "/home_chara_manager_/message_player_/body_/scale_anime_";
+		const string kMenuWindow = kHome + "/launcher_controller_/menu_window_";
 
 		/// <summary>From the start to the home menu's main state.</summary>
 		static void EnterHome(GameBoot boot)
@@ -21,50 +22,69 @@ namespace Game.Tests
 			boot.Find("TitleStateControl/tos_window_").SendMessage("OnClickButton");
 			Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("TitleStateControl"), "TitleMainState") != null));
 			boot.Find("TitleStateControl").SendMessage("pushGameStart");
+			// the event story: each line read, then on; its question answered
 			const string kStory = "AdventureScene/adventure_system_/message_ctrl_/";
+			const string kChoice = kStory + "ui_center_/MessageChoice(Clone)/choice_window_/_ChoiceWindow";
+			const string kNext = kStory + "ui_bottom_/Message(Clone)/body_/scale_anime_/next_";
 			Assert.True(boot.StepUntil(() =>
 			{
-				GameObject choice = boot.Find(kStory + "ui_center_/MessageChoice(Clone)/choice_window_/_ChoiceWindow/_ButtonARoot/_ButtonA");
-				GameObject screen = boot.Find(kStory + "ui_bottom_/Message(Clone)/screen_button_");
-				if (choice != null)
+				if (boot.Find(kChoice + "/_ButtonARoot/_ButtonA") != null && boot.Find(kChoice + "/_ButtonARoot/_ButtonA").GetComponent<UIButton>().isEnabled)
 				{
-					if (choice.GetComponent<UIButton>().isEnabled)
-					{
-						boot.StepUntil(() => false, 1);
-						Tap(choice);
-					}
+					boot.StepUntil(() => false, 1);
+					Tap(boot, boot.Find(kChoice + "/_ButtonARoot/_ButtonA"));
 				}
-				else if (screen != null && boot.Find(kStory + "ui_bottom_/Message(Clone)/body_/scale_anime_/next_") != null)
+				else if (boot.Find(kChoice) == null && boot.Find(kNext) != null)
 				{
-					// read the line first: a question opens its choice a moment after
-					boot.StepUntil(() => boot.Find(kStory + "ui_center_/MessageChoice(Clone)/choice_window_/_ChoiceWindow") != null, 1);
-					if (boot.Find(kStory + "ui_center_/MessageChoice(Clone)/choice_window_/_ChoiceWindow") != null)
+					boot.StepUntil(() => boot.Find(kChoice) != null, 1);
+					if (boot.Find(kChoice) == null)
 					{
-						return false;
+						Tap(boot, boot.Find(kStory + "ui_bottom_/Message(Clone)/screen_button_"));
+						boot.StepUntil(() => boot.Find(kNext) == null);
 					}
-					Tap(screen);
-					boot.StepUntil(() => boot.Find(kStory + "ui_bottom_/Message(Clone)/body_/scale_anime_/next_") == null);
 				}
 				return GameBoot.Get(boot.Find("InformationStateMachine"), "InformationMainState") != null;
-			}, 90), GameSystem.instance.scene_manager.current.ToString() + " choice " + (boot.Find(kStory + "ui_center_/MessageChoice(Clone)/choice_window_/_ChoiceWindow/_ButtonARoot/_ButtonA") != null) + " screen " + (boot.Find(kStory + "ui_bottom_/Message(Clone)/screen_button_") != null) + " next " + (boot.Find(kStory + "ui_bottom_/Message(Clone)/body_/scale_anime_/next_") != null) + " " + Text(boot, kStory + "ui_bottom_/Message(Clone)/body_/scale_anime_/label_message_"));
-			Tap(boot.Find("InformationStateMachine/back_button"));
+			}, 90));
+			Tap(boot, boot.Find("InformationStateMachine/back_button"));
 			// the operator's notices, each closed with OK
 			Assert.True(boot.StepUntil(() =>
 			{
-				if (GameSystem.instance.common_popup_window.IsOpen && boot.Find(kPopupOK) != null && GameSystem.instance.input_service.isInputEnable)
+				if (Popup(boot) != null)
 				{
-					Tap(boot.Find(kPopupOK));
-					boot.StepUntil(() => !GameSystem.instance.common_popup_window.IsOpen, 2);
+					TapPopup(boot, "OK");
 				}
 				return GameBoot.Get(boot.Find(kHome), "HomeMenuMainState") != null;
 			}, 60));
 		}
 
-		static void Tap(GameObject go)
+		/// <summary>A touch, as the Player's tap: NGUI's press, release and click, and the finger in Input for a frame.</summary>
+		static void Tap(GameBoot boot, GameObject go)
 		{
+			Assert.NotNull(go);
+			Input.touches = new[] { new Touch { phase = TouchPhase.Began, tapCount = 1 } };
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			EngineHost.Step();
+			Input.touches = new Touch[0];
+		}
+
+		static void Tap(GameBoot boot, string path)
+		{
+			Assert.True(boot.StepUntil(() => boot.Find(path) != null && GameSystem.instance.input_service.isInputEnable), path);
+			Tap(boot, boot.Find(path));
+		}
+
+		/// <summary>The open popup's body text, or null.</summary>
+		static string Popup(GameBoot boot)
+		{
+			return GameSystem.instance.common_popup_window.IsOpen && GameSystem.instance.input_service.isInputEnable ? Text(boot, kPopup + "/Body") : null;
+		}
+
+		static void TapPopup(GameBoot boot, string button)
+		{
+			GameObject go = boot.Find(kPopup + "/_ButtonListRoot/" + button) ?? boot.Find(kPopup + "/Center/" + button) ?? boot.Find(kPopup + "/Left/" + button) ?? boot.Find(kPopup + "/Right/" + button);
+			Tap(boot, go);
+			boot.StepUntil(() => !GameSystem.instance.common_popup_window.IsOpen, 2);
 		}
 
 		static string Text(GameBoot boot, string path)
@@ -73,27 +93,35 @@ namespace Game.Tests
 			return go == null ? null : go.GetComponent<UILabel>().text;
 		}
 
-		static void Dump(Transform t, int depth, System.Text.StringBuilder sb)
+		static bool Requested(GameBoot boot, string method, string path)
 		{
-			sb.Append(' ', depth * 2).Append(t.name).Append(t.gameObject.activeSelf ? "" : " (off)");
-			UILabel l = t.GetComponent<UILabel>();
-			if (l != null) sb.Append(" \"").Append(l.text).Append('"');
-			sb.Append('\n');
-			if (depth > 3) return;
-			for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), depth + 1, sb);
+			return boot.Server.Requests.Any(r => r.Method == method && r.Path == path);
 		}
 
+		/// <summary>Job 11: entering the home asks for the home data, the notices' time and list, the banners and the daily missions,
+		/// marks the operator's notices read, and shows the counts (gifts, unread notices, cleared missions, friends, new partners),
+		/// the user's parameters, the banners and the sale balloons.</summary>
 		[Fact]
-		public void Scratch()
+		public void HomeLoadsItsDataAndNotices()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
 				EnterHome(boot);
-				boot.StepUntil(() => false, 8);
-				System.Console.WriteLine(string.Join("\n", boot.Errors));
-				System.Text.StringBuilder sb = new System.Text.StringBuilder();
-				Dump(GameObject.Find("HomeMenuStateControl").transform, 0, sb);
-				System.Console.WriteLine(sb.ToString());
+				Assert.True(Requested(boot, "POST", "api/title/informationRemainingTime"));
+				Assert.True(Requested(boot, "GET", "api/information"));
+				Assert.True(Requested(boot, "GET", "api/title/homeBanner"));
+				Assert.True(Requested(boot, "GET", "api/mission/dailyList"));
+				string read = boot.Server.Requests.Last(r => r.Path == "api/popup").Body;
+				Assert.True(read.Contains("1,2"), read);
+				Assert.Equal("1", Text(boot, kHome + "/sub_menu_controller_/gift_/badge_/label_"));
+				Assert.Equal("1", Text(boot, kHome + "/sub_menu_controller_/information_/badge_/label_"));
+				Assert.Equal("1", Text(boot, kHome + "/sub_menu_controller_/mission_/badge_/label_"));
+				Assert.Equal("2", Text(boot, kMenuWindow + "/alert_friend_/label_"));
+				Assert.Equal("1", Text(boot, kHome + "/launcher_controller_/party_/badge_/label_"));
+				Assert.Equal("5", Text(boot, kHome + "/exp_/level_text_"));
+				Assert.Equal("30", Text(boot, kHome + "/ap_/current_text_"));
+				Assert.Equal(4, boot.Find(kHome + "/BannerArea/EventBanner/scroll_view_/banners").transform.childCount);
+				Assert.Equal("セール開催中！", Text(boot, kHome + "/sub_announce_controller_/scroll_view_/balloons/AnnounceBalloon(Clone)/announce_label_"));
 				Assert.Empty(boot.Errors);
 			}
 		}
