@@ -125,5 +125,37 @@ namespace Game.Tests
 				Assert.Empty(boot.Errors);
 			}
 		}
+
+		/// <summary>Job 12: a touch on the partner (the first character of the home data) has her say one of her home lines (her master
+		/// data's alphabet name picks her message files) under her master name; a finger held on her strokes her: her stroke line, then
+		/// the greeting (api/greeting/{id}) grants bond points, shown in a popup.</summary>
+		[Fact]
+		public void TouchingAndStrokingThePartner()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				EnterHome(boot);
+				var partner = GameSystem.instance.master_data_service.masterCharacters[GameSystem.instance.user_parameter_.partner_.characterId];
+				GameObject chara = boot.Find(kHome + "/home_chara_manager_/parent_trans_/" + partner.alphabetName);
+				Tap(boot, chara);
+				Assert.True(boot.StepUntil(() => !string.IsNullOrEmpty(Text(boot, kMessage + "/label_message_"))));
+				Assert.Equal(partner.characterFirstName, Text(boot, kMessage + "/name_plate_/label_name_plate_"));
+				Assert.Contains(Text(boot, kMessage + "/label_message_"), new[] { "どうした、ハルト?何か用か?", "次の決闘に向けて準備は万全か?", "秋は鍛錬にちょうどいい季節だな。", "お宝探しの準備はできているか?" });
+
+				Component player = GameBoot.Get(boot.Find(kHome + "/home_chara_manager_/message_player_"), "MessagePlayer");
+				Assert.True(boot.StepUntil(() => !(bool)GameBoot.Value(player, "is_play")));
+				chara.SendMessage("OnPress", true);
+				string[] stroke_lines = { "む……悪くない、な。", "こ、子供扱いするな!" };
+				Assert.True(boot.StepUntil(() => stroke_lines.Contains(Text(boot, kMessage + "/label_message_"))));
+				chara.SendMessage("OnPress", false);
+				Assert.True(boot.StepUntil(() => Popup(boot) != null));
+				Assert.True(Requested(boot, "GET", "api/greeting/" + partner.characterId));
+				Component reward = Object.FindObjectOfType<HomeMenu.HomeGreetingRewardItem>();
+				Assert.Equal("『絆』を10pt入手しました！", ((UILabel)GameBoot.Value(reward, "label_")).text);
+				TapPopup(boot, "OK");
+				Assert.Contains(partner.characterId, (System.Collections.Generic.List<int>)GameBoot.Value(GameBoot.Get(boot.Find(kHome), "HomeMenuStateControl"), "greeting_character_id_list"));
+				Assert.Empty(boot.Errors);
+			}
+		}
 	}
 }
