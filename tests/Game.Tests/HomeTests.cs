@@ -157,5 +157,93 @@ namespace Game.Tests
 				Assert.Empty(boot.Errors);
 			}
 		}
+
+		/// <summary>Job 13: the launcher's menu button opens the other-window menu; its back-to-title button asks first, and OK goes to
+		/// Title (the other buttons go to their scenes through AppSceneManager the same way).</summary>
+		[Fact]
+		public void MenuGoesBackToTitleAfterConfirming()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				EnterHome(boot);
+				Tap(boot, kHome + "/launcher_controller_/menu_");
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find(kHome), "HomeMenuWindowState") != null));
+				Tap(boot, kMenuWindow + "/BackTitle");
+				Assert.True(boot.StepUntil(() => Popup(boot) == "タイトルへ戻ります。\nよろしいですか？"));
+				Assert.Equal(SceneName.HomeMenu, GameSystem.instance.scene_manager.current);
+				TapPopup(boot, "OK");
+				Assert.True(boot.StepUntil(() => boot.Find("TitleStateControl") != null));
+				Assert.Equal(SceneName.Title, GameSystem.instance.scene_manager.current);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 14: an unseen event banner tells the server it was shown (showHomeBanner), then its intro page's event message
+		/// (showEventMessage), and goes to the intro page (TutorialImageView, not yet in assets.txt) with the event's scene
+		/// (TreasureChest for event 1, a new treasure event) next.</summary>
+		[Fact]
+		public void EventBannerGoesThroughItsIntroToTheEvent()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				EnterHome(boot);
+				Tap(boot, kHome + "/BannerArea/EventBanner/scroll_view_/banners/EventBannerItem_03/trigger_");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TutorialImageView));
+				Assert.True(Requested(boot, "GET", "api/title/showHomeBanner/4"));
+				Assert.True(Requested(boot, "GET", "api/title/showEventMessage/1"));
+				Assert.Equal("tutorial_treasure_001", GameSystem.instance.scene_manager.GetParameter<string>());
+				var next = (System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<SceneName, object>>)GameBoot.Value(GameSystem.instance.scene_manager, "override_sequence_");
+				Assert.Equal(SceneName.TreasureChest, next[0].Key);
+				Assert.Equal(1, ((TreasureChest.SceneParameter)next[0].Value).event_id_);
+				Assert.True(boot.StepUntil(() => boot.Errors.Count > 0));
+				Assert.Equal(new[] { "Scene 'TutorialImageView' couldn't be loaded because it is not in assets.txt" }, boot.Errors);
+			}
+		}
+
+		/// <summary>Job 15: the options window, opened from the other-window menu, keeps a changed volume in PlayerPrefs on OK.</summary>
+		[Fact]
+		public void OptionsKeepTheirValues()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				EnterHome(boot);
+				Tap(boot, kHome + "/launcher_controller_/menu_");
+				Tap(boot, kMenuWindow + "/Option");
+				Assert.True(boot.StepUntil(() => boot.Find(kMenuWindow + "/option_") != null));
+				Tap(boot, kMenuWindow + "/option_/BGM2");
+				Tap(boot, kMenuWindow + "/option_/OK");
+				Assert.True(boot.StepUntil(() => boot.Find(kMenuWindow + "/option_") == null));
+				Assert.Equal(0.4f, PlayerPrefs.GetFloat("option_bgm_volume", 1f));
+				Assert.Equal(1f, PlayerPrefs.GetFloat("option_se_volume", 1f));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 16: the data backup, after its explanation, shows the inherit ID the server issued; the password typed into the
+		/// keyboard is sent (update/passWord) and the ID and password are shown.</summary>
+		[Fact]
+		public void BackupIssuesAnIdAndSetsThePassword()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				EnterHome(boot);
+				const string kInherit = kMenuWindow + "/inherit_window_/content_";
+				Tap(boot, kHome + "/launcher_controller_/menu_");
+				Tap(boot, kMenuWindow + "/Backup");
+				Assert.True(boot.StepUntil(() => Popup(boot) != null && Popup(boot).Contains("引継ぎIDとパスワード")));
+				TapPopup(boot, "OK");
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find(kMenuWindow + "/inherit_window_"), "InheritMainState") != null));
+				Assert.Equal("HK7Q2M9X", Text(boot, kInherit + "/inheritId_"));
+				Assert.False(boot.Find(kInherit + "/ok_button_").GetComponent<UIButton>().isEnabled);
+				Tap(boot, kInherit + "/password_");
+				boot.Find(kMenuWindow + "/inherit_window_/keyboard_").SendMessage("OnKeyboardResult", "abc123");
+				Assert.Equal("abc123", Text(boot, kInherit + "/password_/password_label_"));
+				Tap(boot, kInherit + "/ok_button_");
+				Assert.True(boot.StepUntil(() => Popup(boot) == "引継ぎIDとパスワードを設定しました。引継ぎID：HK7Q2M9X パスワード：abc123"));
+				Assert.True(Requested(boot, "GET", "api/inheriting/issue"));
+				Assert.True(Requested(boot, "GET", "api/inheriting/update/passWord/abc123"));
+				Assert.Empty(boot.Errors);
+			}
+		}
 	}
 }
