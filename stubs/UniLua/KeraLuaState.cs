@@ -115,9 +115,9 @@ namespace UniLua
 		private static KeraLuaState FromPointer( IntPtr pointer )
 		{
 			var lua = KLua.FromIntPtr( pointer );
-			// a thread made from a thread names that thread as its main one: go up to the state's own
+			// KeraLua's MainThread of a thread made from a thread is that thread: up to the state's own
 			var main = lua.MainThread;
-			while( main.MainThread != main )
+			while( main.MainThread.Handle != main.Handle )
 			{
 				main = main.MainThread;
 			}
