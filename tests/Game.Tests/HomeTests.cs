@@ -22,28 +22,39 @@ namespace Game.Tests
 			boot.Find("TitleStateControl/tos_window_").SendMessage("OnClickButton");
 			Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("TitleStateControl"), "TitleMainState") != null));
 			boot.Find("TitleStateControl").SendMessage("pushGameStart");
-			// the event story: each line read, then on; its question answered
-			const string kStory = "AdventureScene/adventure_system_/message_ctrl_/";
-			const string kChoice = kStory + "ui_center_/MessageChoice(Clone)/choice_window_/_ChoiceWindow";
-			const string kNext = kStory + "ui_bottom_/Message(Clone)/body_/scale_anime_/next_";
+			// the event story and the login bonus sheets: each line read a while, then on; the question answered; each reward taken
+			const string kStory = "AdventureScene/adventure_system_/";
+			const string kChoice = kStory + "message_ctrl_/ui_center_/MessageChoice(Clone)/choice_window_/_ChoiceWindow/_ButtonARoot/_ButtonA";
+			const string kLine = kStory + "message_ctrl_/ui_bottom_/Message(Clone)/";
+			const string kReward = kStory + "login_ctrl_/Login(Clone)/popup_/ok_button_";
+			string line = null;
+			float since = 0f;
 			Assert.True(boot.StepUntil(() =>
 			{
-				if (boot.Find(kChoice + "/_ButtonARoot/_ButtonA") != null && boot.Find(kChoice + "/_ButtonARoot/_ButtonA").GetComponent<UIButton>().isEnabled)
+				string text = Text(boot, kLine + "body_/scale_anime_/label_message_");
+				if (text != line)
 				{
-					boot.StepUntil(() => false, 1);
-					Tap(boot, boot.Find(kChoice + "/_ButtonARoot/_ButtonA"));
+					line = text;
+					since = Time.time;
 				}
-				else if (boot.Find(kChoice) == null && boot.Find(kNext) != null)
+				if (Time.time - since > 3f)
 				{
-					boot.StepUntil(() => boot.Find(kChoice) != null, 1);
-					if (boot.Find(kChoice) == null)
+					if (boot.Find(kChoice) != null && boot.Find(kChoice).GetComponent<UIButton>().isEnabled)
 					{
-						Tap(boot, boot.Find(kStory + "ui_bottom_/Message(Clone)/screen_button_"));
-						boot.StepUntil(() => boot.Find(kNext) == null);
+						Tap(boot, boot.Find(kChoice));
 					}
+					else if (boot.Find(kReward) != null)
+					{
+						Tap(boot, boot.Find(kReward));
+					}
+					else if (boot.Find(kLine + "body_/scale_anime_/next_") != null)
+					{
+						Tap(boot, boot.Find(kLine + "screen_button_"));
+					}
+					since = Time.time;
 				}
 				return GameBoot.Get(boot.Find("InformationStateMachine"), "InformationMainState") != null;
-			}, 90));
+			}, 120));
 			Tap(boot, boot.Find("InformationStateMachine/back_button"));
 			// the operator's notices, each closed with OK
 			Assert.True(boot.StepUntil(() =>
@@ -178,9 +189,9 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 14: an unseen event banner tells the server it was shown (showHomeBanner), then its intro page's event message
-		/// (showEventMessage), and goes to the intro page (TutorialImageView, not yet in assets.txt) with the event's scene
-		/// (TreasureChest for event 1, a new treasure event) next.</summary>
+		/// <summary>Job 14: an unseen event banner tells the server it was shown (showHomeBanner) and its intro page's event message
+		/// was read (showEventMessage); the intro page (TutorialImageView) shows, and its OK goes on to the event's scene (TreasureChest
+		/// for event 1, a new treasure event).</summary>
 		[Fact]
 		public void EventBannerGoesThroughItsIntroToTheEvent()
 		{
@@ -188,15 +199,16 @@ namespace Game.Tests
 			{
 				EnterHome(boot);
 				Tap(boot, kHome + "/BannerArea/EventBanner/scroll_view_/banners/EventBannerItem_03/trigger_");
-				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TutorialImageView));
+				Assert.True(boot.StepUntil(() => boot.Find("TutorialImageView") != null));
 				Assert.True(Requested(boot, "GET", "api/title/showHomeBanner/4"));
 				Assert.True(Requested(boot, "GET", "api/title/showEventMessage/1"));
 				Assert.Equal("tutorial_treasure_001", GameSystem.instance.scene_manager.GetParameter<string>());
-				var next = (System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<SceneName, object>>)GameBoot.Value(GameSystem.instance.scene_manager, "override_sequence_");
-				Assert.Equal(SceneName.TreasureChest, next[0].Key);
-				Assert.Equal(1, ((TreasureChest.SceneParameter)next[0].Value).event_id_);
-				Assert.True(boot.StepUntil(() => boot.Errors.Count > 0));
-				Assert.Equal(new[] { "Scene 'TutorialImageView' couldn't be loaded because it is not in assets.txt" }, boot.Errors);
+				object image = GameBoot.Value(GameBoot.Get(boot.Find("TutorialImageView"), "TutorialImageView"), "image_");
+				Assert.True(boot.StepUntil(() => (bool)GameBoot.Value(image, "isReady")));
+				Tap(boot, "TutorialImageView/ok_button_");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TreasureChest));
+				Assert.Equal(1, GameSystem.instance.scene_manager.GetParameter<TreasureChest.SceneParameter>().event_id_);
+				Assert.Empty(boot.Errors);
 			}
 		}
 
