@@ -3,57 +3,51 @@ using UnityEngine;
 
 /// <summary>
 /// 触れる 3D キャラクター(対象の CharaController へのタッチを受ける)
-/// なでなで: ドラッグが許されている間、なでた秒数を数え、TouchTime に届くとなでなで成功
+/// タッチ管理(touch_manager_)が渡す当たったオブジェクトが頭(頭のロケーターの下)か体かで、タップと撫でを分ける
+/// このオブジェクト(頭の当たり)への NGUI のタップは頭へのタップ、押している間は頭を撫でているものとして扱う
 /// </summary>
 public class PatCharacter : MonoBehaviour
 {
 	[SerializeField]
-	private float _TouchTime = 3.0f;
+	protected MapTouchSystemManager touch_manager_;
+
+	/// <summary>
+	/// 撫で成功までの時間(秒)
+	/// </summary>
+	[SerializeField]
+	private float touch_time_ = 1.5f;
 
 	private CharaController target_;
 	private bool is_touch_enable_ = false;
 	private bool is_drag_enable_ = false;
-	private bool is_press_ = false;
 	private bool is_pat_ = false;
-	private float pat_time_ = 0.0f;
-	private bool is_nade_se_ = false;
+	private float pat_time_ = 0f;
+	private bool is_press_ = false;
 	private CriAtomSource nade_se_;
 
 	/// <summary>
 	/// タップされたとき
 	/// </summary>
 	public event Action OnTapSuccess;
+	public event Action OnTouchSuccess;
+	public event Action OnTapHeadSuccess;
+	public event Action OnTapBodySuccess;
 
 	/// <summary>
-	/// なでている間(なでた秒数)
+	/// 頭を撫でている間(撫でた時間の合計)
 	/// </summary>
 	public event Action<float> OnPatUpdate;
-
-	/// <summary>
-	/// 押しているがなでていない間
-	/// </summary>
 	public event Action OnNotPatUpdate;
-
-	/// <summary>
-	/// なでる指を離したとき
-	/// </summary>
 	public event Action OnPatDragEnd;
-
-	/// <summary>
-	/// なでた秒数が TouchTime に届いたとき
-	/// </summary>
 	public event Action OnPatSuccess;
 
-	/// <summary>
-	/// なでなで成功までの秒数
-	/// </summary>
 	public float TouchTime
 	{
-		get { return _TouchTime; }
+		get { return touch_time_; }
 	}
 
 	/// <summary>
-	/// 今の(最後の)タッチで手が頭に触れたか
+	/// 今の(最後の)撫でで手が頭に当たっていたか
 	/// </summary>
 	public bool IsHitHand { get; private set; }
 
@@ -73,26 +67,24 @@ public class PatCharacter : MonoBehaviour
 	public void DragEnable( bool flag )
 	{
 		is_drag_enable_ = flag;
+		if( !flag )
+		{
+			is_pat_ = false;
+		}
 	}
 
 	/// <summary>
-	/// なでている間になで SE を鳴らす
+	/// 撫での SE を鳴らし始める(鳴っていれば何もしない)
 	/// </summary>
 	public void InitializeNadeSE()
 	{
-		is_nade_se_ = true;
+		if( nade_se_ == null )
+		{
+			nade_se_ = GameSystem.instance.cri_manager.PlaySE( "common_se", "nade", null, true );
+		}
 	}
 
-	/// <summary>
-	/// なで SE を止めて鳴らさない
-	/// </summary>
 	public void ReleaseNadeSE()
-	{
-		is_nade_se_ = false;
-		StopNadeSE();
-	}
-
-	private void StopNadeSE()
 	{
 		if( nade_se_ != null )
 		{
@@ -101,61 +93,131 @@ public class PatCharacter : MonoBehaviour
 		}
 	}
 
-	private void OnPress( bool is_press )
+	protected virtual void OnEnable()
 	{
-		is_press_ = is_press;
-		if( is_press )
+	}
+
+	protected virtual void OnDisable()
+	{
+	}
+
+	/// <summary>
+	/// 当たったオブジェクトへのタップ
+	/// </summary>
+	protected void OnTouch( GameObject obj )
+	{
+		if( !is_touch_enable_ || target_ == null || obj == null )
 		{
-			IsHitHand = false;
-			pat_time_ = 0.0f;
 			return;
 		}
-		StopNadeSE();
-		if( is_drag_enable_ && IsHitHand && OnPatDragEnd != null )
+		if( OnTouchSuccess != null )
 		{
-			OnPatDragEnd();
+			OnTouchSuccess();
+		}
+		if( OnTapSuccess != null )
+		{
+			OnTapSuccess();
+		}
+		if( IsHead( obj ) )
+		{
+			if( OnTapHeadSuccess != null )
+			{
+				OnTapHeadSuccess();
+			}
+		}
+		else if( OnTapBodySuccess != null )
+		{
+			OnTapBodySuccess();
 		}
 	}
 
-	private void OnDrag( Vector2 delta )
+	protected void OnDragStart( GameObject obj )
 	{
-		if( !is_drag_enable_ || !is_press_ )
+		pat_time_ = 0f;
+		is_pat_ = is_drag_enable_ && IsHead( obj );
+		IsHitHand = false;
+	}
+
+	/// <summary>
+	/// ドラッグ中:頭の上なら撫でた時間を足し、撫で成功までいけば成功
+	/// </summary>
+	protected void OnDrag( GameObject obj )
+	{
+		if( !is_pat_ )
 		{
 			return;
 		}
-		is_pat_ = true;
-		IsHitHand = true;
-		if( is_nade_se_ && nade_se_ == null )
+		IsHitHand = IsHead( obj );
+		if( !IsHitHand )
 		{
-			nade_se_ = GameSystem.instance.cri_manager.PlaySE( "common_se", "nadenade", null, true );
+			if( OnNotPatUpdate != null )
+			{
+				OnNotPatUpdate();
+			}
+			return;
 		}
 		pat_time_ += Time.deltaTime;
 		if( OnPatUpdate != null )
 		{
 			OnPatUpdate( pat_time_ );
 		}
-		if( pat_time_ >= _TouchTime && OnPatSuccess != null )
+		if( pat_time_ >= touch_time_ )
 		{
-			is_press_ = false;
-			StopNadeSE();
-			OnPatSuccess();
+			is_pat_ = false;
+			if( OnPatSuccess != null )
+			{
+				OnPatSuccess();
+			}
 		}
 	}
 
-	private void Update()
+	protected void OnDragEnd( GameObject obj )
 	{
-		if( is_press_ && is_drag_enable_ && !is_pat_ && OnNotPatUpdate != null )
+		if( !is_pat_ )
 		{
-			OnNotPatUpdate();
+			return;
 		}
 		is_pat_ = false;
+		if( OnPatDragEnd != null )
+		{
+			OnPatDragEnd();
+		}
+	}
+
+	private bool IsHead( GameObject obj )
+	{
+		if( obj == null || target_ == null )
+		{
+			return false;
+		}
+		Transform head = target_.GetHead();
+		return obj == gameObject || ( head != null && obj.transform.IsChildOf( head ) );
+	}
+
+	// NGUI のタッチ(このオブジェクトの当たり)
+	private void OnPress( bool is_pressed )
+	{
+		is_press_ = is_pressed;
+		if( is_pressed )
+		{
+			OnDragStart( gameObject );
+		}
+		else
+		{
+			OnDragEnd( gameObject );
+		}
 	}
 
 	private void OnClick()
 	{
-		if( is_touch_enable_ && target_ != null && OnTapSuccess != null )
+		OnTouch( gameObject );
+	}
+
+	private void Update()
+	{
+		if( is_press_ )
 		{
-			OnTapSuccess();
+			OnDrag( gameObject );
 		}
 	}
 }
