@@ -182,7 +182,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 25: stroking her head (a drag on the partner) for the stroke time ends the stroke event: her thanks, the greeting
+		/// <summary>Job 25: stroking her head (holding the touch on the partner) for the stroke time ends the stroke event: her thanks, the greeting
 		/// (quests/greeting) and its bond reward, then the loop goes on.</summary>
 		[Fact]
 		public void StrokeEvent()
@@ -193,11 +193,10 @@ namespace Game.Tests
 				TouchTheGirl(boot);
 				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/StrokeTapWindow") == "パートナーの頭を[FF83AF]なでなで[-]しよう！"), string.Join("\n", boot.Errors));
 				GameObject partner = boot.Find(kQuest + "/_QuestCharaModelLoder/_UserPartnerPivot");
+				// holding the touch on her head strokes it: three seconds of game time or more (a frame steps the clock by 1/60 s or more)
 				partner.SendMessage("OnPress", true);
-				// a drag of four seconds of game time or more (a frame steps the clock by 1/60 s or more)
-				for (int i = 0; i < 60 * 4; i++)
+				for (int i = 0; i < 60 * 3; i++)
 				{
-					partner.SendMessage("OnDrag", new Vector2(4f, 0f));
 					EngineHost.Step();
 				}
 				partner.SendMessage("OnPress", false);
