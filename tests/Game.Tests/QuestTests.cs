@@ -153,9 +153,9 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateTalk")));
 				TouchTheGirl(boot);
 				Assert.Equal(18, GameSystem.instance.user_parameter_.current_ap);
-				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateChoice") && boot.Find(kQuest + "/_ChoiceWindow/_LabelA") != null), string.Join("\n", boot.Errors));
-				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceWindow/_LabelA") == "図書館へ行こう"), string.Join("\n", boot.Errors));
-				Assert.Equal("少し休もう", Text(boot, kQuest + "/_ChoiceWindow/_LabelD"));
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateChoice") && boot.Find(kQuest + "/_ChoiceWindow/_ChoiceWindow/_ButtonARoot/_ButtonA/_LabelA") != null), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceWindow/_ChoiceWindow/_ButtonARoot/_ButtonA/_LabelA") == "図書館へ行こう"), string.Join("\n", boot.Errors));
+				Assert.Equal("少し休もう", Text(boot, kQuest + "/_ChoiceWindow/_ChoiceWindow/_ButtonDRoot/_ButtonD/_LabelD"));
 				NoErrors(boot);
 			}
 		}
@@ -169,9 +169,9 @@ namespace Game.Tests
 				StartQuest(boot, 1, 2);
 				TouchTheGirl(boot);
 				TouchTheGirl(boot);
-				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceWindow/_LabelB") == "中庭を抜けよう"), string.Join("\n", boot.Errors));
-				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_ChoiceWindow/_ButtonB").GetComponent<UIButton>().isEnabled));
-				boot.Find(kQuest + "/_ChoiceWindow/_ButtonB").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_ChoiceWindow/_ChoiceWindow/_ButtonBRoot/_ButtonB/_LabelB") == "中庭を抜けよう"), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/_ChoiceWindow/_ChoiceWindow/_ButtonBRoot/_ButtonB").GetComponent<UIButton>().isEnabled));
+				boot.Find(kQuest + "/_ChoiceWindow/_ChoiceWindow/_ButtonBRoot/_ButtonB").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/_MessagePlayer/body_/scale_anime_/label_message_") == "中庭なら近道だ。"), string.Join("\n", boot.Errors));
 				Assert.True(boot.StepUntil(() => GameSystem.instance.common_popup_window.IsOpen), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/adv/1/1/1");
