@@ -353,5 +353,47 @@ namespace Game.Tests
 				NoErrors(boot);
 			}
 		}
+
+		/// <summary>Job 22, the stage list: the main chapter's select button lists the chapters, a chapter its open stages; a stage that is
+		/// not the one in progress starts from its own first set.</summary>
+		[Fact]
+		public void QuestSelectionFromTheStageList()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.QuestSelect);
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapter")), string.Join("\n", boot.Errors));
+				boot.Find("QuestSelectState/_Window/_SelectButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapterList")), string.Join("\n", boot.Errors));
+				QuestSelect.QuestSelectStageItem[] chapters = boot.Find("QuestSelectState/_Chapter").GetComponentsInChildren<QuestSelect.QuestSelectStageItem>();
+				Assert.Single(chapters);
+				chapters[0].SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateStageList")), string.Join("\n", boot.Errors));
+				QuestSelect.QuestSelectStageItem[] stages = boot.Find("QuestSelectState/_Chapter").GetComponentsInChildren<QuestSelect.QuestSelectStageItem>();
+				Assert.Equal(2, stages.Length);
+				Assert.Equal("学園の朝", ((UILabel)GameBoot.Value(stages[0].GetStageItem, "_StageNameLabel")).text);
+				stages[0].SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Quest), string.Join("\n", boot.Errors));
+				questListRespons.breakQuestData started = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData").break_data_;
+				Assert.Equal(1, started.stageId);
+				Assert.Equal(1, started.qstSet);
+				Assert.Equal(0, started.turn);
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>A quest whose next step the server cannot give (here no data for it) shows the error and goes home.</summary>
+		[Fact]
+		public void NextStepFailureGoesHome()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 2, 1, "QuestStateAPILoad");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.common_popup_window.IsOpen && GameSystem.instance.input_service.isInputEnable));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/2/1");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
+			}
+		}
 	}
 }
