@@ -395,5 +395,27 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
 			}
 		}
+
+		/// <summary>Job 22, the raid tab: its chapter shows the raid quest in progress; start goes to it as a raid quest of its event.</summary>
+		[Fact]
+		public void QuestSelectionOfTheRaid()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.QuestSelect);
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapter")), string.Join("\n", boot.Errors));
+				Assert.Equal("イベント", Text(boot, "QuestSelectState/_TabCtr/grid_/Tab1/_Label"));
+				boot.Find("QuestSelectState/_TabCtr/grid_/Tab1").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateRaidChapter")), string.Join("\n", boot.Errors));
+				Assert.Equal("紅蓮の襲来", Text(boot, "QuestSelectState/_Window/_StageChapter/_EventCenter"));
+				boot.Find("QuestSelectState/_Window/_StartButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Quest), string.Join("\n", boot.Errors));
+				questListRespons.breakQuestData started = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData").break_data_;
+				Assert.Equal(4, started.type);
+				Assert.Equal(8, started.stageId);
+				Assert.Equal(4, started.eventData.eventId);
+				NoErrors(boot);
+			}
+		}
 	}
 }
