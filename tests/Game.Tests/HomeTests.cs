@@ -189,6 +189,25 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Left alone a while, the home hides its menus (the view state), where a button does nothing; a touch brings them
+		/// back, and the same button then goes to its scene (the sub menu's gift button to Gift).</summary>
+		[Fact]
+		public void IdleHomeHidesItsMenusUntilATouch()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				EnterHome(boot);
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find(kHome), "HomeMenuViewState") != null));
+				Tap(boot, kHome + "/sub_menu_controller_/gift_");
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find(kHome), "HomeMenuMainState") != null));
+				Assert.Equal(SceneName.HomeMenu, GameSystem.instance.scene_manager.current);
+				Tap(boot, kHome + "/sub_menu_controller_/gift_");
+				Assert.True(boot.StepUntil(() => boot.Find("GiftManager") != null));
+				Assert.Equal(SceneName.Gift, GameSystem.instance.scene_manager.current);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Job 14: an unseen event banner tells the server it was shown (showHomeBanner) and its intro page's event message
 		/// was read (showEventMessage); the intro page (TutorialImageView) shows, and its OK goes on to the event's scene (TreasureChest
 		/// for event 1, a new treasure event).</summary>

@@ -156,6 +156,7 @@ public class HomeMenuStateControl : StateMachineBase<HomeMenuStateControl>
 
 	protected override void Update()
 	{
+		base.Update();
 		if ( start_remaining_update_ )
 		{
 			_checkRemindInformation();
