@@ -211,20 +211,22 @@ namespace UnityEngine
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
 		{
 			List<Component> found = new List<Component>();
-			Collect(transform_, type, includeInactive, found);
+			Collect(transform_, type, includeInactive, found, true);
 			return found.ToArray();
 		}
 
-		static void Collect(Transform t, Type type, bool includeInactive, List<Component> found)
+		/// <summary>The object's components and its active children's (the object itself is searched active or not, as the game's
+		/// model and effect builders rely on: they search an object that they have just made inactive).</summary>
+		static void Collect(Transform t, Type type, bool includeInactive, List<Component> found, bool root)
 		{
-			if (!includeInactive && !t.gameObject.ActiveChain)
+			if (!includeInactive && !root && !t.gameObject.active_)
 			{
 				return;
 			}
 			found.AddRange(t.gameObject.GetComponents(type));
 			foreach (Transform child in t.children_.ToArray())
 			{
-				Collect(child, type, includeInactive, found);
+				Collect(child, type, includeInactive, found, false);
 			}
 		}
 
