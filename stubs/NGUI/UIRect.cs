@@ -12,7 +12,7 @@ public abstract class UIRect : MonoBehaviour
 	[System.Serializable]
 	public class AnchorPoint
 	{
-		public Transform target;
+		[HideInInspector] public Transform target;
 		public float relative;
 		public int absolute;
 
