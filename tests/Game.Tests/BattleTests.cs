@@ -166,37 +166,8 @@ namespace Game.Tests
 		/// <summary>What the start does before a battle: the title's master download and the resource download.</summary>
 		static void Prepare(GameBoot boot)
 		{
-			Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.master_data_service != null));
-			titleMasterListRespons list = null;
-			titleMasterListAPI list_api = new titleMasterListAPI();
-			list_api.success_handler = r => list = r;
-			list_api.Request("0");
-			Assert.True(boot.StepUntil(() => list != null));
-			foreach (string name in list.masterData)
-			{
-				string json = string.Empty;
-				for (int page = 0; ; page++)
-				{
-					titleMasterResponse response = null;
-					titleMasterAPI api = new titleMasterAPI();
-					api.success_handler = r => response = r;
-					api.Request(name, page.ToString());
-					Assert.True(boot.StepUntil(() => response != null), name);
-					json += response.masterData.stringData;
-					if (response.masterData.page >= response.masterData.maxPage - 1)
-					{
-						break;
-					}
-				}
-				GameSystem.instance.master_data_service.SetMaster(name, json);
-			}
-			foreach (MasterResourcesData resource in GameSystem.instance.GetUpdateResource(GameSystem.ResorceType.All))
-			{
-				string message = "";
-				GameSystem.instance.download_manager.Download(new ResourceData(resource), m => message = m);
-				Assert.True(boot.StepUntil(() => message != ""), resource.resourceName);
-				Assert.Null(message);
-			}
+			boot.TakeMasterData();
+			boot.TakeResources();
 		}
 	}
 }

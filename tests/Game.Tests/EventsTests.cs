@@ -13,42 +13,15 @@ namespace Game.Tests
 		/// <summary>Boots to Title, takes the master data and the user and lets the input on as the title's game start does, then opens the scene.</summary>
 		static void Open(GameBoot boot, SceneName scene, object param = null)
 		{
-			Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.scene_manager.current == SceneName.Title));
-			titleMasterListRespons list = null;
-			titleMasterListAPI list_api = new titleMasterListAPI();
-			list_api.success_handler = r => list = r;
-			list_api.Request("0");
-			Assert.True(boot.StepUntil(() => list != null));
-			foreach (string name in list.masterData)
-			{
-				string json = string.Empty;
-				titleMasterResponse response = null;
-				for (int page = 0; response == null || page < response.masterData.maxPage; page++)
-				{
-					response = null;
-					titleMasterAPI api = new titleMasterAPI();
-					api.success_handler = r => response = r;
-					api.Request(name, page.ToString());
-					Assert.True(boot.StepUntil(() => response != null), name);
-					json += response.masterData.stringData;
-				}
-				GameSystem.instance.master_data_service.SetMaster(name, json);
-			}
-			titleHomeRespons home = null;
-			titleHomeAPI home_api = new titleHomeAPI();
-			home_api.success_handler = r => home = r;
-			home_api.Request();
-			Assert.True(boot.StepUntil(() => home != null));
-			GameSystem.instance.user_parameter_.SetUserData(home.userData);
+			boot.TakeMasterData();
+			boot.TakeHome();
 			GameSystem.instance.input_service.isInputEnable = true;
 			Go(boot, scene, param);
 		}
 
 		static void Go(GameBoot boot, SceneName scene, object param = null)
 		{
-			GameSystem.instance.scene_manager.NextScene(scene, null, param);
-			Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == scene));
-			EngineHost.Step();
+			boot.Open(scene, param);
 		}
 
 		/// <summary>The errors logged, but the battle scene's, which is not in assets.txt yet.</summary>

@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using WebClient.API;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -69,6 +71,66 @@ namespace Game.Tests
 				Thread.Sleep(1);
 			}
 			return true;
+		}
+
+		/// <summary>What the title's game start takes, once the title is up: the master list, then each table's pages, their
+		/// stringData joined, into SetMaster.</summary>
+		public void TakeMasterData()
+		{
+			Assert.True(StepUntil(() => GameSystem.instance != null && GameSystem.instance.scene_manager.current == SceneName.Title));
+			titleMasterListRespons list = null;
+			titleMasterListAPI list_api = new titleMasterListAPI();
+			list_api.success_handler = r => list = r;
+			list_api.Request("0");
+			Assert.True(StepUntil(() => list != null));
+			foreach (string name in list.masterData)
+			{
+				string json = string.Empty;
+				titleMasterResponse response = null;
+				for (int page = 0; response == null || page < response.masterData.maxPage; page++)
+				{
+					response = null;
+					titleMasterAPI api = new titleMasterAPI();
+					api.success_handler = r => response = r;
+					api.Request(name, page.ToString());
+					Assert.True(StepUntil(() => response != null), name);
+					json += response.masterData.stringData;
+				}
+				GameSystem.instance.master_data_service.SetMaster(name, json);
+			}
+		}
+
+		/// <summary>What the download scene takes: each resource of the master resource table that is not up to date.</summary>
+		public void TakeResources()
+		{
+			foreach (MasterResourcesData resource in GameSystem.instance.GetUpdateResource(GameSystem.ResorceType.All))
+			{
+				string message = null;
+				bool done = false;
+				GameSystem.instance.download_manager.Download(new ResourceData(resource), m => { message = m; done = true; });
+				Assert.True(StepUntil(() => done), resource.resourceName);
+				Assert.True(string.IsNullOrEmpty(message), message);
+			}
+		}
+
+		/// <summary>The title/home answer, its user data set as the title does.</summary>
+		public titleHomeRespons TakeHome()
+		{
+			titleHomeRespons home = null;
+			titleHomeAPI home_api = new titleHomeAPI();
+			home_api.success_handler = r => home = r;
+			home_api.Request();
+			Assert.True(StepUntil(() => home != null));
+			GameSystem.instance.user_parameter_.SetUserData(home.userData);
+			return home;
+		}
+
+		/// <summary>Opens the scene as the game does (AppSceneManager.NextScene) and plays a frame in it.</summary>
+		public void Open(SceneName scene, object param = null)
+		{
+			GameSystem.instance.scene_manager.NextScene(scene, null, param);
+			Assert.True(StepUntil(() => GameSystem.instance.scene_manager.current == scene));
+			EngineHost.Step();
 		}
 
 		/// <summary>The active object at that path (root/child/...), or null.</summary>

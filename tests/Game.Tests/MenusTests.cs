@@ -14,30 +14,8 @@ namespace Game.Tests
 		/// <summary>Boots to Title, takes the master data as the title's game start does, then opens the scene as the home menu does.</summary>
 		static void Open(GameBoot boot, SceneName scene, object param = null)
 		{
-			Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.scene_manager.current == SceneName.Title));
-			titleMasterListRespons list = null;
-			titleMasterListAPI list_api = new titleMasterListAPI();
-			list_api.success_handler = r => list = r;
-			list_api.Request("0");
-			Assert.True(boot.StepUntil(() => list != null));
-			foreach (string name in list.masterData)
-			{
-				string json = string.Empty;
-				titleMasterResponse response = null;
-				for (int page = 0; response == null || page < response.masterData.maxPage; page++)
-				{
-					response = null;
-					titleMasterAPI api = new titleMasterAPI();
-					api.success_handler = r => response = r;
-					api.Request(name, page.ToString());
-					Assert.True(boot.StepUntil(() => response != null), name);
-					json += response.masterData.stringData;
-				}
-				GameSystem.instance.master_data_service.SetMaster(name, json);
-			}
-			GameSystem.instance.scene_manager.NextScene(scene, null, param);
-			Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == scene));
-			EngineHost.Step();
+			boot.TakeMasterData();
+			boot.Open(scene, param);
 		}
 
 		/// <summary>The errors logged, but the one of the profile's character model, whose art (its asset bundles) the project does not hold.</summary>

@@ -13,49 +13,14 @@ namespace Game.Tests
 		/// <summary>Boots to Title, takes the master data and the user as the title's game start and the home do, then opens the scene.</summary>
 		static void Open(GameBoot boot, SceneName scene, object param = null)
 		{
-			Assert.True(boot.StepUntil(() => GameSystem.instance != null && GameSystem.instance.scene_manager.current == SceneName.Title));
-			titleMasterListRespons list = null;
-			titleMasterListAPI list_api = new titleMasterListAPI();
-			list_api.success_handler = r => list = r;
-			list_api.Request("0");
-			Assert.True(boot.StepUntil(() => list != null));
-			foreach (string name in list.masterData)
-			{
-				string json = string.Empty;
-				titleMasterResponse response = null;
-				for (int page = 0; response == null || page < response.masterData.maxPage; page++)
-				{
-					response = null;
-					titleMasterAPI api = new titleMasterAPI();
-					api.success_handler = r => response = r;
-					api.Request(name, page.ToString());
-					Assert.True(boot.StepUntil(() => response != null), name);
-					json += response.masterData.stringData;
-				}
-				GameSystem.instance.master_data_service.SetMaster(name, json);
-			}
-			// the quest's message files, as the game's resource download takes them from the master resource table
-			int downloading = 0;
-			foreach (MasterResourcesData resource in GameSystem.instance.master_data_service.resources.GetMasterData().Values.Where(r => r.resourceUrl.StartsWith("quest/")))
-			{
-				downloading++;
-				GameSystem.instance.download_manager.Download(new ResourceData(resource), error => downloading--);
-			}
-			Assert.True(boot.StepUntil(() => downloading == 0));
-			titleHomeRespons home = null;
-			titleHomeAPI home_api = new titleHomeAPI();
-			home_api.success_handler = r => home = r;
-			home_api.Request();
-			Assert.True(boot.StepUntil(() => home != null));
+			boot.TakeMasterData();
+			boot.TakeResources();
+			titleHomeRespons home = boot.TakeHome();
 			UserParameter user = GameSystem.instance.user_parameter_;
-			user.SetUserData(home.userData);
 			user.setAP(home.userData.ap, home.userData.apMax);
 			user.partner_.characterId = home.userChara[0].characterId;
 			user.partner_.costumeId = home.userChara[0].costumeId;
-
-			GameSystem.instance.scene_manager.NextScene(scene, null, param);
-			Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == scene));
-			EngineHost.Step();
+			boot.Open(scene, param);
 		}
 
 		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until the state (it asks to touch the girl).</summary>
