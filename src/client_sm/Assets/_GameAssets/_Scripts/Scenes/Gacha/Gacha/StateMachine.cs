@@ -1,12 +1,12 @@
 using System;
-using Gacha.States;
+using Gacha2.States;
 using UnityEngine;
 
-namespace Gacha
+namespace Gacha2
 {
     public class StateMachine : StateMachineBase<StateMachine>
     {
-        public GachaScene scene;
+        public Gacha2Scene scene;
         [NonSerialized] public int drawGachaId;
         [NonSerialized] public int drawGachaCount;
         [NonSerialized] public bool drawGachaBonus;

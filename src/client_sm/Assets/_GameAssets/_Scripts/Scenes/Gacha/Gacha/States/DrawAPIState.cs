@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Gacha.States
+namespace Gacha2.States
 {
     public class DrawAPIState : StateBase<StateMachine>
     {

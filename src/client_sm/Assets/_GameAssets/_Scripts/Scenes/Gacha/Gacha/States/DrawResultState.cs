@@ -1,9 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using GachaAPIData;
 using UnityEngine;
 
-namespace Gacha.States
+namespace Gacha2.States
 {
     public class DrawResultState : StateBase<StateMachine>
     {

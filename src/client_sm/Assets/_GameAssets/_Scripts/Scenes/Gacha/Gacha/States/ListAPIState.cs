@@ -1,4 +1,4 @@
-namespace Gacha.States
+namespace Gacha2.States
 {
     public class ListAPIState : StateBase<StateMachine>
     {

@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Gacha.States
+namespace Gacha2.States
 {
     public class LoadState : StateBase<StateMachine>
     {
@@ -28,7 +28,7 @@ namespace Gacha.States
             var ui_root = scene.uiRoot;
             ui_root.probabilityTable.SetData(scene.listResponse.responce.gashas, scene.listResponse.responce.gashaLineups);
             ui_root.mainContents.SetData(scene.listResponse.responce.gashas, scene.listResponse.responce.pointList, scene.listResponse.responce.gashaLineups, scene.assetLoader);
-            ui_root.contentTab.SetTab(ui_root.mainContents.contentDictionary);
+            ui_root.mainContents.SetupPosition();
 
             yield return new UnityEngine.WaitWhile(() => scene.assetLoader.IsLoading());
             stateCoroutine = null;
