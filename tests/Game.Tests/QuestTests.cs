@@ -347,7 +347,8 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A quest whose next step the server cannot give (here no data for it) shows the error and goes home.</summary>
+		/// <summary>Job 60 (the error window, no special code): a quest whose next step the server cannot give (here no data for it)
+		/// shows the error and goes home.</summary>
 		[Fact]
 		public void NextStepFailureGoesHome()
 		{
