@@ -24,12 +24,6 @@ namespace Game.Tests
 			boot.Open(scene, param);
 		}
 
-		/// <summary>The errors logged, but the battle scene's, which is not in assets.txt yet.</summary>
-		static string[] Errors(GameBoot boot)
-		{
-			return boot.Errors.Where(e => !e.Contains("Scene 'Battle'")).ToArray();
-		}
-
 		static void Tap(GameBoot boot, string path)
 		{
 			GameObject target = null;
@@ -97,7 +91,7 @@ namespace Game.Tests
 				Assert.Equal(1, battle.server_response_.winning);
 				Assert.Equal(3, battle.server_response_.logs.Length);
 				Assert.Equal(2, GameSystem.instance.user_parameter_.current_bp);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -134,7 +128,7 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => !popup.IsOpen && !main.isTargetSelecet));
 				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/battles/"));
 				Assert.Equal(SceneName.DuelPlayerSelect, GameSystem.instance.scene_manager.current);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -186,7 +180,7 @@ namespace Game.Tests
 				rankers.GetComponentsInChildren<DuelRankingCell>()[0].gameObject.SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
 				Assert.Equal(4, GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>().user_id);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -218,7 +212,7 @@ namespace Game.Tests
 				Tap(boot, "RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_/" + items[0].name);
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
 				Assert.Equal(4, GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>().user_id);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -265,7 +259,7 @@ namespace Game.Tests
 				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
 				Assert.Equal(SceneName.DuelFestaTop, battle.pop_scene_name_);
 				Assert.Same(festa, battle.pop_scene_parameter_);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -291,7 +285,7 @@ namespace Game.Tests
 				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
 				Assert.Equal(SceneName.QuestSelect, battle.pop_scene_name_);
 				Assert.Equal(4, battle.pop_scene_parameter_);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -334,7 +328,7 @@ namespace Game.Tests
 				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
 				Assert.Equal(SceneName.GvG2, battle.pop_scene_name_);
 				Assert.Same(param, battle.pop_scene_parameter_);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 	}

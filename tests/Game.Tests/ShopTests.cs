@@ -19,12 +19,6 @@ namespace Game.Tests
 			boot.Open(scene, param);
 		}
 
-		/// <summary>The errors logged, but the one of the Title scene that has not joined yet.</summary>
-		static string[] Errors(GameBoot boot)
-		{
-			return boot.Errors.Where(e => !e.Contains("Title.TitleStateControl")).ToArray();
-		}
-
 		static string Text(GameBoot boot, string path)
 		{
 			return boot.Find(path).GetComponent<UILabel>().text;
@@ -104,7 +98,7 @@ namespace Game.Tests
 				Assert.Equal(29, GameSystem.instance.user_parameter_.current_raremanadite);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -154,7 +148,7 @@ namespace Game.Tests
 					Assert.Equal("おまけとしてキラストーン×50が\nプレゼントボックスに送られました。", PopupText(boot));
 					PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 					Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
-					Assert.Empty(Errors(boot));
+					Assert.Empty(boot.Errors);
 				}
 			}
 			finally
@@ -178,7 +172,7 @@ namespace Game.Tests
 				Assert.Equal(30, GameSystem.instance.user_parameter_.current_raremanadite);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -196,7 +190,7 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
 				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/shop/raremanadite/check") || r.Path.StartsWith("api/shop/raremanadite/buy"));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -233,7 +227,7 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "ExchangeStateMachine", "StateMain")));
 				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/market/list/1"));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -258,7 +252,7 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "ExchangeStateMachine", "StateMain")));
 				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/market/exchange"));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -295,7 +289,7 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "TradeStateMachine", "StateMain")));
 				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/market"));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -318,7 +312,7 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "TradeStateMachine", "StateMain")));
 				Assert.Equal("30", Text(boot, kTrade + "/material_point_window_/pointA_text_"));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -348,7 +342,7 @@ namespace Game.Tests
 				Tap(boot, kMap + "/exchange_info_/button_");
 				Assert.True(boot.StepUntil(() => InState(boot, "ExchangeStateMachine", "StateMain")));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/market/list/1");
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -392,7 +386,7 @@ namespace Game.Tests
 				Tap(boot, kOpen + "/center_ok_button_");
 				Assert.True(boot.StepUntil(() => InState(boot, kMap, "StateMain")));
 				Assert.Equal(SceneName.TreasureChest, GameSystem.instance.scene_manager.current);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -412,7 +406,7 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => InState(boot, "TreasureChestOpenStateMachine", "StateTreasureChestProd")));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/openTreasureBox/box1/0/1");
 				Assert.Equal(145, GameSystem.instance.user_parameter_.current_raremanadite);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -448,7 +442,7 @@ namespace Game.Tests
 				Tap(boot, kGacha + "/drawResult/nextButton");
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
 				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -485,7 +479,7 @@ namespace Game.Tests
 				Assert.StartsWith("資金決済法に基づく表示", Text(boot, kGacha + "/popup/LegalPopup(Clone)/legallabel"));
 				Tap(boot, kGacha + "/popup/LegalPopup(Clone)/close_button_");
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/popup/LegalPopup(Clone)") == null));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -516,7 +510,7 @@ namespace Game.Tests
 				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 	}
