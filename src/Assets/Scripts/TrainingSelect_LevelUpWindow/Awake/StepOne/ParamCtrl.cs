@@ -3,10 +3,10 @@ using UnityEngine;
 namespace TrainingSelect_LevelUpWindow.Awake.StepOne
 {
 	public class ParamCtrl : MonoBehaviour {
-		[SerializeField]TrainingSelect_LevelUpWindow.Awake.StepOne.Param.AttackCtrl _AttackCtrl;//攻撃力をコントローラー
-		[SerializeField]TrainingSelect_LevelUpWindow.Awake.StepOne.Param.AttackCtrl _EnduranceCtrl;//耐久力をコントローラー
-		[SerializeField]TrainingSelect_LevelUpWindow.Awake.StepOne.Param.AttackCtrl _AgilityCtrl;//敏捷をコントローラー
-		[SerializeField]TrainingSelect_LevelUpWindow.Awake.StepOne.Param.LevelCtrl _LevelCtrl;//レベルコントローラー
+		[SerializeField]Awake_StepOne_Param_AttackCtrl _AttackCtrl;//攻撃力をコントローラー
+		[SerializeField]Awake_StepOne_Param_AttackCtrl _EnduranceCtrl;//耐久力をコントローラー
+		[SerializeField]Awake_StepOne_Param_AttackCtrl _AgilityCtrl;//敏捷をコントローラー
+		[SerializeField]Awake_StepOne_Param_LevelCtrl _LevelCtrl;//レベルコントローラー
 		[SerializeField]TrainingSelect_LevelUpWindow.Awake.StepOne.Param.SkillCtrl _Skill1Ctrl;//スキルコントローラー1
 		[SerializeField]TrainingSelect_LevelUpWindow.Awake.StepOne.Param.SkillCtrl _Skill2Ctrl;//スキルコントローラー2
 
