@@ -149,6 +149,12 @@ namespace GameServer
 				{
 					response.ContentType = ContentType(file);
 					content = File.ReadAllBytes(file);
+					string device;
+					if (file.EndsWith(".json") && headers.TryGetValue("deviceId", out device))
+					{
+						// an account of the asking device names it: the device id the request came with
+						content = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(content).Replace("{deviceId}", device));
+					}
 				}
 				response.ContentLength64 = content.Length;
 				response.OutputStream.Write(content, 0, content.Length);
