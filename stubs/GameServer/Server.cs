@@ -34,6 +34,10 @@ namespace GameServer
 		private readonly Dictionary<string, int> counts_ = new Dictionary<string, int>();
 		private HttpListener listener_;
 
+		/// <summary>A server in maintenance: each api request answers 503 with the game's maintenance error (code 9010). Set by
+		/// GAME_SERVER_MAINTENANCE=1 or a test's own call.</summary>
+		public bool Maintenance = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE") == "1";
+
 		public Server(string dataDir)
 		{
 			data_dir_ = System.IO.Path.GetFullPath(dataDir);
@@ -139,7 +143,13 @@ namespace GameServer
 			{
 				string file = Find(data_dir_, path.TrimEnd('/').Split('/'), 0, count);
 				byte[] content;
-				if (file == null)
+				if (Maintenance && path.StartsWith("api/"))
+				{
+					response.StatusCode = 503;
+					response.ContentType = "application/json; charset=utf-8";
+					content = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new Dictionary<string, object> { { "code", 9010 }, { "message", "ただいまメンテナンス中です。\nしばらくお待ちください。" } }));
+				}
+				else if (file == null)
 				{
 					response.StatusCode = 404;
 					response.ContentType = "application/json; charset=utf-8";
