@@ -68,6 +68,59 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 4, the start after an inherit: the inherited UUID finds the account this device made and the inherited one;
+		/// Cancel on the confirm lists them again, and the inherited one keeps its UUID on this device (updateUuid) and shows its id.</summary>
+		[Fact]
+		public void StartAfterAnInheritListsBothAccountsAndTakesThePickedOne()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				PlayerPrefs.SetString("UUID", "00000000-0000-0000-0000-000000000002");
+				AgreeTerms(boot);
+
+				Assert.True(boot.StepUntil(() => boot.Find(kTitle + "/select_window_") != null && GameSystem.instance.input_service.isInputEnable));
+				Assert.Equal("ハルト", Text(boot, kTitle + "/select_window_/user_button_1/name_"));
+				Tap(boot, kTitle + "/select_window_/user_button_1/button_");
+				Assert.Equal("Lv.5 ハルト\nでよろしいですか？", PressPopup(boot, CommonPopUpWindow.ButtonType.Cancel));
+				Assert.True(boot.StepUntil(() => boot.Find(kTitle + "/select_window_") != null && GameSystem.instance.input_service.isInputEnable));
+				Tap(boot, kTitle + "/select_window_/user_button_2/button_");
+				PressPopup(boot, CommonPopUpWindow.ButtonType.OK);
+
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find(kTitle), "TitleMainState") != null));
+				Assert.Equal("ID:100000002", Text(boot, kTitle + "/user_id_label_"));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/login/updateUuid/00000000-0000-0000-0000-000000000002/" + GameSystem.instance.deviceId);
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/login/updatedeviceid"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 60: a server in maintenance answers the start with code 9010: the maintenance window shows the message; its
+		/// support button asks, then opens the FAQ; its title button starts the title again.</summary>
+		[Fact]
+		public void MaintenanceShowsItsWindowWhoseButtonsOpenTheFaqAndTheTitle()
+		{
+			const string kWindow = "GameSystem/SystemUI/MaintenanceWindow";
+			using (GameBoot boot = new GameBoot())
+			{
+				boot.Server.Maintenance = true;
+				Assert.True(boot.StepUntil(() => boot.Find(kWindow + "/content_") != null && GameSystem.instance.input_service.isInputEnable));
+				Assert.Contains("ただいまメンテナンス中です。", Text(boot, kWindow + "/message_"));
+				Assert.Contains("お問い合わせコード:09010", Text(boot, kWindow + "/message_"));
+
+				TextWriter console = Console.Out;
+				StringWriter output = new StringWriter();
+				Console.SetOut(output);
+				Tap(boot, kWindow + "/content_/support_button_");
+				Assert.Equal("ブラウザを開きます。\nよろしいですか？", PressPopup(boot, CommonPopUpWindow.ButtonType.OK));
+				Console.SetOut(console);
+				Assert.Contains("[OpenURL] http://faq.example/contact/faq_list/1775", output.ToString());
+
+				Tap(boot, kWindow + "/content_/title_button_");
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path == "api/login/checkServer") == 2));
+				Assert.Equal(SceneName.Title, GameSystem.instance.scene_manager.current);
+			}
+		}
+
 		/// <summary>Job 6: the cache clear asks first, then sets the master version back to 0 and forgets the downloaded resources.</summary>
 		[Fact]
 		public void CacheClearResetsTheMasterVersionAndTheResources()
