@@ -7,7 +7,7 @@ public class AdventureLogin : MonoBehaviour
 {
     public enum campaign_type
     {
-        Normal, Campaign, Total, Comeback, Month
+        Normal = 1, Campaign, Total, Comeback, Month
     }
 
     //仮定数の宣言
