@@ -185,6 +185,10 @@ namespace Player
 				return "tap: no active object " + name;
 			}
 			GameObject target = found[0];
+			if (target.transform.lossyScale.x == 0 || target.transform.lossyScale.y == 0)
+			{
+				return "tap: " + PathOf(target) + " has scale 0: not shown, no touch reaches it";
+			}
 			// the finger on the screen, as the device reports it in the next frame
 			Input.touches = new[] { new Touch { phase = TouchPhase.Began, tapCount = 1 } };
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
