@@ -220,8 +220,9 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 9: after the unseen event story, each login bonus sheet plays as a story: today's stamp and reward, OK shows
-		/// tomorrow's; when the sheets are done the notice of the event opens.</summary>
+		/// <summary>Job 9: after the unseen event story, each login bonus sheet (the daily one, then the campaign's) plays as a story
+		/// on its own sheet: today's stamp, then the reward pops up (not before: no OK until then), OK shows tomorrow's; when the sheets
+		/// are done the notice of the event opens.</summary>
 		[Fact]
 		public void LoginBonusSheetsPlayInTurnThenTheEventNotice()
 		{
@@ -229,6 +230,7 @@ namespace Game.Tests
 			{
 				StartGame(boot);
 				Assert.True(Advance(boot, () => boot.Find(kLogin) != null, 90));
+				Assert.Equal(0f, boot.Find(kLogin + "/popup_").transform.lossyScale.x);
 				Assert.Equal("ログインボーナス", Text(boot, kLogin + "/LoginSheet(Clone)/titleLabel"));
 				Transform days = boot.Find(kLogin + "/LoginSheet(Clone)/loginItemList").transform;
 				Assert.Equal(7, days.childCount);
@@ -248,13 +250,15 @@ namespace Game.Tests
 				Assert.Equal("紅蓮のドレス×1", Text(boot, kLogin + "/popup_/label_"));
 				Tap(boot, kLogin + "/popup_/ok_button_");
 
-				Assert.True(Advance(boot, () => boot.Find(kLogin + "/LoginTotalSheet(Clone)") != null, 60));
-				Assert.Equal("秋のログインキャンペーン", Text(boot, kLogin + "/LoginTotalSheet(Clone)/titleLabel"));
-				WaitSeconds(boot, 5f);
+				Assert.True(Advance(boot, () => Text(boot, kLogin + "/LoginSheet(Clone)/titleLabel") == "秋のログインキャンペーン", 60));
+				Assert.True(boot.StepUntil(() => boot.Find(kLogin + "/popup_").transform.lossyScale.x == 1));
+				Tap(boot, kLogin + "/popup_/ok_button_");
+				Assert.True(boot.StepUntil(() => Text(boot, kLabel) == "明日はこれ。忘れずに来て。"));
 				Tap(boot, kLogin + "/popup_/ok_button_");
 				Assert.True(Advance(boot, () => GameSystem.instance.scene_manager.current == SceneName.Information, 60));
 				Assert.Equal(1, GameSystem.instance.scene_manager.GetParameter<int>());
 				Assert.Empty(LoginBonus.LoginBonusParam.LoginBonus);
+				Assert.Empty(boot.Errors);
 			}
 		}
 
