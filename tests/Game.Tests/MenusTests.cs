@@ -72,7 +72,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 53: the daily missions are listed; accepting a cleared one asks for its reward and shows what came; the special tab lists its own.</summary>
+		/// <summary>Job 53: the daily missions are listed; accepting a cleared one asks for its reward and shows what came; a taken one's accept sends nothing; the special tab lists its own.</summary>
 		[Fact]
 		public void MissionAcceptShowsTheRewardsAndTabsFilter()
 		{
@@ -90,6 +90,9 @@ namespace Game.Tests
 
 				boot.Find("MissionMain/accept_window_/close_button").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => list.GetComponentsInChildren<Mission.MissionItem>().Count(i => i.transform.Find("accept_status_text_").GetComponent<UILabel>().text == "受け取り済") == 1));
+
+				list.GetComponentsInChildren<Mission.MissionItem>().Single(i => i.transform.Find("accept_status_text_").GetComponent<UILabel>().text == "受け取り済").transform.Find("accept_button_").gameObject.SendMessage("OnClick");
+				Assert.False(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path.StartsWith("api/mission/acquisition")) > 1, 1));
 
 				boot.Find("MissionMain/mission_window_/special_tab").SendMessage("OnClick");
 				Assert.Equal(3, list.GetComponentsInChildren<Mission.MissionItem>().Length);
