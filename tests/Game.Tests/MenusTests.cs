@@ -72,6 +72,11 @@ namespace Game.Tests
 			}
 		}
 
+		static string[] MissionTitles(Transform list)
+		{
+			return list.GetComponentsInChildren<Mission.MissionItem>().Select(i => i.transform.Find("information_/title_text_").GetComponent<UILabel>().text).ToArray();
+		}
+
 		/// <summary>Job 53: the daily missions are listed; accepting a cleared one asks for its reward and shows what came; a taken one's accept sends nothing; the special tab lists its own.</summary>
 		[Fact]
 		public void MissionAcceptShowsTheRewardsAndTabsFilter()
@@ -80,7 +85,7 @@ namespace Game.Tests
 			{
 				Open(boot, SceneName.Mission);
 				Transform list = boot.Find("MissionMain/mission_window_/container_").transform;
-				Assert.True(boot.StepUntil(() => list.childCount == 2));
+				Assert.True(boot.StepUntil(() => list.childCount == 3));
 				Mission.MissionItem cleared = list.GetComponentsInChildren<Mission.MissionItem>().Single(i => i.transform.Find("accept_status_text_").GetComponent<UILabel>().text == "受け取る");
 
 				cleared.transform.Find("accept_button_").gameObject.SendMessage("OnClick");
@@ -96,6 +101,30 @@ namespace Game.Tests
 
 				boot.Find("MissionMain/mission_window_/special_tab").SendMessage("OnClick");
 				Assert.Equal(3, list.GetComponentsInChildren<Mission.MissionItem>().Length);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 53: each filter of the pulldown leaves its missions of the tab, and the pulldown shows the filter's name; a tab keeps the filter.</summary>
+		[Fact]
+		public void MissionFiltersLeaveTheirMissions()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Mission);
+				const string pulldown = "MissionMain/mission_window_/pulldown_";
+				Transform list = boot.Find("MissionMain/mission_window_/container_").transform;
+				Assert.True(boot.StepUntil(() => list.childCount == 3));
+				foreach (var filter in new[] { ("not_progressing", "未着手", 1), ("progressing", "進行中", 2), ("achieved", "達成", 1), ("receipt", "受け取り済", 0), ("all", "すべて", 3) })
+				{
+					boot.Find(pulldown).SendMessage("OnClick");
+					boot.Find(pulldown + "/" + filter.Item1).SendMessage("OnClick");
+					Assert.Equal(filter.Item3, MissionTitles(list).Length);
+					Assert.Equal(filter.Item2, Text(boot, pulldown + "/button_text_"));
+				}
+				boot.Find(pulldown + "/receipt").SendMessage("OnClick");
+				boot.Find("MissionMain/mission_window_/special_tab").SendMessage("OnClick");
+				Assert.Equal(new[] { "ガチャを1回引こう" }, MissionTitles(list));
 				Assert.Empty(Errors(boot));
 			}
 		}
