@@ -262,7 +262,8 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 57: the friends are listed; accepting a received request is sent and the list reloads; a search by id asks to send a request, which is sent.</summary>
+		/// <summary>Job 57: the friends are listed; accepting a received request is sent and the list reloads; a search by id asks to send a request, which is sent;
+		/// an unknown id shows the error.</summary>
 		[Fact]
 		public void FriendsAcceptAndSearchAndRequest()
 		{
@@ -281,15 +282,26 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path == "api/friend") == 2));
 
+				// the id is typed into the one input of the screen (the cells share the scene's main_ctrl)
 				boot.Find(main + "search_button").SendMessage("OnClick");
-				boot.Find(main + "search_ctrl/input").GetComponent<UIInput>().value = "100000008";
+				boot.Find("FriendStateCtrl").GetComponentsInChildren<UIInput>().Single().value = "100000008";
 				boot.Find(main + "search_ctrl/button").SendMessage("OnClick");
 				Assert.Equal("カナデさんに申請を送りますか？\nLv: 7", PopupText(boot));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/searchid/100000008");
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.Equal("フレンド申請を送りました。", PopupText(boot));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/request/8");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.Empty(Errors(boot));
+
+				// an id the server does not know: the error shows, no request is sent, the search stays open
+				boot.Find(main + "search_button").SendMessage("OnClick");
+				boot.Find(main + "search_ctrl/input").GetComponent<UIInput>().value = "123456789";
+				boot.Find(main + "search_ctrl/button").SendMessage("OnClick");
+				Assert.Contains("お問い合わせコード:00404", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.Find(main + "search_ctrl/button").GetComponent<UIButton>().isEnabled);
+				Assert.Single(boot.Server.Requests, r => r.Path.StartsWith("api/friend/request/"));
 			}
 		}
 
