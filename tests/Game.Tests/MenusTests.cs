@@ -305,6 +305,36 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 56, another user's profile from a friend list's cell: one who sent a request and is no friend yet can be sent one;
+		/// a friend's profile sends none.</summary>
+		[Fact]
+		public void OtherProfileFromAFriendCellSendsARequest()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Friend);
+				const string main = "FriendStateCtrl/main_ctrl/";
+				const string view = "UserProfileStateCtrl/main_ctrl/view_area_/";
+				Assert.True(boot.StepUntil(() => boot.Find(main + "receive_scroll/scroll_view") != null && boot.Find(main + "receive_scroll/scroll_view").GetComponentsInChildren<FriendCell>().Length == 2));
+				boot.Find(main + "receive_scroll/scroll_view").GetComponentsInChildren<FriendCell>().First().transform.Find("cell_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("UserProfileStateCtrl"), "UserProfileMainState") != null));
+				Assert.Equal("アオイ", Text(boot, view + "name_label"));
+
+				boot.Find(view + "friend_send_button").SendMessage("OnClick");
+				Assert.Equal("フレンド申請を送りました。", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/request/4");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+
+				boot.Find(view + "back_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(main + "friend_scroll/scroll_view") != null && boot.Find(main + "friend_scroll/scroll_view").GetComponentsInChildren<FriendCell>().Length == 2));
+				boot.Find(main + "friend_scroll/scroll_view").GetComponentsInChildren<FriendCell>().First().transform.Find("cell_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("UserProfileStateCtrl"), "UserProfileMainState") != null));
+				boot.Find(view + "friend_send_button").SendMessage("OnClick");
+				Assert.False(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path.StartsWith("api/friend/request/")) > 1, 1));
+				Assert.Empty(Errors(boot));
+			}
+		}
+
 		/// <summary>Job 55: an event episode not yet seen is completed on the server and its story goes to the Adventure scene;
 		/// when the story ends and the archive comes back, the skill it opened is shown.</summary>
 		[Fact]
