@@ -72,7 +72,12 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 53: the daily missions are listed; accepting a cleared one asks for its reward and shows what came; the special tab lists its own.</summary>
+		static string[] MissionTitles(Transform list)
+		{
+			return list.GetComponentsInChildren<Mission.MissionItem>().Select(i => i.transform.Find("information_/title_text_").GetComponent<UILabel>().text).ToArray();
+		}
+
+		/// <summary>Job 53: the daily missions are listed; accepting a cleared one asks for its reward and shows what came; a taken one's accept sends nothing; the special tab lists its own.</summary>
 		[Fact]
 		public void MissionAcceptShowsTheRewardsAndTabsFilter()
 		{
@@ -80,7 +85,7 @@ namespace Game.Tests
 			{
 				Open(boot, SceneName.Mission);
 				Transform list = boot.Find("MissionMain/mission_window_/container_").transform;
-				Assert.True(boot.StepUntil(() => list.childCount == 2));
+				Assert.True(boot.StepUntil(() => list.childCount == 3));
 				Mission.MissionItem cleared = list.GetComponentsInChildren<Mission.MissionItem>().Single(i => i.transform.Find("accept_status_text_").GetComponent<UILabel>().text == "受け取る");
 
 				cleared.transform.Find("accept_button_").gameObject.SendMessage("OnClick");
@@ -91,8 +96,35 @@ namespace Game.Tests
 				boot.Find("MissionMain/accept_window_/close_button").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => list.GetComponentsInChildren<Mission.MissionItem>().Count(i => i.transform.Find("accept_status_text_").GetComponent<UILabel>().text == "受け取り済") == 1));
 
+				list.GetComponentsInChildren<Mission.MissionItem>().Single(i => i.transform.Find("accept_status_text_").GetComponent<UILabel>().text == "受け取り済").transform.Find("accept_button_").gameObject.SendMessage("OnClick");
+				Assert.False(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path.StartsWith("api/mission/acquisition")) > 1, 1));
+
 				boot.Find("MissionMain/mission_window_/special_tab").SendMessage("OnClick");
 				Assert.Equal(3, list.GetComponentsInChildren<Mission.MissionItem>().Length);
+				Assert.Empty(Errors(boot));
+			}
+		}
+
+		/// <summary>Job 53: each filter of the pulldown leaves its missions of the tab, and the pulldown shows the filter's name; a tab keeps the filter.</summary>
+		[Fact]
+		public void MissionFiltersLeaveTheirMissions()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Mission);
+				const string pulldown = "MissionMain/mission_window_/pulldown_";
+				Transform list = boot.Find("MissionMain/mission_window_/container_").transform;
+				Assert.True(boot.StepUntil(() => list.childCount == 3));
+				foreach (var filter in new[] { ("not_progressing", "未着手", 1), ("progressing", "進行中", 2), ("achieved", "達成", 1), ("receipt", "受け取り済", 0), ("all", "すべて", 3) })
+				{
+					boot.Find(pulldown).SendMessage("OnClick");
+					boot.Find(pulldown + "/" + filter.Item1).SendMessage("OnClick");
+					Assert.Equal(filter.Item3, MissionTitles(list).Length);
+					Assert.Equal(filter.Item2, Text(boot, pulldown + "/button_text_"));
+				}
+				boot.Find(pulldown + "/receipt").SendMessage("OnClick");
+				boot.Find("MissionMain/mission_window_/special_tab").SendMessage("OnClick");
+				Assert.Equal(new[] { "ガチャを1回引こう" }, MissionTitles(list));
 				Assert.Empty(Errors(boot));
 			}
 		}
@@ -230,7 +262,8 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 57: the friends are listed; accepting a received request is sent and the list reloads; a search by id asks to send a request, which is sent.</summary>
+		/// <summary>Job 57: the friends are listed; accepting a received request is sent and the list reloads; a search by id asks to send a request, which is sent;
+		/// an unknown id shows the error.</summary>
 		[Fact]
 		public void FriendsAcceptAndSearchAndRequest()
 		{
@@ -249,14 +282,55 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path == "api/friend") == 2));
 
+				// the id is typed into the one input of the screen (the cells share the scene's main_ctrl)
 				boot.Find(main + "search_button").SendMessage("OnClick");
-				boot.Find(main + "search_ctrl/input").GetComponent<UIInput>().value = "100000008";
+				boot.Find("FriendStateCtrl").GetComponentsInChildren<UIInput>().Single().value = "100000008";
 				boot.Find(main + "search_ctrl/button").SendMessage("OnClick");
 				Assert.Equal("カナデさんに申請を送りますか？\nLv: 7", PopupText(boot));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/searchid/100000008");
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.Equal("フレンド申請を送りました。", PopupText(boot));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/request/8");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Empty(Errors(boot));
+
+				// an id the server does not know: the error shows, no request is sent, the search stays open
+				boot.Find(main + "search_button").SendMessage("OnClick");
+				boot.Find(main + "search_ctrl/input").GetComponent<UIInput>().value = "123456789";
+				boot.Find(main + "search_ctrl/button").SendMessage("OnClick");
+				Assert.Contains("お問い合わせコード:00404", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.Find(main + "search_ctrl/button").GetComponent<UIButton>().isEnabled);
+				Assert.Single(boot.Server.Requests, r => r.Path.StartsWith("api/friend/request/"));
+			}
+		}
+
+		/// <summary>Job 56, another user's profile from a friend list's cell: one who sent a request and is no friend yet can be sent one;
+		/// a friend's profile sends none.</summary>
+		[Fact]
+		public void OtherProfileFromAFriendCellSendsARequest()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Friend);
+				const string main = "FriendStateCtrl/main_ctrl/";
+				const string view = "UserProfileStateCtrl/main_ctrl/view_area_/";
+				Assert.True(boot.StepUntil(() => boot.Find(main + "receive_scroll/scroll_view") != null && boot.Find(main + "receive_scroll/scroll_view").GetComponentsInChildren<FriendCell>().Length == 2));
+				boot.Find(main + "receive_scroll/scroll_view").GetComponentsInChildren<FriendCell>().First().transform.Find("cell_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("UserProfileStateCtrl"), "UserProfileMainState") != null));
+				Assert.Equal("アオイ", Text(boot, view + "name_label"));
+
+				boot.Find(view + "friend_send_button").SendMessage("OnClick");
+				Assert.Equal("フレンド申請を送りました。", PopupText(boot));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/request/4");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+
+				boot.Find(view + "back_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(main + "friend_scroll/scroll_view") != null && boot.Find(main + "friend_scroll/scroll_view").GetComponentsInChildren<FriendCell>().Length == 2));
+				boot.Find(main + "friend_scroll/scroll_view").GetComponentsInChildren<FriendCell>().First().transform.Find("cell_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("UserProfileStateCtrl"), "UserProfileMainState") != null));
+				boot.Find(view + "friend_send_button").SendMessage("OnClick");
+				Assert.False(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path.StartsWith("api/friend/request/")) > 1, 1));
 				Assert.Empty(Errors(boot));
 			}
 		}
