@@ -15,11 +15,16 @@ using UnityEngine.SceneManagement;
 namespace Player
 {
 	/// <summary>
-	/// dotnet run --project Player; commands: wait S, tap NAME, type TEXT, screen, quit.
+	/// dotnet run --project Player; commands: wait S, tap NAME, drag ITEM TARGET, hold NAME S, type TEXT, screen, quit.
 	/// GAME_SERVER_URL names a running server instead of the stand-in; PLAYER_DATA the folder of the saved data.
 	/// </summary>
 	public static class Program
 	{
+		const string kUsage = "wait S, tap NAME, drag ITEM TARGET, hold NAME S, type TEXT, screen, quit; NAME#N the N-th of the objects so named";
+
+		/// <summary>The object a finger is held on (hold), or null.</summary>
+		static GameObject held_;
+
 		public static int Main(string[] args)
 		{
 			string root = FindRoot();
@@ -108,6 +113,11 @@ namespace Player
 				double now = clock.Elapsed.TotalSeconds;
 				if (now >= wait_until)
 				{
+					if (held_ != null)
+					{
+						output.WriteLine(Release());
+						output.Flush();
+					}
 					string command;
 					if (commands.TryTake(out command))
 					{
@@ -127,7 +137,7 @@ namespace Player
 				if (now >= next_frame)
 				{
 					EngineHost.Step();
-					Input.touches = new Touch[0];
+					Input.touches = held_ != null ? new[] { new Touch { phase = TouchPhase.Stationary } } : new Touch[0];
 					int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
 					next_frame = Math.Max(next_frame + 1.0 / rate, now);
 				}
@@ -160,6 +170,20 @@ namespace Player
 			case "tap":
 				output.WriteLine(Tap(arg));
 				break;
+			case "drag":
+				string[] names = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				output.WriteLine(names.Length == 2 ? Drag(names[0], names[1]) : "drag: ITEM TARGET expected");
+				break;
+			case "hold":
+				int last = arg.LastIndexOf(' ');
+				if (last < 0 || !double.TryParse(arg.Substring(last + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out wait) || wait < 0)
+				{
+					output.WriteLine("hold: NAME S expected");
+					wait = 0;
+					break;
+				}
+				output.WriteLine(Press(arg.Substring(0, last).Trim()));
+				break;
 			case "type":
 				output.WriteLine(Type(arg));
 				break;
@@ -169,7 +193,7 @@ namespace Player
 			case "quit":
 				return false;
 			default:
-				output.WriteLine("unknown command: " + verb + " (wait S, tap NAME, type TEXT, screen, quit)");
+				output.WriteLine("unknown command: " + verb + " (" + kUsage + ")");
 				break;
 			}
 			output.Flush();
@@ -185,12 +209,77 @@ namespace Player
 				return "tap: no active object " + name;
 			}
 			GameObject target = found[0];
+			string path = PathOf(target);
 			// the finger on the screen, as the device reports it in the next frame
 			Input.touches = new[] { new Touch { phase = TouchPhase.Began, tapCount = 1 } };
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			return "tap " + PathOf(target) + (found.Count > 1 ? " (" + found.Count + " objects have that name)" : "");
+			return "tap " + path + Count(found);
+		}
+
+		/// <summary>A finger put on the item, moved onto the target and let go there: what NGUI sends (the press; the drag's start to the
+		/// item, which may hand the drag to its copy; over the target, found once the drag has started, the drag's end to the dragged
+		/// object, the release and the drop). No click: the finger moved.</summary>
+		public static string Drag(string item_name, string target_name)
+		{
+			List<GameObject> items = FindActive(item_name);
+			if (items.Count == 0)
+			{
+				return "drag: no active object " + item_name;
+			}
+			GameObject item = items[0];
+			string text = "drag " + PathOf(item) + Count(items);
+			Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+			item.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			UICamera.currentTouch.dragged = item;
+			item.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+			GameObject dragged = UICamera.currentTouch.dragged;
+			List<GameObject> targets = FindActive(target_name);
+			GameObject target = targets.Count > 0 ? targets[0] : null;
+			text += target != null ? " onto " + PathOf(target) + Count(targets) : ", let go over nothing: no active object " + target_name;
+			UICamera.hoveredObject = target;
+			dragged.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+			item.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			if (target != null)
+			{
+				target.SendMessage("OnDrop", dragged, SendMessageOptions.DontRequireReceiver);
+			}
+			UICamera.hoveredObject = null;
+			UICamera.currentTouch.dragged = null;
+			return text;
+		}
+
+		/// <summary>A finger put on the active object with that name or path and held there (the press NGUI sends; the touch stays in Input) until Release.</summary>
+		public static string Press(string name)
+		{
+			List<GameObject> found = FindActive(name);
+			if (found.Count == 0)
+			{
+				return "hold: no active object " + name;
+			}
+			held_ = found[0];
+			Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+			held_.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			return "hold " + PathOf(held_) + Count(found);
+		}
+
+		/// <summary>The held finger lifted: the release (a held touch is a stroke or a long press, not a tap: no click).</summary>
+		public static string Release()
+		{
+			GameObject target = held_;
+			held_ = null;
+			if (target == null)
+			{
+				return "release: the held object is gone";
+			}
+			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			return "release " + PathOf(target);
+		}
+
+		static string Count(List<GameObject> found)
+		{
+			return found.Count > 1 ? " (" + found.Count + " objects have that name: NAME#N for the N-th)" : "";
 		}
 
 		/// <summary>What the player types: the result of the open keyboard (the device sends it to each active keyboard), else the value of the active input field.</summary>
@@ -219,24 +308,40 @@ namespace Player
 			return "type: no open keyboard or input";
 		}
 
-		/// <summary>The active objects, indented by hierarchy, with their label texts, sprite names and buttons.</summary>
+		/// <summary>The active objects, indented by hierarchy, with their label texts, sprite names and buttons; a name that more than one
+		/// active object has is followed by #N, the N-th of them (what tap NAME#N hits).</summary>
 		public static string Screen()
 		{
 			StringBuilder text = new StringBuilder();
+			Dictionary<string, int> names = new Dictionary<string, int>();
+			foreach (GameObject go in AllActive())
+			{
+				int count;
+				names.TryGetValue(go.name, out count);
+				names[go.name] = count + 1;
+			}
+			Dictionary<string, int> seen = new Dictionary<string, int>();
 			foreach (GameObject root in EngineHost.RootObjects)
 			{
-				Describe(root.transform, 0, text);
+				Describe(root.transform, 0, text, names, seen);
 			}
 			return text.ToString();
 		}
 
-		static void Describe(Transform t, int depth, StringBuilder text)
+		static void Describe(Transform t, int depth, StringBuilder text, Dictionary<string, int> names, Dictionary<string, int> seen)
 		{
 			if (!t.gameObject.activeInHierarchy)
 			{
 				return;
 			}
 			text.Append(' ', depth * 2).Append(t.name);
+			if (names[t.name] > 1)
+			{
+				int n;
+				seen.TryGetValue(t.name, out n);
+				seen[t.name] = ++n;
+				text.Append('#').Append(n);
+			}
 			foreach (Component c in t.gameObject.GetComponents<Component>())
 			{
 				if (c == null || (c is Behaviour && !((Behaviour)c).enabled))
@@ -264,7 +369,7 @@ namespace Player
 			text.Append('\n');
 			for (int i = 0; i < t.childCount; i++)
 			{
-				Describe(t.GetChild(i), depth + 1, text);
+				Describe(t.GetChild(i), depth + 1, text, names, seen);
 			}
 		}
 
@@ -274,9 +379,16 @@ namespace Player
 			return p == null ? null : p.GetValue(c);
 		}
 
-		/// <summary>The active objects named so, or whose path (root/child/...) is or ends with that name.</summary>
+		/// <summary>The active objects named so, or whose path (root/child/...) is or ends with that name; NAME#N: the N-th of them alone.</summary>
 		static List<GameObject> FindActive(string name)
 		{
+			int hash = name.LastIndexOf('#');
+			int n;
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+			{
+				List<GameObject> all = FindActive(name.Substring(0, hash));
+				return n >= 1 && n <= all.Count ? new List<GameObject> { all[n - 1] } : new List<GameObject>();
+			}
 			List<GameObject> found = new List<GameObject>();
 			foreach (GameObject go in AllActive())
 			{

@@ -155,10 +155,10 @@ namespace Game.Tests
 
 				Component player = GameBoot.Get(boot.Find(kHome + "/home_chara_manager_/message_player_"), "MessagePlayer");
 				Assert.True(boot.StepUntil(() => !(bool)GameBoot.Value(player, "is_play")));
-				chara.SendMessage("OnPress", true);
+				Player.Program.Press(kHome + "/home_chara_manager_/parent_trans_/" + partner.alphabetName);
 				string[] stroke_lines = { "む……悪くない、な。", "こ、子供扱いするな!" };
 				Assert.True(boot.StepUntil(() => stroke_lines.Contains(Text(boot, kMessage + "/label_message_"))));
-				chara.SendMessage("OnPress", false);
+				Player.Program.Release();
 				Assert.True(boot.StepUntil(() => Popup(boot) != null));
 				Assert.True(Requested(boot, "GET", "api/greeting/" + partner.characterId));
 				Component reward = Object.FindObjectOfType<HomeMenu.HomeGreetingRewardItem>();

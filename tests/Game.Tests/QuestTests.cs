@@ -157,14 +157,13 @@ namespace Game.Tests
 				StartQuest(boot, 1, 1);
 				TouchTheGirl(boot);
 				Assert.True(boot.StepUntil(() => Text(boot, kQuest + "/StrokeTapWindow") == "パートナーの頭を[FF83AF]なでなで[-]しよう！"), string.Join("\n", boot.Errors));
-				GameObject partner = boot.Find(kQuest + "/_QuestCharaModelLoder/_UserPartnerPivot");
 				// holding the touch on her head strokes it: three seconds of game time or more (a frame steps the clock by 1/60 s or more)
-				partner.SendMessage("OnPress", true);
+				Player.Program.Press(kQuest + "/_QuestCharaModelLoder/_UserPartnerPivot");
 				for (int i = 0; i < 60 * 3; i++)
 				{
 					EngineHost.Step();
 				}
-				partner.SendMessage("OnPress", false);
+				Player.Program.Release();
 				Assert.True(boot.StepUntil(() => RewardText(boot, "kizuna_get/kizuna") == "絆 + 5"), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/greeting/1/1");
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);

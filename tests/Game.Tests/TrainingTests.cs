@@ -134,12 +134,6 @@ namespace Game.Tests
 			Assert.True(boot.StepUntil(() => boot.Find(path) != null && boot.Find(path).GetComponent<TState>() != null), typeof(TState).Name);
 		}
 
-		/// <summary>What NGUI does when a dragged item is let go over the drop area.</summary>
-		static void DropOnDropArea(GameObject item)
-		{
-			item.SendMessage("OnDragDropRelease", new GameObject("DropCollider"));
-		}
-
 		/// <summary>Job 40: the weapon list lists the weapons; one opens the weapon power-up with its level and materials; a material,
 		/// checked and dropped on the weapon and confirmed, is sent with weapon/strength2 and the weapon comes back a level up.</summary>
 		[Fact]
@@ -166,7 +160,7 @@ namespace Game.Tests
 
 				Tap(boot, power_up + "/_GridList/_Grid/_IconData(Clone)");
 				Assert.True(materials[0].isCheckIcon);
-				DropOnDropArea(materials[0].gameObject);
+				Player.Program.Drag(power_up + "/_GridList/_Grid/_IconData(Clone)", power_up + "/DropCollider");
 				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpAlertState>(boot, power_up);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpLevelUpState>(boot, power_up);
@@ -201,7 +195,7 @@ namespace Game.Tests
 				TrainingSelect_Present.PresentItem[] materials = boot.Find(power_up + "/_GridList/_Grid").GetComponentsInChildren<TrainingSelect_Present.PresentItem>();
 				Assert.Equal(3, materials.Length);
 
-				DropOnDropArea(materials[0].gameObject);
+				Player.Program.Drag(power_up + "/_GridList/_Grid/_IconData(Clone)", power_up + "/DropCollider");
 				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpAlertState>(boot, power_up);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpLevelUpState>(boot, power_up);
@@ -235,13 +229,14 @@ namespace Game.Tests
 				TrainingSelect_Present.PresentItem[] bonds = boot.Find(present + "/_GridList/_Grid").GetComponentsInChildren<TrainingSelect_Present.PresentItem>();
 				Assert.Equal(2, bonds.Length);
 
-				DropOnDropArea(bonds[0].gameObject);
+				Player.Program.Drag(present + "/_GridList/_Grid/_IconData(Clone)", present + "/DropCollider");
 				WaitState<TrainingSelect_Present.PresentState.PresentScriptState>(boot, present);
 				string talk = present + "/_PresentRoot/PresentGetWindow/_TalkWindowCtrl/_Player";
 				Assert.True(boot.StepUntil(() => boot.Find(present).GetComponent<TrainingSelect_Present.PresentState.PresentDearUpState>() != null || TapIfThere(boot, talk + "/screen_button_")));
 				Assert.True(Requested(boot, "api/present/add/1/1/90"));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				WaitState<TrainingSelect_Present.PresentState.PresentDispState>(boot, present);
+				Assert.Equal("60", Text(boot, present + "/_GridList/_WindowRoot/_Num"));
 				Assert.Empty(boot.Errors);
 			}
 		}
@@ -313,7 +308,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { 102, 101 }, items.Select(i => i.equip_data.equip_id_));
 				UIButton ok = boot.Find("TeamEdit/EquipMenu/Buttons/OK").GetComponent<UIButton>();
 				Assert.False(ok.isEnabled);
-				items[0].SendMessage("OnDragDropRelease", boot.Find("TeamEdit/EquipMenu/DropCollider"));
+				Player.Program.Drag("TeamEdit/EquipMenu/Lower/List/Grid/EquipItem(Clone)", "TeamEdit/EquipMenu/DropCollider");
 				Assert.True(boot.StepUntil(() => ok.isEnabled));
 
 				Tap(boot, "TeamEdit/EquipMenu/Buttons/OK");
@@ -349,7 +344,7 @@ namespace Game.Tests
 				Tap(boot, "TeamEdit/EquipMenu/CostumeTab");
 				TeamEdit.EquipMenu.EquipItem[] items = null;
 				Assert.True(boot.StepUntil(() => (items = boot.Find("TeamEdit/EquipMenu/Lower/List/Grid").GetComponentsInChildren<TeamEdit.EquipMenu.EquipItem>()).Length == 2));
-				items[0].SendMessage("OnDragDropRelease", boot.Find("TeamEdit/EquipMenu/DropCollider"));
+				Player.Program.Drag("TeamEdit/EquipMenu/Lower/List/Grid/EquipItem(Clone)", "TeamEdit/EquipMenu/DropCollider");
 				Assert.True(boot.StepUntil(() => boot.Find("TeamEdit/EquipMenu/Buttons/OK").GetComponent<UIButton>().isEnabled));
 
 				Tap(boot, "TeamEdit/EquipMenu/Buttons/LookUp");

@@ -153,6 +153,7 @@ namespace TrainingSelect_Present
 			}
 			if( drop_env_ != null ) drop_env_( item );
 			if( drag_end_env_ != null ) drag_end_env_( item );
+			base.OnDragDropRelease( surface );
 		}
 
 		private void CreateIcon()

@@ -96,6 +96,7 @@ namespace TeamEdit.EquipMenu
       {
         listener.changeEquipItem(equip_data_);
       }
+      base.OnDragDropRelease(surface);
     }
   }
 }
