@@ -159,7 +159,7 @@ namespace Game.Tests
 		{
 			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
 			List<UILabel> texts = (List<UILabel>)GameBoot.Value(popup, "_TextList");
-			Assert.True(boot.StepUntil(() => popup.IsOpen && (title == "" || texts[0].text == title)), title + string.Join("\n", boot.Errors));
+			Assert.True(boot.StepUntil(() => popup.IsOpen && GameSystem.instance.input_service.isInputEnable && (title == "" || texts[0].text == title)), title + string.Join("\n", boot.Errors));
 			((List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == "OK").SendMessage("OnClick");
 		}
 

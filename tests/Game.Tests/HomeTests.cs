@@ -11,7 +11,7 @@ namespace Game.Tests
 	public class HomeTests
 	{
 		const string kHome = "HomeMenuStateControl";
-		const string kPopup = "GameSystem/SystemUI/CommonPopupWindow";
+		const string kPopup = "GameSystem/SystemUI/CommonPopupWindow/_Root";
 		const string kMessage = kHome + "/home_chara_manager_/message_player_/body_/scale_anime_";
 		const string kMenuWindow = kHome + "/launcher_controller_/menu_window_";
 
@@ -93,7 +93,7 @@ namespace Game.Tests
 
 		static void TapPopup(GameBoot boot, string button)
 		{
-			GameObject go = boot.Find(kPopup + "/_ButtonListRoot/" + button) ?? boot.Find(kPopup + "/Center/" + button) ?? boot.Find(kPopup + "/Left/" + button) ?? boot.Find(kPopup + "/Right/" + button);
+			GameObject go = boot.Find(kPopup + "/Center/" + button) ?? boot.Find(kPopup + "/Left/" + button) ?? boot.Find(kPopup + "/Right/" + button);
 			Tap(boot, go);
 			boot.StepUntil(() => !GameSystem.instance.common_popup_window.IsOpen, 2);
 		}

@@ -281,14 +281,15 @@ namespace Game.Tests
 				}
 				EpisodeManager manager = boot.Find("EpisodeStateControl/manager").GetComponent<EpisodeManager>();
 				Assert.True(boot.StepUntil(() => GameBoot.Value(manager, "currentEpisodeData") != null && downloaded == 2));
-				Assert.True(boot.Find("EpisodeStateControl/manager/episodePersonal/newObject").activeSelf);
-				boot.Find("EpisodeStateControl/manager/episodeEvent").SendMessage("OnClick");
-				Transform chapters = boot.Find("EpisodeStateControl/manager/episodeObject/parentgrid").transform;
-				Assert.True(boot.StepUntil(() => chapters.childCount == 2));
+				Assert.True(boot.Find("EpisodeStateControl/manager/episodeGrid/episodePersonal/newObject").activeSelf);
+				boot.Find("EpisodeStateControl/manager/episodeGrid/episodeEvent").SendMessage("OnClick");
+				const string kChapters = "EpisodeStateControl/manager/episodeObject/parentObject/parentgrid";
+				Assert.True(boot.StepUntil(() => boot.Find(kChapters) != null && boot.Find(kChapters).transform.childCount == 2));
+				Transform chapters = boot.Find(kChapters).transform;
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/episodes/lists/5");
 
 				chapters.GetChild(0).SendMessage("OnClick");
-				Transform episodes = boot.Find("EpisodeStateControl/manager/episodeObject/childgrid").transform;
+				Transform episodes = boot.Find("EpisodeStateControl/manager/episodeObject/childObject/childgrid").transform;
 				Assert.Equal(2, episodes.childCount);
 				Assert.Equal("お宝の地図", episodes.GetChild(0).Find("episodeName").GetComponent<UILabel>().text);
 				episodes.GetChild(0).SendMessage("OnClick");
