@@ -417,6 +417,16 @@ namespace Game.Tests
 			return boot.Find(kGacha + "/mainContents/scrollView/contentRoot").GetComponentsInChildren<Gacha2.UI.ContentItem>();
 		}
 
+		/// <summary>The page the arrow turns to, once it stands at the centre and the game takes input again.</summary>
+		static Gacha2.UI.ContentItem TurnPage(GameBoot boot, string arrow)
+		{
+			Gacha2.UI.MainContents contents = boot.Find(kGacha + "/mainContents").GetComponent<Gacha2.UI.MainContents>();
+			GameObject before = contents.GetCenterObject();
+			Tap(boot, kGacha + "/" + arrow);
+			Assert.True(boot.StepUntil(() => contents.GetCenterObject() != before && boot.Find(kGacha + "/commerceButton").GetComponent<UIButton>().isEnabled));
+			return contents.GetCenterObject().GetComponent<Gacha2.UI.ContentItem>();
+		}
+
 		/// <summary>Job 33: the gasha list shows a page a gasha group; drawing the centred one asks first with its cost, sends the draw,
 		/// plays the production and shows what came (next), then lists again with the points left.</summary>
 		[Fact]
@@ -446,8 +456,9 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A gasha that costs more than held says what is short and draws nothing; turning to a gasha with a lineup shows the
-		/// probability button, whose table names the gasha; closing it comes back; the legal button shows its notice.</summary>
+		/// <summary>The left arrow turns from the first page round to the last, the kira-stone gasha, which costs more than held: it says
+		/// what is short and draws nothing. The right arrow turns round to the box, which has no probability button, and on to a gasha
+		/// with a lineup, which shows it; its table names the gasha; closing it comes back; the legal button shows its notice.</summary>
 		[Fact]
 		public void GachaShortageProbabilityTableAndLegal()
 		{
@@ -455,15 +466,17 @@ namespace Game.Tests
 			{
 				Open(boot, SceneName.Gacha2);
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
-				Gacha2.UI.ContentItem[] pages = GachaPages(boot);
-				Press(boot, pages[2].transform.Find("banner").gameObject);
+				Gacha2.UI.ContentItem stone = TurnPage(boot, "leftArrow");
+				Assert.Same(GachaPages(boot)[2], stone);
+				Press(boot, stone.transform.Find("banner").gameObject);
 				Assert.Equal("キラストーンが不足しています", PopupText(boot));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
 				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/1/"));
 
+				Assert.Same(GachaPages(boot)[0], TurnPage(boot, "rightArrow"));
 				Assert.Null(boot.Find(kGacha + "/probabilityButton"));
-				boot.Find(kGacha + "/mainContents").GetComponent<Gacha2.UI.MainContents>()._pushNextItem();
+				TurnPage(boot, "rightArrow");
 				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/probabilityButton") != null && boot.Find(kGacha + "/probabilityButton").GetComponent<UIButton>().isEnabled));
 				Tap(boot, kGacha + "/probabilityButton");
 				string table = kGacha + "/popup/probabilityTableBody/probabilityTable";
