@@ -427,8 +427,8 @@ namespace Game.Tests
 			return contents.GetCenterObject().GetComponent<Gacha2.UI.ContentItem>();
 		}
 
-		/// <summary>Job 33: the gasha list shows a page a gasha group; drawing the centred one asks first with its cost, sends the draw,
-		/// plays the production and shows what came (next), then lists again with the points left.</summary>
+		/// <summary>Job 33: the gasha list shows a page a gasha group; drawing the centred one (the box) asks first with its cost, sends
+		/// the draw, plays the production and shows what came (next), then lists again with the points left.</summary>
 		[Fact]
 		public void GachaDraw()
 		{
@@ -443,13 +443,40 @@ namespace Game.Tests
 				Assert.Equal("「フェスコイン」1000枚で引く(所持数12000)", pages[1].transform.Find("label").GetComponent<UILabel>().text);
 				Assert.Equal("「キラストーン」300個で引く(所持数150)", pages[2].transform.Find("label").GetComponent<UILabel>().text);
 
-				Press(boot, pages[1].transform.Find("banner").gameObject);
+				Press(boot, pages[0].transform.Find("banner").gameObject);
+				Assert.Equal("『フェスコイン』100枚でガシャを引きます。\nよろしいですか？", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/drawResult/characterNameObject") != null));
+				Assert.Contains(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/3/1/"));
+				Assert.Equal("紅焔の細剣", boot.Find(kGacha + "/drawResult").GetComponentInChildren<TrainingSelect_Common.DiscriptionWindow>().transform.Find("_Name").GetComponent<UILabel>().text);
+				Tap(boot, kGacha + "/drawResult/nextButton");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
+				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 33's 10-draw: the right arrow turns to the weapon gasha, which draws 10; skip ends the one-by-one view, the popup
+		/// names all ten and the continuous result lists their icons; close lists the gashas again.</summary>
+		[Fact]
+		public void GachaTenDraw()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Gacha2);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Press(boot, TurnPage(boot, "rightArrow").transform.Find("banner").gameObject);
 				Assert.Equal("『フェスコイン』1000枚でガシャを引きます。\nよろしいですか？", PopupText(boot));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/drawResult/characterNameObject") != null));
-				Assert.Contains(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/2/1/"));
-				Assert.Equal("紅焔の細剣", boot.Find(kGacha + "/drawResult").GetComponentInChildren<TrainingSelect_Common.DiscriptionWindow>().transform.Find("_Name").GetComponent<UILabel>().text);
-				Tap(boot, kGacha + "/drawResult/nextButton");
+				Assert.Contains(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/2/10/"));
+				Tap(boot, kGacha + "/drawResult/skipButton");
+				string drawn = PopupText(boot);
+				Assert.StartsWith("ユリス:細剣\n紗夜:ハンドガン\n", drawn);
+				Assert.Equal(10, drawn.Trim().Split('\n').Length);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal(10, boot.Find(kGacha + "/drawResult/continuousDrawResult/grid").transform.childCount);
+				Tap(boot, kGacha + "/drawResult/continuousDrawResult/closeButton");
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
 				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
 				Assert.Empty(boot.Errors);
