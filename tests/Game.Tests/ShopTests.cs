@@ -64,7 +64,8 @@ namespace Game.Tests
 			return go != null && GameBoot.Get(go, state) != null;
 		}
 
-		/// <summary>Job 34: the shop lists items; buying one with kira stones asks first, buys it and says so; a box expansion the same.</summary>
+		/// <summary>Job 34: the shop lists items; buying one with kira stones asks first, buys it and says so; a box expansion the same.
+		/// The list after that finds no stones left: an item or a box expansion is refused, and nothing is bought.</summary>
 		[Fact]
 		public void ItemAndBoxExpansionPurchase()
 		{
@@ -98,6 +99,17 @@ namespace Game.Tests
 				Assert.Equal(29, GameSystem.instance.user_parameter_.current_raremanadite);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+
+				Assert.Equal(0, GameSystem.instance.user_parameter_.current_raremanadite);
+				Press(boot, boxes[1].transform.Find("button_").gameObject);
+				Assert.Equal("キラストーンが足りません", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Tap(boot, "ShopStateControl/manager/tab_ctrl_/grid_/Tab1");
+				Press(boot, items[0].transform.Find("button_").gameObject);
+				Assert.Equal("キラストーンが足りません", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path.StartsWith("api/shop/item/buy") || r.Path.StartsWith("api/shop/expandPossession/buy")));
 				Assert.Empty(boot.Errors);
 			}
 		}
