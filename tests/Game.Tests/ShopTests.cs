@@ -74,6 +74,7 @@ namespace Game.Tests
 				Open(boot, SceneName.Shop);
 				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
 				Assert.Equal(30, GameSystem.instance.user_parameter_.current_raremanadite);
+				Assert.Null(boot.Find("ShopStateControl/manager/purchase_limit_mes_"));
 
 				Tap(boot, "ShopStateControl/manager/tab_ctrl_/grid_/Tab1");
 				ShopItemCell[] items = boot.Find("ShopStateControl/manager/item_window_/grid_").GetComponentsInChildren<ShopItemCell>();
