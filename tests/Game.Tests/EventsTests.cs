@@ -157,7 +157,7 @@ namespace Game.Tests
 				Tap(boot, "DuelRewardStateCtrl/main_/back_button");
 
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
-				Tap(boot, "DuelTopStateCtrl/main_ctrl/gvg_ranking_btn");
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/gvg_ranking_obj/gvg_ranking_btn");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.GvGGuildRanking));
 				Assert.True(boot.StepUntil(() => Text(boot, "GuildRankingStateCtrl/main_ctrl/current_rank_label") == "2位"));
 				Assert.Equal("(あと 2400P)", Text(boot, "GuildRankingStateCtrl/main_ctrl/point_label"));
