@@ -18,12 +18,6 @@ namespace Game.Tests
 			boot.Open(scene, param);
 		}
 
-		/// <summary>The errors logged, but the one of the profile's character model, whose art (its asset bundles) the project does not hold.</summary>
-		static string[] Errors(GameBoot boot)
-		{
-			return boot.Errors.Where(e => !e.StartsWith("not have chara anim error")).ToArray();
-		}
-
 		/// <summary>The title and body of the common popup, once one with a text has opened.</summary>
 		static string PopupText(GameBoot boot)
 		{
@@ -68,7 +62,7 @@ namespace Game.Tests
 				string[] ids = ((string)LitJson.JsonMapper.ToObject(read.Body)["reads"]).Split(',');
 				Assert.Contains("1", ids);
 				Assert.DoesNotContain("2", ids);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -93,7 +87,7 @@ namespace Game.Tests
 
 				boot.Find("MissionMain/mission_window_/special_tab").SendMessage("OnClick");
 				Assert.Equal(3, list.GetComponentsInChildren<Mission.MissionItem>().Length);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -127,7 +121,7 @@ namespace Game.Tests
 
 				items[3].SendMessage("OnClick");
 				Assert.Equal("この所持品は売却できません。", PopupText(boot));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -161,7 +155,7 @@ namespace Game.Tests
 				Transform history = boot.Find("GiftManager/pool_scroll_view").transform;
 				Assert.True(boot.StepUntil(() => history.GetComponentsInChildren<GiftHistoryCell>().Length == 2));
 				Assert.Equal("期限切れの為消去", history.GetComponentsInChildren<GiftHistoryCell>()[1].transform.Find("stateLabel").GetComponent<UILabel>().text);
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -189,7 +183,7 @@ namespace Game.Tests
 				Assert.Equal("", Text(boot, "LegalMain/history_message_"));
 				boot.Find("LegalMain/home_button_").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -226,7 +220,7 @@ namespace Game.Tests
 
 				boot.Find(view + "back_button").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.HomeMenu));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -257,7 +251,7 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.Equal("フレンド申請を送りました。", PopupText(boot));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/friend/request/8");
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -306,7 +300,7 @@ namespace Game.Tests
 				Assert.Equal("解放", skill.transform.Find("titleLabel").GetComponent<UILabel>().text);
 				Assert.Equal("攻撃アップ", skill.transform.Find("openBase/openSkilName").GetComponent<UILabel>().text);
 				Assert.True(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path == "api/episodes/lists/5") == 2));
-				Assert.Empty(Errors(boot));
+				Assert.Empty(boot.Errors);
 			}
 		}
 	}
