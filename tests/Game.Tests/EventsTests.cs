@@ -184,8 +184,8 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 47: the event ranking opens on its rewards (the player's group and rank, a ranking and a score tab); the user
-		/// ranking asks for the player's group's first page and marks the player; a ranker opens that user's profile.</summary>
+		/// <summary>Job 47: the event ranking opens on its rewards (the player's group and rank, a ranking and a score tab, whose rows list
+		/// their rewards); the user ranking asks for the player's group's first page and marks the player; a ranker opens that user's profile.</summary>
 		[Fact]
 		public void EventRankingShowsRewardsAndRankers()
 		{
@@ -201,6 +201,10 @@ namespace Game.Tests
 				Assert.Equal("(あと 600P)", Text(boot, "RankingStateMachine/rankingTop/headerInformation/next"));
 				Assert.True(Requested(boot, "api/event/4/reward"));
 				Assert.Equal(2, boot.Find("RankingStateMachine/rankingTop/tab_ctrl/grid_").transform.childCount);
+				Tap(boot, "RankingStateMachine/rankingTop/tab_ctrl/grid_/Tab1");
+				Ranking.UI.ListItem[] rows = boot.Find("RankingStateMachine/rankingTop/grid").GetComponentsInChildren<Ranking.UI.ListItem>();
+				Assert.Equal(new[] { "スコア\n1000", "スコア\n5000" }, rows.Select(r => r.transform.Find("scoreLabel").GetComponent<UILabel>().text));
+				Assert.Equal("紅焔の細剣", rows[1].GetComponentsInChildren<Ranking.UI.RewardItemIcon>()[0].transform.Find("nameLabel").GetComponent<UILabel>().text);
 
 				Tap(boot, "RankingStateMachine/ranking_category_ctrl_/ranking_");
 				Transform list = boot.Find("RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_").transform;
