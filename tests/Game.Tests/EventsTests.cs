@@ -19,6 +19,31 @@ namespace Game.Tests
 			Go(boot, scene, param);
 		}
 
+		/// <summary>Opens the home as the title does (with the resources the download takes), comes back from the notice it shows
+		/// first, closes the operator's notices and taps the home's n-th banner.</summary>
+		static void FromBanner(GameBoot boot, int banner)
+		{
+			boot.TakeMasterData();
+			boot.TakeResources();
+			boot.TakeHome();
+			GameSystem.instance.input_service.isInputEnable = true;
+			Go(boot, SceneName.HomeMenu);
+			UIButton ok = ((List<UIButton>)GameBoot.Value(GameSystem.instance.common_popup_window, "_ButtonList")).Single(b => b.name == "OK");
+			Assert.True(boot.StepUntil(() =>
+			{
+				if (GameBoot.Get(boot.Find("InformationStateMachine"), "InformationMainState") != null && GameSystem.instance.input_service.isInputEnable)
+				{
+					boot.Find("InformationStateMachine/back_button").SendMessage("OnClick");
+				}
+				if (GameSystem.instance.common_popup_window.IsOpen && ok.gameObject.activeInHierarchy && GameSystem.instance.input_service.isInputEnable)
+				{
+					ok.SendMessage("OnClick");
+				}
+				return GameBoot.Get(boot.Find("HomeMenuStateControl"), "HomeMenuMainState") != null;
+			}, 60));
+			Tap(boot, "HomeMenuStateControl/BannerArea/EventBanner/scroll_view_/banners/EventBannerItem_0" + banner + "/trigger_");
+		}
+
 		static void Go(GameBoot boot, SceneName scene, object param = null)
 		{
 			boot.Open(scene, param);
@@ -50,7 +75,7 @@ namespace Game.Tests
 			return boot.Server.Requests.Any(r => r.Path == path);
 		}
 
-		/// <summary>Job 43: the duel top shows the player's grade; a deck and a rival are picked, the rival's party asked for and confirmed;
+		/// <summary>Job 43: the duel top shows the player's grade, and none of the guild war's buttons; a deck and a rival are picked, the rival's party asked for and confirmed;
 		/// the duel battle is asked for with that deck and the battle scene follows with its log, to come back to the duel top.</summary>
 		[Fact]
 		public void DuelPicksARivalAndGoesToTheBattle()
@@ -63,6 +88,9 @@ namespace Game.Tests
 				Assert.Equal("グレード3", Text(boot, "DuelTopStateCtrl/main_ctrl/user_grade_label"));
 				Assert.Equal("あと 50pt", Text(boot, "DuelTopStateCtrl/main_ctrl/next_rank_point_label"));
 				Assert.True(Requested(boot, "api/duel"));
+				Assert.Null(boot.Find("DuelTopStateCtrl/main_ctrl/gvg_ranking_obj/gvg_ranking_btn"));
+				Assert.Null(boot.Find("DuelTopStateCtrl/main_ctrl/gvg_reward_obj/gvg_reward_btn"));
+				Assert.Null(boot.Find("DuelTopStateCtrl/main_ctrl/adv_obj/adv_btn"));
 
 				Tap(boot, "DuelTopStateCtrl/main_ctrl/rival_btn");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelPlayerSelect));
@@ -132,16 +160,15 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 44: from the guild duel's top (the home banner's event), the reward table lists the fifteen grades with the
-		/// player at the third; the guild ranking lists both guilds with the player's second and the points to the first; the duel
-		/// ranking lists a page, asks for the next one, and a ranker opens that user's profile.</summary>
+		/// <summary>Job 44: from the guild duel's top (the home's guild-war banner), the reward table lists the fifteen grades with the
+		/// player at the third; the guild ranking lists both guilds with the player's second and the points to the first, and the guild
+		/// war's rewards show the team's rank; the duel ranking lists a page, asks for the next one, and a ranker opens that user's profile.</summary>
 		[Fact]
 		public void DuelRewardsRankingAndGuildRanking()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				DuelDataManager.Instance.duel_param = new DuelFestaSettingParameter(5, (int)Definitions.EventType.GVG);
-				Open(boot, SceneName.DuelTop);
+				FromBanner(boot, 5);
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
 				Assert.Equal("-蒼穹隊-", Text(boot, "DuelTopStateCtrl/main_ctrl/team_name_label_"));
 				Assert.True(Requested(boot, "api/duel/5"));
@@ -164,6 +191,14 @@ namespace Game.Tests
 				Assert.Equal(2, boot.Find("GuildRankingStateCtrl/main_ctrl/grid").GetComponentsInChildren<GuildRankingCell>().Length);
 				Assert.True(Requested(boot, "api/eventDuel/gvgGuildRanking/5"));
 				Tap(boot, "GuildRankingStateCtrl/main_ctrl/back_button");
+
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/gvg_reward_obj/gvg_reward_btn");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Ranking2));
+				Tap(boot, "RankingStateMachine/rankingTop/tab_ctrl/grid_/Tab1");
+				Assert.Equal("2位", Text(boot, "RankingStateMachine/rankingTop/headerInformation/leftCenter"));
+				Assert.True(Requested(boot, "api/event/5/reward"));
+				Tap(boot, "RankingStateMachine/rankingTop/backButton");
 
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
 				Tap(boot, "DuelTopStateCtrl/main_ctrl/top_ranker_btn");
@@ -220,20 +255,20 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 45: the festa top (the home banner's event) shows the player's festa rank and score; its rewards open the event
-		/// ranking, which comes back to it; the player select lists the festa's rivals with the festa rank, and a confirmed rival
+		/// <summary>Job 45: the festa top (the home's festa banner) shows the player's festa rank and score; its rewards open the event
+		/// ranking and the team edit, which come back to it; the player select lists the festa's rivals with the festa rank, and a confirmed rival
 		/// is fought through the event duel battle.</summary>
 		[Fact]
 		public void DuelFestaRewardsAndPlayerSelect()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				DuelFestaSettingParameter festa = new DuelFestaSettingParameter(4, (int)Definitions.EventType.GRIPS);
-				Open(boot, SceneName.DuelFestaTop, festa);
+				FromBanner(boot, 4);
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
 				Assert.Equal("スコア 1500P", Text(boot, "DuelFestaTopStateCtrl/main_ctrl/point_label"));
-				Assert.True(Requested(boot, "api/eventDuel/top/4"));
-				Assert.True(Requested(boot, "api/parties/1"));
+				Assert.True(Requested(boot, "api/eventDuel/top/6"));
+				Assert.True(Requested(boot, "api/parties/2"));
+				DuelFestaSettingParameter festa = GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>();
 
 				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/reward_button");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Ranking2));
@@ -242,24 +277,30 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
 				Assert.Same(festa, GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>());
 
+				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/team_edit_button");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TeamEdit));
+				Assert.Same(festa, GameSystem.instance.scene_manager.GetParameter<TeamEditSetting>().parameter_);
+				Tap(boot, "TeamEdit/Header/Back");
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
+
 				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/player_select_button");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelFestaPlayerSelect));
 				Transform list = null;
 				Assert.True(boot.StepUntil(() => boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl/pool_scroll_view") != null
 					&& (list = boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelPartnerCell>().Length == 2));
-				Assert.True(Requested(boot, "api/eventDuel/list/4"));
+				Assert.True(Requested(boot, "api/eventDuel/list/6"));
 				DuelPartnerCell[] cells = list.GetComponentsInChildren<DuelPartnerCell>();
 				Assert.Equal("ランク 1位", cells[0].transform.Find("order_label").GetComponent<UILabel>().text);
 				Assert.Equal("ランク -位", cells[1].transform.Find("order_label").GetComponent<UILabel>().text);
 
 				cells[0].transform.Find("cell_button").gameObject.SendMessage("OnClick");
-				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/partyInfo/4/1")));
+				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/partyInfo/4/2")));
 				OpponentConfirmationPopup popup = (OpponentConfirmationPopup)GameBoot.Value(boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl").GetComponent<DuelFestaPlayerSelectMainCtrl>(), "popup");
 				Assert.True(boot.StepUntil(() => popup.IsOpen));
 				popup.transform.Find("ok_button").gameObject.SendMessage("OnClick");
 
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle));
-				Assert.True(Requested(boot, "api/battles/eventDuel/4/4/0/0"));
+				Assert.True(Requested(boot, "api/battles/eventDuel/6/4/0/0"));
 				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
 				Assert.Equal(SceneName.DuelFestaTop, battle.pop_scene_name_);
 				Assert.Same(festa, battle.pop_scene_parameter_);
@@ -293,7 +334,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 52: the guild war (the home banner's event) shows both guilds' areas and the player's log; an enemy area lists
+		/// <summary>Job 52: the guild war (the home's GvG2 banner) shows both guilds' areas and the player's log; an enemy area lists
 		/// its members; a deck is picked and a member confirmed; the event battle is asked for with that deck and the battle scene
 		/// follows, to come back to the guild war.</summary>
 		[Fact]
@@ -301,12 +342,12 @@ namespace Game.Tests
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				GvG2SceneParameter param = new GvG2SceneParameter(3);
-				Open(boot, SceneName.GvG2, param);
+				FromBanner(boot, 6);
 				Transform areas = null;
 				Assert.True(boot.StepUntil(() => boot.Find("GvG2Scene/ui_root_/area_select_root_/area_item_root_") != null
 					&& (areas = boot.Find("GvG2Scene/ui_root_/area_select_root_/area_item_root_").transform).GetComponentsInChildren<GvG2.UI.AreaItem>().Length == 2));
 				Assert.True(Requested(boot, "api/event/3/guild"));
+				GvG2SceneParameter param = GameSystem.instance.scene_manager.GetParameter<GvG2SceneParameter>();
 				Assert.True(Requested(boot, "api/parties/1"));
 				Assert.Equal("2/3", areas.GetChild(0).Find("count_label_").GetComponent<UILabel>().text);
 				Assert.Equal(2, boot.Find("GvG2Scene/ui_root_/area_select_root_/log_area_/grid_").transform.childCount);

@@ -131,7 +131,7 @@ namespace Game.Tests
 				Assert.Equal("1", Text(boot, kHome + "/launcher_controller_/party_/badge_/label_"));
 				Assert.Equal("5", Text(boot, kHome + "/exp_/level_text_"));
 				Assert.Equal("30", Text(boot, kHome + "/ap_/current_text_"));
-				Assert.Equal(4, boot.Find(kHome + "/BannerArea/EventBanner/scroll_view_/banners").transform.childCount);
+				Assert.Equal(7, boot.Find(kHome + "/BannerArea/EventBanner/scroll_view_/banners").transform.childCount);
 				Assert.Equal("セール開催中！", Text(boot, kHome + "/sub_announce_controller_/scroll_view_/balloons/AnnounceBalloon(Clone)/announce_label_"));
 				Assert.Empty(boot.Errors);
 			}
