@@ -75,8 +75,9 @@ namespace Game.Tests
 			return boot.Server.Requests.Any(r => r.Path == path);
 		}
 
-		/// <summary>Job 43: the duel top shows the player's grade, and none of the guild war's buttons; a deck and a rival are picked, the rival's party asked for and confirmed;
-		/// the duel battle is asked for with that deck and the battle scene follows with its log, to come back to the duel top.</summary>
+		/// <summary>Job 43: the duel top shows the player's grade, and none of the guild war's buttons; a deck and a rival (its cell
+		/// carrying no copy of the scene's controller) are picked, the rival's party asked for and confirmed; the duel battle is
+		/// asked for with that deck and the battle scene follows with its log, to come back to the duel top.</summary>
 		[Fact]
 		public void DuelPicksARivalAndGoesToTheBattle()
 		{
@@ -88,9 +89,8 @@ namespace Game.Tests
 				Assert.Equal("グレード3", Text(boot, "DuelTopStateCtrl/main_ctrl/user_grade_label"));
 				Assert.Equal("あと 50pt", Text(boot, "DuelTopStateCtrl/main_ctrl/next_rank_point_label"));
 				Assert.True(Requested(boot, "api/duel"));
-				Assert.Null(boot.Find("DuelTopStateCtrl/main_ctrl/gvg_ranking_obj/gvg_ranking_btn"));
-				Assert.Null(boot.Find("DuelTopStateCtrl/main_ctrl/gvg_reward_obj/gvg_reward_btn"));
-				Assert.Null(boot.Find("DuelTopStateCtrl/main_ctrl/adv_obj/adv_btn"));
+				DuelTopMain top = boot.Find("DuelTopStateCtrl/main_ctrl").GetComponent<DuelTopMain>();
+				Assert.All(new[] { "gvg_ranking_btn", "gvg_reward_btn", "adv_btn" }, b => Assert.False(((UIButton)GameBoot.Value(top, b)).gameObject.activeInHierarchy, b));
 
 				Tap(boot, "DuelTopStateCtrl/main_ctrl/rival_btn");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelPlayerSelect));
@@ -99,6 +99,7 @@ namespace Game.Tests
 					&& (list = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelPartnerCell>().Length == 2));
 				DuelPartnerCell rival = list.GetComponentsInChildren<DuelPartnerCell>()[0];
 				Assert.Equal("ユウキ", rival.transform.Find("player_name_label").GetComponent<UILabel>().text);
+				Assert.Null(rival.transform.Find("main_ctrl"));
 
 				DeckSelectButtonCtrl deck = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/deck_button").GetComponent<DeckSelectButtonCtrl>();
 				Assert.True(boot.StepUntil(() => (bool)GameBoot.Value(deck, "is_complete")));
@@ -207,6 +208,7 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view") != null
 					&& (rankers = boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelRankingCell>().Length == 3));
 				Assert.Equal("1位", rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("label").GetComponent<UILabel>().text);
+				Assert.Null(rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("main_ctrl"));
 				DuelRankingButton[] pages = boot.Find("DuelRankingListStateCtrl/main_ctrl/button_area/grid").GetComponentsInChildren<DuelRankingButton>();
 				Assert.Equal(2, pages.Length);
 				pages[1].transform.Find("button").gameObject.SendMessage("OnClick");
