@@ -19,6 +19,31 @@ namespace Game.Tests
 			Go(boot, scene, param);
 		}
 
+		/// <summary>Opens the home as the title does (with the resources the download takes), comes back from the notice it shows
+		/// first, closes the operator's notices and taps the home's n-th banner.</summary>
+		static void FromBanner(GameBoot boot, int banner)
+		{
+			boot.TakeMasterData();
+			boot.TakeResources();
+			boot.TakeHome();
+			GameSystem.instance.input_service.isInputEnable = true;
+			Go(boot, SceneName.HomeMenu);
+			UIButton ok = ((List<UIButton>)GameBoot.Value(GameSystem.instance.common_popup_window, "_ButtonList")).Single(b => b.name == "OK");
+			Assert.True(boot.StepUntil(() =>
+			{
+				if (GameBoot.Get(boot.Find("InformationStateMachine"), "InformationMainState") != null && GameSystem.instance.input_service.isInputEnable)
+				{
+					boot.Find("InformationStateMachine/back_button").SendMessage("OnClick");
+				}
+				if (GameSystem.instance.common_popup_window.IsOpen && ok.gameObject.activeInHierarchy && GameSystem.instance.input_service.isInputEnable)
+				{
+					ok.SendMessage("OnClick");
+				}
+				return GameBoot.Get(boot.Find("HomeMenuStateControl"), "HomeMenuMainState") != null;
+			}, 60));
+			Tap(boot, "HomeMenuStateControl/BannerArea/EventBanner/scroll_view_/banners/EventBannerItem_0" + banner + "/trigger_");
+		}
+
 		static void Go(GameBoot boot, SceneName scene, object param = null)
 		{
 			boot.Open(scene, param);
@@ -50,8 +75,9 @@ namespace Game.Tests
 			return boot.Server.Requests.Any(r => r.Path == path);
 		}
 
-		/// <summary>Job 43: the duel top shows the player's grade; a deck and a rival are picked, the rival's party asked for and confirmed;
-		/// the duel battle is asked for with that deck and the battle scene follows with its log, to come back to the duel top.</summary>
+		/// <summary>Job 43: the duel top shows the player's grade, and none of the guild war's buttons; a deck and a rival (its cell
+		/// carrying no copy of the scene's controller) are picked, the rival's party asked for and confirmed; the duel battle is
+		/// asked for with that deck and the battle scene follows with its log, to come back to the duel top.</summary>
 		[Fact]
 		public void DuelPicksARivalAndGoesToTheBattle()
 		{
@@ -63,6 +89,8 @@ namespace Game.Tests
 				Assert.Equal("グレード3", Text(boot, "DuelTopStateCtrl/main_ctrl/user_grade_label"));
 				Assert.Equal("あと 50pt", Text(boot, "DuelTopStateCtrl/main_ctrl/next_rank_point_label"));
 				Assert.True(Requested(boot, "api/duel"));
+				DuelTopMain top = boot.Find("DuelTopStateCtrl/main_ctrl").GetComponent<DuelTopMain>();
+				Assert.All(new[] { "gvg_ranking_btn", "gvg_reward_btn", "adv_btn" }, b => Assert.False(((UIButton)GameBoot.Value(top, b)).gameObject.activeInHierarchy, b));
 
 				Tap(boot, "DuelTopStateCtrl/main_ctrl/rival_btn");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelPlayerSelect));
@@ -71,6 +99,7 @@ namespace Game.Tests
 					&& (list = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelPartnerCell>().Length == 2));
 				DuelPartnerCell rival = list.GetComponentsInChildren<DuelPartnerCell>()[0];
 				Assert.Equal("ユウキ", rival.transform.Find("player_name_label").GetComponent<UILabel>().text);
+				Assert.Null(rival.transform.Find("main_ctrl"));
 
 				DeckSelectButtonCtrl deck = boot.Find("DuelPlayerSelectStateCtrl/main_ctrl/deck_button").GetComponent<DeckSelectButtonCtrl>();
 				Assert.True(boot.StepUntil(() => (bool)GameBoot.Value(deck, "is_complete")));
@@ -132,16 +161,15 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 44: from the guild duel's top (the home banner's event), the reward table lists the fifteen grades with the
-		/// player at the third; the guild ranking lists both guilds with the player's second and the points to the first; the duel
-		/// ranking lists a page, asks for the next one, and a ranker opens that user's profile.</summary>
+		/// <summary>Job 44: from the guild duel's top (the home's guild-war banner), the reward table lists the fifteen grades with the
+		/// player at the third; the guild ranking lists both guilds with the player's second and the points to the first, and the guild
+		/// war's rewards show the team's rank; the duel ranking lists a page, asks for the next one, and a ranker opens that user's profile.</summary>
 		[Fact]
 		public void DuelRewardsRankingAndGuildRanking()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				DuelDataManager.Instance.duel_param = new DuelFestaSettingParameter(5, (int)Definitions.EventType.GVG);
-				Open(boot, SceneName.DuelTop);
+				FromBanner(boot, 5);
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
 				Assert.Equal("-蒼穹隊-", Text(boot, "DuelTopStateCtrl/main_ctrl/team_name_label_"));
 				Assert.True(Requested(boot, "api/duel/5"));
@@ -157,7 +185,7 @@ namespace Game.Tests
 				Tap(boot, "DuelRewardStateCtrl/main_/back_button");
 
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
-				Tap(boot, "DuelTopStateCtrl/main_ctrl/gvg_ranking_btn");
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/gvg_ranking_obj/gvg_ranking_btn");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.GvGGuildRanking));
 				Assert.True(boot.StepUntil(() => Text(boot, "GuildRankingStateCtrl/main_ctrl/current_rank_label") == "2位"));
 				Assert.Equal("(あと 2400P)", Text(boot, "GuildRankingStateCtrl/main_ctrl/point_label"));
@@ -166,12 +194,21 @@ namespace Game.Tests
 				Tap(boot, "GuildRankingStateCtrl/main_ctrl/back_button");
 
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
+				Tap(boot, "DuelTopStateCtrl/main_ctrl/gvg_reward_obj/gvg_reward_btn");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Ranking2));
+				Tap(boot, "RankingStateMachine/rankingTop/tab_ctrl/grid_/Tab1");
+				Assert.Equal("2位", Text(boot, "RankingStateMachine/rankingTop/headerInformation/leftCenter"));
+				Assert.True(Requested(boot, "api/event/5/reward"));
+				Tap(boot, "RankingStateMachine/rankingTop/backButton");
+
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelTopStateCtrl/main_ctrl/gvg_score_label_") == "640"));
 				Tap(boot, "DuelTopStateCtrl/main_ctrl/top_ranker_btn");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelRankingList));
 				Transform rankers = null;
 				Assert.True(boot.StepUntil(() => boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view") != null
 					&& (rankers = boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelRankingCell>().Length == 3));
 				Assert.Equal("1位", rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("label").GetComponent<UILabel>().text);
+				Assert.Null(rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("main_ctrl"));
 				DuelRankingButton[] pages = boot.Find("DuelRankingListStateCtrl/main_ctrl/button_area/grid").GetComponentsInChildren<DuelRankingButton>();
 				Assert.Equal(2, pages.Length);
 				pages[1].transform.Find("button").gameObject.SendMessage("OnClick");
@@ -184,8 +221,8 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 47: the event ranking opens on its rewards (the player's group and rank, a ranking and a score tab); the user
-		/// ranking asks for the player's group's first page and marks the player; a ranker opens that user's profile.</summary>
+		/// <summary>Job 47: the event ranking opens on its rewards (the player's group and rank, a ranking and a score tab, whose rows list
+		/// their rewards); the user ranking asks for the player's group's first page and marks the player; a ranker opens that user's profile.</summary>
 		[Fact]
 		public void EventRankingShowsRewardsAndRankers()
 		{
@@ -201,6 +238,10 @@ namespace Game.Tests
 				Assert.Equal("(あと 600P)", Text(boot, "RankingStateMachine/rankingTop/headerInformation/next"));
 				Assert.True(Requested(boot, "api/event/4/reward"));
 				Assert.Equal(2, boot.Find("RankingStateMachine/rankingTop/tab_ctrl/grid_").transform.childCount);
+				Tap(boot, "RankingStateMachine/rankingTop/tab_ctrl/grid_/Tab1");
+				Ranking.UI.ListItem[] rows = boot.Find("RankingStateMachine/rankingTop/grid").GetComponentsInChildren<Ranking.UI.ListItem>();
+				Assert.Equal(new[] { "スコア\n1000", "スコア\n5000" }, rows.Select(r => r.transform.Find("scoreLabel").GetComponent<UILabel>().text));
+				Assert.Equal("紅焔の細剣", rows[1].GetComponentsInChildren<Ranking.UI.RewardItemIcon>()[0].transform.Find("nameLabel").GetComponent<UILabel>().text);
 
 				Tap(boot, "RankingStateMachine/ranking_category_ctrl_/ranking_");
 				Transform list = boot.Find("RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_").transform;
@@ -216,20 +257,20 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 45: the festa top (the home banner's event) shows the player's festa rank and score; its rewards open the event
-		/// ranking, which comes back to it; the player select lists the festa's rivals with the festa rank, and a confirmed rival
+		/// <summary>Job 45: the festa top (the home's festa banner) shows the player's festa rank and score; its rewards open the event
+		/// ranking and the team edit, which come back to it; the player select lists the festa's rivals with the festa rank, and a confirmed rival
 		/// is fought through the event duel battle.</summary>
 		[Fact]
 		public void DuelFestaRewardsAndPlayerSelect()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				DuelFestaSettingParameter festa = new DuelFestaSettingParameter(4, (int)Definitions.EventType.GRIPS);
-				Open(boot, SceneName.DuelFestaTop, festa);
+				FromBanner(boot, 4);
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
 				Assert.Equal("スコア 1500P", Text(boot, "DuelFestaTopStateCtrl/main_ctrl/point_label"));
-				Assert.True(Requested(boot, "api/eventDuel/top/4"));
-				Assert.True(Requested(boot, "api/parties/1"));
+				Assert.True(Requested(boot, "api/eventDuel/top/6"));
+				Assert.True(Requested(boot, "api/parties/2"));
+				DuelFestaSettingParameter festa = GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>();
 
 				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/reward_button");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Ranking2));
@@ -238,24 +279,30 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
 				Assert.Same(festa, GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>());
 
+				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/team_edit_button");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TeamEdit));
+				Assert.Same(festa, GameSystem.instance.scene_manager.GetParameter<TeamEditSetting>().parameter_);
+				Tap(boot, "TeamEdit/Header/Back");
+				Assert.True(boot.StepUntil(() => Text(boot, "DuelFestaTopStateCtrl/main_ctrl/rank_label") == "ランキング 12位"));
+
 				Tap(boot, "DuelFestaTopStateCtrl/main_ctrl/player_select_button");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.DuelFestaPlayerSelect));
 				Transform list = null;
 				Assert.True(boot.StepUntil(() => boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl/pool_scroll_view") != null
 					&& (list = boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelPartnerCell>().Length == 2));
-				Assert.True(Requested(boot, "api/eventDuel/list/4"));
+				Assert.True(Requested(boot, "api/eventDuel/list/6"));
 				DuelPartnerCell[] cells = list.GetComponentsInChildren<DuelPartnerCell>();
 				Assert.Equal("ランク 1位", cells[0].transform.Find("order_label").GetComponent<UILabel>().text);
 				Assert.Equal("ランク -位", cells[1].transform.Find("order_label").GetComponent<UILabel>().text);
 
 				cells[0].transform.Find("cell_button").gameObject.SendMessage("OnClick");
-				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/partyInfo/4/1")));
+				Assert.True(boot.StepUntil(() => Requested(boot, "api/duel/partyInfo/4/2")));
 				OpponentConfirmationPopup popup = (OpponentConfirmationPopup)GameBoot.Value(boot.Find("DuelFestaPlayerSelectStateCtrl/main_ctrl").GetComponent<DuelFestaPlayerSelectMainCtrl>(), "popup");
 				Assert.True(boot.StepUntil(() => popup.IsOpen));
 				popup.transform.Find("ok_button").gameObject.SendMessage("OnClick");
 
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle));
-				Assert.True(Requested(boot, "api/battles/eventDuel/4/4/0/0"));
+				Assert.True(Requested(boot, "api/battles/eventDuel/6/4/0/0"));
 				BattleSceneParameter battle = GameSystem.instance.scene_manager.GetParameter<BattleSceneParameter>();
 				Assert.Equal(SceneName.DuelFestaTop, battle.pop_scene_name_);
 				Assert.Same(festa, battle.pop_scene_parameter_);
@@ -289,7 +336,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 52: the guild war (the home banner's event) shows both guilds' areas and the player's log; an enemy area lists
+		/// <summary>Job 52: the guild war (the home's GvG2 banner) shows both guilds' areas and the player's log; an enemy area lists
 		/// its members; a deck is picked and a member confirmed; the event battle is asked for with that deck and the battle scene
 		/// follows, to come back to the guild war.</summary>
 		[Fact]
@@ -297,12 +344,12 @@ namespace Game.Tests
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				GvG2SceneParameter param = new GvG2SceneParameter(3);
-				Open(boot, SceneName.GvG2, param);
+				FromBanner(boot, 6);
 				Transform areas = null;
 				Assert.True(boot.StepUntil(() => boot.Find("GvG2Scene/ui_root_/area_select_root_/area_item_root_") != null
 					&& (areas = boot.Find("GvG2Scene/ui_root_/area_select_root_/area_item_root_").transform).GetComponentsInChildren<GvG2.UI.AreaItem>().Length == 2));
 				Assert.True(Requested(boot, "api/event/3/guild"));
+				GvG2SceneParameter param = GameSystem.instance.scene_manager.GetParameter<GvG2SceneParameter>();
 				Assert.True(Requested(boot, "api/parties/1"));
 				Assert.Equal("2/3", areas.GetChild(0).Find("count_label_").GetComponent<UILabel>().text);
 				Assert.Equal(2, boot.Find("GvG2Scene/ui_root_/area_select_root_/log_area_/grid_").transform.childCount);
