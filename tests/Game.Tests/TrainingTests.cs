@@ -289,6 +289,38 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 36's cheer: in the third party (ユリス alone), the sub members' first cheer slot opens the cheer list with the
+		/// cheer effects; a tap centres 紗夜, who is free, a second tap sets her as the cheer, and save posts her.</summary>
+		[Fact]
+		public void TeamEditSetsACheerCharacter()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TeamEdit, new TeamEditSetting { edit_type_ = 0, scene_name_ = SceneName.TrainingSelect });
+				WaitState<TeamEdit.TeamEditStateControl.TeamEditMainState>(boot, "TeamEdit");
+				Tap(boot, "TeamEdit/TeamList/Team3");
+				Tap(boot, "TeamEdit/TeamList/SubButton");
+				Transform slot = boot.Find("TeamEdit/TeamList/Teams").transform.GetChild(2).Find("Support/MemberItem00");
+				slot.Find("Detail").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find("TeamEdit/CheerList/CharaView/Grid/CharaItem(Clone)") != null && GameSystem.instance.input_service.isInputEnable));
+				Assert.Equal("メンバーの中で応援できるキャラクター", Text(boot, "TeamEdit/CheerList/InfoView/Grid/Info(Clone)/Title"));
+				TeamEdit.CheerCharacterItem saya = boot.Find("TeamEdit/CheerList/CharaView/Grid").GetComponentsInChildren<TeamEdit.CheerCharacterItem>()[1];
+				Assert.Equal(2, saya.chara_id);
+
+				saya.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => ((System.Collections.IList)GameBoot.Value(saya.GetComponent<UIEventTrigger>(), "onClick")).Count > 0));
+				saya.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => slot.Find("Name").GetComponent<UILabel>().text == "紗夜"));
+
+				Tap(boot, "TeamEdit/Header/Save");
+				Assert.Equal("チーム編成完了しました！", PopupText(boot));
+				LitJson.JsonData body = LitJson.JsonMapper.ToObject(boot.Server.Requests.Single(r => r.Path == "api/parties" && r.Method == "POST").Body);
+				Assert.Equal(2, (int)body["partyNo"]);
+				Assert.Equal(2, (int)body["supportCharacterId1"]);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Job 38: the training scene's change-clothes button lists the members; the first one opens team edit in its equip-only
 		/// mode on the costume tab; the other costume, dropped on the character, is equipped through character/equip once confirmed, and
 		/// made the everyday costume through costumeChange/change; back returns to the member list of the training scene.</summary>

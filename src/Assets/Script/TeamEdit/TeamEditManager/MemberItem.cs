@@ -79,10 +79,23 @@ public class MemberItem : MonoBehaviour
         List<SupportCharacterData> in_support_list, Action<int> in_chara_event, Action<Character, Action> in_info_event)
     {
         index_ = in_index;
-        character_ = in_character;
         member_data_ = null;
         equip_button_.gameObject.SetActive(false);
         meteo_arts_button_.gameObject.SetActive(false);
+        updateSupportMemberData(in_character, in_party, in_support_list);
+        EventDelegate.Set(detail_.trigger.onClick, () => in_chara_event(index_));
+        long_tap_.SetActionHoldPress(() =>
+        {
+            if (character_ != null) in_info_event(character_, null);
+        });
+    }
+
+    /// <summary>
+    /// 応援するキャラクターの変更を表示する
+    /// </summary>
+    public void updateSupportMemberData(Character in_character, PartyData in_party, List<SupportCharacterData> in_support_list)
+    {
+        character_ = in_character;
         if (in_character == null)
         {
             name_.text = string.Empty;
@@ -94,11 +107,6 @@ public class MemberItem : MonoBehaviour
             setName(in_character);
             detail_.setCheerInfo(in_party, in_support_list.FindAll(p => p.is_support).ConvertAll(p => p.support_chara_id_).ToArray());
         }
-        EventDelegate.Set(detail_.trigger.onClick, () => in_chara_event(index_));
-        long_tap_.SetActionHoldPress(() =>
-        {
-            if (character_ != null) in_info_event(character_, null);
-        });
     }
 
     /// <summary>

@@ -202,6 +202,9 @@ public class TeamItem : MonoBehaviour
     public void changeSupportMemberData(int in_index, Character in_character)
     {
         local_team_data_.support_team_[in_index].support_character_id_ = in_character == null ? 0 : in_character.characterId;
+        MemberItem item = support_member_list_.Find(p => p.index == in_index);
+        if (item != null) item.updateSupportMemberData(in_character, local_team_data_, in_character == null
+            ? new List<SupportCharacterData>() : SupportCharacterDataCreator.getSupportCharacterDataList(in_character, character_list_));
     }
 
     /// <summary>
