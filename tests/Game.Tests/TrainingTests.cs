@@ -101,6 +101,32 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 37's sort: the member list's sort window lists the orders; one picked and the window closed, the window is back
+		/// under the list's root, hidden, and the list is in that order.</summary>
+		[Fact]
+		public void MemberListSortsInThePickedOrder()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_UpperButtonList/MemberList");
+				string list = kRoot + "MemberListState(Clone)/_MemberListRoot/";
+				Assert.True(boot.StepUntil(() => boot.Find(list + "InfoWindow/_Grid/FaceIcon_1") != null));
+				Tap(boot, list + "UpperSort");
+				Transform lines = boot.Find(list + "SortWindow_Single/_LineGrid").transform;
+				Assert.Equal(4, lines.childCount);
+				Assert.Equal("ID降順", lines.GetChild(1).Find("Label").GetComponent<UILabel>().text);
+				lines.GetChild(1).SendMessage("OnClick");
+				Tap(boot, list + "SortWindow_Single/_CloseButton");
+				Assert.True(boot.StepUntil(() => Text(boot, list + "UpperSort/_Label") == "ID降順"));
+				Assert.Equal("FaceIcon_1", boot.Find(list + "InfoWindow/_Grid").GetComponent<UIGrid>().GetChildList()[0].name);
+				Assert.Null(boot.Find(list + "SortWindow_Single"));
+				Assert.NotNull(boot.Find(list.TrimEnd('/')).transform.Find("SortWindow_Single"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Job 42: the school badge screen lists the character's three skills; deleting the first one, once confirmed, asks the
 		/// server, tells that it is gone and offers to make a new one there.</summary>
 		[Fact]

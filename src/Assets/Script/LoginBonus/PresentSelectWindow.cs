@@ -45,7 +45,7 @@ public class PresentSelectWindow : MonoBehaviour
 
 	public int GetRare()
 	{
-		return _SelectSorce.GetDispData();
+		return _SelectRoot.GetComponent<PresentSelectWindow_Select>().GetDispData();
 	}
 
 	private void OnClickEnd()

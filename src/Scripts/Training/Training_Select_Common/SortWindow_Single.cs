@@ -61,6 +61,8 @@ namespace TrainingSelect_Common
 
 			if( WindowRoot != null )
 			{
+				// 閉じたら今の親へ戻す
+				_parent = transform.parent.gameObject;
 				transform.SetParent( WindowRoot.transform, false );
 			}
 			EventDelegate.Set( _CloseButton.GetComponent<UIButton>().onClick, () =>
