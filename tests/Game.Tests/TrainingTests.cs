@@ -154,6 +154,53 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 42's creation: the school badge's free slot opens the skill creation on the character's badges (badge/list); a
+		/// badge, the strength parameter and a material dropped on the character make the skill through badge/success2 once confirmed,
+		/// and the school badge screen shows it in that slot.</summary>
+		[Fact]
+		public void SchoolBadgeCreatesASkill()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_BottomButtonList/SchoolBadge");
+				string info = kRoot + "SchoolBadgePowerUpState(Clone)/_InfoWindow/";
+				Assert.True(boot.StepUntil(() => Text(boot, info + "_Two/_ButtonLabel") == "新規生成"));
+				Tap(boot, info + "_Two/_Button");
+				string create = kRoot + "SkillCreateState(Clone)";
+				WaitState<TrainingSelect_PowerUp.SkillCreateState.SkillCreateDispState>(boot, create);
+				Assert.True(Requested(boot, "api/badge/list/1"));
+				Assert.Equal("2", Text(boot, create + "/_GridList/_Num"));
+
+				Tap(boot, create + "/_GridList/_Grid/_IconData(Clone)");
+				WaitState<TrainingSelect_PowerUp.SkillCreateState.SkillCreateSecondDispState>(boot, create);
+				Assert.Equal("100", Text(boot, create + "/_InfoWindow/_TopNumLabel"));
+				Assert.False(boot.Find(create + "/_SecondDescription/Endurance").GetComponent<UIButton>().isEnabled);
+				Tap(boot, create + "/_SecondDescription/Strength");
+				WaitState<TrainingSelect_PowerUp.SkillCreateState.SkillCreateThirdDispState>(boot, create);
+				TrainingSelect_Present.PresentItem[] materials = boot.Find(create + "/_SecondGridList/_Grid").GetComponentsInChildren<TrainingSelect_Present.PresentItem>();
+				Assert.Equal(3, materials.Length);
+				DropOnDropArea(materials[0].gameObject);
+				UIButton ok = boot.Find(create + "/_OkButton").GetComponent<UIButton>();
+				Assert.True(boot.StepUntil(() => ok.isEnabled));
+				Assert.NotEqual("0", Text(boot, create + "/_SecondDescription/Strength/_PointLabel"));
+
+				Tap(boot, create + "/_OkButton");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.SkillCreateState.SkillCreateResultState>(boot, create);
+				LitJson.JsonData body = LitJson.JsonMapper.ToObject(boot.Server.Requests.Single(r => r.Path == "api/badge/success2/").Body);
+				Assert.Equal(2, (int)body["target"]);
+				Assert.Equal(1, (int)body["baseId"]);
+				Assert.Equal(1, (int)body["paramType"]);
+				Assert.Equal(1001, (int)body["weapon"][0]["weaponId"]);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => Text(boot, info + "_Two/_ButtonLabel") == "削除"));
+				Assert.Equal("攻撃アップ", Text(boot, info + "_Two/_Name"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Waits until the sub-state machine of that object is in that state.</summary>
 		static void WaitState<TState>(GameBoot boot, string path) where TState : Component
 		{

@@ -164,8 +164,15 @@ public class TrainingSelect : StateMachineBase<TrainingSelect>
 		StandingCharacter( 0.0f );
 	}
 
+	/// <summary>
+	/// 右寄せに立たせる(校章の画面はモデルを読まずに開くので、立っていなければ読み込む)
+	/// </summary>
 	public void RightStandingCharacter()
 	{
+		if( _CharaDetailModel.CharaCtr == null )
+		{
+			ModelLoad( CharaId, null );
+		}
 		StandingCharacter( -0.54f );
 	}
 
