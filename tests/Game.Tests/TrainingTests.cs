@@ -87,7 +87,6 @@ namespace Game.Tests
 
 				Tap(boot, kRoot + "CharaDetailState(Clone)/_Back");
 				Assert.True(boot.StepUntil(() => boot.Find(grid + "FaceIcon_1") != null));
-				TrainingSelect.CharacterData.First(c => c.characterId == 2).newFlag = 1;
 				Tap(boot, grid + "FaceIcon_1");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Adventure));
 				Assert.True(Requested(boot, "api/character/offNewFlag/2"));
@@ -97,7 +96,8 @@ namespace Game.Tests
 				Assert.Equal(2, back.characterId);
 				Assert.Equal(0, back.NextState);
 				Assert.Equal(0, TrainingSelect.CharacterData.First(c => c.characterId == 2).newFlag);
-				Assert.Empty(boot.Errors.Where(e => !e.Contains("load script error")));
+				Assert.True(boot.StepUntil(() => Text(boot, "AdventureScene/adventure_system_/message_ctrl_/ui_bottom_/Message(Clone)/body_/scale_anime_/label_message_") == "沙々宮紗夜。今日からこのチームに入る。"));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -251,6 +251,74 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Opens the power-up of the weapon (or costume) of that id from its list, once the list is open.</summary>
+		static string OpenPowerUp(GameBoot boot, string list, string state, int id)
+		{
+			Assert.True(boot.StepUntil(() => boot.Find(kRoot + list + "ListState(Clone)/_" + list + "ListRoot/InfoWindow/_ScrollableGrid") != null));
+			TrainingSelect_Present.PresentItem item = null;
+			Assert.True(boot.StepUntil(() => (item = boot.Find(kRoot + list + "ListState(Clone)/_" + list + "ListRoot/InfoWindow/_ScrollableGrid").GetComponentsInChildren<TrainingSelect_Present.PresentItem>().FirstOrDefault(i => i.ItemId == id)) != null));
+			item.SendMessage("OnClick");
+			return kRoot + state + "(Clone)";
+		}
+
+		/// <summary>Goes back to the list, opens the power-up of that item (at its maximum level) and its awake window: its OK button.
+		/// clone: what the power-up's loaded objects' names end with.</summary>
+		static UIButton OpenAwake(GameBoot boot, string list, string power_up, int id, string clone = "")
+		{
+			Tap(boot, power_up + "/_Root/Back" + clone);
+			OpenPowerUp(boot, list, power_up.Substring(kRoot.Length, power_up.Length - kRoot.Length - "(Clone)".Length), id);
+			Assert.True(boot.StepUntil(() => boot.Find(power_up + "/_ButtonList/_Awake/_ButtonCtrl") != null && GameSystem.instance.input_service.isInputEnable && boot.Find(power_up).GetComponents<Component>().Any(c => c.GetType().Name.EndsWith("DispState"))));
+			Tap(boot, power_up + "/_ButtonList/_Awake/_ButtonCtrl");
+			string step = power_up + "/_Root/WeaponLevelUp" + clone + "/_Window/_Awake/StepOne/_GridCtrl/_OKButton";
+			Assert.True(boot.StepUntil(() => boot.Find(step) != null));
+			return boot.Find(step).GetComponent<UIButton>();
+		}
+
+		/// <summary>Job 40's skill and awake: the skill tab takes a material dropped on the weapon into weapon/skill2 and the skill comes
+		/// back a level up; a weapon at its maximum level cannot awake with fewer awake materials than it needs (the window's OK is off),
+		/// one with enough awakes (weapon/evol), the window's two steps confirmed.</summary>
+		[Fact]
+		public void WeaponPowerUpSkillsUpAndAwakes()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_BottomButtonList/Weapon");
+				string power_up = OpenPowerUp(boot, "Weapon", "WeaponPowerUpState", 1002);
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+				Tap(boot, power_up + "/_ButtonList/_Skill/_ButtonCtrl");
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+				DropOnDropArea(boot.Find(power_up + "/_GridList/_Grid").GetComponentInChildren<TrainingSelect_Present.PresentItem>().gameObject);
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpAlertState>(boot, power_up);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpSkillLevelUpState>(boot, power_up);
+				Assert.Contains("\"baseId\":1002", boot.Server.Requests.Single(r => r.Path == "api/weapon/skill2").Body);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+				Assert.Equal(102, Object.FindObjectOfType<TrainingSelect>().WeaponList.weaponData.skillLvUpId1);
+
+				string awake = power_up + "/_Root/WeaponLevelUp/_Window/_Awake/";
+				UIButton ok = OpenAwake(boot, "Weapon", power_up, 1001);
+				Assert.Equal("1", Text(boot, awake + "StepOne/_CenterCtrl/_HaveNumLabel"));
+				Assert.Equal("2", Text(boot, awake + "StepOne/_CenterCtrl/_NeedNumLabel"));
+				Assert.False(ok.isEnabled);
+				Tap(boot, awake + "StepOne/_GridCtrl/_CancelButton");
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+
+				ok = OpenAwake(boot, "Weapon", power_up, 2001);
+				Assert.Equal("2", Text(boot, awake + "StepOne/_CenterCtrl/_HaveNumLabel"));
+				Assert.True(ok.isEnabled);
+				Tap(boot, awake + "StepOne/_GridCtrl/_OKButton");
+				Tap(boot, awake + "StepTwo/_GridCtrl/_OKButton");
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpAwakeResultState>(boot, power_up);
+				Assert.True(Requested(boot, "api/weapon/evol/2001"));
+				Tap(boot, power_up + "/_Root/WeaponLevelUp/_CloseObj");
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Job 41: the costume list lists the costumes; one opens the costume power-up with the character in it and the
 		/// materials; a material dropped on it and confirmed is sent with costume/strength2 and the costume comes back a level up.</summary>
 		[Fact]
@@ -286,6 +354,41 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 41's skill and awake: the skill tab takes a material dropped on the costume into costume/skill2; the costume at its
+		/// maximum level awakes with its awake material (costume/evol).</summary>
+		[Fact]
+		public void CostumePowerUpSkillsUpAndAwakes()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_BottomButtonList/Costume");
+				string power_up = OpenPowerUp(boot, "Costume", "CostumePowerUpState", 202);
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpDispState>(boot, power_up);
+				Tap(boot, power_up + "/_ButtonList/_Skill/_ButtonCtrl");
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpDispState>(boot, power_up);
+				DropOnDropArea(boot.Find(power_up + "/_GridList/_Grid").GetComponentInChildren<TrainingSelect_Present.PresentItem>().gameObject);
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpAlertState>(boot, power_up);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpSkillLevelUpState>(boot, power_up);
+				Assert.Contains("\"baseId\":202", boot.Server.Requests.Single(r => r.Path == "api/costume/skill2").Body);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpDispState>(boot, power_up);
+
+				UIButton ok = OpenAwake(boot, "Costume", power_up, 201, "(Clone)");
+				Assert.True(ok.isEnabled);
+				string awake = power_up + "/_Root/WeaponLevelUp(Clone)/_Window/_Awake/";
+				Tap(boot, awake + "StepOne/_GridCtrl/_OKButton");
+				Tap(boot, awake + "StepTwo/_GridCtrl/_OKButton");
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpAwakeResultState>(boot, power_up);
+				Assert.True(Requested(boot, "api/costume/evol/201"));
+				Tap(boot, power_up + "/_Root/WeaponLevelUp(Clone)/_CloseObj");
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpDispState>(boot, power_up);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Job 39: character power opens the member list and then the presents for the chosen character, the bonds tab
 		/// first with the player's bond points; a bond dropped on the character plays its reaction line, is sent with present/add
 		/// and shows the bond level up.</summary>
@@ -313,6 +416,36 @@ namespace Game.Tests
 				string talk = present + "/_PresentRoot/PresentGetWindow/_TalkWindowCtrl/_Player";
 				Assert.True(boot.StepUntil(() => boot.Find(present).GetComponent<TrainingSelect_Present.PresentState.PresentDearUpState>() != null || TapIfThere(boot, talk + "/screen_button_")));
 				Assert.True(Requested(boot, "api/present/add/1/1/90"));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_Present.PresentState.PresentDispState>(boot, present);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 39's material present: the second character's weapon tab lists the weapons; one dropped on her and confirmed plays
+		/// her reaction, is sent with present/equip and shows her bond level up.</summary>
+		[Fact]
+		public void PresentGivesAWeaponToTheSecondCharacter()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_BottomButtonList/CharaPow");
+				Tap(boot, kRoot + "MemberListState(Clone)/_MemberListRoot/InfoWindow/_Grid/FaceIcon_1");
+				string present = kRoot + "PresentState(Clone)";
+				WaitState<TrainingSelect_Present.PresentState.PresentDispState>(boot, present);
+				Tap(boot, present + "/_TabList/_CenterTab");
+				Assert.True(boot.StepUntil(() => Text(boot, present + "/_GridList/_WindowRoot/_Title") == "武装所持数" && boot.Find(present).GetComponent<TrainingSelect_Present.PresentState.PresentDispState>() != null));
+				Assert.True(Requested(boot, "api/present/list/2/2"));
+				DropOnDropArea(boot.Find(present + "/_GridList/_Grid").GetComponentInChildren<TrainingSelect_Present.PresentItem>().gameObject);
+				WaitState<TrainingSelect_Present.PresentState.PresentAlertState>(boot, present);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				string talk = present + "/_PresentRoot/PresentGetWindow/_TalkWindowCtrl/_Player";
+				Assert.True(boot.StepUntil(() => boot.Find(present).GetComponent<TrainingSelect_Present.PresentState.PresentDearUpState>() != null || TapIfThere(boot, talk + "/screen_button_")));
+				LitJson.JsonData body = LitJson.JsonMapper.ToObject(boot.Server.Requests.Single(r => r.Path == "api/present/equip").Body);
+				Assert.Equal(2, (int)body["baseId"]);
+				Assert.Equal(1, body["weapon"].Count);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				WaitState<TrainingSelect_Present.PresentState.PresentDispState>(boot, present);
 				Assert.Empty(boot.Errors);

@@ -47,6 +47,7 @@ namespace TrainingSelect_PowerUp {
 			is_result = false;
 			_parent = parent;
 			_DispType = _type;
+			gameObject.SetActive(true);
 			_Window.SetActive(true);
 			_CloseObj.SetActive(false);
 			LevelUpStepOne step = _Window.GetComponent<LevelUpStepOne>();
