@@ -87,7 +87,6 @@ namespace Game.Tests
 
 				Tap(boot, kRoot + "CharaDetailState(Clone)/_Back");
 				Assert.True(boot.StepUntil(() => boot.Find(grid + "FaceIcon_1") != null));
-				TrainingSelect.CharacterData.First(c => c.characterId == 2).newFlag = 1;
 				Tap(boot, grid + "FaceIcon_1");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Adventure));
 				Assert.True(Requested(boot, "api/character/offNewFlag/2"));
@@ -97,7 +96,34 @@ namespace Game.Tests
 				Assert.Equal(2, back.characterId);
 				Assert.Equal(0, back.NextState);
 				Assert.Equal(0, TrainingSelect.CharacterData.First(c => c.characterId == 2).newFlag);
-				Assert.Empty(boot.Errors.Where(e => !e.Contains("load script error")));
+				Assert.True(boot.StepUntil(() => Text(boot, "AdventureScene/adventure_system_/message_ctrl_/ui_bottom_/Message(Clone)/body_/scale_anime_/label_message_") == "沙々宮紗夜。今日からこのチームに入る。"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 37's sort: the member list's sort window lists the orders; one picked and the window closed, the window is back
+		/// under the list's root, hidden, and the list is in that order.</summary>
+		[Fact]
+		public void MemberListSortsInThePickedOrder()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_UpperButtonList/MemberList");
+				string list = kRoot + "MemberListState(Clone)/_MemberListRoot/";
+				Assert.True(boot.StepUntil(() => boot.Find(list + "InfoWindow/_Grid/FaceIcon_1") != null));
+				Tap(boot, list + "UpperSort");
+				Transform lines = boot.Find(list + "SortWindow_Single/_LineGrid").transform;
+				Assert.Equal(4, lines.childCount);
+				Assert.Equal("ID降順", lines.GetChild(1).Find("Label").GetComponent<UILabel>().text);
+				lines.GetChild(1).SendMessage("OnClick");
+				Tap(boot, list + "SortWindow_Single/_CloseButton");
+				Assert.True(boot.StepUntil(() => Text(boot, list + "UpperSort/_Label") == "ID降順"));
+				Assert.Equal("FaceIcon_1", boot.Find(list + "InfoWindow/_Grid").GetComponent<UIGrid>().GetChildList()[0].name);
+				Assert.Null(boot.Find(list + "SortWindow_Single"));
+				Assert.NotNull(boot.Find(list.TrimEnd('/')).transform.Find("SortWindow_Single"));
+				Assert.Empty(boot.Errors);
 			}
 		}
 
@@ -124,6 +150,53 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => Text(boot, info + "_One/_ButtonLabel") == "新規生成"));
 				Assert.Equal(0, TrainingSelect.CharacterData.First(c => c.characterId == 1).skillOne);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 42's creation: the school badge's free slot opens the skill creation on the character's badges (badge/list); a
+		/// badge, the strength parameter and a material dropped on the character make the skill through badge/success2 once confirmed,
+		/// and the school badge screen shows it in that slot.</summary>
+		[Fact]
+		public void SchoolBadgeCreatesASkill()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_BottomButtonList/SchoolBadge");
+				string info = kRoot + "SchoolBadgePowerUpState(Clone)/_InfoWindow/";
+				Assert.True(boot.StepUntil(() => Text(boot, info + "_Two/_ButtonLabel") == "新規生成"));
+				Tap(boot, info + "_Two/_Button");
+				string create = kRoot + "SkillCreateState(Clone)";
+				WaitState<TrainingSelect_PowerUp.SkillCreateState.SkillCreateDispState>(boot, create);
+				Assert.True(Requested(boot, "api/badge/list/1"));
+				Assert.Equal("2", Text(boot, create + "/_GridList/_Num"));
+
+				Tap(boot, create + "/_GridList/_Grid/_IconData(Clone)");
+				WaitState<TrainingSelect_PowerUp.SkillCreateState.SkillCreateSecondDispState>(boot, create);
+				Assert.Equal("100", Text(boot, create + "/_InfoWindow/_TopNumLabel"));
+				Assert.False(boot.Find(create + "/_SecondDescription/Endurance").GetComponent<UIButton>().isEnabled);
+				Tap(boot, create + "/_SecondDescription/Strength");
+				WaitState<TrainingSelect_PowerUp.SkillCreateState.SkillCreateThirdDispState>(boot, create);
+				TrainingSelect_Present.PresentItem[] materials = boot.Find(create + "/_SecondGridList/_Grid").GetComponentsInChildren<TrainingSelect_Present.PresentItem>();
+				Assert.Equal(3, materials.Length);
+				Player.Program.Drag(create + "/_SecondGridList/_Grid/_IconData(Clone)", create + "/DropCollider");
+				UIButton ok = boot.Find(create + "/_OkButton").GetComponent<UIButton>();
+				Assert.True(boot.StepUntil(() => ok.isEnabled));
+				Assert.NotEqual("0", Text(boot, create + "/_SecondDescription/Strength/_PointLabel"));
+
+				Tap(boot, create + "/_OkButton");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.SkillCreateState.SkillCreateResultState>(boot, create);
+				LitJson.JsonData body = LitJson.JsonMapper.ToObject(boot.Server.Requests.Single(r => r.Path == "api/badge/success2/").Body);
+				Assert.Equal(2, (int)body["target"]);
+				Assert.Equal(1, (int)body["baseId"]);
+				Assert.Equal(1, (int)body["paramType"]);
+				Assert.Equal(1001, (int)body["weapon"][0]["weaponId"]);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => Text(boot, info + "_Two/_ButtonLabel") == "削除"));
+				Assert.Equal("攻撃アップ", Text(boot, info + "_Two/_Name"));
 				Assert.Empty(boot.Errors);
 			}
 		}
@@ -172,6 +245,74 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Opens the power-up of the weapon (or costume) of that id from its list, once the list is open.</summary>
+		static string OpenPowerUp(GameBoot boot, string list, string state, int id)
+		{
+			Assert.True(boot.StepUntil(() => boot.Find(kRoot + list + "ListState(Clone)/_" + list + "ListRoot/InfoWindow/_ScrollableGrid") != null));
+			TrainingSelect_Present.PresentItem item = null;
+			Assert.True(boot.StepUntil(() => (item = boot.Find(kRoot + list + "ListState(Clone)/_" + list + "ListRoot/InfoWindow/_ScrollableGrid").GetComponentsInChildren<TrainingSelect_Present.PresentItem>().FirstOrDefault(i => i.ItemId == id)) != null));
+			item.SendMessage("OnClick");
+			return kRoot + state + "(Clone)";
+		}
+
+		/// <summary>Goes back to the list, opens the power-up of that item (at its maximum level) and its awake window: its OK button.
+		/// clone: what the power-up's loaded objects' names end with.</summary>
+		static UIButton OpenAwake(GameBoot boot, string list, string power_up, int id, string clone = "")
+		{
+			Tap(boot, power_up + "/_Root/Back" + clone);
+			OpenPowerUp(boot, list, power_up.Substring(kRoot.Length, power_up.Length - kRoot.Length - "(Clone)".Length), id);
+			Assert.True(boot.StepUntil(() => boot.Find(power_up + "/_ButtonList/_Awake/_ButtonCtrl") != null && GameSystem.instance.input_service.isInputEnable && boot.Find(power_up).GetComponents<Component>().Any(c => c.GetType().Name.EndsWith("DispState"))));
+			Tap(boot, power_up + "/_ButtonList/_Awake/_ButtonCtrl");
+			string step = power_up + "/_Root/WeaponLevelUp" + clone + "/_Window/_Awake/StepOne/_GridCtrl/_OKButton";
+			Assert.True(boot.StepUntil(() => boot.Find(step) != null));
+			return boot.Find(step).GetComponent<UIButton>();
+		}
+
+		/// <summary>Job 40's skill and awake: the skill tab takes a material dropped on the weapon into weapon/skill2 and the skill comes
+		/// back a level up; a weapon at its maximum level cannot awake with fewer awake materials than it needs (the window's OK is off),
+		/// one with enough awakes (weapon/evol), the window's two steps confirmed.</summary>
+		[Fact]
+		public void WeaponPowerUpSkillsUpAndAwakes()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_BottomButtonList/Weapon");
+				string power_up = OpenPowerUp(boot, "Weapon", "WeaponPowerUpState", 1002);
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+				Tap(boot, power_up + "/_ButtonList/_Skill/_ButtonCtrl");
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+				Player.Program.Drag(power_up + "/_GridList/_Grid/_IconData(Clone)", power_up + "/DropCollider");
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpAlertState>(boot, power_up);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpSkillLevelUpState>(boot, power_up);
+				Assert.Contains("\"baseId\":1002", boot.Server.Requests.Single(r => r.Path == "api/weapon/skill2").Body);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+				Assert.Equal(102, Object.FindObjectOfType<TrainingSelect>().WeaponList.weaponData.skillLvUpId1);
+
+				string awake = power_up + "/_Root/WeaponLevelUp/_Window/_Awake/";
+				UIButton ok = OpenAwake(boot, "Weapon", power_up, 1001);
+				Assert.Equal("1", Text(boot, awake + "StepOne/_CenterCtrl/_HaveNumLabel"));
+				Assert.Equal("2", Text(boot, awake + "StepOne/_CenterCtrl/_NeedNumLabel"));
+				Assert.False(ok.isEnabled);
+				Tap(boot, awake + "StepOne/_GridCtrl/_CancelButton");
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+
+				ok = OpenAwake(boot, "Weapon", power_up, 2001);
+				Assert.Equal("2", Text(boot, awake + "StepOne/_CenterCtrl/_HaveNumLabel"));
+				Assert.True(ok.isEnabled);
+				Tap(boot, awake + "StepOne/_GridCtrl/_OKButton");
+				Tap(boot, awake + "StepTwo/_GridCtrl/_OKButton");
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpAwakeResultState>(boot, power_up);
+				Assert.True(Requested(boot, "api/weapon/evol/2001"));
+				Tap(boot, power_up + "/_Root/WeaponLevelUp/_CloseObj");
+				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Job 41: the costume list lists the costumes; one opens the costume power-up with the character in it and the
 		/// materials; a material dropped on it and confirmed is sent with costume/strength2 and the costume comes back a level up.</summary>
 		[Fact]
@@ -207,6 +348,41 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 41's skill and awake: the skill tab takes a material dropped on the costume into costume/skill2; the costume at its
+		/// maximum level awakes with its awake material (costume/evol).</summary>
+		[Fact]
+		public void CostumePowerUpSkillsUpAndAwakes()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_BottomButtonList/Costume");
+				string power_up = OpenPowerUp(boot, "Costume", "CostumePowerUpState", 202);
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpDispState>(boot, power_up);
+				Tap(boot, power_up + "/_ButtonList/_Skill/_ButtonCtrl");
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpDispState>(boot, power_up);
+				Player.Program.Drag(power_up + "/_GridList/_Grid/_IconData(Clone)", power_up + "/DropCollider");
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpAlertState>(boot, power_up);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpSkillLevelUpState>(boot, power_up);
+				Assert.Contains("\"baseId\":202", boot.Server.Requests.Single(r => r.Path == "api/costume/skill2").Body);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpDispState>(boot, power_up);
+
+				UIButton ok = OpenAwake(boot, "Costume", power_up, 201, "(Clone)");
+				Assert.True(ok.isEnabled);
+				string awake = power_up + "/_Root/WeaponLevelUp(Clone)/_Window/_Awake/";
+				Tap(boot, awake + "StepOne/_GridCtrl/_OKButton");
+				Tap(boot, awake + "StepTwo/_GridCtrl/_OKButton");
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpAwakeResultState>(boot, power_up);
+				Assert.True(Requested(boot, "api/costume/evol/201"));
+				Tap(boot, power_up + "/_Root/WeaponLevelUp(Clone)/_CloseObj");
+				WaitState<TrainingSelect_PowerUp.CostumePowerUpState.CostumePowerUpDispState>(boot, power_up);
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Job 39: character power opens the member list and then the presents for the chosen character, the bonds tab
 		/// first with the player's bond points; a bond dropped on the character plays its reaction line, is sent with present/add
 		/// and shows the bond level up.</summary>
@@ -237,6 +413,36 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				WaitState<TrainingSelect_Present.PresentState.PresentDispState>(boot, present);
 				Assert.Equal("60", Text(boot, present + "/_GridList/_WindowRoot/_Num"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 39's material present: the second character's weapon tab lists the weapons; one dropped on her and confirmed plays
+		/// her reaction, is sent with present/equip and shows her bond level up.</summary>
+		[Fact]
+		public void PresentGivesAWeaponToTheSecondCharacter()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TrainingSelect);
+				WaitState<TrainingSelect_TrainingSelect.TrainingSelectState.TrainingSelectDispState>(boot, kRoot + "TrainingSelectState(Clone)");
+				Tap(boot, kRoot + "TrainingSelectState(Clone)/_BottomButtonList/CharaPow");
+				Tap(boot, kRoot + "MemberListState(Clone)/_MemberListRoot/InfoWindow/_Grid/FaceIcon_1");
+				string present = kRoot + "PresentState(Clone)";
+				WaitState<TrainingSelect_Present.PresentState.PresentDispState>(boot, present);
+				Tap(boot, present + "/_TabList/_CenterTab");
+				Assert.True(boot.StepUntil(() => Text(boot, present + "/_GridList/_WindowRoot/_Title") == "武装所持数" && boot.Find(present).GetComponent<TrainingSelect_Present.PresentState.PresentDispState>() != null));
+				Assert.True(Requested(boot, "api/present/list/2/2"));
+				Player.Program.Drag(present + "/_GridList/_Grid/_IconData(Clone)", present + "/DropCollider");
+				WaitState<TrainingSelect_Present.PresentState.PresentAlertState>(boot, present);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				string talk = present + "/_PresentRoot/PresentGetWindow/_TalkWindowCtrl/_Player";
+				Assert.True(boot.StepUntil(() => boot.Find(present).GetComponent<TrainingSelect_Present.PresentState.PresentDearUpState>() != null || TapIfThere(boot, talk + "/screen_button_")));
+				LitJson.JsonData body = LitJson.JsonMapper.ToObject(boot.Server.Requests.Single(r => r.Path == "api/present/equip").Body);
+				Assert.Equal(2, (int)body["baseId"]);
+				Assert.Equal(1, body["weapon"].Count);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TrainingSelect_Present.PresentState.PresentDispState>(boot, present);
 				Assert.Empty(boot.Errors);
 			}
 		}
@@ -280,6 +486,38 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Server.Requests.Count(r => r.Path == "api/parties/0") == 2));
 				WaitState<TeamEdit.TeamEditStateControl.TeamEditMainState>(boot, "TeamEdit");
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>Job 36's cheer: in the third party (ユリス alone), the sub members' first cheer slot opens the cheer list with the
+		/// cheer effects; a tap centres 紗夜, who is free, a second tap sets her as the cheer, and save posts her.</summary>
+		[Fact]
+		public void TeamEditSetsACheerCharacter()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TeamEdit, new TeamEditSetting { edit_type_ = 0, scene_name_ = SceneName.TrainingSelect });
+				WaitState<TeamEdit.TeamEditStateControl.TeamEditMainState>(boot, "TeamEdit");
+				Tap(boot, "TeamEdit/TeamList/Team3");
+				Tap(boot, "TeamEdit/TeamList/SubButton");
+				Transform slot = boot.Find("TeamEdit/TeamList/Teams").transform.GetChild(2).Find("Support/MemberItem00");
+				slot.Find("Detail").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find("TeamEdit/CheerList/CharaView/Grid/CharaItem(Clone)") != null && GameSystem.instance.input_service.isInputEnable));
+				Assert.Equal("メンバーの中で応援できるキャラクター", Text(boot, "TeamEdit/CheerList/InfoView/Grid/Info(Clone)/Title"));
+				TeamEdit.CheerCharacterItem saya = boot.Find("TeamEdit/CheerList/CharaView/Grid").GetComponentsInChildren<TeamEdit.CheerCharacterItem>()[1];
+				Assert.Equal(2, saya.chara_id);
+
+				saya.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => ((System.Collections.IList)GameBoot.Value(saya.GetComponent<UIEventTrigger>(), "onClick")).Count > 0));
+				saya.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => slot.Find("Name").GetComponent<UILabel>().text == "紗夜"));
+
+				Tap(boot, "TeamEdit/Header/Save");
+				Assert.Equal("チーム編成完了しました！", PopupText(boot));
+				LitJson.JsonData body = LitJson.JsonMapper.ToObject(boot.Server.Requests.Single(r => r.Path == "api/parties" && r.Method == "POST").Body);
+				Assert.Equal(2, (int)body["partyNo"]);
+				Assert.Equal(2, (int)body["supportCharacterId1"]);
 				Assert.Empty(boot.Errors);
 			}
 		}
