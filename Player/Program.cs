@@ -29,22 +29,24 @@ namespace Player
 				return 1;
 			}
 
-			GameServer.Server server = null;
-			string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-			if (string.IsNullOrEmpty(url))
-			{
-				server = new GameServer.Server(Path.Combine(root, "stubs", "GameServer", "data"));
-				server.Start();
-				url = server.Url;
-			}
-			PointAt(url);
-
 			string data = Environment.GetEnvironmentVariable("PLAYER_DATA");
 			if (string.IsNullOrEmpty(data))
 			{
 				data = Path.Combine(Path.GetTempPath(), "game-player");
 			}
 			EngineHost.Init(root, data);
+
+			GameServer.Server server = null;
+			string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+			if (string.IsNullOrEmpty(url))
+			{
+				// the server goes on from what it was asked in the starts before with this data folder (the account's progress)
+				server = new GameServer.Server(Path.Combine(root, "stubs", "GameServer", "data"));
+				server.CountFile = Path.Combine(data, "server-requests.txt");
+				server.Start();
+				url = server.Url;
+			}
+			PointAt(url);
 			SceneManager.LoadScene(EngineHost.FindScene("GameSystemInitializer"));
 
 			Run(Console.In, Console.Out);

@@ -25,7 +25,8 @@ namespace GameServer
 	/// Answers `path` from `dataDir/path.json` (or `dataDir/path` for a file with its own extension, as under resource/ and
 	/// html/); a segment with no file or folder of its own falls back to `_`. Anything else is a 404 with the game's error JSON.
 	/// The n-th request of a path is answered from `path.n.json` where there is one: what the server hands out once (the day's
-	/// login bonus and the unseen stories in the first api/title/home).
+	/// login bonus and the unseen stories in the first api/title/home). An account's own answers, `account/<uuid>/path...` by the
+	/// request's uuid header, stand before the common ones.
 	/// </summary>
 	public class Server : IDisposable
 	{
@@ -42,6 +43,9 @@ namespace GameServer
 		/// <summary>"http://127.0.0.1:port/"</summary>
 		public string Url { get; private set; }
 
+		/// <summary>A file that keeps the paths asked, one a line, so that a later start goes on counting from them (null: none).</summary>
+		public string CountFile { get; set; }
+
 		public IReadOnlyList<Request> Requests
 		{
 			get
@@ -55,6 +59,15 @@ namespace GameServer
 
 		public void Start()
 		{
+			if (CountFile != null && File.Exists(CountFile))
+			{
+				foreach (string asked in File.ReadAllLines(CountFile))
+				{
+					int asked_count;
+					counts_.TryGetValue(asked, out asked_count);
+					counts_[asked] = asked_count + 1;
+				}
+			}
 			for (int attempt = 0; listener_ == null; attempt++)
 			{
 				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -132,12 +145,18 @@ namespace GameServer
 				requests_.Add(new Request { Method = request.HttpMethod, Path = path, Body = body, Headers = headers });
 				counts_.TryGetValue(path, out count);
 				counts_[path] = ++count;
+				if (CountFile != null)
+				{
+					File.AppendAllText(CountFile, path + "\n");
+				}
 			}
 
 			HttpListenerResponse response = context.Response;
 			try
 			{
-				string file = Find(data_dir_, path.TrimEnd('/').Split('/'), 0, count);
+				string uuid;
+				headers.TryGetValue("uuid", out uuid);
+				string file = Find(data_dir_, ("account/" + uuid + "/" + path.TrimEnd('/')).Split('/'), 0, count) ?? Find(data_dir_, path.TrimEnd('/').Split('/'), 0, count);
 				byte[] content;
 				if (file == null)
 				{

@@ -14,6 +14,7 @@ namespace Game.Tests
 	/// <summary>
 	/// Boots the game as the Player does, for the job tests: the game server stand-in on 127.0.0.1 with its data, WebConfig pointed
 	/// at it, the engine on the project's assets.txt with a fresh data folder, and the first scene (the one holding GameSystemInitializer).
+	/// The title signs in account ...0002 on its device, which has finished the tutorial, unless the boot is a new account's.
 	/// </summary>
 	public sealed class GameBoot : IDisposable
 	{
@@ -24,7 +25,13 @@ namespace Game.Tests
 
 		public GameServer.Server Server { get; }
 
-		public GameBoot()
+		/// <summary>A player whose account has finished the tutorial (its UUID saved, as on a device that played before).</summary>
+		public GameBoot() : this(false)
+		{
+		}
+
+		/// <summary>new_account: a first start, the title signs in a brand-new account, which plays the tutorial.</summary>
+		public GameBoot(bool new_account)
 		{
 			string root = AppContext.BaseDirectory;
 			while (!File.Exists(Path.Combine(root, "assets.txt")))
@@ -45,6 +52,11 @@ namespace Game.Tests
 			data_path_ = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			EngineHost.Reset();
 			EngineHost.Init(root, data_path_);
+			if (!new_account)
+			{
+				PlayerPrefs.SetString("UUID", "00000000-0000-0000-0000-000000000002");
+				PlayerPrefs.SetString("BackupID", "device-0002");
+			}
 			Application.logMessageReceived += OnLog;
 			SceneManager.LoadScene(EngineHost.FindScene("GameSystemInitializer"));
 		}

@@ -14,7 +14,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewPlayerReachesTheTitleMainState()
 		{
-			using (GameBoot boot = new GameBoot())
+			using (GameBoot boot = new GameBoot(true))
 			{
 				Assert.True(boot.StepUntil(() => boot.Find("TitleStateControl") != null));
 
@@ -35,7 +35,7 @@ namespace Game.Tests
 				boot.Find("TitleStateControl/tos_window_").SendMessage("OnClickButton");
 
 				Assert.True(boot.StepUntil(() => GameBoot.Get(title, "TitleMainState") != null));
-				Assert.Equal("ID:100000001", GameBoot.Value(GameBoot.Get(boot.Find("TitleStateControl/user_id_label_"), "UILabel"), "text"));
+				Assert.Equal("ID:100000003", GameBoot.Value(GameBoot.Get(boot.Find("TitleStateControl/user_id_label_"), "UILabel"), "text"));
 				Assert.Equal("ver 1.2.1", GameBoot.Value(GameBoot.Get(boot.Find("TitleStateControl/ver_code_label_"), "UILabel"), "text"));
 				Assert.Contains(boot.Server.Requests, r => r.Path.Contains("login/signature"));
 				Assert.Empty(boot.Errors);
