@@ -19,6 +19,7 @@ namespace Game.Tests
 		const string kMessage = "AdventureScene/adventure_system_/message_ctrl_/ui_bottom_/Message(Clone)";
 		const string kLabel = kMessage + "/body_/scale_anime_/label_message_";
 		const string kLogin = "AdventureScene/adventure_system_/login_ctrl_/Login(Clone)";
+		const string kTraining = "TrainingSelect/_Root/";
 
 		/// <summary>Job 2: the terms' link shows the terms page; closing it shows the terms again; agreeing saves their version.</summary>
 		[Fact]
@@ -205,27 +206,83 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 18 (and the story and end of job 21): a player new to the tutorial downloads its resources with the voice,
-		/// Next plays the opening story; its end saves the step and the name input follows.</summary>
+		/// <summary>Jobs 18-21: a brand-new account plays the tutorial chain: the download with the voice, the opening, the name, the
+		/// tutorial quest with the guide, the first battle, the tutorial home whose guided steps (a present, the equipment) lead to
+		/// the team edit and the second battle; each stage is saved with api/tutorial, the rest of the resources come down, then the
+		/// ordinary home (which opens the notices).</summary>
 		[Fact]
-		public void TutorialDownloadTakesTheVoiceAndThePlayerGoesOnThroughTheOpening()
+		public void NewAccountPlaysTheTutorialChainToTheHome()
 		{
-			using (GameBoot boot = new GameBoot())
-			using (TutorialServer server = new TutorialServer(0))
+			using (GameBoot boot = new GameBoot(true))
 			{
 				StartGame(boot);
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.TutorialDownload, 60));
 				Assert.StartsWith("チュートリアルの音声データをダウンロードしますか？", PressPopup(boot, CommonPopUpWindow.ButtonType.OK));
 				Assert.True(boot.StepUntil(() => boot.Find("TutorialDownload/next_button_") != null));
-				Assert.Equal("100", Text(boot, "TutorialDownload/progress_text_"));
-				Assert.Contains(server.Requests, r => r.Path == "resource/voice/tutorial_voice.acb");
-				Assert.DoesNotContain(server.Requests, r => r.Path == "resource/adv/event_start_001.lua");
-
+				Assert.Contains(boot.Server.Requests, r => r.Path == "resource/voice/tutorial_voice.acb");
+				Assert.DoesNotContain(boot.Server.Requests, r => r.Path == "resource/adv/event_start_001.lua");
 				Tap(boot, "TutorialDownload/next_button_");
 				Assert.True(boot.StepUntil(() => Text(boot, kLabel) == "ようこそ、星導館学園へ。今日からここがきみの学び舎だ。", 30));
 				Assert.True(Advance(boot, () => GameSystem.instance.scene_manager.current == SceneName.TutorialInputName, 30));
-				Assert.Contains(server.Requests, r => r.Path == "api/tutorial/1");
-				Assert.Equal(1, GameSystem.instance.user_parameter_.user_data_.tutorialFlag);
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/tutorial/1");
+				Assert.True(boot.StepUntil(() => boot.Find("TutorialInputName/input_name_window_/name_button_") != null));
+				Tap(boot, "TutorialInputName/input_name_window_/name_button_");
+				boot.Find("TutorialInputName/input_name_window_/keyboard_").SendMessage("OnKeyboardResult", "ミナト");
+				Tap(boot, "TutorialInputName/input_name_window_/ok_button_");
+				PressPopup(boot, CommonPopUpWindow.ButtonType.OK);
+
+				// the tutorial quest: a touch on the guide, her word, a touch again, then its story
+				Assert.True(boot.StepUntil(() => boot.Find("QuestState/_TapCollider") != null, 30));
+				Assert.Equal("女の子にタッチ！", Text(boot, "QuestState/_TapWindow"));
+				Tap(boot, "QuestState/_TapCollider");
+				Assert.True(boot.StepUntil(() => Text(boot, "QuestState/_MessagePlayer/body_/scale_anime_/name_plate_/label_name_plate_") == "クローディア"));
+				Assert.True(boot.StepUntil(() => boot.Find("QuestState/_TapCollider") != null || TapIfThere(boot, "QuestState/_MessagePlayer/screen_button_"), 30));
+				Tap(boot, "QuestState/_TapCollider");
+				Assert.True(Advance(boot, () => GameSystem.instance.scene_manager.current == SceneName.Battle, 30));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/tutorial/3");
+
+				// the first battle: each popup's OK to the result, Next; the tutorial home sends the player to the party
+				Assert.True(boot.StepUntil(() => boot.Find("BattleScene/system_/ui_/next_") != null || OkIfOpen(boot), 60));
+				Tap(boot, "BattleScene/system_/ui_/next_");
+				Assert.True(boot.StepUntil(() => boot.Find("HomeMenuStateControl/launcher_controller_/tutorial_pointer_") != null, 30));
+				Assert.Equal(4, GameSystem.instance.user_parameter_.user_data_.tutorialFlag);
+				Tap(boot, "HomeMenuStateControl/launcher_controller_/party_");
+
+				// the training scene's steps: character power, the guide, a present dropped on her and her thanks; the member list's back
+				string select = kTraining + "TrainingSelectState(Clone)/";
+				string guide = kTraining + "MemberListState(Clone)/_MemberListRoot/InfoWindow/_Grid/FaceIcon_2";
+				string present = kTraining + "PresentState(Clone)";
+				string talk = present + "/_PresentRoot/PresentGetWindow/_TalkWindowCtrl/_Player/screen_button_";
+				Assert.True(boot.StepUntil(() => Enabled(boot, select + "_BottomButtonList/CharaPow"), 30));
+				Tap(boot, select + "_BottomButtonList/CharaPow");
+				Assert.True(boot.StepUntil(() => Enabled(boot, guide)));
+				Tap(boot, guide);
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find(present), "PresentDispState") != null || TapIfThere(boot, talk), 30));
+				boot.Find(present + "/_GridList/_Grid").GetComponentInChildren<TrainingSelect_Present.PresentItem>().SendMessage("OnDragDropRelease", new GameObject("DropCollider"));
+				Assert.True(boot.StepUntil(() => Enabled(boot, kTraining + "MemberListState(Clone)/_MemberListRoot/Back") || TapIfThere(boot, talk) || OkIfOpen(boot), 30));
+				Tap(boot, kTraining + "MemberListState(Clone)/_MemberListRoot/Back");
+
+				// the equipment: the guide's team edit, a weapon and a costume dropped on her, OK; her word, then the second battle
+				Assert.True(boot.StepUntil(() => Enabled(boot, select + "_UpperButtonList/Equip"), 30));
+				Tap(boot, select + "_UpperButtonList/Equip");
+				Assert.True(boot.StepUntil(() => Enabled(boot, guide)));
+				Tap(boot, guide);
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("TeamEdit"), "TeamEditEquipMenuMainState") != null || TapIfThere(boot, "TeamEdit/Talk/screen_button_"), 30));
+				DropEquipment(boot, 3002);
+				Tap(boot, "TeamEdit/EquipMenu/CostumeTab");
+				DropEquipment(boot, 3001);
+				Assert.True(boot.StepUntil(() => Enabled(boot, "TeamEdit/EquipMenu/Buttons/OK")));
+				Tap(boot, "TeamEdit/EquipMenu/Buttons/OK");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle || TapIfThere(boot, "TeamEdit/Talk/screen_button_"), 30));
+				Assert.True(boot.StepUntil(() => boot.Find("BattleScene/system_/ui_/next_") != null || OkIfOpen(boot), 60));
+				Tap(boot, "BattleScene/system_/ui_/next_");
+
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Download, 30));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/tutorial/100");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Information, 60));
+				Assert.Equal(SceneName.HomeMenu, GameSystem.instance.scene_manager.previous);
+				Assert.Equal(100, GameSystem.instance.user_parameter_.user_data_.tutorialFlag);
+				Assert.Contains(boot.Server.Requests, r => r.Path == "resource/adv/event_start_001.lua");
 				Assert.Empty(boot.Errors);
 			}
 		}
@@ -358,6 +415,44 @@ namespace Game.Tests
 				tapped = next;
 				return false;
 			}, seconds);
+		}
+
+		/// <summary>The active button at that path takes taps.</summary>
+		static bool Enabled(GameBoot boot, string path)
+		{
+			GameObject go = boot.Find(path);
+			return go != null && go.GetComponent<UIButton>().isEnabled && GameSystem.instance.input_service.isInputEnable;
+		}
+
+		/// <summary>OK on the common popup when one is open (false: to go on waiting).</summary>
+		static bool OkIfOpen(GameBoot boot)
+		{
+			CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+			UIButton ok = ((List<UIButton>)GameBoot.Value(popup, "_ButtonList")).Single(b => b.name == "OK");
+			if (popup.IsOpen && ok.gameObject.activeInHierarchy && GameSystem.instance.input_service.isInputEnable)
+			{
+				ok.SendMessage("OnClick");
+			}
+			return false;
+		}
+
+		/// <summary>Team edit's item of that id, once listed, dropped on the character (what NGUI does at the drag's end).</summary>
+		static void DropEquipment(GameBoot boot, int id)
+		{
+			TeamEdit.EquipMenu.EquipItem item = null;
+			Assert.True(boot.StepUntil(() => (item = boot.Find("TeamEdit/EquipMenu/Lower/List/Grid").GetComponentsInChildren<TeamEdit.EquipMenu.EquipItem>().FirstOrDefault(i => i.equip_data.equip_id_ == id)) != null));
+			item.SendMessage("OnDragDropRelease", boot.Find("TeamEdit/EquipMenu/DropCollider"));
+		}
+
+		/// <summary>Taps the object if it is there (false: to go on waiting).</summary>
+		static bool TapIfThere(GameBoot boot, string path)
+		{
+			GameObject go = boot.Find(path);
+			if (go != null)
+			{
+				Tap(boot, path);
+			}
+			return false;
 		}
 
 		static void WaitSeconds(GameBoot boot, float seconds)

@@ -46,6 +46,8 @@ namespace Tutorial
 				int save_step = ( step == kSteps.Length - 1 ) ? kLastStep : step;
 				sequence.Add( new KeyValuePair<SceneName, object>( SceneName.TutorialEnd, save_step ) );
 			}
+			// チュートリアルの後は、残りのリソースをダウンロードしてからホームへ
+			sequence.Add( new KeyValuePair<SceneName, object>( SceneName.Download, null ) );
 			return sequence;
 		}
 	}

@@ -14,11 +14,11 @@ namespace TrainingSelect_Common
 		}
 
 		/// <summary>
-		/// 押したときの処理を登録する(in_disable: 戻るを禁止する)
+		/// 押したときの処理を登録する(in_emphasis: チュートリアルで案内する戻るボタン。押せるまま)
 		/// </summary>
-		public void onPush( Action in_env, bool in_disable )
+		public void onPush( Action in_env, bool in_emphasis )
 		{
-			GetButtonCtrl.isEnabled = !in_disable;
+			GetButtonCtrl.isEnabled = true;
 			EventDelegate.Set( GetButtonCtrl.onClick, () =>
 			{
 				if( in_env != null ) in_env();
