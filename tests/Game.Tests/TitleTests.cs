@@ -315,7 +315,7 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => Enabled(boot, guide)));
 				Tap(boot, guide);
 				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find(present), "PresentDispState") != null || TapIfThere(boot, talk), 30));
-				boot.Find(present + "/_GridList/_Grid").GetComponentInChildren<TrainingSelect_Present.PresentItem>().SendMessage("OnDragDropRelease", new GameObject("DropCollider"));
+				Player.Program.Drag(present + "/_GridList/_Grid/_IconData(Clone)", present + "/DropCollider");
 				Assert.True(boot.StepUntil(() => Enabled(boot, kTraining + "MemberListState(Clone)/_MemberListRoot/Back") || TapIfThere(boot, talk) || OkIfOpen(boot), 30));
 				Tap(boot, kTraining + "MemberListState(Clone)/_MemberListRoot/Back");
 
@@ -493,12 +493,12 @@ namespace Game.Tests
 			return false;
 		}
 
-		/// <summary>Team edit's item of that id, once listed, dropped on the character (what NGUI does at the drag's end).</summary>
+		/// <summary>Team edit's item of that id, once listed, dragged onto the character.</summary>
 		static void DropEquipment(GameBoot boot, int id)
 		{
-			TeamEdit.EquipMenu.EquipItem item = null;
-			Assert.True(boot.StepUntil(() => (item = boot.Find("TeamEdit/EquipMenu/Lower/List/Grid").GetComponentsInChildren<TeamEdit.EquipMenu.EquipItem>().FirstOrDefault(i => i.equip_data.equip_id_ == id)) != null));
-			item.SendMessage("OnDragDropRelease", boot.Find("TeamEdit/EquipMenu/DropCollider"));
+			int index = -1;
+			Assert.True(boot.StepUntil(() => (index = Array.FindIndex(boot.Find("TeamEdit/EquipMenu/Lower/List/Grid").GetComponentsInChildren<TeamEdit.EquipMenu.EquipItem>(), i => i.equip_data.equip_id_ == id)) >= 0));
+			Player.Program.Drag("TeamEdit/EquipMenu/Lower/List/Grid/EquipItem(Clone)#" + (index + 1), "TeamEdit/EquipMenu/DropCollider");
 		}
 
 		/// <summary>Taps the object if it is there (false: to go on waiting).</summary>
