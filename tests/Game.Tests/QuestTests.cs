@@ -11,7 +11,7 @@ namespace Game.Tests
 	public class QuestTests
 	{
 		/// <summary>Boots to Title, takes the master data and the user as the title's game start and the home do, then opens the scene.</summary>
-		static void Open(GameBoot boot, SceneName scene, object param = null)
+		static void Open(GameBoot boot, SceneName scene, int walked = 0, int type = 0, int stage_id = 0)
 		{
 			boot.TakeMasterData();
 			boot.TakeResources();
@@ -20,11 +20,20 @@ namespace Game.Tests
 			user.setAP(home.userData.ap, home.userData.apMax);
 			user.partner_.characterId = home.userChara[0].characterId;
 			user.partner_.costumeId = home.userChara[0].costumeId;
-			boot.Open(scene, param);
+			for (int i = 0; i < walked; i++)
+			{
+				questNextRespons next = null;
+				questNextAPI api = new questNextAPI();
+				api.success_handler = r => next = r;
+				api.Request(type, stage_id);
+				Assert.True(boot.StepUntil(() => next != null));
+			}
+			boot.Open(scene);
 		}
 
-		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until the state (it asks to touch the girl).</summary>
-		static void StartQuest(GameBoot boot, int type, int stage_id, string state = "QuestStateBasic", int event_id = 0)
+		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until the state (it asks to touch the girl);
+		/// walked: the answers of quests/next the stage has given before (the server answers the n-th request of a path).</summary>
+		static void StartQuest(GameBoot boot, int type, int stage_id, string state = "QuestStateBasic", int event_id = 0, int walked = 0)
 		{
 			questListRespons.breakQuestData break_data = new questListRespons.breakQuestData();
 			break_data.type = type;
@@ -36,7 +45,7 @@ namespace Game.Tests
 			QuestSaveDataObject save = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData");
 			save.break_data_ = break_data;
 			save.epi_list_ = null;
-			Open(boot, SceneName.Quest);
+			Open(boot, SceneName.Quest, walked, type, stage_id);
 			Assert.True(boot.StepUntil(() => InState(boot, kQuest, state)), string.Join("\n", boot.Errors));
 		}
 
@@ -231,14 +240,14 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 28: out of AP, going on opens the AP recovery window (item/list: the drinks she has); using one (item/1)
-		/// restores the AP and the quest goes on.</summary>
+		/// <summary>Job 28: out of AP after stage 2's boss (its 6th answer), going on opens the AP recovery window (item/list: the drinks she has);
+		/// using one (item/1) restores the AP and the quest goes on to its clear.</summary>
 		[Fact]
 		public void ApShortage()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				StartQuest(boot, 1, 5);
+				StartQuest(boot, 1, 2, walked: 5);
 				TouchTheGirl(boot);
 				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateShortAp") && boot.Find(kQuest + "/_Center") != null), string.Join("\n", boot.Errors));
 				Assert.Equal("探索に戻る", Text(boot, kQuest + "/_Center/_MessageLabel"));
@@ -251,26 +260,27 @@ namespace Game.Tests
 				Assert.Equal("スタミナドリンクを使いますか？（5個所持）", ((UILabel)GameBoot.Value(window, "_HaveLabel")).text);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/item/1")));
-				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/5") == 2), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateStageClear") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/2") == 7), string.Join("\n", boot.Errors));
+				Assert.Equal(53, GameSystem.instance.user_parameter_.current_ap);
 				NoErrors(boot);
 			}
 		}
 
-		/// <summary>Job 29: a boss met shows her team against the boss; fighting it asks for the battle log (battles/quest with the
-		/// battle and the deck) and goes to the Battle scene with it, to come back to the quest.</summary>
+		/// <summary>Job 29: the boss that stage 2 meets after its clear and the next start (its 5th answer) shows her team against the boss;
+		/// fighting it asks for the battle log (battles/quest with the battle and the deck) and goes to the Battle scene with it, to come back to the quest.</summary>
 		[Fact]
 		public void BossBattle()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				StartQuest(boot, 1, 6);
+				StartQuest(boot, 1, 2, walked: 4);
 				TouchTheGirl(boot);
 				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBoss") && boot.Find(kQuest + "/_Center") != null), string.Join("\n", boot.Errors));
 				Assert.Equal("ボスと戦う", Text(boot, kQuest + "/_Center/_MessageLabel"));
 				boot.Find(kQuest + "/_Center").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle), string.Join("\n", boot.Errors));
-				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/quest/601/0");
-				Assert.Equal(24, GameSystem.instance.user_parameter_.current_ap);
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/quest/201/0");
+				Assert.Equal(3, GameSystem.instance.user_parameter_.current_ap);
 				NoErrors(boot);
 			}
 		}
