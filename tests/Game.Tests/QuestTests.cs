@@ -100,7 +100,7 @@ namespace Game.Tests
 				Open(boot, SceneName.QuestSelect);
 				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapter")), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/list");
-				Assert.Equal("街の騒ぎ", boot.Find("QuestSelectState/_Window/_StageChapter/_MainCenter").GetComponent<UILabel>().text);
+				Assert.Equal("街の騒ぎ", boot.Find("QuestSelectState/_Window/_StageChapter/_MainRoot/_MainCenter").GetComponent<UILabel>().text);
 
 				boot.Find("QuestSelectState/_Window/_StartButton").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Quest));
@@ -380,16 +380,46 @@ namespace Game.Tests
 			{
 				Open(boot, SceneName.QuestSelect);
 				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapter")), string.Join("\n", boot.Errors));
-				Assert.Equal("イベント", Text(boot, "QuestSelectState/_TabCtr/grid_/Tab1/_Label"));
-				boot.Find("QuestSelectState/_TabCtr/grid_/Tab1").SendMessage("OnClick");
+				Assert.Equal("イベント", Text(boot, "QuestSelectState/_TabCtr/grid_/Tab4/_Label"));
+				boot.Find("QuestSelectState/_TabCtr/grid_/Tab4").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateRaidChapter")), string.Join("\n", boot.Errors));
-				Assert.Equal("紅蓮の襲来", Text(boot, "QuestSelectState/_Window/_StageChapter/_EventCenter"));
+				Assert.Equal("紅蓮の襲来", Text(boot, "QuestSelectState/_Window/_StageChapter/_EventRoot/_EventCenter"));
 				boot.Find("QuestSelectState/_Window/_StartButton").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Quest), string.Join("\n", boot.Errors));
 				questListRespons.breakQuestData started = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData").break_data_;
 				Assert.Equal(4, started.type);
 				Assert.Equal(8, started.stageId);
 				Assert.Equal(4, started.eventData.eventId);
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 22, the daily, tower and chest tabs: each lists its quest (the main tab's labels hidden); the main tab opens again
+		/// after it; start goes to the quest of that type (quests/next of its stage).</summary>
+		[Theory]
+		[InlineData(1, "QuestSelectStateDailyChapter", "_DailyRoot/_DailyCenter", "朝の鍛錬", 2, 9)]
+		[InlineData(2, "QuestSelectStateTowerChapter", "_EventRoot/_EventCenter", "試練の塔 1階", 5, 10)]
+		[InlineData(3, "QuestSelectStateTreasureChestChapter", "_EventRoot/_EventCenter", "宝物庫の扉", 3, 11)]
+		public void QuestSelectionOfEachTab(int tab, string state, string label, string text, int type, int stage_id)
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.QuestSelect);
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapter")), string.Join("\n", boot.Errors));
+				boot.Find("QuestSelectState/_TabCtr/grid_/Tab" + tab).SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", state)), string.Join("\n", boot.Errors));
+				Assert.Equal(text, Text(boot, "QuestSelectState/_Window/_StageChapter/" + label));
+				Assert.Null(boot.Find("QuestSelectState/_Window/_StageChapter/_MainRoot"));
+				boot.Find("QuestSelectState/_TabCtr/grid_/Tab0").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find("QuestSelectState/_Window/_StageChapter/_MainRoot") != null));
+				boot.Find("QuestSelectState/_TabCtr/grid_/Tab" + tab).SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", state)));
+				boot.Find("QuestSelectState/_Window/_StartButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestState", "QuestStateBasic")), string.Join("\n", boot.Errors));
+				questListRespons.breakQuestData started = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData").break_data_;
+				Assert.Equal(type, started.type);
+				Assert.Equal(stage_id, started.stageId);
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/" + type + "/" + stage_id);
 				NoErrors(boot);
 			}
 		}

@@ -82,7 +82,11 @@ public class TabController : MonoBehaviour
 	/// </summary>
 	public void InitializeOpenTab(int in_index = 0)
 	{
-		in_index = TabIndex(in_index);
+		OpenTab(TabIndex(in_index));
+	}
+
+	private void OpenTab(int in_index)
+	{
 		for (int i = 0; i < tab_list_.Count; ++i)
 		{
 			if (i == in_index)
@@ -127,7 +131,7 @@ public class TabController : MonoBehaviour
 		{
 			return;
 		}
-		InitializeOpenTab(in_index);
+		OpenTab(in_index);
 		tab_setting_list_[in_index].Value();
 	}
 }
