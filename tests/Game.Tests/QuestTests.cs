@@ -182,6 +182,27 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 25, the home button in the stroke: it asks to go home, her head no longer taking the stroke; cancel gives the stroke back.</summary>
+		[Fact]
+		public void StrokeHomeButton()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 1);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/StrokeTapWindow") != null && boot.Find(kQuest + "/_HomeButton") != null), string.Join("\n", boot.Errors));
+				BoxCollider head = boot.Find(kQuest + "/_QuestCharaModelLoder/_UserPartnerPivot").GetComponentsInChildren<BoxCollider>().Single(c => c.name == "Head");
+				boot.Find(kQuest + "/_HomeButton").SendMessage("OnClick");
+				CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+				Assert.True(boot.StepUntil(() => popup.IsOpen), string.Join("\n", boot.Errors));
+				Assert.Equal("ホーム画面に戻りますか？", ((System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList"))[1].text);
+				Assert.False(head.enabled);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.Cancel);
+				Assert.True(boot.StepUntil(() => head.enabled));
+				NoErrors(boot);
+			}
+		}
+
 		/// <summary>Job 26: a chance zone found shows its message, its timer and the AP it costs; plunging in sends quests/chanceZone
 		/// and the loop goes on.</summary>
 		[Fact]
