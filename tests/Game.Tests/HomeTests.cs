@@ -11,7 +11,7 @@ namespace Game.Tests
 	public class HomeTests
 	{
 		const string kHome = "HomeMenuStateControl";
-		const string kPopup = "GameSystem/SystemUI/CommonPopupWindow";
+		const string kPopup = "GameSystem/SystemUI/CommonPopupWindow/_Root";
 		const string kMessage = kHome + "/home_chara_manager_/message_player_/body_/scale_anime_";
 		const string kMenuWindow = kHome + "/launcher_controller_/menu_window_";
 
@@ -93,7 +93,7 @@ namespace Game.Tests
 
 		static void TapPopup(GameBoot boot, string button)
 		{
-			GameObject go = boot.Find(kPopup + "/_ButtonListRoot/" + button) ?? boot.Find(kPopup + "/Center/" + button) ?? boot.Find(kPopup + "/Left/" + button) ?? boot.Find(kPopup + "/Right/" + button);
+			GameObject go = boot.Find(kPopup + "/Center/" + button) ?? boot.Find(kPopup + "/Left/" + button) ?? boot.Find(kPopup + "/Right/" + button);
 			Tap(boot, go);
 			boot.StepUntil(() => !GameSystem.instance.common_popup_window.IsOpen, 2);
 		}
@@ -155,10 +155,10 @@ namespace Game.Tests
 
 				Component player = GameBoot.Get(boot.Find(kHome + "/home_chara_manager_/message_player_"), "MessagePlayer");
 				Assert.True(boot.StepUntil(() => !(bool)GameBoot.Value(player, "is_play")));
-				chara.SendMessage("OnPress", true);
+				Player.Program.Press(kHome + "/home_chara_manager_/parent_trans_/" + partner.alphabetName);
 				string[] stroke_lines = { "む……悪くない、な。", "こ、子供扱いするな!" };
 				Assert.True(boot.StepUntil(() => stroke_lines.Contains(Text(boot, kMessage + "/label_message_"))));
-				chara.SendMessage("OnPress", false);
+				Player.Program.Release();
 				Assert.True(boot.StepUntil(() => Popup(boot) != null));
 				Assert.True(Requested(boot, "GET", "api/greeting/" + partner.characterId));
 				Component reward = Object.FindObjectOfType<HomeMenu.HomeGreetingRewardItem>();

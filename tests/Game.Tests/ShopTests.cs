@@ -64,7 +64,8 @@ namespace Game.Tests
 			return go != null && GameBoot.Get(go, state) != null;
 		}
 
-		/// <summary>Job 34: the shop lists items; buying one with kira stones asks first, buys it and says so; a box expansion the same.</summary>
+		/// <summary>Job 34: the shop lists items; buying one with kira stones asks first, buys it and says so; a box expansion the same.
+		/// The list after that finds no stones left: an item or a box expansion is refused, and nothing is bought.</summary>
 		[Fact]
 		public void ItemAndBoxExpansionPurchase()
 		{
@@ -73,6 +74,7 @@ namespace Game.Tests
 				Open(boot, SceneName.Shop);
 				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
 				Assert.Equal(30, GameSystem.instance.user_parameter_.current_raremanadite);
+				Assert.Null(boot.Find("ShopStateControl/manager/purchase_limit_mes_"));
 
 				Tap(boot, "ShopStateControl/manager/tab_ctrl_/grid_/Tab1");
 				ShopItemCell[] items = boot.Find("ShopStateControl/manager/item_window_/grid_").GetComponentsInChildren<ShopItemCell>();
@@ -98,6 +100,17 @@ namespace Game.Tests
 				Assert.Equal(29, GameSystem.instance.user_parameter_.current_raremanadite);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+
+				Assert.Equal(0, GameSystem.instance.user_parameter_.current_raremanadite);
+				Press(boot, boxes[1].transform.Find("button_").gameObject);
+				Assert.Equal("キラストーンが足りません", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Tap(boot, "ShopStateControl/manager/tab_ctrl_/grid_/Tab1");
+				Press(boot, items[0].transform.Find("button_").gameObject);
+				Assert.Equal("キラストーンが足りません", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => InState(boot, "ShopStateControl", "ShopMainState")));
+				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path.StartsWith("api/shop/item/buy") || r.Path.StartsWith("api/shop/expandPossession/buy")));
 				Assert.Empty(boot.Errors);
 			}
 		}
@@ -417,8 +430,18 @@ namespace Game.Tests
 			return boot.Find(kGacha + "/mainContents/scrollView/contentRoot").GetComponentsInChildren<Gacha2.UI.ContentItem>();
 		}
 
-		/// <summary>Job 33: the gasha list shows a page a gasha group; drawing the centred one asks first with its cost, sends the draw,
-		/// plays the production and shows what came (next), then lists again with the points left.</summary>
+		/// <summary>The page the arrow turns to, once it stands at the centre and the game takes input again.</summary>
+		static Gacha2.UI.ContentItem TurnPage(GameBoot boot, string arrow)
+		{
+			Gacha2.UI.MainContents contents = boot.Find(kGacha + "/mainContents").GetComponent<Gacha2.UI.MainContents>();
+			GameObject before = contents.GetCenterObject();
+			Tap(boot, kGacha + "/" + arrow);
+			Assert.True(boot.StepUntil(() => contents.GetCenterObject() != before && boot.Find(kGacha + "/commerceButton").GetComponent<UIButton>().isEnabled));
+			return contents.GetCenterObject().GetComponent<Gacha2.UI.ContentItem>();
+		}
+
+		/// <summary>Job 33: the gasha list shows a page a gasha group; drawing the centred one (the box) asks first with its cost, sends
+		/// the draw, plays the production and shows what came (next), then lists again with the points left.</summary>
 		[Fact]
 		public void GachaDraw()
 		{
@@ -433,11 +456,11 @@ namespace Game.Tests
 				Assert.Equal("「フェスコイン」1000枚で引く(所持数12000)", pages[1].transform.Find("label").GetComponent<UILabel>().text);
 				Assert.Equal("「キラストーン」300個で引く(所持数150)", pages[2].transform.Find("label").GetComponent<UILabel>().text);
 
-				Press(boot, pages[1].transform.Find("banner").gameObject);
-				Assert.Equal("『フェスコイン』1000枚でガシャを引きます。\nよろしいですか？", PopupText(boot));
+				Press(boot, pages[0].transform.Find("banner").gameObject);
+				Assert.Equal("『フェスコイン』100枚でガシャを引きます。\nよろしいですか？", PopupText(boot));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/drawResult/characterNameObject") != null));
-				Assert.Contains(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/2/1/"));
+				Assert.Contains(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/3/1/"));
 				Assert.Equal("紅焔の細剣", boot.Find(kGacha + "/drawResult").GetComponentInChildren<TrainingSelect_Common.DiscriptionWindow>().transform.Find("_Name").GetComponent<UILabel>().text);
 				Tap(boot, kGacha + "/drawResult/nextButton");
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
@@ -446,8 +469,36 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A gasha that costs more than held says what is short and draws nothing; turning to a gasha with a lineup shows the
-		/// probability button, whose table names the gasha; closing it comes back; the legal button shows its notice.</summary>
+		/// <summary>Job 33's 10-draw: the right arrow turns to the weapon gasha, which draws 10; skip ends the one-by-one view, the popup
+		/// names all ten and the continuous result lists their icons; close lists the gashas again.</summary>
+		[Fact]
+		public void GachaTenDraw()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.Gacha2);
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
+				Press(boot, TurnPage(boot, "rightArrow").transform.Find("banner").gameObject);
+				Assert.Equal("『フェスコイン』1000枚でガシャを引きます。\nよろしいですか？", PopupText(boot));
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/drawResult/characterNameObject") != null));
+				Assert.Contains(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/2/10/"));
+				Tap(boot, kGacha + "/drawResult/skipButton");
+				string drawn = PopupText(boot);
+				Assert.StartsWith("ユリス:細剣\n紗夜:ハンドガン\n", drawn);
+				Assert.Equal(10, drawn.Trim().Split('\n').Length);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				Assert.Equal(10, boot.Find(kGacha + "/drawResult/continuousDrawResult/grid").transform.childCount);
+				Tap(boot, kGacha + "/drawResult/continuousDrawResult/closeButton");
+				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
+				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
+		/// <summary>The left arrow turns from the first page round to the last, the kira-stone gasha, which costs more than held: it says
+		/// what is short and draws nothing. The right arrow turns round to the box, which has no probability button, and on to a gasha
+		/// with a lineup, which shows it; its table names the gasha; closing it comes back; the legal button shows its notice.</summary>
 		[Fact]
 		public void GachaShortageProbabilityTableAndLegal()
 		{
@@ -455,15 +506,17 @@ namespace Game.Tests
 			{
 				Open(boot, SceneName.Gacha2);
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
-				Gacha2.UI.ContentItem[] pages = GachaPages(boot);
-				Press(boot, pages[2].transform.Find("banner").gameObject);
+				Gacha2.UI.ContentItem stone = TurnPage(boot, "leftArrow");
+				Assert.Same(GachaPages(boot)[2], stone);
+				Press(boot, stone.transform.Find("banner").gameObject);
 				Assert.Equal("キラストーンが不足しています", PopupText(boot));
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState")));
 				Assert.DoesNotContain(boot.Server.Requests, r => r.Path.StartsWith("api/gasha/1/"));
 
+				Assert.Same(GachaPages(boot)[0], TurnPage(boot, "rightArrow"));
 				Assert.Null(boot.Find(kGacha + "/probabilityButton"));
-				boot.Find(kGacha + "/mainContents").GetComponent<Gacha2.UI.MainContents>()._pushNextItem();
+				TurnPage(boot, "rightArrow");
 				Assert.True(boot.StepUntil(() => boot.Find(kGacha + "/probabilityButton") != null && boot.Find(kGacha + "/probabilityButton").GetComponent<UIButton>().isEnabled));
 				Tap(boot, kGacha + "/probabilityButton");
 				string table = kGacha + "/popup/probabilityTableBody/probabilityTable";
