@@ -11,7 +11,7 @@ namespace Game.Tests
 	public class QuestTests
 	{
 		/// <summary>Boots to Title, takes the master data and the user as the title's game start and the home do, then opens the scene.</summary>
-		static void Open(GameBoot boot, SceneName scene, int walked = 0, int type = 0, int stage_id = 0)
+		static void Open(GameBoot boot, SceneName scene, object param = null, int walked = 0, int type = 0, int stage_id = 0)
 		{
 			boot.TakeMasterData();
 			boot.TakeResources();
@@ -28,7 +28,7 @@ namespace Game.Tests
 				api.Request(type, stage_id);
 				Assert.True(boot.StepUntil(() => next != null));
 			}
-			boot.Open(scene);
+			boot.Open(scene, param);
 		}
 
 		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until the state (it asks to touch the girl);
@@ -45,7 +45,7 @@ namespace Game.Tests
 			QuestSaveDataObject save = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData");
 			save.break_data_ = break_data;
 			save.epi_list_ = null;
-			Open(boot, SceneName.Quest, walked, type, stage_id);
+			Open(boot, SceneName.Quest, null, walked, type, stage_id);
 			Assert.True(boot.StepUntil(() => InState(boot, kQuest, state)), string.Join("\n", boot.Errors));
 		}
 
@@ -440,6 +440,31 @@ namespace Game.Tests
 				Assert.Equal(type, started.type);
 				Assert.Equal(stage_id, started.stageId);
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/" + type + "/" + stage_id);
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 48, an area's quest: the area's list shows its quest's title row (no start button of its own), which opens the body
+		/// row; the body's start runs the area's quest (quests/next with the map and the area).</summary>
+		[Fact]
+		public void TreasureMapAreaQuest()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TreasureChest, new TreasureChest.SceneParameter(1));
+				Assert.True(boot.StepUntil(() => InState(boot, "TreasureChestStateMachine", "StateMain") && GameSystem.instance.input_service.isInputEnable), string.Join("\n", boot.Errors));
+				boot.Find("TreasureChestStateMachine/area_pool_").GetComponentsInChildren<TreasureChest.AreaIcon>()[1].transform.Find("button_").SendMessage("OnClick");
+				const string kGrid = "TreasureChestStateMachine/quest_list_/scroll_view_/_Grid";
+				Assert.True(boot.StepUntil(() => boot.Find(kGrid) != null && boot.Find(kGrid).GetComponentsInChildren<QuestCommon.QuestItemOther>().Length == 1), string.Join("\n", boot.Errors));
+				QuestCommon.QuestItemOther title = boot.Find(kGrid).GetComponentInChildren<QuestCommon.QuestItemOther>();
+				Assert.Empty(title.GetComponentsInChildren<UIButton>().Where(b => b.name == "_StartButton"));
+				title.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(kGrid).GetComponentsInChildren<QuestCommon.QuestItemOther>().Length == 2));
+				QuestCommon.QuestItemOther body = boot.Find(kGrid).GetComponentsInChildren<QuestCommon.QuestItemOther>()[1];
+				Assert.True(boot.StepUntil(() => !body.is_moving));
+				body.transform.Find("_BodyRoot/_StartButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic")), string.Join("\n", boot.Errors));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/13/13/0/2");
 				NoErrors(boot);
 			}
 		}

@@ -348,7 +348,7 @@ namespace Game.Tests
 				Press(boot, areas[1].transform.Find("button_").gameObject);
 				Assert.True(boot.StepUntil(() => InState(boot, kMap, "StateQuestList") && boot.Find(kMap + "/select_label_") != null));
 				Assert.True(boot.StepUntil(() => boot.Find(kMap + "/quest_list_/scroll_view_/_Grid").GetComponentsInChildren<QuestCommon.QuestItemOther>().Length == 1));
-				Assert.Equal("街の騒ぎ", boot.Find(kMap + "/quest_list_/scroll_view_/_Grid").GetComponentInChildren<QuestCommon.QuestItemOther>().transform.Find("_OtherCenter").GetComponent<UILabel>().text);
+				Assert.Equal("時計塔の探索", boot.Find(kMap + "/quest_list_/scroll_view_/_Grid").GetComponentInChildren<QuestCommon.QuestItemOther>().transform.Find("_OtherCenter").GetComponent<UILabel>().text);
 				Tap(boot, kMap + "/quest_list_/back_button_");
 				Assert.True(boot.StepUntil(() => InState(boot, kMap, "StateMain")));
 
