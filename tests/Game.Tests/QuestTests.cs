@@ -10,8 +10,9 @@ namespace Game.Tests
 	/// against the server stand-in.</summary>
 	public class QuestTests
 	{
-		/// <summary>Boots to Title, takes the master data and the user as the title's game start and the home do, then opens the scene.</summary>
-		static void Open(GameBoot boot, SceneName scene, object param = null, int walked = 0, int type = 0, int stage_id = 0)
+		/// <summary>Boots to Title, takes the master data and the user as the title's game start and the home do, then opens the scene
+		/// (before: what the player did before, as the server counts it: it answers the n-th request of a path).</summary>
+		static void Open(GameBoot boot, SceneName scene, object param = null, Action before = null)
 		{
 			boot.TakeMasterData();
 			boot.TakeResources();
@@ -20,19 +21,15 @@ namespace Game.Tests
 			user.setAP(home.userData.ap, home.userData.apMax);
 			user.partner_.characterId = home.userChara[0].characterId;
 			user.partner_.costumeId = home.userChara[0].costumeId;
-			for (int i = 0; i < walked; i++)
+			if (before != null)
 			{
-				questNextRespons next = null;
-				questNextAPI api = new questNextAPI();
-				api.success_handler = r => next = r;
-				api.Request(type, stage_id);
-				Assert.True(boot.StepUntil(() => next != null));
+				before();
 			}
 			boot.Open(scene, param);
 		}
 
 		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until the state (it asks to touch the girl);
-		/// walked: the answers of quests/next the stage has given before (the server answers the n-th request of a path).</summary>
+		/// walked: the answers of quests/next the stage has given before.</summary>
 		static void StartQuest(GameBoot boot, int type, int stage_id, string state = "QuestStateBasic", int event_id = 0, int walked = 0)
 		{
 			questListRespons.breakQuestData break_data = new questListRespons.breakQuestData();
@@ -45,7 +42,17 @@ namespace Game.Tests
 			QuestSaveDataObject save = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData");
 			save.break_data_ = break_data;
 			save.epi_list_ = null;
-			Open(boot, SceneName.Quest, null, walked, type, stage_id);
+			Open(boot, SceneName.Quest, null, () =>
+			{
+				for (int i = 0; i < walked; i++)
+				{
+					questNextRespons next = null;
+					questNextAPI api = new questNextAPI();
+					api.success_handler = r => next = r;
+					api.Request(type, stage_id);
+					Assert.True(boot.StepUntil(() => next != null));
+				}
+			});
 			Assert.True(boot.StepUntil(() => InState(boot, kQuest, state)), string.Join("\n", boot.Errors));
 		}
 
@@ -465,6 +472,31 @@ namespace Game.Tests
 				body.transform.Find("_BodyRoot/_StartButton").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic")), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/13/13/0/2");
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 49, the way in: the map visited again (after an area's quest) holds a box: the box screen opens with it (the stones
+		/// it needs, users/detail for those she holds).</summary>
+		[Fact]
+		public void TreasureBoxOfTheMapsSecondVisit()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TreasureChest, new TreasureChest.SceneParameter(1), () =>
+				{
+					mapTreasureRespons first = null;
+					mapTreasureAPI api = new mapTreasureAPI();
+					api.success_handler = r => first = r;
+					api.Request(1, 0);
+					Assert.True(boot.StepUntil(() => first != null && first.mapData[0].treasureBox == null));
+				});
+				Assert.True(boot.StepUntil(() => InState(boot, "TreasureChestOpenStateMachine", "StateTreasureChestSelect")), string.Join("\n", boot.Errors));
+				TreasureChestOpen.SceneParameter box = GameSystem.instance.scene_manager.GetParameter<TreasureChestOpen.SceneParameter>();
+				Assert.Equal("box1", box.treasure_box_.hashCode);
+				Assert.Equal(5, box.treasure_box_.needKirastoneCount);
+				Assert.Equal(1, box.event_id_);
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/users/detail");
 				NoErrors(boot);
 			}
 		}
