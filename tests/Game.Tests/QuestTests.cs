@@ -356,6 +356,26 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 30, the raid lost in a challenge (the raid's 3rd answer, event 23): its popup asks to challenge again; not to
+		/// sends battles/cancel and goes on with the quest, to challenge asks for the event battle.</summary>
+		[Theory]
+		[InlineData("not_challenge_button_", "api/battles/cancel/802", SceneName.Quest)]
+		[InlineData("challenge_button_", "api/battles/eventDuel/4/802/0/0", SceneName.Battle)]
+		public void RaidChallengeLost(string button, string request, SceneName next)
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 4, 8, "QuestStateRaidBoss", 4, walked: 2);
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/challenge_popup/root_/" + button) != null
+					&& GameBoot.Value(GameBoot.Get(boot.Find(kQuest), "QuestStateRaidBoss"), "is_compleate").Equals(true)), string.Join("\n", boot.Errors));
+				Assert.Equal("キラストーン1個を使って\n再度挑戦しますか？", Text(boot, kQuest + "/challenge_popup/root_/battle_info_/_Tips"));
+				boot.Find(kQuest + "/challenge_popup/root_/" + button).SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == request)), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == next && boot.Server.Requests.Count(r => r.Path == "api/quests/next/4/8") == (next == SceneName.Quest ? 4 : 3)), string.Join("\n", boot.Errors));
+				NoErrors(boot);
+			}
+		}
+
 		/// <summary>Job 22, the stage list: the main chapter's select button lists the chapters, a chapter its open stages; a stage that is
 		/// not the one in progress starts from its own first set.</summary>
 		[Fact]
