@@ -10,8 +10,9 @@ namespace Game.Tests
 	/// against the server stand-in.</summary>
 	public class QuestTests
 	{
-		/// <summary>Boots to Title, takes the master data and the user as the title's game start and the home do, then opens the scene.</summary>
-		static void Open(GameBoot boot, SceneName scene, object param = null)
+		/// <summary>Boots to Title, takes the master data and the user as the title's game start and the home do, then opens the scene
+		/// (before: what the player did before, as the server counts it: it answers the n-th request of a path).</summary>
+		static void Open(GameBoot boot, SceneName scene, object param = null, Action before = null)
 		{
 			boot.TakeMasterData();
 			boot.TakeResources();
@@ -20,11 +21,16 @@ namespace Game.Tests
 			user.setAP(home.userData.ap, home.userData.apMax);
 			user.partner_.characterId = home.userChara[0].characterId;
 			user.partner_.costumeId = home.userChara[0].costumeId;
+			if (before != null)
+			{
+				before();
+			}
 			boot.Open(scene, param);
 		}
 
-		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until the state (it asks to touch the girl).</summary>
-		static void StartQuest(GameBoot boot, int type, int stage_id, string state = "QuestStateBasic", int event_id = 0)
+		/// <summary>Opens the quest on a stage of that type, as the quest select does (its save data, then the scene), until the state (it asks to touch the girl);
+		/// walked: the answers of quests/next the stage has given before.</summary>
+		static void StartQuest(GameBoot boot, int type, int stage_id, string state = "QuestStateBasic", int event_id = 0, int walked = 0)
 		{
 			questListRespons.breakQuestData break_data = new questListRespons.breakQuestData();
 			break_data.type = type;
@@ -36,7 +42,17 @@ namespace Game.Tests
 			QuestSaveDataObject save = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData");
 			save.break_data_ = break_data;
 			save.epi_list_ = null;
-			Open(boot, SceneName.Quest);
+			Open(boot, SceneName.Quest, null, () =>
+			{
+				for (int i = 0; i < walked; i++)
+				{
+					questNextRespons next = null;
+					questNextAPI api = new questNextAPI();
+					api.success_handler = r => next = r;
+					api.Request(type, stage_id);
+					Assert.True(boot.StepUntil(() => next != null));
+				}
+			});
 			Assert.True(boot.StepUntil(() => InState(boot, kQuest, state)), string.Join("\n", boot.Errors));
 		}
 
@@ -91,7 +107,7 @@ namespace Game.Tests
 				Open(boot, SceneName.QuestSelect);
 				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapter")), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/list");
-				Assert.Equal("街の騒ぎ", boot.Find("QuestSelectState/_Window/_StageChapter/_MainCenter").GetComponent<UILabel>().text);
+				Assert.Equal("街の騒ぎ", boot.Find("QuestSelectState/_Window/_StageChapter/_MainRoot/_MainCenter").GetComponent<UILabel>().text);
 
 				boot.Find("QuestSelectState/_Window/_StartButton").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Quest));
@@ -172,6 +188,27 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 25, the home button in the stroke: it asks to go home, her head no longer taking the stroke; cancel gives the stroke back.</summary>
+		[Fact]
+		public void StrokeHomeButton()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 1);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/StrokeTapWindow") != null && boot.Find(kQuest + "/_HomeButton") != null), string.Join("\n", boot.Errors));
+				BoxCollider head = boot.Find(kQuest + "/_QuestCharaModelLoder/_UserPartnerPivot").GetComponentsInChildren<BoxCollider>().Single(c => c.name == "Head");
+				boot.Find(kQuest + "/_HomeButton").SendMessage("OnClick");
+				CommonPopUpWindow popup = GameSystem.instance.common_popup_window;
+				Assert.True(boot.StepUntil(() => popup.IsOpen), string.Join("\n", boot.Errors));
+				Assert.Equal("ホーム画面に戻りますか？", ((System.Collections.Generic.List<UILabel>)GameBoot.Value(popup, "_TextList"))[1].text);
+				Assert.False(head.enabled);
+				PopupPress(boot, CommonPopUpWindow.ButtonType.Cancel);
+				Assert.True(boot.StepUntil(() => head.enabled));
+				NoErrors(boot);
+			}
+		}
+
 		/// <summary>Job 26: a chance zone found shows its message, its timer and the AP it costs; plunging in sends quests/chanceZone
 		/// and the loop goes on.</summary>
 		[Fact]
@@ -230,14 +267,14 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 28: out of AP, going on opens the AP recovery window (item/list: the drinks she has); using one (item/1)
-		/// restores the AP and the quest goes on.</summary>
+		/// <summary>Job 28: out of AP after stage 2's boss (its 6th answer), going on opens the AP recovery window (item/list: the drinks she has);
+		/// using one (item/1) restores the AP and the quest goes on to its clear.</summary>
 		[Fact]
 		public void ApShortage()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				StartQuest(boot, 1, 5);
+				StartQuest(boot, 1, 2, walked: 5);
 				TouchTheGirl(boot);
 				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateShortAp") && boot.Find(kQuest + "/_Center") != null), string.Join("\n", boot.Errors));
 				Assert.Equal("探索に戻る", Text(boot, kQuest + "/_Center/_MessageLabel"));
@@ -250,26 +287,27 @@ namespace Game.Tests
 				Assert.Equal("スタミナドリンクを使いますか？（5個所持）", ((UILabel)GameBoot.Value(window, "_HaveLabel")).text);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/item/1")));
-				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/5") == 2), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateStageClear") && boot.Server.Requests.Count(r => r.Path == "api/quests/next/1/2") == 7), string.Join("\n", boot.Errors));
+				Assert.Equal(53, GameSystem.instance.user_parameter_.current_ap);
 				NoErrors(boot);
 			}
 		}
 
-		/// <summary>Job 29: a boss met shows her team against the boss; fighting it asks for the battle log (battles/quest with the
-		/// battle and the deck) and goes to the Battle scene with it, to come back to the quest.</summary>
+		/// <summary>Job 29: the boss that stage 2 meets after its clear and the next start (its 5th answer) shows her team against the boss;
+		/// fighting it asks for the battle log (battles/quest with the battle and the deck) and goes to the Battle scene with it, to come back to the quest.</summary>
 		[Fact]
 		public void BossBattle()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				StartQuest(boot, 1, 6);
+				StartQuest(boot, 1, 2, walked: 4);
 				TouchTheGirl(boot);
 				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBoss") && boot.Find(kQuest + "/_Center") != null), string.Join("\n", boot.Errors));
 				Assert.Equal("ボスと戦う", Text(boot, kQuest + "/_Center/_MessageLabel"));
 				boot.Find(kQuest + "/_Center").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle), string.Join("\n", boot.Errors));
-				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/quest/601/0");
-				Assert.Equal(24, GameSystem.instance.user_parameter_.current_ap);
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/quest/201/0");
+				Assert.Equal(3, GameSystem.instance.user_parameter_.current_ap);
 				NoErrors(boot);
 			}
 		}
@@ -314,6 +352,26 @@ namespace Game.Tests
 				boot.Find(kQuest + "/full_attack_button").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Battle), string.Join("\n", boot.Errors));
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/battles/eventDuel/4/801/1/0");
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 30, the raid lost in a challenge (the raid's 3rd answer, event 23): its popup asks to challenge again; not to
+		/// sends battles/cancel and goes on with the quest, to challenge asks for the event battle.</summary>
+		[Theory]
+		[InlineData("not_challenge_button_", "api/battles/cancel/802", SceneName.Quest)]
+		[InlineData("challenge_button_", "api/battles/eventDuel/4/802/0/0", SceneName.Battle)]
+		public void RaidChallengeLost(string button, string request, SceneName next)
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 4, 8, "QuestStateRaidBoss", 4, walked: 2);
+				Assert.True(boot.StepUntil(() => boot.Find(kQuest + "/challenge_popup/root_/" + button) != null
+					&& GameBoot.Value(GameBoot.Get(boot.Find(kQuest), "QuestStateRaidBoss"), "is_compleate").Equals(true)), string.Join("\n", boot.Errors));
+				Assert.Equal("キラストーン1個を使って\n再度挑戦しますか？", Text(boot, kQuest + "/challenge_popup/root_/battle_info_/_Tips"));
+				boot.Find(kQuest + "/challenge_popup/root_/" + button).SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == request)), string.Join("\n", boot.Errors));
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == next && boot.Server.Requests.Count(r => r.Path == "api/quests/next/4/8") == (next == SceneName.Quest ? 4 : 3)), string.Join("\n", boot.Errors));
 				NoErrors(boot);
 			}
 		}
@@ -369,16 +427,96 @@ namespace Game.Tests
 			{
 				Open(boot, SceneName.QuestSelect);
 				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapter")), string.Join("\n", boot.Errors));
-				Assert.Equal("イベント", Text(boot, "QuestSelectState/_TabCtr/grid_/Tab1/_Label"));
-				boot.Find("QuestSelectState/_TabCtr/grid_/Tab1").SendMessage("OnClick");
+				Assert.Equal("イベント", Text(boot, "QuestSelectState/_TabCtr/grid_/Tab4/_Label"));
+				boot.Find("QuestSelectState/_TabCtr/grid_/Tab4").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateRaidChapter")), string.Join("\n", boot.Errors));
-				Assert.Equal("紅蓮の襲来", Text(boot, "QuestSelectState/_Window/_StageChapter/_EventCenter"));
+				Assert.Equal("紅蓮の襲来", Text(boot, "QuestSelectState/_Window/_StageChapter/_EventRoot/_EventCenter"));
 				boot.Find("QuestSelectState/_Window/_StartButton").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Quest), string.Join("\n", boot.Errors));
 				questListRespons.breakQuestData started = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData").break_data_;
 				Assert.Equal(4, started.type);
 				Assert.Equal(8, started.stageId);
 				Assert.Equal(4, started.eventData.eventId);
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 22, the daily, tower and chest tabs: each lists its quest (the main tab's labels hidden); the main tab opens again
+		/// after it; start goes to the quest of that type (quests/next of its stage).</summary>
+		[Theory]
+		[InlineData(1, "QuestSelectStateDailyChapter", "_DailyRoot/_DailyCenter", "朝の鍛錬", 2, 9)]
+		[InlineData(2, "QuestSelectStateTowerChapter", "_EventRoot/_EventCenter", "試練の塔 1階", 5, 10)]
+		[InlineData(3, "QuestSelectStateTreasureChestChapter", "_EventRoot/_EventCenter", "宝物庫の扉", 3, 11)]
+		public void QuestSelectionOfEachTab(int tab, string state, string label, string text, int type, int stage_id)
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.QuestSelect);
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", "QuestSelectStateChapter")), string.Join("\n", boot.Errors));
+				boot.Find("QuestSelectState/_TabCtr/grid_/Tab" + tab).SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", state)), string.Join("\n", boot.Errors));
+				Assert.Equal(text, Text(boot, "QuestSelectState/_Window/_StageChapter/" + label));
+				Assert.Null(boot.Find("QuestSelectState/_Window/_StageChapter/_MainRoot"));
+				boot.Find("QuestSelectState/_TabCtr/grid_/Tab0").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find("QuestSelectState/_Window/_StageChapter/_MainRoot") != null));
+				boot.Find("QuestSelectState/_TabCtr/grid_/Tab" + tab).SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestSelectState", state)));
+				boot.Find("QuestSelectState/_Window/_StartButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, "QuestState", "QuestStateBasic")), string.Join("\n", boot.Errors));
+				questListRespons.breakQuestData started = Resources.Load<QuestSaveDataObject>("Quest/QuestSaveData").break_data_;
+				Assert.Equal(type, started.type);
+				Assert.Equal(stage_id, started.stageId);
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/" + type + "/" + stage_id);
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 48, an area's quest: the area's list shows its quest's title row (no start button of its own), which opens the body
+		/// row; the body's start runs the area's quest (quests/next with the map and the area).</summary>
+		[Fact]
+		public void TreasureMapAreaQuest()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TreasureChest, new TreasureChest.SceneParameter(1));
+				Assert.True(boot.StepUntil(() => InState(boot, "TreasureChestStateMachine", "StateMain") && GameSystem.instance.input_service.isInputEnable), string.Join("\n", boot.Errors));
+				boot.Find("TreasureChestStateMachine/area_pool_").GetComponentsInChildren<TreasureChest.AreaIcon>()[1].transform.Find("button_").SendMessage("OnClick");
+				const string kGrid = "TreasureChestStateMachine/quest_list_/scroll_view_/_Grid";
+				Assert.True(boot.StepUntil(() => boot.Find(kGrid) != null && boot.Find(kGrid).GetComponentsInChildren<QuestCommon.QuestItemOther>().Length == 1), string.Join("\n", boot.Errors));
+				QuestCommon.QuestItemOther title = boot.Find(kGrid).GetComponentInChildren<QuestCommon.QuestItemOther>();
+				Assert.Empty(title.GetComponentsInChildren<UIButton>().Where(b => b.name == "_StartButton"));
+				title.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find(kGrid).GetComponentsInChildren<QuestCommon.QuestItemOther>().Length == 2));
+				QuestCommon.QuestItemOther body = boot.Find(kGrid).GetComponentsInChildren<QuestCommon.QuestItemOther>()[1];
+				Assert.True(boot.StepUntil(() => !body.is_moving));
+				body.transform.Find("_BodyRoot/_StartButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => InState(boot, kQuest, "QuestStateBasic")), string.Join("\n", boot.Errors));
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/quests/next/13/13/0/2");
+				NoErrors(boot);
+			}
+		}
+
+		/// <summary>Job 49, the way in: the map visited again (after an area's quest) holds a box: the box screen opens with it (the stones
+		/// it needs, users/detail for those she holds).</summary>
+		[Fact]
+		public void TreasureBoxOfTheMapsSecondVisit()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				Open(boot, SceneName.TreasureChest, new TreasureChest.SceneParameter(1), () =>
+				{
+					mapTreasureRespons first = null;
+					mapTreasureAPI api = new mapTreasureAPI();
+					api.success_handler = r => first = r;
+					api.Request(1, 0);
+					Assert.True(boot.StepUntil(() => first != null && first.mapData[0].treasureBox == null));
+				});
+				Assert.True(boot.StepUntil(() => InState(boot, "TreasureChestOpenStateMachine", "StateTreasureChestSelect")), string.Join("\n", boot.Errors));
+				TreasureChestOpen.SceneParameter box = GameSystem.instance.scene_manager.GetParameter<TreasureChestOpen.SceneParameter>();
+				Assert.Equal("box1", box.treasure_box_.hashCode);
+				Assert.Equal(5, box.treasure_box_.needKirastoneCount);
+				Assert.Equal(1, box.event_id_);
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/users/detail");
 				NoErrors(boot);
 			}
 		}
