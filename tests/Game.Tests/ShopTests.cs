@@ -470,7 +470,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Job 33's 10-draw: the right arrow turns to the weapon gasha, which draws 10; skip ends the one-by-one view, the popup
-		/// names all ten and the continuous result lists their icons; close lists the gashas again.</summary>
+		/// names all ten and the continuous result lists their icons; close lists the gashas again, at that page.</summary>
 		[Fact]
 		public void GachaTenDraw()
 		{
@@ -492,6 +492,8 @@ namespace Game.Tests
 				Tap(boot, kGacha + "/drawResult/continuousDrawResult/closeButton");
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
 				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
+				// the list again at the page drawn from
+				Assert.Equal(1, boot.Find(kGacha + "/mainContents").GetComponent<Gacha2.UI.MainContents>().GetCenterObject().transform.GetSiblingIndex());
 				Assert.Empty(boot.Errors);
 			}
 		}

@@ -36,7 +36,7 @@ public abstract class Contents : MonoBehaviour
 	protected int currentPosition;
 
 	/// <summary>
-	/// まとまりをすべて破棄する
+	/// まとまりをすべて破棄する(破棄はフレームの終わり: 表示中のまとまりはそれまで位置を覚えられる)
 	/// </summary>
 	public void Clear()
 	{
@@ -48,7 +48,6 @@ public abstract class Contents : MonoBehaviour
 			}
 		}
 		contentDictionary = null;
-		activeContent = null;
 	}
 
 	/// <summary>
