@@ -496,21 +496,21 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 49, the way in: the map visited again (after an area's quest) holds a box: the box screen opens with it (the stones
+		/// <summary>Job 47 from the map, and job 49, the way in: the map's ranking button opens the event ranking (event/1/reward) on the
+		/// background of its quest's set; its back visits the map again, which now holds a box: the box screen opens with it (the stones
 		/// it needs, users/detail for those she holds).</summary>
 		[Fact]
-		public void TreasureBoxOfTheMapsSecondVisit()
+		public void TreasureMapRankingAndTheBoxOfItsSecondVisit()
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				Open(boot, SceneName.TreasureChest, new TreasureChest.SceneParameter(1), () =>
-				{
-					mapTreasureRespons first = null;
-					mapTreasureAPI api = new mapTreasureAPI();
-					api.success_handler = r => first = r;
-					api.Request(1, 0);
-					Assert.True(boot.StepUntil(() => first != null && first.mapData[0].treasureBox == null));
-				});
+				Open(boot, SceneName.TreasureChest, new TreasureChest.SceneParameter(1));
+				Assert.True(boot.StepUntil(() => InState(boot, "TreasureChestStateMachine", "StateMain") && GameSystem.instance.input_service.isInputEnable), string.Join("\n", boot.Errors));
+				boot.Find("TreasureChestStateMachine/right_button_/_RewardButton").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Ranking2), string.Join("\n", boot.Errors));
+				Assert.Equal("bg_school", GameSystem.instance.scene_manager.GetParameter<RankingParam>().bgName);
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/event/1/reward") && boot.Find("RankingStateMachine/rankingTop/backButton") != null && GameSystem.instance.input_service.isInputEnable));
+				boot.Find("RankingStateMachine/rankingTop/backButton").SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => InState(boot, "TreasureChestOpenStateMachine", "StateTreasureChestSelect")), string.Join("\n", boot.Errors));
 				TreasureChestOpen.SceneParameter box = GameSystem.instance.scene_manager.GetParameter<TreasureChestOpen.SceneParameter>();
 				Assert.Equal("box1", box.treasure_box_.hashCode);

@@ -403,7 +403,7 @@ namespace TreasureChest {
 					var map_data = state_machine_.map_data_.areaDatas[0].questList[0];
 					var stage_id = map_data.stageId;
 					MasterQuestStageData select_stage_data = GameSystem.instance.master_data_service.masterQuestStages.FindStage(stage_id);
-					MasterQuestSetData set_data = GameSystem.instance.master_data_service.masterQuestSets.FindSetData(select_stage_data.questStageId);
+					MasterQuestSetData set_data = GameSystem.instance.master_data_service.masterQuestSets.FindSetData(select_stage_data.questSetId);
 
 					state_machine_.is_stop_bgm_ = false;
 					state_machine_.right_button_.RewardButtonEventHandller = null;
