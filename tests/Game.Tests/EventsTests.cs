@@ -209,6 +209,7 @@ namespace Game.Tests
 					&& (rankers = boot.Find("DuelRankingListStateCtrl/main_ctrl/pool_scroll_view").transform).GetComponentsInChildren<DuelRankingCell>().Length == 3));
 				Assert.Equal("1位", rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("label").GetComponent<UILabel>().text);
 				Assert.Null(rankers.GetComponentsInChildren<DuelRankingCell>()[0].transform.Find("main_ctrl"));
+				Assert.DoesNotContain(boot.Find("DuelRankingListStateCtrl/main_ctrl").GetComponentsInChildren<UIButton>(), b => b.name == "my_page_button");
 				DuelRankingButton[] pages = boot.Find("DuelRankingListStateCtrl/main_ctrl/button_area/grid").GetComponentsInChildren<DuelRankingButton>();
 				Assert.Equal(2, pages.Length);
 				pages[1].transform.Find("button").gameObject.SendMessage("OnClick");
