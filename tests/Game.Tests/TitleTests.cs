@@ -206,11 +206,15 @@ namespace Game.Tests
 				Transform tips = boot.Find("DownloadScene/scroll_view_/tips_grid_").transform;
 				Assert.Equal(3, tips.childCount);
 				UICenterOnChild center = tips.GetComponent<UICenterOnChild>();
+				Func<int, string> title = i => tips.GetChild(i).Find("title_").GetComponent<UILabel>().text;
+				Assert.Equal(new[] { "ユリス", "星導館学園", "煌式武装" }, new[] { title(0), title(1), title(2) });
 				Tap(boot, "DownloadScene/right_button_");
 				Assert.Same(tips.GetChild(1).gameObject, center.centeredObject);
+				Assert.Equal("星導館学園", title(1));
 				Tap(boot, "DownloadScene/left_button_");
 				Tap(boot, "DownloadScene/left_button_");
 				Assert.Same(tips.GetChild(2).gameObject, center.centeredObject);
+				Assert.Equal("煌式武装", title(2));
 
 				int total = GameSystem.instance.master_data_service.resources.GetMasterData().Count;
 				Assert.True(boot.StepUntil(() => boot.Find("DownloadScene") == null || Text(boot, "DownloadScene/download_count_") == total + "/" + total));

@@ -199,7 +199,7 @@ namespace Download
                     var obj = Instantiate(state_machine_.tips_);
                     state_machine_.tips_list_.Add(obj);
                     // 値設定(このオブジェクトがのidxが欲しいため).
-                    index = state_machine_.GetTipsIndex(index++);
+                    index = state_machine_.GetTipsIndex(i);
                     obj.Init(state_machine_.GetTipsData(index), index);
 
                     // 親の設定 左から並ぶように.
