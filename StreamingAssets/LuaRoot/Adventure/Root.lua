@@ -5,8 +5,26 @@
 
 local script_ = nil
 
--- env: the script's _ENV (an empty table); the script sees the globals (AdventureSystem, the Adventure classes) through it
+-- wait(done), for the scripts: waits frame by frame until done() holds
+local function wait(done)
+	while not done() do
+		coroutine.yield()
+	end
+end
+
+-- say(id), for the scripts: one line of the loaded message file; the screen tap goes on to the next
+local function say(id)
+	local window = AdventureSystem:GetMessageWindow()
+	window:SetMessage(id, 3000, 3002)
+	window:Play()
+	wait(function() return window:is_end() end)
+end
+
+-- env: the script's _ENV (an empty table); the script has wait and say, and sees the globals (AdventureSystem, the
+-- Adventure classes) through it
 function Adventure.SetScript(chunk, env)
+	env.wait = wait
+	env.say = say
 	setmetatable(env, { __index = _G })
 	script_ = coroutine.create(chunk)
 end

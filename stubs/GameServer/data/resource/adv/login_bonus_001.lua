@@ -3,18 +3,6 @@
 local window = AdventureSystem:GetMessageWindow()
 local direction = AdventureSystem:GetDirection()
 
-local function wait(done)
-	while not done() do
-		coroutine.yield()
-	end
-end
-
-local function say(id)
-	window:SetMessage(id, 3000, 3002)
-	window:Play()
-	wait(function() return window:is_end() end)
-end
-
 AdventureSystem:LoadBg("bg_school_gate")
 window:LoadMessage("adv/", "login_bonus_001_msg")
 wait(function() return AdventureSystem:BgIsLoaded() and window:is_message_load() end)
