@@ -339,15 +339,16 @@ public partial class GiftManager : MonoBehaviour
             if (createItemCount < maxItem)
             {
                 int remainder = maxItem - createItemCount;
-                if (remainder > MAX_DRAW)
+                if (remainder > MAX_DRAW - itemCount)
                 {
-                    remainder = MAX_DRAW;
+                    remainder = MAX_DRAW - itemCount;
                 }
 
                 for (int i = 0; i < remainder; i++)
                 {
                     GiftItemCell cell = ParentSet(giftGrid, giftCell).GetComponent<GiftItemCell>();
                     cell.GiftSetting(sort, timeup, gift[createItemCount]);
+                    giftItemCells.Add(cell);
                     createItemCount++;
                 }
             }
