@@ -632,7 +632,7 @@ private class HomeMenuConnectionState : StateBase< HomeMenuStateControl >
 					}
 
 					// ログインボーナスを再生するのでADV終了後はログインボーナスを表示する
-					if ( in_response.loginBonus.loginBonusData.Count > 0 )
+					if ( in_response.loginBonus.loginBonusData != null && in_response.loginBonus.loginBonusData.Count > 0 )
 					{
 						data.next_scene_name = SceneName.LoginBonus;
 					}
