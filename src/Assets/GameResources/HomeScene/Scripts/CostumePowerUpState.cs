@@ -276,7 +276,7 @@ namespace PowerUp {
                 state_machine_._SortButton.SetActive(true);
 
                 //ソート情報を得る。
-                state_machine_._Response = state_machine_._GridList.GetComponent<CostumePowerUpGridTop>().Sort(state_machine_._CostumeListDataBase, state_machine_._Disp, SortDisp.RareUpper);
+                state_machine_._Response = state_machine_._GridList.GetComponent<CostumePowerUpGridTop>().Sort(state_machine_._CostumeListDataBase, state_machine_._Disp, (SortDisp)state_machine_._SortWindowRoot.GetComponent<SortWindow_Single>().GetLineSortID());
 
                 //必要データをグリッドに渡して必要なオブジェクトを生成してもらう
                 state_machine_._GridList.GetComponent<CostumePowerUpGridTop>().ItemDataCreate(state_machine_._Response);
@@ -462,15 +462,15 @@ namespace PowerUp {
 
             public override void OnUpdate(){
                 if(state_machine_._PopupWindow.GetComponent<WeaponLevelUpCtrl>().isEndCheck()){
-                    Destroy(state_machine_._PopupWindow);
-
                     if (state_machine_._PopupWindow.GetComponent<WeaponLevelUpCtrl>().GetResult()){
+                        state_machine_._PopupWindow.SetActive(false);
 
                         state_machine_._BeforePoint = state_machine_._PopupWindow.GetComponent<WeaponLevelUpCtrl>().BeforePoint;
                         state_machine_._AfterPoint = state_machine_._PopupWindow.GetComponent<WeaponLevelUpCtrl>().AfterPoint;
                         state_machine_.SetState<CostumePowerUpAnimationState>();
                     }
                     else{
+                        Destroy(state_machine_._PopupWindow);
                         state_machine_.SetState<CostumePowerUpDispInitState>();
                     }
                 }
