@@ -253,7 +253,8 @@ public class CRIManager : MonoBehaviour
 		se_sources_.RemoveAll(source => source.status != CriAtomSource.Status.Playing);
 		foreach (Track track in tracks_.ToArray())
 		{
-			if (track.source.status != CriAtomSource.Status.Playing && tracks_.Remove(track) && track.on_end != null)
+			CriAtomSource.Status status = track.source.status;
+			if (status != CriAtomSource.Status.Playing && status != CriAtomSource.Status.Prep && tracks_.Remove(track) && track.on_end != null)
 			{
 				track.on_end();
 			}
