@@ -119,7 +119,8 @@ namespace Quest
                 percent = 100;
             }
 
-            LeanTween.value(this.gameObject, this._ExSlider.value, gage_amount, 0.15f).setOnUpdate((float v) =>
+            float tween_target = (float.IsNaN(percent) || _LevelLabel.text == "100") ? 1f : gage_amount;
+            LeanTween.value(this.gameObject, this._ExSlider.value, tween_target, 0.15f).setOnUpdate((float v) =>
             {
                 _ExSlider.value = v;
             });
