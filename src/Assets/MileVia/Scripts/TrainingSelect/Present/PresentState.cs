@@ -133,16 +133,16 @@ namespace TrainingSelect_Present
 			component.LeftButtonDisable();
 			foreach (GameObject current in this._LoadObjList)
 			{
-				if (current.GetComponent<MenuUIBase>())
+				GameObject gameObject = null;
+				this.objList.TryGetValue(current.name, out gameObject);
+				if (gameObject != null && gameObject.GetComponent<MenuUIBase>())
 				{
-					this._MoveList.Remove(current.GetComponent<MenuUIBase>());
+					this._MoveList.Remove(gameObject.GetComponent<MenuUIBase>());
 				}
 				if (current.GetComponent<UIButton>())
 				{
 					this._ButtonList.Remove(current.GetComponent<UIButton>());
 				}
-				GameObject gameObject = null;
-				this.objList.TryGetValue(current.name, out gameObject);
 				this.objList.Remove(current.name);
 				this.ObjectDestroy(gameObject);
 			}
