@@ -35,7 +35,7 @@ public class MasterCharacterMessages : MasterDataBase<MasterCharacterMessageData
 			data.registerDatetime = tmp.registerDateTime;
 			data.modifiedDatetime = tmp.modifiedDateTime;
 
-			data_.Add(data.characterId, data);
+			data_.Add(data.messageId, data);
 		}
 	}
 }
