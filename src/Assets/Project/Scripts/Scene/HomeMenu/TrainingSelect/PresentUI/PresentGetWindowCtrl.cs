@@ -229,7 +229,7 @@ namespace TrainingSelect_Present
             if (in_skillLevelUpId2 > 0)
             {
                 skillId2 = masterSkillLevelUps[in_skillLevelUpId2].skillId;
-                diff2 = masterSkillLevelUps[in_skillLevelUpId1].level - _beforeSkillLevel2;
+                diff2 = masterSkillLevelUps[in_skillLevelUpId2].level - _beforeSkillLevel2;
             }
             _SkillLevelUp.SetAfterParam(masterSkillLevelUps[in_skillLevelUpId1].level, masterSkillLevelUps[in_skillLevelUpId1].skillId, diff1, skillId2, diff2);
         }
