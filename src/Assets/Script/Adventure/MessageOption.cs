@@ -61,7 +61,6 @@ namespace Adventure
         void CloseEsc()
         {
             back();
-            CloseOption();
         }
 
         IEnumerator mainCoroutine()
