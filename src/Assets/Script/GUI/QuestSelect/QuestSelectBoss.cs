@@ -47,6 +47,7 @@ public class QuestSelectBoss : MonoBehaviour {
 		foreach (Transform child in parent) {
 			Destroy(child.gameObject);
 		}
+		parent.DetachChildren();
 
 		this.items_ = null;
 	}
