@@ -80,12 +80,12 @@ public class GachaButtonControl : MonoBehaviour
             return;
         }
 
-        tab_ctrl.InitializeOpenTab((int)currentDrawType-1);
+        tab_ctrl.InitializeOpenTab(currentDrawType == DrawType.COSTUME ? costumesIndex : weaponeIndex);
     }
 
     private void FirstTabSet()
     {
-        if (costumesIndex == 0)
+        if (isCostumesDrawFlg && costumesIndex == 0)
         {
             currentDrawType = DrawType.COSTUME;
             PushCostume();
