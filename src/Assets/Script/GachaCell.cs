@@ -96,11 +96,11 @@ public class GachaCell : MonoBehaviour
             if (userItemNum > maxDraw)
             {
                 userItemNum = maxDraw;
-                tmp.drawNums = userItemNum;
             }
+            tmp.drawNums = userItemNum;
   
             tmp.isPlayGacha = true;
-            tmp.useItemNum = drawNums;
+            tmp.useItemNum = userItemNum;
             label.text = "「" + itemData.itemName + "」で" + userItemNum + "回引く\n(所持数" + ticket + ")";
         }
         else
@@ -155,7 +155,7 @@ public class GachaCell : MonoBehaviour
 
         if (usePrice >= itemPrice)
         {
-            tmp.useItemNum = usePrice;
+            tmp.useItemNum = itemPrice;
             tmp.isPlayGacha = true;
         }
         if (itemImage != null)
