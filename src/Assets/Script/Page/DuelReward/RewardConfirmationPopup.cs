@@ -12,6 +12,7 @@ public class RewardConfirmationPopup : ConfirmationPopup {
 	public void Open(string title_message, string item_name)
 	{
 		OpenSetting(title_message, item_name);
+		ok_button.isEnabled = true;
 		Open();
 	}
 
