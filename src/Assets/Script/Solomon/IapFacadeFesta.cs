@@ -256,7 +256,10 @@ namespace iap
 			{
 				//OK音を再生
 				GameSystem.instance.cri_manager.PlaySE("common_se", "next");
-				select_item_result_callback_.Invoke(in_product);
+				if (select_item_result_callback_ != null)
+				{
+					select_item_result_callback_.Invoke(in_product);
+				}
 				select_item_result_callback_ = null;
 			}));
 		}
