@@ -228,6 +228,7 @@ public class TeamListManager : MonoBehaviour
     {
         team_item_spawn_pool_.DespawnAll();
         member_item_spawn_pool_.DespawnAll();
+        team_item_list_.Clear();
         for(int i = 0; i < in_party_list.Count; i++)
         {
             Transform child = team_item_spawn_pool_.Spawn(team_item_prefab_.name);
