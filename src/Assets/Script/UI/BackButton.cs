@@ -17,8 +17,9 @@ public class BackButton : MonoBehaviour
     if (this.push_event_ != null)
     {
       GameSystem.instance.cri_manager.PlaySE("common_se", "cancel");
-      this.push_event_();
+      System.Action push_event = this.push_event_;
       this.push_event_ = null;
+      push_event();
     }
   }
 
