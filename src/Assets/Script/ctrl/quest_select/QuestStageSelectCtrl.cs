@@ -110,6 +110,7 @@ public class QuestStageSelectCtrl : MonoBehaviour {
     private GameObject[] used_ap_prefab_ = null;
     private int[] boss_break_num;
     private int[] boss_alive_num;
+    private int[] banner_index_ = null;
     /// <summary>
     /// カウント用
     /// </summary>
@@ -166,6 +167,15 @@ public class QuestStageSelectCtrl : MonoBehaviour {
 						banner_max_num ++;
 					}
 				}
+				banner_index_ = new int[banner_max_num];
+				int banner_count = 0;
+				for (int i = 0; i < QuestSelectParam.bannerData.Length; i++)
+				{
+					if (QuestSelectParam.bannerData[i].ChapterID == QuestSelectParam.select_param.DispChapterStage)
+					{
+						banner_index_[banner_count++] = i;
+					}
+				}
 				// ステージカード位置補正
 				if (scroll_view.GetComponent<SpringPanel>())
 				{
@@ -183,13 +193,13 @@ public class QuestStageSelectCtrl : MonoBehaviour {
                 boss_break_num = new int[banner_max_num];
                 for (int i = 0; i < banner_max_num; i++)
                 {
-                    boss_break_num[i] = QuestSelectParam.bannerData[i].BossMax - QuestSelectParam.bannerData[i].RemainingBoss;
+                    boss_break_num[i] = QuestSelectParam.bannerData[banner_index_[i]].BossMax - QuestSelectParam.bannerData[banner_index_[i]].RemainingBoss;
                 }
 
                 boss_alive_num = new int[banner_max_num];
                 for (int i = 0; i < banner_max_num; i++)
                 {
-                    boss_alive_num[i] = QuestSelectParam.bannerData[i].RemainingBoss;
+                    boss_alive_num[i] = QuestSelectParam.bannerData[banner_index_[i]].RemainingBoss;
                 }
 
                 boss_prefab_ = new boss_data[banner_max_num];
@@ -217,7 +227,7 @@ public class QuestStageSelectCtrl : MonoBehaviour {
 				{
 					banner_prefab_[i] = NGUITools.AddChild(list_obj, banner_);
 					banner_prefab_[i].GetComponent<UISprite>().atlas = quest_select_atlas;
-					banner_prefab_[i].GetComponent<UISprite>().spriteName = QuestSelectParam.bannerData[i].BannerName;
+					banner_prefab_[i].GetComponent<UISprite>().spriteName = QuestSelectParam.bannerData[banner_index_[i]].BannerName;
 
                     banner_base_prefab_[i] = NGUITools.AddChild(banner_prefab_[i], banner_base_);
 
@@ -280,19 +290,19 @@ public class QuestStageSelectCtrl : MonoBehaviour {
 			banner2.transform.localPosition = new Vector3(23, 80 - 300 * i);
 			UILabel text2 = banner2.transform.FindChild("Top_Left").GetComponent<UILabel>();
 			text2.depth = 6;
-			text2.text = QuestSelectParam.bannerData[i].ChapterID + "章";
+			text2.text = QuestSelectParam.bannerData[banner_index_[i]].ChapterID + "章";
 			text2 = banner2.transform.FindChild("Center_Center").GetComponent<UILabel>();
 			text2.depth = 6;
-			text2.text = QuestSelectParam.bannerData[i].StageBannerName;
+			text2.text = QuestSelectParam.bannerData[banner_index_[i]].StageBannerName;
 			text2 = banner2.transform.FindChild("Bottom_Right").GetComponent<UILabel>();
 			text2.depth = 6;
-			if (QuestSelectParam.bannerData[i].StageID < 10)
+			if (QuestSelectParam.bannerData[banner_index_[i]].StageID < 10)
 			{
-				text2.text = "ステージ　0" + QuestSelectParam.bannerData[i].StageID;
+				text2.text = "ステージ　0" + QuestSelectParam.bannerData[banner_index_[i]].StageID;
 			}
 			else
 			{
-				text2.text = "ステージ　" + QuestSelectParam.bannerData[i].StageID;
+				text2.text = "ステージ　" + QuestSelectParam.bannerData[banner_index_[i]].StageID;
 			}
 			EventDelegate on_click = new EventDelegate(new EventDelegate.Callback(() => {
 				GameSystem.instance.cri_manager.PlaySE("common_se", "select", null, false, 0);
@@ -307,7 +317,7 @@ public class QuestStageSelectCtrl : MonoBehaviour {
 			ap2 = used_ap_prefab_[i].transform.FindChild("APNum").gameObject;
 			label_ap = ap2.GetComponents<UILabel>();
 			label_ap[0].depth = 5;
-			label_ap[0].text = ""+QuestSelectParam.bannerData[i].UseAP;
+			label_ap[0].text = ""+QuestSelectParam.bannerData[banner_index_[i]].UseAP;
 			label_ap[0].transform.localPosition = new Vector3(-275f, -129f);
 
 			//ボスラベルの表示調整
