@@ -21,11 +21,14 @@ public class RankingStateControl : StateMachineBase<RankingStateControl> {
         #region Assert
 
         if (rankingParamData == null)
+        {
 			GameSystem.instance.loading_indicator.SetActive(false);
+            GameSystem.instance.scene_manager.NextScene(SceneName.HomeMenu);
+            return;
+        }
 
         #endregion
 
-        GameSystem.instance.scene_manager.NextScene(SceneName.HomeMenu);
         SetState<RankingReward>();
     }
 
