@@ -111,10 +111,14 @@ public static class JsonImporter
       else if (type == typeof(double))
       {
         if (json.IsDouble) { value = (double)json; }
+        else if (json.IsInt) { value = (double)(int)json; }
+        else if (json.IsLong) { value = (double)(long)json; }
       }
       else if (type == typeof(float))
       {
         if (json.IsDouble) { value = (float)(double)json; }
+        else if (json.IsInt) { value = (float)(int)json; }
+        else if (json.IsLong) { value = (float)(long)json; }
       }
     }
     else if (type == typeof(string))
@@ -224,7 +228,7 @@ public static class JsonImporter
       }
       else
       {
-        CopyArray(array, list, rank + 1, indices);
+        CopyArray(array, (ArrayList)list[i], rank + 1, indices);
       }
     }
   }
