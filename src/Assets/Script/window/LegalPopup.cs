@@ -23,7 +23,7 @@ public class LegalPopup : MonoBehaviour
   /// <param name="legal_type">利用規約の種類.</param>
   public void SetLegal(int legal_type, System.Action action)
   {
-    legallabel.text = string.Format(legalAndroid[legal_type].text,
+    legallabel.text = string.Format((Application.platform == RuntimePlatform.IPhonePlayer ? legalIOS : legalAndroid)[legal_type].text,
       GameSystem.instance.user_parameter_.contact_url);
 
     endAction = action;
