@@ -119,6 +119,7 @@ namespace Adventure
                 yield return new WaitWhile( ()=>!is_loaded_ );
                 yield return new WaitWhile(() => GameSystem.instance.common_popup_window.IsOpen);
             } while (is_error_);
+            GameSystem.instance.loading_indicator.SetActive( false );
         }
 
         //スクリプトをロード
@@ -152,6 +153,15 @@ namespace Adventure
 
             //スクリプトの登録
             LoadScript( bytes, adventure_data_.script_name );
+            if( !script_is_loaded_ ) {
+                AdventureUtility.OpenErrorPopup (ui_root_, 
+                    adventure_data_.script_name, 
+                    "ファイルのロードに失敗しました。\nリロードします。", 
+                    () => {
+                        error_event_.Invoke();
+                });
+                return;
+            }
             if( success_event_ != null ) {
                 success_event_.Invoke();
             }
@@ -207,6 +217,8 @@ namespace Adventure
                     //load失敗
                     string msg = lua.ToString( -1 );
                     Debug.LogError( msg );  //エラーを表示する
+
+                    lua.SetTop( 0 );    //スタックを解放する
                 }
             } catch( Exception e ) {
                 lua.SetTop( 0 ); //スタックを解放する
