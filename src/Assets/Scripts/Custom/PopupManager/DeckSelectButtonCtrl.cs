@@ -70,7 +70,7 @@ public class DeckSelectButtonCtrl : MonoBehaviour
         StateSet(user_data);
 
         int[] parameter = null;
-        deck_list.TryGetValue(0, out parameter);
+        deck_list.TryGetValue(SelectNumber, out parameter);
 
         if (parameter != null)
         {
@@ -99,7 +99,7 @@ public class DeckSelectButtonCtrl : MonoBehaviour
         
         if (deck_info != null) { deck_info.Clear(); }
 
-        if (party_list != null)
+        if (party_list != null && party_list != party)
         {
             party_list.Clear();
             party_list = null;
@@ -226,7 +226,7 @@ public class DeckSelectButtonCtrl : MonoBehaviour
         }
 
         int[] par = null;
-        deck_list.TryGetValue(0, out par);
+        deck_list.TryGetValue(SelectNumber, out par);
 
         if (par != null)
         {
