@@ -38,7 +38,7 @@ public class DuelFestaTopStateCtrl : StateMachineBase<DuelFestaTopStateCtrl>
 		{
 			GameSystem.instance.loading_indicator.SetActive(true);
 
-			if (GameSystem.instance.scene_manager.GetParameter<object>() != null)
+			if (GameSystem.instance.scene_manager.GetParameter<object>() != null && GameSystem.instance.scene_manager.GetParameter<object>().GetType() == typeof(DuelFestaSettingParameter))
 			{
 				if (GameSystem.instance.scene_manager.GetParameter<object>().GetType() == typeof(DuelFestaSettingParameter))
 				{
