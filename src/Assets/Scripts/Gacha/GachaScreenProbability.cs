@@ -307,6 +307,11 @@ namespace Gacha
 		{
 			AppearanceItemsSetting(GetMessage(titleId), lineup);
 			charaNameLabel.text += GetMessage(lineup.messageId);
+
+			dummyLabel.height = charaNameLabel.height + DISTANCE;
+			var bound = gameObject.GetComponent<SkinnedMeshRenderer>().bounds;
+			bound.extents = new Vector3(0, charaNameLabel.height + DISTANCE, 0);
+			gameObject.GetComponent<SkinnedMeshRenderer>().localBounds = bound;
 		}
 
 		public void AppearanceItemsSettingBox(int messageId, GachaAPIData.GashaLineup_Data lineup)
