@@ -27,6 +27,7 @@ public class ScrollIndicator : MonoBehaviour
 	{
 		foreach (UISprite dot in dots_)
 		{
+			dot.transform.SetParent(null);
 			Destroy(dot.gameObject);
 		}
 		dots_.Clear();
