@@ -486,6 +486,7 @@ public class QuestMainCtrl : MonoBehaviour {
 				EventDelegate ev = new EventDelegate(this,"OnQuestList");
 				EventDelegate.Parameter arg = ev.parameters[0];
 				arg.obj = this;
+				button.GetComponent<UIButton>().onClick.Clear();
 				button.GetComponent<UIButton>().onClick.Add(ev);
 				button.name="SelectBtn";
 				button.transform.localPosition = new Vector3(-272.0f,-256);
@@ -493,6 +494,7 @@ public class QuestMainCtrl : MonoBehaviour {
 				EventDelegate ev = new EventDelegate(this,"OnGotoQuest");
 				button.name="StartBtn";
 				button.transform.localPosition = new Vector3(300,-256.0f);
+				button.GetComponent<UIButton>().onClick.Clear();
 				button.GetComponent<UIButton>().onClick.Add(ev);
 				if(new_data.BossMax == new_data.RemainingBoss
 				   && new_data.progress == 0){
