@@ -79,7 +79,7 @@ public class QuestSelectList : MonoBehaviour {
 				if(banner_prefab[i] == null){
 					banner_prefab[i] = NGUITools.AddChild(link, banner_);
 					banner_prefab[i].GetComponent<UISprite>().atlas = quest_select_atlas;
-					banner_prefab[i].GetComponent<UISprite>().spriteName = QuestSelectParam.bannerData[i].BannerName;
+					banner_prefab[i].GetComponent<UISprite>().spriteName = QuestSelectParam.bannerData[ChapterDataIndex(i)].BannerName;
 					banner_base_prefab[i] = NGUITools.AddChild(banner_prefab[i], banner_base_);
 				}
 			}
@@ -109,12 +109,23 @@ public class QuestSelectList : MonoBehaviour {
 	#endregion
 
 	#region PRIVATE
+	private int ChapterDataIndex(int n){
+		int idx = 0;
+		for(int i=1;i<QuestSelectParam.bannerData.Length && n>0;i++){
+			if(QuestSelectParam.bannerData[i].ChapterID != QuestSelectParam.bannerData[i-1].ChapterID){
+				idx = i;
+				n--;
+			}
+		}
+		return idx;
+	}
+
 	private void SetBanner(){
 		for(int i=0;i<banner_prefab.Length;i++){
 			UISprite chapter_banner = (UISprite)banner_prefab[i].GetComponent<UISprite>();
 			chapter_banner.depth = 5;
 			chapter_banner.transform.localPosition = new Vector3(23,80-300*i);
-			int chapter_ = QuestSelectParam.bannerData[i].ChapterID;
+			int chapter_ = QuestSelectParam.bannerData[ChapterDataIndex(i)].ChapterID;
 			EventDelegate ev = new EventDelegate(()=>{
 				QuestSelectParam.select_param.DispChapterStage = chapter_;
 				OnStageList();
@@ -130,7 +141,7 @@ public class QuestSelectList : MonoBehaviour {
 			
 			label = (UILabel)chapter_banner.transform.FindChild("Center_Center").GetComponent<UILabel>();
 			label.depth = 6;
-			label.text = "第"+QuestSelectParam.bannerData[i].ChapterID + "章";
+			label.text = "第"+chapter_ + "章";
 			
 			label=(UILabel)chapter_banner.transform.FindChild("Bottom_Right").GetComponent<UILabel>();
 			label.depth = 6;
