@@ -26,6 +26,7 @@ namespace GvG2.UI {
       foreach (Transform t in grid_.transform) {
         Destroy(t.gameObject);
       }
+      grid_.transform.DetachChildren();
     }
   }
 }
