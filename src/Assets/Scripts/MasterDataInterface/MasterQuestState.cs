@@ -45,7 +45,7 @@ public class MasterQuestState : MasterDataBase<MasterQuestStateData, WebClient.S
 	/// <returns>The quest state.</returns>
 	public MasterQuestStateData FindQuestState(int event_id, int quest_type)
 	{
-		return this.data_.Where(c => c.Key.eventId == event_id && c.Key.questType == quest_type).ToList()[0].Value;
+		return this.data_.Where(c => c.Key.eventId == event_id && c.Key.questType == quest_type).Select(c => c.Value).FirstOrDefault();
 	}
 }
 
