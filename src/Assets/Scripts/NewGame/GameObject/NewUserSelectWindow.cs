@@ -46,13 +46,16 @@ namespace Title
 		}
 		
 		public void Close(){
+			GameSystem.instance.input_service.isInputEnable	= false;
 			LeanTween.value(this.gameObject, OnAlphaValue, 1, 0, 0.1f);
 			LeanTween.scale(this.gameObject, new Vector3(2.5f,2.5f,1), 0.25f).onComplete = ()=>{
 				this.is_open = false;
 				GameSystem.instance.input_service.isInputEnable	= true;
 				if(null != callback_){
+					System.Action<bool> callback = callback_;
+					callback_ = null;
 					this.gameObject.SetActive(false);
-					callback_(is_new_);
+					callback(is_new_);
 				}
 			};
 		}
