@@ -122,7 +122,7 @@ public class ReliefStateCtrl : StateMachineBase<ReliefStateCtrl>
 
 			// 背景設置
 			string sprite_name = string.Empty;
-			int event_id = state_machine_.param.event_id;
+			int event_id = state_machine_.param != null ? state_machine_.param.event_id : 0;
 			if(event_id == 0)
 			{
 				if(res.helpList == null || res.helpList.Length <= 0)
