@@ -37,7 +37,7 @@ namespace PartnerDetailEffect
 			levelup_obj_.transform.localPosition = new Vector3( 0, 0, -15 );
 			levelup_obj_.gameObject.SetActive( false );
 			
-			levelup_particle_list_.AddRange( levelup_obj_.GetComponentsInChildren<ParticleSystem>(false) );
+			levelup_particle_list_.AddRange( levelup_obj_.GetComponentsInChildren<ParticleSystem>(true) );
 			
 			powerup_obj_ = GameObject.Instantiate( _PowerUpPrefab ) as GameObject;
 			powerup_obj_.transform.SetParent( _BackgroundRoot );
