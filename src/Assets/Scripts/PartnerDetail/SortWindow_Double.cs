@@ -122,7 +122,7 @@ public class SortWindow_Double : MonoBehaviour {
 		
 		//クローズボタン押したときの開始とする条件
 		
-		_CloseButton.GetComponent<UIButton>().onClick.Add( new EventDelegate(()=>{
+		EventDelegate.Set(_CloseButton.GetComponent<UIButton>().onClick, new EventDelegate(()=>{
 			if(close_env != null){
 				close_env();
 			}
