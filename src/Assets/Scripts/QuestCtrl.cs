@@ -27,7 +27,7 @@ public class QuestCtrl
     public void StartScript( string script_name ) {
         Adventure.AdventureSystem.adventure_data = new Adventure.AdventureData {
             next_scene_name = SceneName.Quest,
-            script_name = "adv_event_mev01_02"
+            script_name = script_name
         };
 
         GameSystem.instance.scene_manager.NextScene( SceneName.Adventure, null );
