@@ -138,7 +138,7 @@ namespace Quest
             }
             else
             {
-                _XPLabel.text = string.Format("{0}%", _XPGage.value);
+                _XPLabel.text = string.Format("{0}%", current_xp_);
             }
         }
 
