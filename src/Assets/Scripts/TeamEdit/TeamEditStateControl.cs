@@ -58,7 +58,7 @@ using UnityEngine;
         * @brief      戻りボタンを押したときの処理
         */
         public void pushBack() {
-            if (move_param_data_.team_edit_setting_.edit_type_ != 99) {
+            if (move_param_data_.team_edit_setting_ == null || move_param_data_.team_edit_setting_.edit_type_ != 99) {
                 GameSystem.instance.cri_manager.PlaySE("common_se", "cancel");
                 if (team_list_manager_.check_changed_team_data == true) {
                     back_before_scene_ = true; back_home_scene_ = false; _openCheckMenu(); return;
@@ -91,7 +91,7 @@ using UnityEngine;
         public void pushLookUp() {
             GameSystem.instance.cri_manager.PlaySE("common_se", "select");
             move_param_data_.isLookUp = true;
-            if (move_param_data_.team_edit_setting_.edit_type_ != 99) {
+            if (move_param_data_.team_edit_setting_ == null || move_param_data_.team_edit_setting_.edit_type_ != 99) {
                 team_list_manager_.updateMeteoArtsFlg();
                 move_param_data_.party_data_ = TeamEditUtility.convertParty(team_list_manager_.current_team_data, team_list_manager_.select_team_id, team_list_manager_.edit_team_type);
             }
@@ -140,7 +140,7 @@ using UnityEngine;
             if (move_param_data_.team_edit_setting_ != null)
                 nextScene = move_param_data_.team_edit_setting_.scene_name_;
             System.Object nextParam = null;
-            if (move_param_data_.team_edit_setting_.parameter_ != null)
+            if (move_param_data_.team_edit_setting_ != null && move_param_data_.team_edit_setting_.parameter_ != null)
                 nextParam = move_param_data_.team_edit_setting_.parameter_;
             GameSystem.instance.scene_manager.NextScene(nextScene, null, nextParam);
         }
@@ -603,7 +603,7 @@ using UnityEngine;
             public override void OnEnter() {
                 Debug.Log("TeamEdit Save Connection");
                 state_machine_.team_list_manager_.updateMeteoArtsFlg();
-                party_ = TeamEditUtility.convertParty(state_machine_.team_list_manager_.current_team_data, state_machine_.team_list_manager_.select_team_id, state_machine_.move_param_data_.team_edit_setting_.edit_type_);
+                party_ = TeamEditUtility.convertParty(state_machine_.team_list_manager_.current_team_data, state_machine_.team_list_manager_.select_team_id, state_machine_.move_param_data_.team_edit_setting_ != null ? state_machine_.move_param_data_.team_edit_setting_.edit_type_ : 0);
                 _connection();
             }
             private void _connection() {
@@ -626,7 +626,7 @@ using UnityEngine;
                 state_machine_.SetState<TeamEditMainState>();
             }
             private void _savePartnerData() {
-                if(state_machine_.move_param_data_.team_edit_setting_.edit_type_ == 0 && state_machine_.team_list_manager_.select_team_id == 0) {
+                if((state_machine_.move_param_data_.team_edit_setting_ == null || state_machine_.move_param_data_.team_edit_setting_.edit_type_ == 0) && state_machine_.team_list_manager_.select_team_id == 0) {
                     PartyData party_data = state_machine_.team_list_manager_.current_team_data;
                     var partner = new UserParameter.UserPartner();
                     partner.characterId = party_data.main_team_[1].character_id_;
