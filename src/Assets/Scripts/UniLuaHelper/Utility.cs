@@ -354,7 +354,7 @@ namespace UniLuaHelper
 			{
 				object element = array.GetValue( i );
 				lua.PushInteger( 1 + i );
-				PushObject( lua, element, element.GetType() );
+				PushObject( lua, element );
 				lua.SetTable( -3 );
 			}
 		}
