@@ -57,7 +57,7 @@ namespace UniLuaHelper.UnityClasses
 			}
 
 			var world_up = UnityEngine.Vector3.up;
-			if( !lua.IsNil( 3 ) )
+			if( !lua.IsNoneOrNil( 3 ) )
 			{
 				world_up = Convert.Vector3.Get( lua, 3 );
 			}
