@@ -50,7 +50,7 @@ namespace Gacha
         public void Remove(EventDelegate event_delegate)
         {
             this.list_.RemoveAll(a => {
-                var b = (a.event_delegate_ == event_delegate);
+                var b = object.Equals(a.event_delegate_, event_delegate);
                 if(b)
                 {
                     EventDelegate.Remove(a.list_, a.event_delegate_);
