@@ -10,7 +10,7 @@ namespace WebClient.API
 
 		public episodeCompleteRequest( string m_userId , string m_type ,string m_id)
 		{
-			this.userID = string.Empty;
+			this.userID = m_userId;
 			this.type	= m_type;
 			this.id		= m_id;
 		}
