@@ -10,7 +10,7 @@ namespace WebClient.API
 		public episodeIndexRequest(string userId)
 		{
 
-			this.userID = string.Empty;
+			this.userID = userId;
 		}
 	}
 
