@@ -536,11 +536,6 @@ namespace TeamEdit
 
 					int chara_list_index = (cell_cnt - 1) * max_cheer_chara_info_item_count_;
 
-					if(chara_list_index > 0)
-					{
-						chara_list_index--;
-					}
-
                     for (int create_item_cnt = 0; create_item_cnt < item_cnt; ++create_item_cnt)
                     {
                         MasterCharacterSupportData support_data = support_data_list[chara_list_index + create_item_cnt];
