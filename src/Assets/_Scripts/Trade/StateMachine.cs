@@ -95,10 +95,10 @@ namespace Trade
                     SetState<StateMain>();
                 });
             }
-            else if (pointA > 0 && pointA < data.baseItemA.cnt)
+            else if (pointA < data.baseItemA.cnt)
             {
                 string text = itemAName;
-                if (pointB > 0 && pointB < data.baseItemB.cnt)
+                if (pointB < data.baseItemB.cnt)
                 {
                     text += "と" + itemBName;
                 }
@@ -111,7 +111,7 @@ namespace Trade
                     SetState<StateMain>();
                 });
             }
-            else if (pointB > 0 && pointB < data.baseItemB.cnt)
+            else if (pointB < data.baseItemB.cnt)
             {
                 string text = itemBName + "が足りません";
 
