@@ -450,7 +450,7 @@ namespace TrainingSelect_Present
                 {
                     _Label.GetComponent<UILabel>().text = "選択できる武装がありません";
                 }
-                _Description.SetActive(false);
+                if (_Description != null) _Description.SetActive(false);
                 _WindowRoot.GetComponent<BaseWindowMgr>().Initialize("武装所持数", 0, GameSystem.instance.user_parameter_.user_data_.userMaxWeaponStock);
 
                 InitializeScroll();
@@ -499,12 +499,18 @@ namespace TrainingSelect_Present
                         _listData.weaponData = l_data.weaponData;
                         _listData.Id = data.weaponId + "_" + loop;
                         _listData.flag = false;
+                        var l_point = _weaponMaster[data.weaponId].addReforcePoint;
+                        if (data.weaponId == TargetItemId || TargetItemId < 0)
+                        {
+                            l_point = GetCampaingData(_weaponMaster[data.weaponId].characterId, l_point, in_magnicationData);
+                        }
                         if (_weaponRarity != -1)
                         {
                             if (_weaponRarity == 4)
                             {
                                 present_item.SetColor(Color.gray);
                                 _listData.flag = true;
+                                _totalPoint += l_point;
                             }
                             else if (_weaponRarity == 5)
                             {
@@ -518,7 +524,7 @@ namespace TrainingSelect_Present
                                 {
                                     present_item.SetColor(Color.gray);
                                     _listData.flag = true;
-                                    _totalPoint += _listData.weaponData.exp;
+                                    _totalPoint += l_point;
                                 }
                             }
                         }
@@ -615,8 +621,12 @@ namespace TrainingSelect_Present
                                     if (weapon.Id.Equals(_listData.Id))
                                     {
                                         var reforcePoint = _master[weapon.weaponData.weaponId].addReforcePoint;
-                                        _totalPoint += GetCampaingData(_master[weapon.weaponData.weaponId].characterId, reforcePoint,
+                                        if (weapon.weaponData.weaponId == TargetItemId || TargetItemId < 0)
+                                        {
+                                            reforcePoint = GetCampaingData(_master[weapon.weaponData.weaponId].characterId, reforcePoint,
                                              in_magnicationData);
+                                        }
+                                        _totalPoint += reforcePoint;
                                         weapon.flag = true;
                                         break;
                                     }
@@ -702,7 +712,8 @@ namespace TrainingSelect_Present
                 }
 
                 _WindowRoot.GetComponent<BaseWindowMgr>().Initialize("衣装所持数", 0, GameSystem.instance.user_parameter_.user_data_.userMaxCostumeStock);
-                _Description.SetActive(false); InitializeScroll();
+                if (_Description != null) _Description.SetActive(false);
+                InitializeScroll();
                 return;
             }
             Reset();
@@ -752,12 +763,18 @@ namespace TrainingSelect_Present
                         l_data.costumeData.evolutionMax = _costumeMaster[data.costumeId].rarity;
                         _listData.Id = data.costumeId + "_" + loop;
                         _listData.flag = false;
+                        var l_point = _costumeMaster[data.costumeId].addReforcePoint;
+                        if (data.costumeId == TargetItemId || TargetItemId < 0)
+                        {
+                            l_point = GetCampaingData(_costumeMaster[data.costumeId].characterId, l_point, in_magnicationData);
+                        }
                         if (_costumeRarity != -1)
                         {
                             if (_costumeRarity == 4)
                             {
                                 present_item.SetColor(Color.gray);
                                 _listData.flag = true;
+                                _totalPoint += l_point;
                             }
                             else if (_costumeRarity == 5)
                             {
@@ -771,7 +788,7 @@ namespace TrainingSelect_Present
                                 {
                                     present_item.SetColor(Color.gray);
                                     _listData.flag = true;
-                                    _totalPoint += _listData.costumeData.addExp;
+                                    _totalPoint += l_point;
                                 }
                             }
                         }
@@ -870,8 +887,12 @@ namespace TrainingSelect_Present
                                     if (costume.Id.Equals(_listData.Id))
                                     {
                                         var reforcePoint = _master[costume.costumeData.costumeId].addReforcePoint;
-                                        _totalPoint += GetCampaingData(_master[costume.costumeData.costumeId].characterId, reforcePoint,
+                                        if (costume.costumeData.costumeId == TargetItemId || TargetItemId < 0)
+                                        {
+                                            reforcePoint = GetCampaingData(_master[costume.costumeData.costumeId].characterId, reforcePoint,
                                             in_magnicationData);
+                                        }
+                                        _totalPoint += reforcePoint;
                                         costume.flag = true;
                                         break;
                                     }
