@@ -174,6 +174,8 @@ namespace Quest
           }));
           string text = string.Format("申請を送りました。");
           GameSystem.instance.common_popup_window.Open(text, btns, true);
+        } else {
+          EnableButton(true);
         }
       }
 
@@ -515,7 +517,8 @@ namespace Quest
                 state_machine_.ForceUserCharaAnimation(m_1_data.costumeId, "battle_idle", 0.1f, null);
 
                 MasterCharacterCostumeData m_2_data = GameSystem.instance.master_data_service.masterCharacterCostumes[enemy_data.costumeId2];
-                state_machine_._QuestCharaModelLoder.LoadCharaWeaponModel(w_data, () =>
+                MasterCharacterWeaponsData w_2_data = GameSystem.instance.master_data_service.masterCharacterWeapons[enemy_data.weaponId2];
+                state_machine_._QuestCharaModelLoder.LoadCharaWeaponModel(w_2_data, () =>
                 {
                   //左側
                   state_machine_._QuestCharaModelLoder.LoadCharaModel(m_2_data, QuestCharaModelLoder.PivotType.OtherLeft, () =>
