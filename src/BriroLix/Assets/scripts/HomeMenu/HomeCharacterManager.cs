@@ -191,6 +191,11 @@ namespace HomeMenu
 		private RuntimeAnimatorController	animator_;
 
 		/// <summary>
+		/// 読み込み完了数.
+		/// </summary>
+		private int	load_finished_count_;
+
+		/// <summary>
 		/// The greeting.
 		/// </summary>
 		private greetingAPI	greeting_ = new greetingAPI();
@@ -660,6 +665,7 @@ namespace HomeMenu
 				avater_hair_ = null;
 				avater_body_ = null;
 				animator_ = null;
+				load_finished_count_ = 0;
 
 				GameSystem.instance.assetbundle_loader.LoadAssetBundle(asset_name + asset_name_face_, _loadFaceAsset);
 				GameSystem.instance.assetbundle_loader.LoadAssetBundle(asset_name + asset_name_hair_, _loadHairAsset);
@@ -670,9 +676,14 @@ namespace HomeMenu
 				GameSystem.instance.assetbundle_loader.LoadAssetBundle(common_animator_name, _loadCommonAnimatorAsset);
 
 
-				while (avater_face_ == null || avater_hair_ == null || avater_body_ == null || animator_ == null)
+				while (load_finished_count_ < 4)
 				{
 					yield return	null;
+				}
+
+				if (avater_face_ == null || avater_hair_ == null || avater_body_ == null || animator_ == null)
+				{
+					continue;
 				}
 
 				string	event_message = string.Empty;
@@ -710,6 +721,7 @@ namespace HomeMenu
 
 		private void	_loadFaceAsset(AssetBundle in_asset)
 		{
+			++load_finished_count_;
 			if (in_asset != null)
 			{
 				avater_face_ = _loadAsset(in_asset);
@@ -722,6 +734,7 @@ namespace HomeMenu
 
 		private void	_loadHairAsset(AssetBundle in_asset)
 		{
+			++load_finished_count_;
 			if (in_asset != null)
 			{
 				avater_hair_ = _loadAsset(in_asset);
@@ -734,6 +747,7 @@ namespace HomeMenu
 
 		private void	_loadBodyAsset(AssetBundle in_asset)
 		{
+			++load_finished_count_;
 			if (in_asset != null)
 			{
 				avater_body_ = _loadAsset(in_asset);
@@ -746,6 +760,7 @@ namespace HomeMenu
 
 		private void	_loadCommonAnimatorAsset(AssetBundle in_asset)
 		{
+			++load_finished_count_;
 			if (in_asset != null)
 			{
 				animator_ = _loadAnimatorAsset(in_asset);
