@@ -25,6 +25,7 @@ namespace QuestSelect
             _TabList.ForEach(c => {
                 c.Initialize();
                 c.OpenEventHandller = ChengeTab;
+                tab_list_.Add(c);
             });
 
             StartOpen(QuestType.Main);
