@@ -144,6 +144,7 @@ namespace Gacha2.UI
             {
                 StopCoroutine(coroutine);
                 coroutine = null;
+                GameSystem.instance.loading_indicator.SetActive(false);
             }
 
             DestroyAllEffects();
