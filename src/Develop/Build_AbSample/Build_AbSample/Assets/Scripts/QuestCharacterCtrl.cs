@@ -9,6 +9,9 @@ public class QuestCharacterCtrl : MonoBehaviour
 {
 	Coroutine coroutine_ = null;
 
+	// ロード中のキャラクター数
+	int loading_count_ = 0;
+
 	[SerializeField]
 	private Transform character_root_ = null;
 
@@ -19,7 +22,7 @@ public class QuestCharacterCtrl : MonoBehaviour
 	{
 		get
 		{
-			return (coroutine_ == null);
+			return (loading_count_ == 0);
 		}
 	}
 
@@ -61,6 +64,7 @@ public class QuestCharacterCtrl : MonoBehaviour
 
 	private IEnumerator loadModelCoroutine(string character_name, string body_name, Vector3 position)
 	{
+		loading_count_++;
 		GameObject obj = new GameObject("Character"+character_name);
 		obj.transform.parent = character_root_;
 		obj.transform.localPosition = Vector3.zero;
@@ -122,6 +126,7 @@ public class QuestCharacterCtrl : MonoBehaviour
 		Animator animator = chara_ctrl.transform.GetComponentInChildren<Animator>();
 		animator.applyRootMotion = false;
 
+		loading_count_--;
 		coroutine_ = null;
 		yield return null;
 	}
