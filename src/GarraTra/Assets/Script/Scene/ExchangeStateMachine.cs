@@ -215,8 +215,14 @@ public class StateMachine : StateMachineBase<StateMachine>
             {
                 state_machine_.manager.trade_material_atlas = atlas;
                 var material_point = state_machine_.manager.material_point_window;
-                material_point.SetSprite(material_point.normal_icon, atlas, GetSmallIconName(state_machine_.normal_items_[0]));
-                material_point.SetSprite(material_point.rare_icon, atlas,GetSmallIconName(state_machine_.rare_items_[0]));
+                if (state_machine_.normal_items_.Count > 0)
+                {
+                    material_point.SetSprite(material_point.normal_icon, atlas, GetSmallIconName(state_machine_.normal_items_[0]));
+                }
+                if (state_machine_.rare_items_.Count > 0)
+                {
+                    material_point.SetSprite(material_point.rare_icon, atlas,GetSmallIconName(state_machine_.rare_items_[0]));
+                }
             });
             yield return null;
             end_ev();
