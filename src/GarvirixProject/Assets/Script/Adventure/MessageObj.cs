@@ -307,6 +307,9 @@ namespace Adventure
 			if(body_.activeSelf == false)
 			{
 				is_end_ = true;
+				closeEnumerator_ = null;
+				if(callback != null)
+					callback();
 				yield break;
 			}
 
@@ -442,7 +445,7 @@ namespace Adventure
 			{
                 Debug.Log("faceID" + param.face_name);
                 Debug.Log("stopFaceID" + param.stop_face_name);
-				if(param.exception_face_name != null && param.exception_face_name != String.Empty)
+				if(param.exception_face_name != null && param.exception_face_name != String.Empty && current_character_ != null)
 					current_character_.ChangeFace(param.exception_face_name);
 				playFace(param.face_name, param.stop_face_name);
 			}
