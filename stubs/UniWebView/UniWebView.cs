@@ -13,6 +13,11 @@ public class UniWebView : MonoBehaviour
 
 	public string url = string.Empty;
 
+	/// <summary>
+	/// 画面の端からの余白 (上, 左, 下, 右)
+	/// </summary>
+	public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets(0, 0, 0, 0);
+
 	private bool loading_;
 
 	public void Load()

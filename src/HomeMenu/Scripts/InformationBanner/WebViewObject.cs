@@ -52,8 +52,21 @@ public class WebViewObject : MonoBehaviour
 			web_view_ = gameObject.AddComponent<UniWebView>();
 			web_view_.OnLoadComplete += OnLoadComplete;
 		}
+		ApplyInsets();
 		web_view_.url = url;
 		web_view_.Load();
+	}
+
+	private void ApplyInsets()
+	{
+		if (top_left_ == null || bottom_right_ == null || camera_ == null)
+		{
+			return;
+		}
+		Vector3 tl = camera_.WorldToScreenPoint(top_left_.position);
+		Vector3 br = camera_.WorldToScreenPoint(bottom_right_.position);
+		web_view_.insets = new UniWebViewEdgeInsets(
+			(int)(Screen.height - tl.y), (int)tl.x, (int)br.y, (int)(Screen.width - br.x));
 	}
 
 	public void Hide()
