@@ -50,6 +50,7 @@ public class TutorialStateControl : StateMachineBase<TutorialStateControl>
 
 		void Error(WebClient.API.ErrorClass responce)
 		{
+			GameSystem.instance.error_window.Open(responce, false, false, (bool result) => OnEnter());
 		}
 	}
 
@@ -73,7 +74,7 @@ public class TutorialStateControl : StateMachineBase<TutorialStateControl>
         
         void Error(WebClient.API.ErrorClass responce)
         {
-
+            GameSystem.instance.error_window.Open(responce, false, false, (bool result) => OnEnter());
         }
     }
 
