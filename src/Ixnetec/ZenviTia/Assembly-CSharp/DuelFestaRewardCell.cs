@@ -81,6 +81,10 @@ public class DuelFestaRewardCell : BaseItem
 		clear_icon.SetActive(data.is_clear_);
 
 		List<MasterRewardData> reward_list = GameSystem.instance.master_data_service.masterRewards[data.reward_id_];
+		for (int i = 0; i < reward_items.Count; ++i)
+		{
+			reward_items[i].gameObject.SetActive(false);
+		}
 		for (int i = 0; reward_list != null && i < reward_list.Count && i < kRewardCount; ++i)
 		{
 			if (i >= reward_items.Count)
