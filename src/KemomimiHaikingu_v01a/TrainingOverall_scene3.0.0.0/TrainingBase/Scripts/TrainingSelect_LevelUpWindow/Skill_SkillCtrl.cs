@@ -21,6 +21,7 @@ namespace TrainingSelect_LevelUpWindow
         {
             if (skillId > 0)
             {
+                this.gameObject.SetActive(true);
                 var MasterSkill = GameSystem.instance.master_data_service.masterSkills;
                 _Level.text = beforeLevel.ToString();
                 _Sentence.text = MasterSkill[skillId].skillName;
