@@ -25,8 +25,9 @@ namespace TrainingSelect_LevelUpWindow.Strength
         public void SetParam(string keyName, int num, int diff)
         {
             if (keyName == null) { return; }
-            if (_Param[keyName] == null) { return; }
-            _Param[keyName].SetParam(num, diff);
+            ParamCtrl ctrl;
+            if (!_Param.TryGetValue(keyName, out ctrl) || ctrl == null) { return; }
+            ctrl.SetParam(num, diff);
         }
     }
 }
