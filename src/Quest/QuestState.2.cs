@@ -760,12 +760,20 @@ namespace Quest
                                         {
                                             state_machine_.SetState<QuestStateBoss>();
                                         }
+                                        else
+                                        {
+                                            state_machine_.SetState<QuestStateBasic>();
+                                        }
                                     }
                                     else
                                     {
                                         if( state_machine_.statuses_data_.beforeStatus.czTurn == state_machine_.statuses_data_.afterStatus.czTurn )
                                         {
                                             state_machine_.SetState<QuestStateBoss>();
+                                        }
+                                        else
+                                        {
+                                            state_machine_.SetState<QuestStateBasic>();
                                         }
                                     }
                                 }
