@@ -126,7 +126,6 @@ public class QuestItemRewordPopup : MonoBehaviour {
 	}
 
 	private void Popup (TempData data) {
-		data.message_id_ = 100;
 		var message_data = GameSystem.instance.master_data_service.masterMessages[data.message_id_];
 		if(message_data != null) {
 			if(string.IsNullOrEmpty(message_data.message)) {
