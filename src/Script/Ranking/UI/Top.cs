@@ -214,7 +214,7 @@ namespace Ranking.UI
               
 
             pd.headerData = new HeaderInformation.Data(
-                "現在の順位", group_name_list_[data.currentGroup - 1 ] + " " + currentRank,
+                "現在の順位", (data.currentGroup > 0 ? group_name_list_[data.currentGroup - 1 ] + " " : string.Empty) + currentRank,
                 label + "  " + currentRankScore + "P",
                 "次の報酬",
                 nextRewardRank,
