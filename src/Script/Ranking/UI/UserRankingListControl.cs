@@ -99,14 +99,20 @@ namespace Ranking
 			Vector3 target_val = Vector3.zero;
 			if( item_list_.Count > 0 ){
 				//どのユーザが押されたか計算
+				int item_index = -1;
 				for (int i = 0; i < ranking_list_.Count; ++i){
+					//リストに生成されていないデータは飛ばす
+					if (ranking_list_ [i].rank <= 0) {
+						continue;
+					}
+					++item_index;
 					//同じ順位で他にユーザがいたら　userIDで判別
 					if (in_rank == ranking_list_ [i].rank && ranking_list_ [i].userId == in_user_id) {
 						//データの前後で位置の計算を行う
-						if (i == 0) {
+						if (item_index == 0) {
 							//先頭データ
 							target_val = _getItemPosition (item_list_ [0].transform);
-						} else if (i == ( ranking_list_.Count - 1 ) ) {
+						} else if (item_index == ( item_list_.Count - 1 ) ) {
 							//最後尾データ
 							target_val = _getItemPosition (item_list_ [0].transform);
 
@@ -116,8 +122,8 @@ namespace Ranking
 							}
 						} else {
 							//一番最後ではない場合
-							target_val = _getItemPosition (item_list_ [i].transform);
-							target_val.y += -( scroll_view_.panel.height - item_list_[ i ].getHeight() ) / 2.0f;
+							target_val = _getItemPosition (item_list_ [item_index].transform);
+							target_val.y += -( scroll_view_.panel.height - item_list_[ item_index ].getHeight() ) / 2.0f;
 						}
 
 						break;
