@@ -374,7 +374,7 @@ namespace Battle.ServerDummy
 			if (support_rate != 1.0f)
 			{
 				additional_value = UnityEngine.Mathf.FloorToInt(additional_value * support_rate);
-				multiplication_value *= support_rate;
+				multiplication_value = 1.0f + (multiplication_value - 1.0f) * support_rate;
 			}
 
 			SkillEffect(target, skill.parameter_type_, additional_value, multiplication_value);
