@@ -173,9 +173,9 @@ public class LookUpView : MonoBehaviour
 		Vector3 shift_angle = axis_.localPosition;
 		
 		float distance = Mathf.Abs(to_zoom_volume - shift_angle.z) * config_speed;
-		to_zoom_volume = Mathf.MoveTowards(to_zoom_volume, shift_angle.z, distance);
+		float next_z = Mathf.MoveTowards(shift_angle.z, to_zoom_volume, distance);
         
-		shift_angle.z = to_zoom_volume;
+		shift_angle.z = next_z;
 		axis_.localPosition = shift_angle;						// 視点、注視点を回転&移動
 	}
 
