@@ -37,6 +37,7 @@ public class WeaponLevelUpCtrl : MonoBehaviour
 	public void Show(Transform parent, LevelUpStepOne.DispState _type, int reinforcePoint, bool skill, int itemValue = 0, Action env = null)
     {
 	    is_end = false;
+	    is_result = false;
 	    isSkill = skill;
 		this._parent = parent;
 		_DispType = _type;
