@@ -103,10 +103,7 @@
 				}
 			}
 
-			if(argument_count >= 1)
-			{
-				lua_state_.PushCSharpFunction(Traceback);
-			}
+			lua_state_.PushCSharpFunction(Traceback);
 
 			lua_state_.Insert(ftype);
 			ThreadStatus th = lua_state_.PCall(argument_count, 1, ftype);
@@ -119,6 +116,7 @@
 			ret = lua_state_.ToBoolean(-1);
 
 			lua_state_.Remove(ftype);
+			lua_state_.Pop(1);
 
 			return ret;
 		}
