@@ -164,6 +164,11 @@ namespace HomeMenu
 						Exchange.SceneParameter sceneParam = new Exchange.SceneParameter(exchange_master_event_data.eventId);
 						GameSystem.instance.scene_manager.NextScene(SceneName.Exchange, null, sceneParam);
 					}
+					else
+					{
+						GameSystem.instance.input_service.isInputEnable = true;
+						return;
+					}
 					break;
 				case (int)JumpType.DAILY_QUEST:
 					int dauny_prefectureId = 2; // 関東
@@ -267,7 +272,7 @@ namespace HomeMenu
 			}
 		}
 
-		private void Awake()
+		private void Start()
 		{
 			this.top_tween_.setEnable(false);
 			this.bottom_tween_.setEnable(false);
