@@ -43,7 +43,7 @@ namespace Quest
         public void Show(System.Action end_ev = null)
         {
             base.transform.GetComponent<UIPanel>().alpha = 0.3f;
-            LeanTween.value(base.gameObject, new System.Action<float>(this.ShowAlphaValue), 0.3f, 1f, 0.25f).setEase(LeanTweenType.easeInOutQuad);
+            LeanTween.value(base.gameObject, new System.Action<float>(this.ShowAlphaValue), 0.3f, 1f, 0.25f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(end_ev);
         }
 
         private void ShowAlphaValue(float val)
