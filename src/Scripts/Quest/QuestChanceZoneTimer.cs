@@ -10,6 +10,7 @@ namespace Quest
         private UILabel _TimerLabel;
         private float temp_timer_;
         private bool is_timer_;
+        private bool is_coroutine_;
         private TimeSpan ts_ = new TimeSpan();
 
         public void ChanceZoneTimerRelease()
@@ -20,13 +21,13 @@ namespace Quest
         public void ChanceZoneTimerSetting(int time)
         {
             this.ts_ = new TimeSpan(0, 0, time);
-            this._TimerLabel.text = $"あと\n{this.ts_.Minutes:00}:{this.ts_.Seconds:00}";
+            this._TimerLabel.text = $"あと\n{(int)this.ts_.TotalMinutes:00}:{this.ts_.Seconds:00}";
         }
 
         public void ChanceZoneTimerSetting(int h, int m, int s)
         {
             this.ts_ = new TimeSpan(h, m, s);
-            this._TimerLabel.text = $"あと\n{this.ts_.Minutes:00}:{this.ts_.Seconds:00}";
+            this._TimerLabel.text = $"あと\n{(int)this.ts_.TotalMinutes:00}:{this.ts_.Seconds:00}";
         }
 
         public void ChanceZoneTimerStart()
@@ -53,14 +54,15 @@ namespace Quest
 
         public void ReleaseChanceZoneTimer()
         {
-            IEnumerator enumerator = this.TimerStartCoroutine();
             this.is_timer_ = false;
-            this.StopCoroutine(enumerator);
+            this.StopAllCoroutines();
+            this.is_coroutine_ = false;
         }
 
         public void StartChanceZoneTimer()
         {
             this.is_timer_ = true;
+            this.is_coroutine_ = true;
             this.StartCoroutine(this.TimerStartCoroutine());
         }
 
@@ -74,33 +76,33 @@ namespace Quest
             yield return new WaitWhile(() => !this.is_timer_);
             yield return new WaitForSeconds(1f);
             this.ts_ -= TimeSpan.FromSeconds(1.0);
-            if ((this.ts_.Seconds <= 0) && (this.ts_.Minutes <= 0))
+            if (this.ts_ <= TimeSpan.Zero)
             {
                 this._TimerLabel.text = $"あと\n{0:00}:{0:00}";
                 this.StopCoroutine(this.TimerStartCoroutine());
             }
             else
             {
-                this._TimerLabel.text = $"あと\n{this.ts_.Minutes:00}:{this.ts_.Seconds:00}";
+                this._TimerLabel.text = $"あと\n{(int)this.ts_.TotalMinutes:00}:{this.ts_.Seconds:00}";
             }
             this.StartCoroutine(this.TimerStartCoroutine());
         }
 
         private void Update()
         {
-            if (this.is_timer_)
+            if (this.is_timer_ && !this.is_coroutine_)
             {
                 this.temp_timer_ += Time.deltaTime;
                 if (this.temp_timer_ >= 1f)
                 {
-                    if ((this.ts_.Seconds <= 0) && (this.ts_.Minutes <= 0))
+                    if (this.ts_ <= TimeSpan.Zero)
                     {
                         this._TimerLabel.text = $"あと\n{0:00}:{0:00}";
                     }
                     else
                     {
                         this.ts_ -= TimeSpan.FromSeconds(1.0);
-                        this._TimerLabel.text = $"あと\n{this.ts_.Minutes:00}:{this.ts_.Seconds:00}";
+                        this._TimerLabel.text = $"あと\n{(int)this.ts_.TotalMinutes:00}:{this.ts_.Seconds:00}";
                         this.temp_timer_ = 0f;
                     }
                 }
