@@ -151,6 +151,10 @@ namespace Quest
 				}
 				);
 			}
+			else
+			{
+				_ButtonC.onClick.Clear();
+			}
 
 			if(event_d != null)
 			{
@@ -180,6 +184,10 @@ namespace Quest
 				}
 				);
 			}
+			else
+			{
+				_ButtonD.onClick.Clear();
+			}
 		}
 
 		/// <summary>
@@ -207,7 +215,7 @@ namespace Quest
 			d_init_scale_ = _ButtonDRoot.transform.localScale;
 			_ButtonDRoot.gameObject.SetActive(true);
 			_ButtonD.GetComponent<BoxCollider>().enabled = false;
-			LeanTween.scale(_ButtonDRoot.gameObject, Vector3.one, 0.15f).setOnComplete(() => { _ButtonD.GetComponent<BoxCollider>().enabled = true; });
+			LeanTween.scale(_ButtonDRoot.gameObject, Vector3.one, 0.15f).setOnComplete(() => { _ButtonD.GetComponent<BoxCollider>().enabled = true; if(end_ev != null) end_ev(); });
 		}
 
 		/// <summary>
