@@ -46,7 +46,7 @@ public class ItemConsumWindow : MonoBehaviour
 	public void Show( ItemType type, ReliefSettingParameter r_param, Action close_event )
 	{
 		param_ = r_param;
-		Show( type , null, true ) ;
+		Show( type , close_event, true ) ;
 	}
 
 	public void Show( ItemType type, object parameter , Action close_event )
@@ -138,7 +138,9 @@ public class ItemConsumWindow : MonoBehaviour
 		{ 
 			if(CloseEvent != null)
 			{
-				CloseEvent();
+				Action close = CloseEvent;
+				CloseEvent = null;
+				close();
 			}
 			else if( show_end_event_ != null )
 			{
