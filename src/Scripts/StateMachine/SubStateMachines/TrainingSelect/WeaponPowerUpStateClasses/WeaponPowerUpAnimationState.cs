@@ -158,9 +158,11 @@ namespace TrainingSelect_PowerUp
                                 int itemCount = 0;
                                 var itemList = state_machine_._ItemRespons.responce.items.Where(p => { return p.id == weaponData.evolData.evolItemId; }).ToList();
                                 if (itemList != null && itemList.Count > 0)
+                                {
                                     itemCount = itemList[0].cnt;
-                                itemList[0].cnt -= weaponData.evolData.evolItemValue;
-                                int afterItemCount = itemList[0].cnt;
+                                    itemList[0].cnt -= weaponData.evolData.evolItemValue;
+                                }
+                                int afterItemCount = (itemList != null && itemList.Count > 0) ? itemList[0].cnt : itemCount;
 
                                 var leveup = state_machine_.objList["WeaponLevelUp"].GetComponent<WeaponLevelUpCtrl>();
                                 leveup.gameObject.SetActive(true);
