@@ -97,8 +97,13 @@ namespace Ranking.UI
 				page = 0;
 			}
 			GameSystem.instance.cri_manager.PlaySE("common_se","select");
-			tab_ctrl.InitializeOpenTab(tab-1);
-			current_idx_ = tab;
+			if(current_idx_ == 99){
+				tab_ctrl.InitializeOpenTab(reward_response_.rankingRewards[0].rankRewards.Count);
+			}
+			else{
+				tab_ctrl.InitializeOpenTab(tab-1);
+				current_idx_ = tab;
+			}
 			is_push_my_rank_  =true;
 			user_id_ = GameSystem.instance.user_parameter_.user_data_.userId;
 			target_rank_ = rank;
@@ -110,11 +115,22 @@ namespace Ranking.UI
 		/// </summary>
 		/// <param name="in_data">ユーザーランキングデータ</param>
 		public void returnRanking(UserRewardRankingData in_data){
-			tab_ctrl.InitializeOpenTab(in_data.ranking_group_-1);
+			bool is_damage = reward_response_.rankingRewards.Count > 1 && in_data.ranking_type_ == reward_response_.rankingRewards[1].rankingType;
+			if(is_damage){
+				tab_ctrl.InitializeOpenTab(reward_response_.rankingRewards[0].rankRewards.Count);
+				current_idx_ = 99;
+				ranking_reward_data_ = reward_response_.rankingRewards[1];
+				headerInformation.Set(_getDamageRankingPageData().headerData);
+			}
+			else{
+				tab_ctrl.InitializeOpenTab(in_data.ranking_group_-1);
+				current_idx_ = in_data.ranking_group_;
+				ranking_reward_data_ = reward_response_.rankingRewards[0];
+				headerInformation.Set(_getUserRankingPageData().headerData);
+			}
 			user_id_ = in_data.user_id_;
 			target_rank_ = in_data.rank_;
 			is_push_my_rank_ = true;
-			headerInformation.Set(_getUserRankingPageData().headerData);
 			_connection(in_data.event_id_,in_data.ranking_type_,in_data.ranking_group_,in_data.page_);
 			allow_se_ = true;
 		}
