@@ -145,6 +145,7 @@ public class CommonPopUpWindow : MonoBehaviour
 
   public void Open(string title, string body, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list)
   {
+    if (is_open_) { return; }
     temp_title_ = title;
     temp_body_ = body;
     temp_button_list_ = button_list;
@@ -152,6 +153,7 @@ public class CommonPopUpWindow : MonoBehaviour
   }
   public void Open(string title, string body, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list, bool mask)
   {
+    if (is_open_) { return; }
     temp_title_ = title;
     temp_body_ = body;
     temp_button_list_ = button_list;
@@ -160,6 +162,7 @@ public class CommonPopUpWindow : MonoBehaviour
   }
   public void Open(string title, string body, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list, bool mask, Vector2 w_scale)
   {
+    if (is_open_) { return; }
     temp_title_ = title;
     temp_body_ = body;
     temp_button_list_ = button_list;
@@ -169,6 +172,7 @@ public class CommonPopUpWindow : MonoBehaviour
   }
   public void Open(string title, Transform root, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list)
   {
+    if (is_open_) { return; }
     temp_title_ = title;
     temp_root_ = root;
     temp_button_list_ = button_list;
@@ -176,6 +180,7 @@ public class CommonPopUpWindow : MonoBehaviour
   }
   public void Open(string title, Transform root, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list, bool mask)
   {
+    if (is_open_) { return; }
     temp_title_ = title;
     temp_root_ = root;
     temp_button_list_ = button_list;
@@ -184,6 +189,7 @@ public class CommonPopUpWindow : MonoBehaviour
   }
   public void Open(string title, Transform root, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list, bool mask, Vector2 w_scale)
   {
+    if (is_open_) { return; }
     temp_title_ = title;
     temp_root_ = root;
     temp_button_list_ = button_list;
@@ -193,12 +199,14 @@ public class CommonPopUpWindow : MonoBehaviour
   }
   public void Open(string body, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list)
   {
+    if (is_open_) { return; }
     temp_body_ = body;
     temp_button_list_ = button_list;
     OpenWindow();
   }
   public void Open(string body, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list, bool mask)
   {
+    if (is_open_) { return; }
     temp_body_ = body;
     temp_button_list_ = button_list;
     is_alpha_mask_ = mask;
@@ -206,6 +214,7 @@ public class CommonPopUpWindow : MonoBehaviour
   }
   public void Open(string body, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list, bool mask, Vector2 w_scale)
   {
+    if (is_open_) { return; }
     temp_body_ = body;
     temp_button_list_ = button_list;
     is_alpha_mask_ = mask;
@@ -214,12 +223,14 @@ public class CommonPopUpWindow : MonoBehaviour
   }
   public void Open(Transform root, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list)
   {
+    if (is_open_) { return; }
     temp_root_ = root;
     temp_button_list_ = button_list;
     OpenWindow();
   }
   public void Open(Transform root, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list, bool mask)
   {
+    if (is_open_) { return; }
     temp_root_ = root;
     temp_button_list_ = button_list;
     is_alpha_mask_ = mask;
@@ -227,6 +238,7 @@ public class CommonPopUpWindow : MonoBehaviour
   }
   public void Open(Transform root, List<KeyValuePair<CommonPopUpWindow.ButtonType, EventDelegate.Callback>> button_list, bool mask, Vector2 w_scale)
   {
+    if (is_open_) { return; }
     temp_root_ = root;
     temp_button_list_ = button_list;
     is_alpha_mask_ = mask;
