@@ -357,6 +357,7 @@ namespace CostumeChange
 							state_machine_._GridList.GetComponent<PresentGridTop>().DestoryPoolData();
 							state_machine_._ResultCheckWindow.SetActive( false );
 							state_machine_.Hide();
+							state_machine_.SetButtonEnable( false );
 
 						} );
 				}
@@ -373,9 +374,8 @@ namespace CostumeChange
 
 					state_machine_._GridList.GetComponent<PresentGridTop>().DestoryPoolData();
 					state_machine_.Hide();
+					state_machine_.SetButtonEnable( false );
 				}
-
-				state_machine_.SetButtonEnable( false );
 			}
 
 			void NextLookUpMode()
