@@ -212,7 +212,7 @@ namespace WebClient
 		/// </summary>
 		public void DisConnection(){
 			foreach (HttpRequest req in execList) {
-				req.disConnection ();
+				req.ResetHttpRequest ();
 			}
 
 			HttpRequestDispose (waitList);
