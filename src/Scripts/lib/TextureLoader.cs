@@ -7,6 +7,7 @@ public abstract class TextureLoader : MonoBehaviour
 
   protected IEnumerator loadCoroutine(string in_path, System.Action<Texture> in_action)
   {
+    texture_ = null;
     GameSystem.instance.assetbundle_loader.LoadAssetBundle(in_path, _loadAssetCallback);
 
     // アセットバンドルのDLが終わってテクスチャが来たので、コールバック.
@@ -28,7 +29,7 @@ public abstract class TextureLoader : MonoBehaviour
     }
     if (texture_ == null)
     {
-      texture_ = new Texture();
+      texture_ = new Texture2D(1, 1);
       Debug.LogError("mainAsset wasn't a texture or I didn't have that.");
     }
   }
