@@ -166,7 +166,7 @@ public class LevelUpStepOne : MonoBehaviour
 				{
 					_LvUpNum = _data.weaponData.weaponMaxLv - _data.weaponData.weaponLevel;
 					env();
-				},reinforcePoint >= subpoint);
+				},(reinforcePoint >= subpoint && _data.weaponData.weaponLevel < _data.weaponData.weaponMaxLv));
 		}
 	}
 	public void InitializeAwake(WebClient.Struct.WeaponListData _data,int value, Action OnClose, Action OnOK)
@@ -339,7 +339,7 @@ public class LevelUpStepOne : MonoBehaviour
 				{
 					_LvUpNum = _data.costumeData.costumeMaxLv - _data.costumeData.costumeLevel;
 					env();
-				},reinforcePoint >= subpoint);
+				},(reinforcePoint >= subpoint && _data.costumeData.costumeLevel < _data.costumeData.costumeMaxLv));
 		}
 		_StepOne.SetActive(true);
 
