@@ -56,7 +56,7 @@ namespace HomeMenu
 			bool l_move_end = false;
 			var message_transform = message_.transform;
 			while (!l_move_end) {
-				var l_dist_covered = (Time.timeSinceLevelLoad - l_start_time) * (in_speed * 1000);
+				var l_dist_covered = (Time.timeSinceLevelLoad - l_start_time) * in_speed;
 				var l_distance_fraction = l_dist_covered / l_distance;
 				var l_after_position = Vector3.Lerp (in_begin, in_end, l_distance_fraction);
 				if ( l_after_position.x <= in_end.x ) {
