@@ -27,6 +27,7 @@ public class CharaCreateAssistance : MonoBehaviour{
     bool is_load_body;
     bool is_load_face;
     bool is_load_anim;
+    bool is_load_failed;
 
     public void CreateCharacter(int chara_id, int costume_id, GameObject parent, System.Action callback)
     {
@@ -59,6 +60,7 @@ public class CharaCreateAssistance : MonoBehaviour{
         is_load_body = false;
         is_load_face = false;
         is_load_anim = false;
+        is_load_failed = false;
 
         StartCoroutine(load(in_complete));
     }
@@ -79,14 +81,14 @@ public class CharaCreateAssistance : MonoBehaviour{
         l_chara_name = l_chara_name.Replace("_00", string.Empty);
         GameSystem.instance.assetbundle_loader.LoadAssetBundle(l_chara_name + asset_common_animator, LoadAnimatorAsset);
 
-        while (!(
+        while (!is_load_failed && !(
             is_load_body &
             is_load_hair &
             is_load_face &
             is_load_anim
             )) { yield return null; }
 
-        CreateModel(chara_name);
+        if (!is_load_failed) CreateModel(chara_name);
 
         yield return null;
 
@@ -101,7 +103,7 @@ public class CharaCreateAssistance : MonoBehaviour{
 
             is_load_face = true;
         }
-        else { Debug.LogError(" LoadFaceAsset in in_asset is null "); }
+        else { Debug.LogError(" LoadFaceAsset in in_asset is null "); is_load_failed = true; }
     }
 
     void LoadHairAsset(AssetBundle in_asset)
@@ -112,7 +114,7 @@ public class CharaCreateAssistance : MonoBehaviour{
 
             is_load_hair = true;
         }
-        else { Debug.LogError(" LoadHairAsset in in_asset is null "); }
+        else { Debug.LogError(" LoadHairAsset in in_asset is null "); is_load_failed = true; }
     }
 
     void LoadBodyAsset(AssetBundle in_asset)
@@ -123,7 +125,7 @@ public class CharaCreateAssistance : MonoBehaviour{
 
             is_load_body = true;
         }
-        else { Debug.LogError(" LoadBodyAsset in in_asset is null "); }
+        else { Debug.LogError(" LoadBodyAsset in in_asset is null "); is_load_failed = true; }
     }
 
     void LoadAnimatorAsset(AssetBundle in_asset)
@@ -136,7 +138,7 @@ public class CharaCreateAssistance : MonoBehaviour{
 
             is_load_anim = true;
         }
-        else { Debug.LogError(" LoadAnimatorAsset in in_asset is null "); }
+        else { Debug.LogError(" LoadAnimatorAsset in in_asset is null "); is_load_failed = true; }
     }
 
     AvatarEquipment LoadAsset(AssetBundle in_asset)
