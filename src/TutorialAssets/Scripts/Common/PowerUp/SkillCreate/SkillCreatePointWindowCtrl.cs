@@ -105,6 +105,8 @@ namespace PowerUp
 				_ReinforcePointLabel.SetActive(true);
 				return;
 			}
+			_SkillDiscription.SetActive(true);
+			_ReinforcePointLabel.SetActive(false);
 
 			//ゲージボタン
 			if (master_emblem[master_emblem_id].struggleFlg == 0) {
