@@ -924,6 +924,8 @@ public class GachaBase : MonoBehaviour
 		{
 				popUp.ShowTimeUp();
 				StartCoroutine(GachaReset());
+				weaponeCellPosition = 10;
+				costumeCellPosition = 10;
 				buttonControl.TabReset();
 				StartCoroutine(GachaSetting());
 		}
