@@ -219,7 +219,7 @@ namespace Gacha.UI
             CancelTextureLoad();
             if (!string.IsNullOrEmpty(data.banner1))
             {
-                assetLoader.texture.Load(data.banner1, LoadTextureCallback);
+                textureLoaderHandle = assetLoader.texture.Load(data.banner1, LoadTextureCallback);
             }
         }
 
