@@ -77,7 +77,7 @@ public class BaseAnimation : MonoBehaviour,IAnimation
 		// 通常再生時
 		if(reverse_ == false)
 		{
-			float time = time_scale_ ? Time.deltaTime : Time.deltaTime / Time.timeScale;
+			float time = time_scale_ ? Time.deltaTime : Time.unscaledDeltaTime;
 			timer_ += time * play_speed_;
 			if(auto_stop_)
 			{
@@ -94,7 +94,7 @@ public class BaseAnimation : MonoBehaviour,IAnimation
 			}
 		}else{
 			// 逆再生時
-			float time = time_scale_ ? Time.deltaTime : Time.deltaTime / Time.timeScale;
+			float time = time_scale_ ? Time.deltaTime : Time.unscaledDeltaTime;
 			timer_ -= time * reverse_speed_;
 			if(auto_stop_)
 			{
