@@ -206,7 +206,7 @@ public class CRIManager : MonoBehaviour
 	/// </summary>
 	public float GetVoiceEndPlayTime(bool is_end = false)
 	{
-		if (voice_source_ == null || voice_source_.status != CriAtomSource.Status.Playing)
+		if (voice_source_ == null || (voice_source_.status != CriAtomSource.Status.Playing && voice_source_.status != CriAtomSource.Status.Prep))
 		{
 			return 0f;
 		}
@@ -250,7 +250,7 @@ public class CRIManager : MonoBehaviour
 		{
 			StopBGMNow();
 		}
-		se_sources_.RemoveAll(source => source.status != CriAtomSource.Status.Playing);
+		se_sources_.RemoveAll(source => source.status != CriAtomSource.Status.Playing && source.status != CriAtomSource.Status.Prep);
 		foreach (Track track in tracks_.ToArray())
 		{
 			CriAtomSource.Status status = track.source.status;
@@ -289,7 +289,7 @@ public class CRIManager : MonoBehaviour
 			Debug.LogWarning("CRIManager: cue sheet " + sheet_name + " is not loaded (" + cue_name + ")");
 			return null;
 		}
-		CriAtomSource source = sources_.Find(free => free.status != CriAtomSource.Status.Playing && free != bgm_source_ && free != voice_source_ && !tracks_.Exists(track => track.source == free));
+		CriAtomSource source = sources_.Find(free => free.status != CriAtomSource.Status.Playing && free.status != CriAtomSource.Status.Prep && free != bgm_source_ && free != voice_source_ && !tracks_.Exists(track => track.source == free));
 		if (source == null)
 		{
 			source = gameObject.AddComponent<CriAtomSource>();
