@@ -30,7 +30,7 @@ namespace UniLuaHelper.UnityClasses
 				chunkname = lua.ToString( 2 );
 			}
 			bool		is_hook = false;
-			if( !lua.IsNil( 3 ) )
+			if( !lua.IsNoneOrNil( 3 ) )
 			{
 				// use hook
 				is_hook = true;
