@@ -41,6 +41,7 @@ public class Skill_SkillCtrl : MonoBehaviour {
 
 	public void SetParam(int skillId , int beforeLevel , int afterLevel =0  ){
 		if (skillId > 0) {
+			this.gameObject.SetActive (true);
 			MasterSkills masterSkill = GameSystem.instance.master_data_service.masterSkills;
 			_Level.text = beforeLevel.ToString ();
 			_Sentence.text = masterSkill [skillId].skillName;
