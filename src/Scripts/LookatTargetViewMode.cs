@@ -233,9 +233,7 @@ public class LookatTargetViewMode : MonoBehaviour
 
 		float move = Mathf.Abs(this.to_zoom_volume - cur_pos.z) * config_speed;
 
-		this.to_zoom_volume = Mathf.MoveTowards(to_zoom_volume, cur_pos.z, move);
-
-		cur_pos.z = to_zoom_volume;
+		cur_pos.z = Mathf.MoveTowards(cur_pos.z, to_zoom_volume, move);
 		axis_.localPosition = cur_pos;
 	}
 
