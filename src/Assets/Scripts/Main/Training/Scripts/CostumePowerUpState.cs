@@ -423,9 +423,9 @@ namespace TrainingSelect_PowerUp
 								if(Items != null && Items.Count > 0)
 								{
 									Items_before_cnt = Items[0].cnt;
+									Items[0].cnt -= CostumeList.evolData.evolItemValue;
 								}
-								Items[0].cnt -= CostumeList.evolData.evolItemValue;
-								int                                 Items_after_cnt = Items[0].cnt;
+								int                                 Items_after_cnt = (Items != null && Items.Count > 0) ? Items[0].cnt : Items_before_cnt;
 								WeaponLevelUpCtrl                   bufWeaponLevelUpCtrl = state_machine_._ObjList["WeaponLevelUp"].GetComponent<WeaponLevelUpCtrl>();
 								bufWeaponLevelUpCtrl.gameObject.SetActive( true );
 								bufWeaponLevelUpCtrl.SetAwakeCostumeData( state_machine_._CostumeResponsAwakeData );
