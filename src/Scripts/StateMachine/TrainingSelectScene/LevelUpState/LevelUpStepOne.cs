@@ -162,7 +162,7 @@ namespace TrainingSelect_LevelUpWindow
 						 (reinforcePoint >= needLv) && !(_data.weaponData.weaponLevel + 1 > _data.weaponData.weaponMaxLv));
 				ButtonSet(Grid.transform.FindChild("LevelUp_five"), "5Lv", needMaxLv,() => { _LvUpNum = 5; env(); },
 						 (reinforcePoint >= needMaxLv) && !(_data.weaponData.weaponLevel + 5 > _data.weaponData.weaponMaxLv));
-				ButtonSet(Grid.transform.FindChild("LevelUp_max"), "最大まで", needMax,() => { _LvUpNum = _data.weaponData.weaponMaxLv - _data.weaponData.weaponLevel; env(); }, (reinforcePoint >= needMax));
+				ButtonSet(Grid.transform.FindChild("LevelUp_max"), "最大まで", needMax,() => { _LvUpNum = _data.weaponData.weaponMaxLv - _data.weaponData.weaponLevel; env(); }, (reinforcePoint >= needMax) && _data.weaponData.weaponLevel < _data.weaponData.weaponMaxLv);
 			}
 		}
 
@@ -383,7 +383,7 @@ namespace TrainingSelect_LevelUpWindow
 						 (reinforcePoint >= needLv) && !(_data.costumeData.costumeLevel + 1 > _data.costumeData.costumeMaxLv));
 				ButtonSet(Grid.transform.FindChild("LevelUp_five"), "5Lv", needLv5, () => { _LvUpNum = 5; env(); },
 						 (reinforcePoint >= needLv5) && !(_data.costumeData.costumeLevel + 5 > _data.costumeData.costumeMaxLv));
-				ButtonSet(Grid.transform.FindChild("LevelUp_max"), "最大まで", needMax, () => { _LvUpNum = _data.costumeData.costumeMaxLv - _data.costumeData.costumeLevel; env(); }, (reinforcePoint >= needMax));
+				ButtonSet(Grid.transform.FindChild("LevelUp_max"), "最大まで", needMax, () => { _LvUpNum = _data.costumeData.costumeMaxLv - _data.costumeData.costumeLevel; env(); }, (reinforcePoint >= needMax) && _data.costumeData.costumeLevel < _data.costumeData.costumeMaxLv);
 			}
 			_StepOne.SetActive(true);
 		}
