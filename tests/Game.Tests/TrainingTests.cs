@@ -413,6 +413,13 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				WaitState<TrainingSelect_Present.PresentState.PresentDispState>(boot, present);
 				Assert.Equal("60", Text(boot, present + "/_GridList/_WindowRoot/_Num"));
+
+				// back and in again: the destroyed copies of the first visit have left the moving UI
+				Tap(boot, present + "/_PresentRoot/Back");
+				Assert.True(boot.StepUntil(() => boot.Find(grid + "FaceIcon_0") != null));
+				Tap(boot, grid + "FaceIcon_0");
+				WaitState<TrainingSelect_Present.PresentState.PresentDispState>(boot, present);
+				Assert.DoesNotContain((List<Common.MenuUIBase>)GameBoot.Value(boot.Find(present).GetComponent<TrainingSelect_Present.PresentState>(), "_MoveList"), m => m == null);
 				Assert.Empty(boot.Errors);
 			}
 		}
