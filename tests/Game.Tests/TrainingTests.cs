@@ -288,6 +288,10 @@ namespace Game.Tests
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpSkillLevelUpState>(boot, power_up);
 				Assert.Contains("\"baseId\":1002", boot.Server.Requests.Single(r => r.Path == "api/weapon/skill2").Body);
+				// only the first skill went up a level: the second shows no gain
+				TrainingSelect_Present.SkillLevelUpMng skill_up = Object.FindObjectOfType<TrainingSelect_Present.SkillLevelUpMng>();
+				Assert.Equal("(1", ((UILabel)GameBoot.Value(GameBoot.Value(skill_up, "_AfterSkill1"), "_Diff")).text);
+				Assert.NotEqual("(1", ((UILabel)GameBoot.Value(GameBoot.Value(skill_up, "_AfterSkill2"), "_Diff")).text);
 				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
 				WaitState<TrainingSelect_PowerUp.WeaponPowerUpState.WeaponPowerUpDispState>(boot, power_up);
 				Assert.Equal(102, Object.FindObjectOfType<TrainingSelect>().WeaponList.weaponData.skillLvUpId1);
