@@ -502,7 +502,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>Job 36's cheer: in the third party (ユリス alone), the sub members' first cheer slot opens the cheer list with the
-		/// cheer effects; a tap centres 紗夜, who is free, a second tap sets her as the cheer, and save posts her.</summary>
+		/// cheer effects; a tap centres 紗夜, who is free, a second tap sets her as the cheer; another party discards her, unsaved, and
+		/// the slot shows none again; set once more, save posts her.</summary>
 		[Fact]
 		public void TeamEditSetsACheerCharacter()
 		{
@@ -519,6 +520,20 @@ namespace Game.Tests
 				TeamEdit.CheerCharacterItem saya = boot.Find("TeamEdit/CheerList/CharaView/Grid").GetComponentsInChildren<TeamEdit.CheerCharacterItem>()[1];
 				Assert.Equal(2, saya.chara_id);
 
+				saya.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => ((System.Collections.IList)GameBoot.Value(saya.GetComponent<UIEventTrigger>(), "onClick")).Count > 0));
+				saya.SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => slot.Find("Name").GetComponent<UILabel>().text == "紗夜"));
+
+				Tap(boot, "TeamEdit/TeamList/Team1");
+				PopupPress(boot, CommonPopUpWindow.ButtonType.OK);
+				WaitState<TeamEdit.TeamEditStateControl.TeamEditMainState>(boot, "TeamEdit");
+				Assert.Equal("", slot.Find("Name").GetComponent<UILabel>().text);
+				Tap(boot, "TeamEdit/TeamList/Team3");
+				Tap(boot, "TeamEdit/TeamList/SubButton");
+				slot.Find("Detail").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => boot.Find("TeamEdit/CheerList/CharaView/Grid/CharaItem(Clone)") != null && GameSystem.instance.input_service.isInputEnable));
+				saya = boot.Find("TeamEdit/CheerList/CharaView/Grid").GetComponentsInChildren<TeamEdit.CheerCharacterItem>()[1];
 				saya.SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => ((System.Collections.IList)GameBoot.Value(saya.GetComponent<UIEventTrigger>(), "onClick")).Count > 0));
 				saya.SendMessage("OnClick");
