@@ -441,7 +441,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Job 33: the gasha list shows a page a gasha group; drawing the centred one (the box) asks first with its cost, sends
-		/// the draw, plays the production and shows what came (next), then lists again with the points left.</summary>
+		/// the draw, plays the production and shows what came (next), then lists again with the points left, its page dots laid out afresh.</summary>
 		[Fact]
 		public void GachaDraw()
 		{
@@ -465,6 +465,7 @@ namespace Game.Tests
 				Tap(boot, kGacha + "/drawResult/nextButton");
 				Assert.True(boot.StepUntil(() => InState(boot, "Gacha2", "MainState") && boot.Find(kGacha + "/drawResult") == null));
 				Assert.Equal(2, boot.Server.Requests.Count(r => r.Path == "api/gasha/list"));
+				Assert.Equal(Vector3.zero, boot.Find(kGacha + "/mainContents/indicator/grid").transform.GetChild(0).localPosition);
 				Assert.Empty(boot.Errors);
 			}
 		}
