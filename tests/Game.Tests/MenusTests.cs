@@ -336,7 +336,9 @@ namespace Game.Tests
 		{
 			using (GameBoot boot = new GameBoot())
 			{
-				Open(boot, SceneName.Episode);
+				boot.TakeMasterData();
+				GameSystem.instance.SetUserId("1");
+				boot.Open(SceneName.Episode);
 				int downloaded = 0;
 				foreach (string file in new[] { "episode_event_001.lua", "episode_event_001_msg.txt" })
 				{
@@ -355,6 +357,7 @@ namespace Game.Tests
 				Assert.True(boot.StepUntil(() => boot.Find(kChapters) != null && boot.Find(kChapters).transform.childCount == 2));
 				Transform chapters = boot.Find(kChapters).transform;
 				Assert.Contains(boot.Server.Requests, r => r.Path == "api/episodes/lists/5");
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/episodes/1/index/new");
 
 				chapters.GetChild(0).SendMessage("OnClick");
 				Transform episodes = boot.Find("EpisodeStateControl/manager/episodeObject/childObject/childgrid").transform;
@@ -362,7 +365,7 @@ namespace Game.Tests
 				Assert.Equal("お宝の地図", episodes.GetChild(0).Find("episodeName").GetComponent<UILabel>().text);
 				episodes.GetChild(0).SendMessage("OnClick");
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.Adventure));
-				Assert.Contains(boot.Server.Requests, r => r.Path == "api/episodes//complete/5/1");
+				Assert.Contains(boot.Server.Requests, r => r.Path == "api/episodes/1/complete/5/1");
 				Adventure.AdventureData story = Adventure.AdventureSystem.adventure_data;
 				Assert.Equal("episode_event_001", story.script_name);
 
