@@ -258,6 +258,23 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 47: a player outside every group (event 7: group 0) sees the rewards with the rank "ランク外".</summary>
+		[Fact]
+		public void EventRankingOutsideTheGroups()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				RankingParam param = new RankingParam();
+				param.eventId = 7;
+				param.bgName = "bg_griffin";
+				param.previousScene = SceneName.DuelFestaTop;
+				param.previousSceneParam = new DuelFestaSettingParameter(7, (int)Definitions.EventType.GRIPS);
+				Open(boot, SceneName.Ranking2, param);
+				Assert.True(boot.StepUntil(() => Text(boot, "RankingStateMachine/rankingTop/headerInformation/leftCenter") == "ランク外"), string.Join("\n", boot.Errors));
+				Assert.Empty(boot.Errors);
+			}
+		}
+
 		/// <summary>Job 45: the festa top (the home's festa banner) shows the player's festa rank and score; its rewards open the event
 		/// ranking and the team edit, which come back to it; the player select lists the festa's rivals with the festa rank, and a confirmed rival
 		/// is fought through the event duel battle.</summary>
