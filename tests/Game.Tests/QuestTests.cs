@@ -312,6 +312,19 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Job 29: the same boss met again after the turn moved on (stage 5) walks on.</summary>
+		[Fact]
+		public void BossMetAgainWalksOn()
+		{
+			using (GameBoot boot = new GameBoot())
+			{
+				StartQuest(boot, 1, 5);
+				TouchTheGirl(boot);
+				Assert.True(boot.StepUntil(() => boot.Server.Requests.Any(r => r.Path == "api/quests/next/1/5") && InState(boot, kQuest, "QuestStateBasic")), string.Join("\n", boot.Errors));
+				NoErrors(boot);
+			}
+		}
+
 		/// <summary>Job 31: a stage cleared shows the clear, then its rewards one after the other; the next button goes back to the
 		/// quest select on the stage's tab (no story waits).</summary>
 		[Fact]
