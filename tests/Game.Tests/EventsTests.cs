@@ -223,7 +223,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>Job 47: the event ranking opens on its rewards (the player's group and rank, a ranking and a score tab, whose rows list
-		/// their rewards); the user ranking asks for the player's group's first page and marks the player; a ranker opens that user's profile.</summary>
+		/// their rewards); the user ranking asks for the player's group's first page and marks the player; a ranker opens that user's profile,
+		/// whose back returns to the user ranking with the player marked again.</summary>
 		[Fact]
 		public void EventRankingShowsRewardsAndRankers()
 		{
@@ -254,6 +255,12 @@ namespace Game.Tests
 				Tap(boot, "RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_/" + items[0].name);
 				Assert.True(boot.StepUntil(() => GameSystem.instance.scene_manager.current == SceneName.UserProfile));
 				Assert.Equal(4, GameSystem.instance.scene_manager.GetParameter<UserProfileSetting>().user_id);
+
+				Assert.True(boot.StepUntil(() => GameBoot.Get(boot.Find("UserProfileStateCtrl"), "UserProfileMainState") != null));
+				boot.Find("UserProfileStateCtrl/main_ctrl/view_area_/back_button").SendMessage("OnClick");
+				Assert.True(boot.StepUntil(() => (list = boot.Find("RankingStateMachine/rankingTopHeader/user_ranking_list_ctrl/grid_")?.transform) != null
+					&& list.GetComponentsInChildren<Ranking.UserRankingItem>().Length == 3));
+				Assert.True(((UISprite)GameBoot.Value(list.GetComponentsInChildren<Ranking.UserRankingItem>()[2], "user_icon_")).enabled);
 				Assert.Empty(boot.Errors);
 			}
 		}
