@@ -1102,6 +1102,7 @@ namespace Title
 			{
 				state_machine_.SetGameVersionLabel(GameSystem.instance.appVersion);
 				GameSystem.instance.SetPublicId(state_machine_.select_data_.publicId);
+				GameSystem.instance.SetUserId(state_machine_.select_data_.userId);
 				state_machine_.SetUserIdLabel(state_machine_.select_data_.publicId);
 				state_machine_.mask_.SetActive(false);
 				state_machine_.touch_navi_.play();
