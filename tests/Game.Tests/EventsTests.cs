@@ -75,7 +75,7 @@ namespace Game.Tests
 			return boot.Server.Requests.Any(r => r.Path == path);
 		}
 
-		/// <summary>Job 43: the duel top shows the player's grade, and none of the guild war's buttons; a deck and a rival (its cell
+		/// <summary>The duel top shows the player's grade, and none of the guild war's buttons; a deck and a rival (its cell
 		/// carrying no copy of the scene's controller) are picked, the rival's party asked for and confirmed; the duel battle is
 		/// asked for with that deck and the battle scene follows with its log, to come back to the duel top.</summary>
 		[Fact]
@@ -161,7 +161,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 44: from the guild duel's top (the home's guild-war banner), the reward table lists the fifteen grades with the
+		/// <summary>From the guild duel's top (the home's guild-war banner), the reward table lists the fifteen grades with the
 		/// player at the third; the guild ranking lists both guilds with the player's second and the points to the first, and the guild
 		/// war's rewards show the team's rank; the duel ranking lists a page, asks for the next one, and a ranker opens that user's profile.</summary>
 		[Fact]
@@ -222,7 +222,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 47: the event ranking opens on its rewards (the player's group and rank, a ranking and a score tab, whose rows list
+		/// <summary>The event ranking opens on its rewards (the player's group and rank, a ranking and a score tab, whose rows list
 		/// their rewards); the user ranking asks for the player's group's first page and marks the player; a ranker opens that user's profile,
 		/// whose back returns to the user ranking with the player marked again.</summary>
 		[Fact]
@@ -265,7 +265,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 47: a player outside every group (event 7: group 0) sees the rewards with the rank "ランク外".</summary>
+		/// <summary>A player outside every group (event 7: group 0) sees the rewards with the rank "ランク外".</summary>
 		[Fact]
 		public void EventRankingOutsideTheGroups()
 		{
@@ -282,7 +282,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 45: the festa top (the home's festa banner) shows the player's festa rank and score; its rewards open the event
+		/// <summary>The festa top (the home's festa banner) shows the player's festa rank and score; its rewards open the event
 		/// ranking and the team edit, which come back to it; the player select lists the festa's rivals with the festa rank, and a confirmed rival
 		/// is fought through the event duel battle.</summary>
 		[Fact]
@@ -335,7 +335,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 46: the relief list (from the quest select of a raid event) lists the raids others ask help for; helping one,
+		/// <summary>The relief list (from the quest select of a raid event) lists the raids others ask help for; helping one,
 		/// once confirmed, asks for the event battle on that raid and goes to the battle, to come back to the quest select.</summary>
 		[Fact]
 		public void ReliefHelpsARaid()
@@ -361,7 +361,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 52: the guild war (the home's GvG2 banner) shows both guilds' areas and the player's log; an enemy area lists
+		/// <summary>The guild war (the home's GvG2 banner) shows both guilds' areas and the player's log; an enemy area lists
 		/// its members; a deck is picked and a member confirmed; the event battle is asked for with that deck and the battle scene
 		/// follows, to come back to the guild war.</summary>
 		[Fact]

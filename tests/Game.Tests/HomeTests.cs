@@ -109,7 +109,7 @@ namespace Game.Tests
 			return boot.Server.Requests.Any(r => r.Method == method && r.Path == path);
 		}
 
-		/// <summary>Job 11: entering the home asks for the home data, the notices' time and list, the banners and the daily missions,
+		/// <summary>Entering the home asks for the home data, the notices' time and list, the banners and the daily missions,
 		/// marks the operator's notices read, and shows the counts (gifts, unread notices, cleared missions, friends, new partners),
 		/// the user's parameters, the banners and the sale balloons.</summary>
 		[Fact]
@@ -137,7 +137,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 12: a touch on the partner (the first character of the home data) has her say one of her home lines (her master
+		/// <summary>A touch on the partner (the first character of the home data) has her say one of her home lines (her master
 		/// data's alphabet name picks her message files) under her master name; a finger held on her strokes her: her stroke line, then
 		/// the greeting (api/greeting/{id}) grants bond points, shown in a popup.</summary>
 		[Fact]
@@ -169,7 +169,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 13: the launcher's menu button opens the other-window menu; its back-to-title button asks first, and OK goes to
+		/// <summary>The launcher's menu button opens the other-window menu; its back-to-title button asks first, and OK goes to
 		/// Title (the other buttons go to their scenes through AppSceneManager the same way).</summary>
 		[Fact]
 		public void MenuGoesBackToTitleAfterConfirming()
@@ -208,7 +208,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 14: an unseen event banner tells the server it was shown (showHomeBanner) and its intro page's event message
+		/// <summary>An unseen event banner tells the server it was shown (showHomeBanner) and its intro page's event message
 		/// was read (showEventMessage); the intro page (TutorialImageView) shows, and its OK goes on to the event's scene (TreasureChest
 		/// for event 1, a new treasure event).</summary>
 		[Fact]
@@ -231,7 +231,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 15: the options window, opened from the other-window menu, keeps a changed volume in PlayerPrefs on OK.</summary>
+		/// <summary>The options window, opened from the other-window menu, keeps a changed volume in PlayerPrefs on OK.</summary>
 		[Fact]
 		public void OptionsKeepTheirValues()
 		{
@@ -250,7 +250,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 16: the data backup, after its explanation, shows the inherit ID the server issued; the password typed into the
+		/// <summary>The data backup, after its explanation, shows the inherit ID the server issued; the password typed into the
 		/// keyboard is sent (update/passWord) and the ID and password are shown.</summary>
 		[Fact]
 		public void BackupIssuesAnIdAndSetsThePassword()

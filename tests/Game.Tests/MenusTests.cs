@@ -43,7 +43,7 @@ namespace Game.Tests
 			return boot.Find(path).GetComponent<UILabel>().text;
 		}
 
-		/// <summary>Job 17: the notices open on the one asked for; browsing to the unread one reads it; back posts its id and goes home.</summary>
+		/// <summary>The notices open on the one asked for; browsing to the unread one reads it; back posts its id and goes home.</summary>
 		[Fact]
 		public void NoticesShowTheAskedOneAndPostTheReadIds()
 		{
@@ -71,7 +71,7 @@ namespace Game.Tests
 			return list.GetComponentsInChildren<Mission.MissionItem>().Select(i => i.transform.Find("information_/title_text_").GetComponent<UILabel>().text).ToArray();
 		}
 
-		/// <summary>Job 53: the daily missions are listed; accepting a cleared one asks for its reward and shows what came; a taken one's accept sends nothing; the special tab lists its own.</summary>
+		/// <summary>The daily missions are listed; accepting a cleared one asks for its reward and shows what came; a taken one's accept sends nothing; the special tab lists its own.</summary>
 		[Fact]
 		public void MissionAcceptShowsTheRewardsAndTabsFilter()
 		{
@@ -99,7 +99,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 53: each filter of the pulldown leaves its missions of the tab, and the pulldown shows the filter's name; a tab keeps the filter.</summary>
+		/// <summary>Each filter of the pulldown leaves its missions of the tab, and the pulldown shows the filter's name; a tab keeps the filter.</summary>
 		[Fact]
 		public void MissionFiltersLeaveTheirMissions()
 		{
@@ -123,7 +123,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 58: the items are listed; selling two of one asks the server with the count and lists again; an unsellable one says so.</summary>
+		/// <summary>The items are listed; selling two of one asks the server with the count and lists again; an unsellable one says so.</summary>
 		[Fact]
 		public void ItemSellSendsTheCountAndListsAgain()
 		{
@@ -157,7 +157,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 54: the gifts are listed; receiving one shows what came and drops it from the list; receiving all empties the box; the history lists what was received.</summary>
+		/// <summary>The gifts are listed; receiving one shows what came and drops it from the list; receiving all empties the box; the history lists what was received.</summary>
 		[Fact]
 		public void GiftReceiveOneThenAllThenHistory()
 		{
@@ -191,7 +191,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 59: the legal notices open in their popup and close; the purchase history lists what the server gives; home leaves.</summary>
+		/// <summary>The legal notices open in their popup and close; the purchase history lists what the server gives; home leaves.</summary>
 		[Fact]
 		public void LegalNoticesAndPurchaseHistory()
 		{
@@ -219,7 +219,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 56: the player's own profile shows; a new name typed into the keyboard and a title picked in the title window are sent and shown; back goes home.</summary>
+		/// <summary>The player's own profile shows; a new name typed into the keyboard and a title picked in the title window are sent and shown; back goes home.</summary>
 		[Fact]
 		public void OwnProfileShowsAndTheNameAndTitleChange()
 		{
@@ -256,7 +256,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 57: the friends are listed; accepting a received request is sent and the list reloads; a search by id asks to send a request, which is sent;
+		/// <summary>The friends are listed; accepting a received request is sent and the list reloads; a search by id asks to send a request, which is sent;
 		/// an unknown id shows the error.</summary>
 		[Fact]
 		public void FriendsAcceptAndSearchAndRequest()
@@ -299,7 +299,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 56, another user's profile from a friend list's cell: one who sent a request and is no friend yet can be sent one;
+		/// <summary>Another user's profile from a friend list's cell: one who sent a request and is no friend yet can be sent one;
 		/// a friend's profile sends none.</summary>
 		[Fact]
 		public void OtherProfileFromAFriendCellSendsARequest()
@@ -329,7 +329,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 55: an event episode not yet seen is completed on the server and its story goes to the Adventure scene;
+		/// <summary>An event episode not yet seen is completed on the server and its story goes to the Adventure scene;
 		/// when the story ends and the archive comes back, the skill it opened is shown.</summary>
 		[Fact]
 		public void EpisodeCompletesGoesToItsStoryAndShowsTheSkill()

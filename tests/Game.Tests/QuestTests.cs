@@ -98,7 +98,7 @@ namespace Game.Tests
 			return go != null && GameBoot.Get(go, state) != null;
 		}
 
-		/// <summary>Job 22: the quest list comes from the server; the main chapter shows the current stage; start goes to the quest.</summary>
+		/// <summary>The quest list comes from the server; the main chapter shows the current stage; start goes to the quest.</summary>
 		[Fact]
 		public void QuestSelection()
 		{
@@ -119,7 +119,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 23: touching the girl walks the turn the server gave (AP spent, EXP gained, one word on the way), the next touch
+		/// <summary>Touching the girl walks the turn the server gave (AP spent, EXP gained, one word on the way), the next touch
 		/// shows the event of quests/next: here a choice.</summary>
 		[Fact]
 		public void ExplorationStep()
@@ -141,7 +141,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 24: picking a choice plays her reaction, sends the choice (quests/adv), shows what it gave and the loop goes on.</summary>
+		/// <summary>Picking a choice plays her reaction, sends the choice (quests/adv), shows what it gave and the loop goes on.</summary>
 		[Fact]
 		public void ChoiceEvent()
 		{
@@ -163,7 +163,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 25: stroking her head (holding the touch on the partner) for the stroke time ends the stroke event: her thanks, the greeting
+		/// <summary>Stroking her head (holding the touch on the partner) for the stroke time ends the stroke event: her thanks, the greeting
 		/// (quests/greeting) and its bond reward, then the loop goes on.</summary>
 		[Fact]
 		public void StrokeEvent()
@@ -188,7 +188,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 25, the home button in the stroke: it asks to go home, her head no longer taking the stroke; cancel gives the stroke back.</summary>
+		/// <summary>The home button in the stroke: it asks to go home, her head no longer taking the stroke; cancel gives the stroke back.</summary>
 		[Fact]
 		public void StrokeHomeButton()
 		{
@@ -209,7 +209,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 26: a chance zone found shows its message, its timer and the AP it costs; plunging in sends quests/chanceZone
+		/// <summary>A chance zone found shows its message, its timer and the AP it costs; plunging in sends quests/chanceZone
 		/// and the loop goes on.</summary>
 		[Fact]
 		public void ChanceZone()
@@ -230,7 +230,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 27: a friend met on the way greets, gives her reward and shows her strength; a friend request sends
+		/// <summary>A friend met on the way greets, gives her reward and shows her strength; a friend request sends
 		/// friend/request; going back to the quest skips her (quests/cancelFriendNext).</summary>
 		[Fact]
 		public void FriendEncounter()
@@ -267,7 +267,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 28: out of AP after stage 2's boss (its 6th answer), going on opens the AP recovery window (item/list: the drinks she has);
+		/// <summary>Out of AP after stage 2's boss (its 6th answer), going on opens the AP recovery window (item/list: the drinks she has);
 		/// using one (item/1) restores the AP and the quest goes on to its clear.</summary>
 		[Fact]
 		public void ApShortage()
@@ -293,7 +293,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 29: the boss that stage 2 meets after its clear and the next start (its 5th answer) shows her team against the boss;
+		/// <summary>The boss that stage 2 meets after its clear and the next start (its 5th answer) shows her team against the boss;
 		/// fighting it asks for the battle log (battles/quest with the battle and the deck) and goes to the Battle scene with it, to come back to the quest.</summary>
 		[Fact]
 		public void BossBattle()
@@ -312,7 +312,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 29: the same boss met again after the turn moved on (stage 5) walks on.</summary>
+		/// <summary>The same boss met again after the turn moved on (stage 5) walks on.</summary>
 		[Fact]
 		public void BossMetAgainWalksOn()
 		{
@@ -325,7 +325,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 31: a stage cleared shows the clear, then its rewards one after the other; the next button goes back to the
+		/// <summary>A stage cleared shows the clear, then its rewards one after the other; the next button goes back to the
 		/// quest select on the stage's tab (no story waits).</summary>
 		[Fact]
 		public void StageClear()
@@ -348,7 +348,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 30: a raid boss met on a raid quest shows its attacks with the BP each costs; a full attack asks for the
+		/// <summary>A raid boss met on a raid quest shows its attacks with the BP each costs; a full attack asks for the
 		/// event battle (battles/eventDuel with the event, the raid, the attack and the deck) and goes to the Battle scene.</summary>
 		[Fact]
 		public void RaidBoss()
@@ -369,7 +369,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 30, the raid lost in a challenge (the raid's 3rd answer, event 23): its popup asks to challenge again; not to
+		/// <summary>The raid lost in a challenge (the raid's 3rd answer, event 23): its popup asks to challenge again; not to
 		/// sends battles/cancel and goes on with the quest, to challenge asks for the event battle.</summary>
 		[Theory]
 		[InlineData("not_challenge_button_", "api/battles/cancel/802", SceneName.Quest)]
@@ -389,7 +389,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 22, the stage list: the main chapter's select button lists the chapters, a chapter its open stages; a stage that is
+		/// <summary>The stage list: the main chapter's select button lists the chapters, a chapter its open stages; a stage that is
 		/// not the one in progress starts from its own first set.</summary>
 		[Fact]
 		public void QuestSelectionFromTheStageList()
@@ -417,7 +417,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 60 (the error window, no special code): a quest whose next step the server cannot give (here no data for it)
+		/// <summary>The error window, no special code: a quest whose next step the server cannot give (here no data for it)
 		/// shows the error and goes home.</summary>
 		[Fact]
 		public void NextStepFailureGoesHome()
@@ -432,7 +432,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 22, the raid tab: its chapter shows the raid quest in progress; start goes to it as a raid quest of its event.</summary>
+		/// <summary>The raid tab: its chapter shows the raid quest in progress; start goes to it as a raid quest of its event.</summary>
 		[Fact]
 		public void QuestSelectionOfTheRaid()
 		{
@@ -454,7 +454,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 22, the daily, tower and chest tabs: each lists its quest (the main tab's labels hidden); the main tab opens again
+		/// <summary>The daily, tower and chest tabs: each lists its quest (the main tab's labels hidden); the main tab opens again
 		/// after it; start goes to the quest of that type (quests/next of its stage).</summary>
 		[Theory]
 		[InlineData(1, "QuestSelectStateDailyChapter", "_DailyRoot/_DailyCenter", "朝の鍛錬", 2, 9)]
@@ -484,7 +484,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 48, an area's quest: the area's list shows its quest's title row (no start button of its own), which opens the body
+		/// <summary>An area's quest: the area's list shows its quest's title row (no start button of its own), which opens the body
 		/// row; the body's start runs the area's quest (quests/next with the map and the area).</summary>
 		[Fact]
 		public void TreasureMapAreaQuest()
@@ -509,7 +509,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 47 from the map, and job 49, the way in: the map's ranking button opens the event ranking (event/1/reward) on the
+		/// <summary>From the map, and the way in: the map's ranking button opens the event ranking (event/1/reward) on the
 		/// background of its quest's set; its back visits the map again, which now holds a box: the box screen opens with it (the stones
 		/// it needs, users/detail for those she holds).</summary>
 		[Fact]

@@ -64,7 +64,7 @@ namespace Game.Tests
 			return go != null && GameBoot.Get(go, state) != null;
 		}
 
-		/// <summary>Job 34: the shop lists items; buying one with kira stones asks first, buys it and says so; a box expansion the same.
+		/// <summary>The shop lists items; buying one with kira stones asks first, buys it and says so; a box expansion the same.
 		/// The list after that finds no stones left: an item or a box expansion is refused, and nothing is bought.</summary>
 		[Fact]
 		public void ItemAndBoxExpansionPurchase()
@@ -139,7 +139,7 @@ namespace Game.Tests
 			Tap(boot, "ShopStateControl/manager/approval_window_/content_/ok_button");
 		}
 
-		/// <summary>Job 35: a minor buys a kira-stone pack: birthday, parental approval, the server's check, the store's purchase
+		/// <summary>A minor buys a kira-stone pack: birthday, parental approval, the server's check, the store's purchase
 		/// (the test's own store; the billing stand-in answers unpaid otherwise), the receipt sent to raremanadite/buy, the stones credited.</summary>
 		[Fact]
 		public void KiraStonePurchaseWithAgeGate()
@@ -214,7 +214,7 @@ namespace Game.Tests
 			return boot.Find(kExchange + "/normal_window_/grid_").GetComponentsInChildren<Exchange.ExchangeItemCell>();
 		}
 
-		/// <summary>Job 50: the event's market lists its normal and rare items with the points held; exchanging one asks first, sends
+		/// <summary>The event's market lists its normal and rare items with the points held; exchanging one asks first, sends
 		/// market/exchange, takes its points and says so.</summary>
 		[Fact]
 		public void EventItemExchange()
@@ -276,7 +276,7 @@ namespace Game.Tests
 			return boot.Find(kTrade + "/normal_window_/grid_").GetComponentsInChildren<Trade.TradeItemCell>();
 		}
 
-		/// <summary>Job 51: the trade lists its dummy data; an item that can be had more than once opens the count window, plus
+		/// <summary>The trade lists its dummy data; an item that can be had more than once opens the count window, plus
 		/// raises the count and its cost, OK trades; the points are taken locally and no server is asked.</summary>
 		[Fact]
 		public void TradeFromDummyDataWithCount()
@@ -331,7 +331,7 @@ namespace Game.Tests
 
 		const string kMap = "TreasureChestStateMachine";
 
-		/// <summary>Job 48: the treasure map of the event shows its areas with their keys; an area opens its quest list; back closes it;
+		/// <summary>The treasure map of the event shows its areas with their keys; an area opens its quest list; back closes it;
 		/// the exchange button goes to the event's exchange.</summary>
 		[Fact]
 		public void TreasureMapAreasQuestsAndExchange()
@@ -376,7 +376,7 @@ namespace Game.Tests
 			Assert.Equal(150, GameSystem.instance.user_parameter_.current_raremanadite);
 		}
 
-		/// <summary>Job 49: a chest is picked with a key and opened: openTreasureBox with its number, what it held shows, then what the
+		/// <summary>A chest is picked with a key and opened: openTreasureBox with its number, what it held shows, then what the
 		/// others held; OK goes back to the event's map.</summary>
 		[Fact]
 		public void TreasureBoxOpenedWithAKey()
@@ -440,7 +440,7 @@ namespace Game.Tests
 			return contents.GetCenterObject().GetComponent<Gacha2.UI.ContentItem>();
 		}
 
-		/// <summary>Job 33: the gasha list shows a page a gasha group; drawing the centred one (the box) asks first with its cost, sends
+		/// <summary>The gasha list shows a page a gasha group; drawing the centred one (the box) asks first with its cost, sends
 		/// the draw, plays the production and shows what came (next), then lists again with the points left, its page dots laid out afresh.</summary>
 		[Fact]
 		public void GachaDraw()
@@ -470,7 +470,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 33's 10-draw: the right arrow turns to the weapon gasha, which draws 10; skip ends the one-by-one view, the popup
+		/// <summary>The right arrow turns to the weapon gasha, which draws 10; skip ends the one-by-one view, the popup
 		/// names all ten and the continuous result lists their icons; close lists the gashas again, at that page.</summary>
 		[Fact]
 		public void GachaTenDraw()

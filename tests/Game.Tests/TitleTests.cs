@@ -21,7 +21,7 @@ namespace Game.Tests
 		const string kLogin = "AdventureScene/adventure_system_/login_ctrl_/Login(Clone)";
 		const string kTraining = "TrainingSelect/_Root/";
 
-		/// <summary>Job 2: the terms' link shows the terms page; closing it shows the terms again; agreeing saves their version.</summary>
+		/// <summary>The terms' link shows the terms page; closing it shows the terms again; agreeing saves their version.</summary>
 		[Fact]
 		public void TermsLinkShowsTheTermsPageThenAgreeingSavesTheVersion()
 		{
@@ -44,7 +44,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 4: on the device both accounts were played on, the player picks the second and confirms: its device id is
+		/// <summary>On the device both accounts were played on, the player picks the second and confirms: its device id is
 		/// updated, its UUID kept and its id shown.</summary>
 		[Fact]
 		public void ReturningDeviceWithTwoAccountsTakesThePickedOne()
@@ -69,7 +69,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 4, the start after an inherit: the inherited UUID finds the account this device made and the inherited one;
+		/// <summary>The start after an inherit: the inherited UUID finds the account this device made and the inherited one;
 		/// Cancel on the confirm lists them again, and the inherited one keeps its UUID on this device (updateUuid) and shows its id.</summary>
 		[Fact]
 		public void StartAfterAnInheritListsBothAccountsAndTakesThePickedOne()
@@ -95,7 +95,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 60: a server in maintenance answers the start with code 9010: the maintenance window shows the message; its
+		/// <summary>A server in maintenance answers the start with code 9010: the maintenance window shows the message; its
 		/// support button asks, then opens the FAQ; its title button starts the title again.</summary>
 		[Fact]
 		public void MaintenanceShowsItsWindowWhoseButtonsOpenTheFaqAndTheTitle()
@@ -122,7 +122,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 6: the cache clear asks first, then sets the master version back to 0 and forgets the downloaded resources.</summary>
+		/// <summary>The cache clear asks first, then sets the master version back to 0 and forgets the downloaded resources.</summary>
 		[Fact]
 		public void CacheClearResetsTheMasterVersionAndTheResources()
 		{
@@ -142,7 +142,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 7: the inherit id and password typed on the keyboard are checked, the account's name confirmed, and the
+		/// <summary>The inherit id and password typed on the keyboard are checked, the account's name confirmed, and the
 		/// inherit takes its UUID.</summary>
 		[Fact]
 		public void InheritTakesTheAccountOfTheIdAndPassword()
@@ -195,7 +195,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 8: a first start downloads every resource with its count shown while the tips turn, then goes on to LoginBonus.</summary>
+		/// <summary>A first start downloads every resource with its count shown while the tips turn, then goes on to LoginBonus.</summary>
 		[Fact]
 		public void DownloadFetchesEveryResourceWhileTheTipsTurn()
 		{
@@ -225,7 +225,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 9: after the unseen event story, each login bonus sheet (the daily one, then the campaign's) plays as a story
+		/// <summary>After the unseen event story, each login bonus sheet (the daily one, then the campaign's) plays as a story
 		/// on its own sheet: today's stamp, then the reward pops up (not before: no OK until then), OK shows tomorrow's; when the sheets
 		/// are done the notice of the event opens.</summary>
 		[Fact]
@@ -267,7 +267,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Jobs 18-21: a brand-new account plays the tutorial chain: the download with the voice, the opening, the name, the
+		/// <summary>A brand-new account plays the tutorial chain: the download with the voice, the opening, the name, the
 		/// tutorial quest with the guide, the first battle, the tutorial home whose guided steps (a present, the equipment) lead to
 		/// the team edit and the second battle; each stage is saved with api/tutorial, the rest of the resources come down, then the
 		/// ordinary home (which opens the notices).</summary>
@@ -348,7 +348,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 19: a player who saved the first step comes back at the name input (the tutorial download without the voice
+		/// <summary>A player who saved the first step comes back at the name input (the tutorial download without the voice
 		/// first); the typed name is confirmed and sent, and the step after it is saved.</summary>
 		[Fact]
 		public void TutorialResumesAtTheNameInputWhichSendsTheName()
@@ -377,7 +377,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 21 (the image): the page-turn image shows once its asset is there, and OK goes on.</summary>
+		/// <summary>The image: the page-turn image shows once its asset is there, and OK goes on.</summary>
 		[Fact]
 		public void TutorialImageShowsAndOkGoesOn()
 		{

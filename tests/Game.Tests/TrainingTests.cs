@@ -61,7 +61,7 @@ namespace Game.Tests
 
 		const string kRoot = "TrainingSelect/_Root/";
 
-		/// <summary>Job 37: the member list lists both characters; one opens its detail (profile and model); back in the list, a newly
+		/// <summary>The member list lists both characters; one opens its detail (profile and model); back in the list, a newly
 		/// joined one clears its new flag on the server and goes to its joining story, which returns to its detail.</summary>
 		[Fact]
 		public void MemberListOpensTheDetailAndTheNewCharactersStory()
@@ -101,7 +101,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 37's sort: the member list's sort window lists the orders; one picked and the window closed, the window is back
+		/// <summary>The member list's sort window lists the orders; one picked and the window closed, the window is back
 		/// under the list's root, hidden, and the list is in that order.</summary>
 		[Fact]
 		public void MemberListSortsInThePickedOrder()
@@ -127,7 +127,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 42: the school badge screen lists the character's three skills; deleting the first one, once confirmed, asks the
+		/// <summary>The school badge screen lists the character's three skills; deleting the first one, once confirmed, asks the
 		/// server, tells that it is gone and offers to make a new one there.</summary>
 		[Fact]
 		public void SchoolBadgeDeletesASkill()
@@ -154,7 +154,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 42's creation: the school badge's free slot opens the skill creation on the character's badges (badge/list); a
+		/// <summary>The school badge's free slot opens the skill creation on the character's badges (badge/list); a
 		/// badge, the strength parameter and a material dropped on the character make the skill through badge/success2 once confirmed,
 		/// and the school badge screen shows it in that slot.</summary>
 		[Fact]
@@ -207,7 +207,7 @@ namespace Game.Tests
 			Assert.True(boot.StepUntil(() => boot.Find(path) != null && boot.Find(path).GetComponent<TState>() != null), typeof(TState).Name);
 		}
 
-		/// <summary>Job 40: the weapon list lists the weapons; one opens the weapon power-up with its level and materials; a material,
+		/// <summary>The weapon list lists the weapons; one opens the weapon power-up with its level and materials; a material,
 		/// checked and dropped on the weapon and confirmed, is sent with weapon/strength2 and the weapon comes back a level up.</summary>
 		[Fact]
 		public void WeaponPowerUpLevelsUpWithAMaterial()
@@ -268,7 +268,7 @@ namespace Game.Tests
 			return boot.Find(step).GetComponent<UIButton>();
 		}
 
-		/// <summary>Job 40's skill and awake: the skill tab takes a material dropped on the weapon into weapon/skill2 and the skill comes
+		/// <summary>The skill tab takes a material dropped on the weapon into weapon/skill2 and the skill comes
 		/// back a level up; a weapon at its maximum level cannot awake with fewer awake materials than it needs (the window's OK is off),
 		/// one with enough awakes (weapon/evol), the window's two steps confirmed.</summary>
 		[Fact]
@@ -317,7 +317,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 41: the costume list lists the costumes; one opens the costume power-up with the character in it and the
+		/// <summary>The costume list lists the costumes; one opens the costume power-up with the character in it and the
 		/// materials; a material dropped on it and confirmed is sent with costume/strength2 and the costume comes back a level up.</summary>
 		[Fact]
 		public void CostumePowerUpLevelsUpWithAMaterial()
@@ -352,7 +352,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 41's skill and awake: the skill tab takes a material dropped on the costume into costume/skill2; the costume at its
+		/// <summary>The skill tab takes a material dropped on the costume into costume/skill2; the costume at its
 		/// maximum level awakes with its awake material (costume/evol).</summary>
 		[Fact]
 		public void CostumePowerUpSkillsUpAndAwakes()
@@ -387,7 +387,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 39: character power opens the member list and then the presents for the chosen character, the bonds tab
+		/// <summary>Character power opens the member list and then the presents for the chosen character, the bonds tab
 		/// first with the player's bond points; a bond dropped on the character plays its reaction line, is sent with present/add
 		/// and shows the bond level up.</summary>
 		[Fact]
@@ -428,7 +428,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 39's material present: the second character's weapon tab lists the weapons; one dropped on her and confirmed plays
+		/// <summary>The second character's weapon tab lists the weapons; one dropped on her and confirmed plays
 		/// her reaction, is sent with present/equip and shows her bond level up.</summary>
 		[Fact]
 		public void PresentGivesAWeaponToTheSecondCharacter()
@@ -458,7 +458,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 36: team edit shows the first party's members; tapping the first one opens the character list, where the second
+		/// <summary>Team edit shows the first party's members; tapping the first one opens the character list, where the second
 		/// character takes its place (the two swap); back asks first, as the change is unsaved; save posts the party (api/parties) and,
 		/// once the completion is confirmed, the team edit reloads with the saved party.</summary>
 		[Fact]
@@ -501,7 +501,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 36's cheer: in the third party (ユリス alone), the sub members' first cheer slot opens the cheer list with the
+		/// <summary>In the third party (ユリス alone), the sub members' first cheer slot opens the cheer list with the
 		/// cheer effects; a tap centres 紗夜, who is free, a second tap sets her as the cheer; another party discards her, unsaved, and
 		/// the slot shows none again; set once more, save posts her.</summary>
 		[Fact]
@@ -548,7 +548,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 38: the training scene's change-clothes button lists the members; the first one opens team edit in its equip-only
+		/// <summary>The training scene's change-clothes button lists the members; the first one opens team edit in its equip-only
 		/// mode on the costume tab; the other costume, dropped on the character, is equipped through character/equip once confirmed, and
 		/// made the everyday costume through costumeChange/change; back returns to the member list of the training scene.</summary>
 		[Fact]
@@ -596,7 +596,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 36's look-up: from the equip menu with an unconfirmed costume, the look-up opens the training scene's viewer on
+		/// <summary>From the equip menu with an unconfirmed costume, the look-up opens the training scene's viewer on
 		/// the character; back returns to team edit, which restores the costume still to be confirmed.</summary>
 		[Fact]
 		public void LookUpKeepsTheUnconfirmedEquipment()
