@@ -241,10 +241,7 @@ public class TeamItem : MonoBehaviour
         {
             local_team_data_.support_team_[i] = in_data.support_team_[i];
             int support_id = in_data.support_team_[i].support_character_id_;
-            Character support = support_id == 0 ? null : character_list_.Find(p => p.characterId == support_id);
-            MemberItem support_item = support_member_list_.Find(p => p.index == i);
-            if (support_item != null) support_item.updateSupportMemberData(support, local_team_data_, support == null
-                ? new List<SupportCharacterData>() : SupportCharacterDataCreator.getSupportCharacterDataList(support, character_list_));
+            changeSupportMemberData(i, support_id == 0 ? null : character_list_.Find(p => p.characterId == support_id));
         }
         local_team_data_.team_name_ = in_data.team_name_;
         updateTeamData();
