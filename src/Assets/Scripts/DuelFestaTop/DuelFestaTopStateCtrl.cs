@@ -40,11 +40,8 @@ public class DuelFestaTopStateCtrl : StateMachineBase<DuelFestaTopStateCtrl>
 
 			if (GameSystem.instance.scene_manager.GetParameter<object>() != null && GameSystem.instance.scene_manager.GetParameter<object>().GetType() == typeof(DuelFestaSettingParameter))
 			{
-				if (GameSystem.instance.scene_manager.GetParameter<object>().GetType() == typeof(DuelFestaSettingParameter))
-				{
-					state_machine_.festa_param = GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>();
-					DuelDataManager.Instance.festa_param = GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>();
-				}
+				state_machine_.festa_param = GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>();
+				DuelDataManager.Instance.festa_param = GameSystem.instance.scene_manager.GetParameter<DuelFestaSettingParameter>();
 			}
 			else
 			{
