@@ -206,7 +206,7 @@ public class CRIManager : MonoBehaviour
 	/// </summary>
 	public float GetVoiceEndPlayTime(bool is_end = false)
 	{
-		if (voice_source_ == null || (voice_source_.status != CriAtomSource.Status.Playing && voice_source_.status != CriAtomSource.Status.Prep))
+		if (voice_source_ == null || !IsSounding(voice_source_))
 		{
 			return 0f;
 		}
@@ -250,11 +250,10 @@ public class CRIManager : MonoBehaviour
 		{
 			StopBGMNow();
 		}
-		se_sources_.RemoveAll(source => source.status != CriAtomSource.Status.Playing && source.status != CriAtomSource.Status.Prep);
+		se_sources_.RemoveAll(source => !IsSounding(source));
 		foreach (Track track in tracks_.ToArray())
 		{
-			CriAtomSource.Status status = track.source.status;
-			if (status != CriAtomSource.Status.Playing && status != CriAtomSource.Status.Prep && tracks_.Remove(track) && track.on_end != null)
+			if (!IsSounding(track.source) && tracks_.Remove(track) && track.on_end != null)
 			{
 				track.on_end();
 			}
@@ -269,6 +268,14 @@ public class CRIManager : MonoBehaviour
 			bgm_source_.Stop();
 			bgm_source_ = null;
 		}
+	}
+
+	/// <summary>
+	/// 再生中か、再生の準備中か
+	/// </summary>
+	private static bool IsSounding(CriAtomSource source)
+	{
+		return source.status == CriAtomSource.Status.Playing || source.status == CriAtomSource.Status.Prep;
 	}
 
 	private void AddTrack(CriAtomSource source, System.Action on_end)
@@ -289,7 +296,7 @@ public class CRIManager : MonoBehaviour
 			Debug.LogWarning("CRIManager: cue sheet " + sheet_name + " is not loaded (" + cue_name + ")");
 			return null;
 		}
-		CriAtomSource source = sources_.Find(free => free.status != CriAtomSource.Status.Playing && free.status != CriAtomSource.Status.Prep && free != bgm_source_ && free != voice_source_ && !tracks_.Exists(track => track.source == free));
+		CriAtomSource source = sources_.Find(free => !IsSounding(free) && free != bgm_source_ && free != voice_source_ && !tracks_.Exists(track => track.source == free));
 		if (source == null)
 		{
 			source = gameObject.AddComponent<CriAtomSource>();
