@@ -110,7 +110,7 @@ public class QuestStageSelectCtrl : MonoBehaviour {
     private GameObject[] used_ap_prefab_ = null;
     private int[] boss_break_num;
     private int[] boss_alive_num;
-    private int[] banner_index_ = null;
+    private System.Collections.Generic.List<int> banner_index_ = new System.Collections.Generic.List<int>();
     /// <summary>
     /// カウント用
     /// </summary>
@@ -160,20 +160,13 @@ public class QuestStageSelectCtrl : MonoBehaviour {
 		{
 			case STAGE_STATE.START_WAIT:
 				int banner_max_num = 0;
+				banner_index_.Clear();
 				for (int i = 0; i < QuestSelectParam.bannerData.Length; i++)
 				{
 					if (QuestSelectParam.bannerData[i].ChapterID == QuestSelectParam.select_param.DispChapterStage)
 					{
 						banner_max_num ++;
-					}
-				}
-				banner_index_ = new int[banner_max_num];
-				int banner_count = 0;
-				for (int i = 0; i < QuestSelectParam.bannerData.Length; i++)
-				{
-					if (QuestSelectParam.bannerData[i].ChapterID == QuestSelectParam.select_param.DispChapterStage)
-					{
-						banner_index_[banner_count++] = i;
+						banner_index_.Add(i);
 					}
 				}
 				// ステージカード位置補正
