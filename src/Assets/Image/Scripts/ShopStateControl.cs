@@ -48,9 +48,8 @@ public class ShopStateControl : StateMachineBase<ShopStateControl>
                 string[] assetnames = ab.GetAllAssetNames();
                 bg.mainTexture = ab.LoadAsset<Texture>(assetnames[0]);
                 bg.MakePixelPerfect();
-
-                isbgload = true;
             }
+            isbgload = true;
         }));
 
         while (!isbgload)
