@@ -38,9 +38,8 @@ public class QuestSelectBannerLoader : TextureLoader
                 var texture = ab.LoadAsset<Texture>(names[0]);
 
                 banner_texture_list_.Add(new KeyValuePair<string, Texture>(f_name, texture));
-
-                is_finish = true;
             }
+            is_finish = true;
         });
 
         yield return new WaitWhile(() => is_finish == false);
