@@ -27,8 +27,8 @@ namespace Quest
                     string[] allAssetNames = ab.GetAllAssetNames();
                     Texture texture = ab.LoadAsset(allAssetNames[0]) as Texture;
                     this._BGTexture.mainTexture = texture;
-                    is_finish = true;
                 }
+                is_finish = true;
             });
             yield return new WaitWhile(() => !is_finish);
             if (end_ev != null)
