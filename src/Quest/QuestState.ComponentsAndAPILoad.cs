@@ -252,8 +252,8 @@ namespace Quest
                         string[] load_assets = ab.GetAllAssetNames();
                         var prefab = ab.LoadAsset<GameObject>( load_assets[0] );
                         battle_chara_icon_atlas = prefab.GetComponent<UIAtlas>();
-                        is_finish = true;
                     }
+                    is_finish = true;
                 }
             );
 
@@ -270,10 +270,7 @@ namespace Quest
                 "quest_clear",
                 (AssetBundle ab) =>
                 {
-                    if(ab != null)
-                    {
-                        is_finish = true;
-                    }
+                    is_finish = true;
                 }
             );
 
