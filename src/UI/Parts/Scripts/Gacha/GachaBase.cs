@@ -191,10 +191,8 @@ public class GachaBase : MonoBehaviour
 													string[] a = ab.GetAllAssetNames();
 
 													tutorialTexture.mainTexture = ab.LoadAsset<Texture>(a[0]);
-
-													tutorialBanner = true;
-
 											}
+											tutorialBanner = true;
 									});
 									while (tutorialBanner == false)
 									{
@@ -699,10 +697,8 @@ public class GachaBase : MonoBehaviour
 												string[] a = ab2.GetAllAssetNames();
 												bannerTexture.mainTexture = ab2.LoadAsset<Texture>(a[0]);
 												celldata.texture = bannerTexture.mainTexture;
-
-												LoadImage1 = true;
-
 										}
+										LoadImage1 = true;
 								});
 
 								//CSVに二種類以上エントリーされているパナーの場合のみ、追加で読み込む。
