@@ -70,7 +70,7 @@ public class GachaProbability : MonoBehaviour
             //N
 			SetWeaponRarity("N",
 		                    weapon.FindAll(x => (int)x.rarity == (int)Rarity.N),
-			                lineup.rRate);
+			                lineup.nRate);
             
         }
 
@@ -96,7 +96,7 @@ public class GachaProbability : MonoBehaviour
             //N
             SetCostumeRarity("N",
 			                 costume.FindAll(x => (int)x.rarity == (int)Rarity.N),
-			                 lineup.rRate);
+			                 lineup.nRate);
         }
     }
 
@@ -107,6 +107,8 @@ public class GachaProbability : MonoBehaviour
     {
         if (weapon != null && weapon.Count != 0)
         {
+            charaNameLabel.text += "[b][FFFF80FF]■" + rarity + " … " + rata.ToString("F2") + "%[-][/b]" + "\n\n";
+            weaponeNameLabel.text += "\n\n";
             for (int i = 0; i < weapon.Count; i++)
             {
                 //character名
@@ -125,6 +127,8 @@ public class GachaProbability : MonoBehaviour
     {
         if (costume != null && costume.Count != 0)
         {
+            charaNameLabel.text += "[b][FFFF80FF]■" + rarity + " … " + rata.ToString("F2") + "%[-][/b]" + "\n\n";
+            weaponeNameLabel.text += "\n\n";
             for (int i = 0; i < costume.Count; i++)
             {
                 //character名
