@@ -54,7 +54,7 @@ namespace HomeMenu
 
         protected override void _pushItem()
         {
-            if (state_ctrl_.is_going_to_change_visible_menu == false)
+            if (state_ctrl_.is_going_to_change_visible_menu == false || GameSystem.instance.common_popup_window.IsOpen)
             {
                 return;
             }

@@ -41,7 +41,7 @@ namespace HomeMenu
 
 		protected override void _pushItem ()
 		{
-			if (!state_ctrl_.is_going_to_change_visible_menu) {
+			if (!state_ctrl_.is_going_to_change_visible_menu || GameSystem.instance.common_popup_window.IsOpen) {
 				return;
 			}
 			base._pushItem ();
