@@ -185,6 +185,7 @@ namespace Quest
                 Destroy(c.Value.gameObject);
             });
             chara_pair_list_.Clear();
+            user_chara_pair_list_.Clear();
         }
 
         /// <summary>
@@ -196,6 +197,7 @@ namespace Quest
             KeyValuePair<int, CharaController> kv = chara_pair_list_.Where(c => c.Key == id && 0 <= c.Value.transform.parent.name.IndexOf("User")).ToList()[0];
             Destroy(kv.Value.gameObject);
             chara_pair_list_.Remove(kv);
+            user_chara_pair_list_.Remove(kv);
         }
 
         /// <summary>
@@ -207,6 +209,7 @@ namespace Quest
             KeyValuePair<int, CharaController> kv = user_chara_pair_list_.Find(c => c.Key == id);
             Destroy(kv.Value.gameObject);
             user_chara_pair_list_.Remove(kv);
+            chara_pair_list_.Remove(kv);
         }
 
         /// <summary>
