@@ -503,7 +503,7 @@ namespace Game.Tests
 
 		/// <summary>In the third party (ユリス alone), the sub members' first cheer slot opens the cheer list with the
 		/// cheer effects; a tap centres 紗夜, who is free, a second tap sets her as the cheer; another party discards her, unsaved, and
-		/// the slot shows none again; set once more, save posts her.</summary>
+		/// the slot shows none again, and ユリス's meteor arts, switched on meanwhile, off again; set once more, save posts her.</summary>
 		[Fact]
 		public void TeamEditSetsACheerCharacter()
 		{
@@ -512,6 +512,7 @@ namespace Game.Tests
 				Open(boot, SceneName.TeamEdit, new TeamEditSetting { edit_type_ = 0, scene_name_ = SceneName.TrainingSelect });
 				WaitState<TeamEdit.TeamEditStateControl.TeamEditMainState>(boot, "TeamEdit");
 				Tap(boot, "TeamEdit/TeamList/Team3");
+				boot.Find("TeamEdit/TeamList/Teams").transform.GetChild(2).Find("Main/MemberItem00/MeteoArts").SendMessage("OnClick");
 				Tap(boot, "TeamEdit/TeamList/SubButton");
 				Transform slot = boot.Find("TeamEdit/TeamList/Teams").transform.GetChild(2).Find("Support/MemberItem00");
 				slot.Find("Detail").SendMessage("OnClick");
@@ -544,6 +545,7 @@ namespace Game.Tests
 				LitJson.JsonData body = LitJson.JsonMapper.ToObject(boot.Server.Requests.Single(r => r.Path == "api/parties" && r.Method == "POST").Body);
 				Assert.Equal(2, (int)body["partyNo"]);
 				Assert.Equal(2, (int)body["supportCharacterId1"]);
+				Assert.Equal(0, (int)body["skillFlg1"]);
 				Assert.Empty(boot.Errors);
 			}
 		}

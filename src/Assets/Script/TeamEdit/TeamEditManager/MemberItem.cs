@@ -50,6 +50,7 @@ public class MemberItem : MonoBehaviour
     public int meteo_arts_flag
     {
         get { return meteo_arts_button_.is_use_meteo_arts; }
+        set { meteo_arts_button_.is_use_meteo_arts = value; }
     }
 
     /// <summary>

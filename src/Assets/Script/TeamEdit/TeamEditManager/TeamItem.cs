@@ -236,6 +236,7 @@ public class TeamItem : MonoBehaviour
             local_team_data_.main_team_[i] = in_data.main_team_[i];
             MemberItem item = main_member_list_.Find(p => p.index == i);
             if (item != null && in_data.main_team_[i].character_id_ != 0) item.updateMemberData(in_data.main_team_[i], character_list_.Find(p => p.characterId == in_data.main_team_[i].character_id_));
+            if (item != null) item.meteo_arts_flag = in_data.main_team_[i].skill_flag_;
         }
         for (int i = 0; i < local_team_data_.support_team_.Length; i++)
         {
