@@ -167,6 +167,8 @@ namespace Game.Tests
 				Tap(boot, kRoot + "TrainingSelectState(Clone)/_BottomButtonList/SchoolBadge");
 				string info = kRoot + "SchoolBadgePowerUpState(Clone)/_InfoWindow/";
 				Assert.True(boot.StepUntil(() => Text(boot, info + "_Two/_ButtonLabel") == "新規生成"));
+				// as a player sees the character stand before touching the slot
+				Assert.True(boot.StepUntil(() => boot.Find("TrainingSelect").GetComponent<TrainingSelect>()._CharaDetailModel.CharaCtr != null));
 				Tap(boot, info + "_Two/_Button");
 				string create = kRoot + "SkillCreateState(Clone)";
 				WaitState<TrainingSelect_PowerUp.SkillCreateState.SkillCreateDispState>(boot, create);
